@@ -1,0 +1,10 @@
+using UnityEngine;
+using TouchScript.Gestures;
+
+/// <summary>
+/// Has no members; the component only marks an object.
+/// </summary>
+public class BiddingBtnBehaviour : MonoBehaviour 
+{
+
+}
