@@ -1,4 +1,3 @@
-using ZentaRa.Bidding.Utilities;
 using ZentaRa.Utilities;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
 using ZentaRa.Utilities;
-using ZentaRa.Bidding.CenarisComparables;
 using ZentaRa.Bidding.DecisionBid;
 using ZentaRa.Model;
 using ZentaRa.Bidding.ExtendedModel;

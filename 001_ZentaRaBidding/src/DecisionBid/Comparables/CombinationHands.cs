@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using ZentaRa.Bidding.ExtendedModel;
-using ZentaRa.Constants;
 using ZentaRa.Model;
 using ZentaRa.Utilities;
-using static ZentaRa.Constants.Constants;
 using static ZentaRa.Utilities.Utils;
 using System.Xml.Linq;
 
