@@ -17,9 +17,7 @@ namespace ZentaRa.Bidding {
 			kap.NumAces.Min = infoPlayer.NumAcesPromised.Min;
 			kap.NumAces.Max = infoPlayer.NumAcesPromised.Max;
 
-			// This bounds honor points, not aces, using the number of aces this player does not
-			// hold.
-			kap.HonorPoints.limitRange (0, (4-bk.NumAces)); //4 -bk.NumAces = numero de ases que no tengo yo.
+			kap.NumAces.limitRange (0, (4-bk.NumAces)); //4 -bk.NumAces = numero de ases que no tengo yo.
 		}
 
 		/// <summary>
@@ -84,8 +82,7 @@ namespace ZentaRa.Bidding {
 			kap.NumKings.Min = infoPlayer.NumKingsPromised.Min;
 			kap.NumKings.Max = infoPlayer.NumKingsPromised.Max;
 
-			// Same bound as in the ace rule, keyed on this player's aces rather than kings.
-			kap.HonorPoints.limitRange (0, (4-bk.NumAces)); //4 -bk.NumAces = numero de ases que no tengo yo.
+			kap.NumKings.limitRange (0, (4-bk.NumKings)); //4 -bk.NumKings = numero de reyes que no tengo yo.
 		}
 
 		/// <summary>
@@ -190,12 +187,12 @@ namespace ZentaRa.Bidding {
 			// Only suits named in the bid are touched; other suits keep their earlier status.
 			foreach (Suit suit in lastBidCards.StopperSuitPromised.Keys) {
 				//Si lo que nos ha dicho es TRUE o UNKNOWN
-				if (lastBidCards.StopperSuitPromised [suit] == KnowStatus.TRUE || lastBidCards.StopperSuitPromised [suit] == KnowStatus.UNKNOWN) {
+				if (lastBidCards.StopperSuitPromised [suit] == KnowStatus.yes || lastBidCards.StopperSuitPromised [suit] == KnowStatus.unknown) {
 					//Si el min del player es mayor o igual que 4 La stopperSuit del partner es SURE;
 					if (lastBidCards.NumSuitCardsPromised [suit].Min >= 4) {
 						// Four or more promised cards in the suit upgrade a TRUE or UNKNOWN
 						// promise to SURE.
-						kap.StopperSuit [suit] = KnowStatus.SURE;
+						kap.StopperSuit [suit] = KnowStatus.yes;
 					} else {
 						kap.StopperSuit [suit] = lastBidCards.StopperSuitPromised [suit];
 					}
@@ -288,7 +285,7 @@ namespace ZentaRa.Bidding {
 				maxAces = KAPs[info.Key].NumAces.Max;
 
 				//Si la pareja ha usado jacoby, suponemos que hay fit y por consecuencia los ases del palo trump no cuentan como ases (segun jacoby).
-				if (BidSystemPreferences.Instance.isActivePreference(Preferences.OHPARTNER,1) || BidSystemPreferences.Instance.isActivePreference(Preferences.OHPARTNER,0)){
+				if (BidSystemPreferences.Instance.isActivePreference(Preferences.CAcesAftX,1) || BidSystemPreferences.Instance.isActivePreference(Preferences.CAcesAftX,0)){
 					// With these preferences a reply may count the trump king as an extra ace, so
 					// one more is allowed unless ruled out below.
 					maxAces++;
@@ -349,14 +346,14 @@ namespace ZentaRa.Bidding {
 
 				//Si la pareja ha usado jacoby, cuando un rey lleva puesto su atributo (por ejemplo: hasCards.Negative)
 				//esto implica que Rey de pica tanto en 5C como en 5S tiene el mismo valor 1 (si no uno sería 1 y otro 2)
-				if (BidSystemPreferences.Instance.isActivePreference(Preferences.OHPARTNER,2)){
+				if (BidSystemPreferences.Instance.isActivePreference(Preferences.CAcesAftX,2)){
 					// Under this preference one more king is allowed in the reply.
 					maxKings++;
-				} else if(BidSystemPreferences.Instance.isActivePreference(Preferences.OHPARTNER,3) && lastBidCard != null){
+				} else if(BidSystemPreferences.Instance.isActivePreference(Preferences.CAcesAftX,3) && lastBidCard != null){
 					// Under this preference the extra king is allowed only when that earlier bid
 					// was 5 of spades or 5 of clubs.
-					if (lastBidCard.getName ().Equals ((new Card (Suit.SPADES, 5)).getName ()) || 
-						lastBidCard.getName ().Equals ((new Card (Suit.CLUBS, 5)).getName ())) {
+					if (lastBidCard.getName ().Equals ((new BidClass (BidSuit.S, 5)).getName ()) || 
+						lastBidCard.getName ().Equals ((new BidClass (BidSuit.C, 5)).getName ())) {
 						maxKings++;
 					}
 				}

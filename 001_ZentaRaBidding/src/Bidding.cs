@@ -35,9 +35,9 @@ namespace ZentaRa.Bidding
         public Bidding(PractiseMode pm, XElement map, XElement secondaryMap, XElement defaultMap, BidSystemPreferences bsp)
         {
             deck = new Deck(pm);
-            // Play mode always uses no vulnerability and dealer N; other modes pick both at
+            // Mini mode always uses no vulnerability and dealer N; other modes pick both at
             // random.
-            if (pm == PractiseMode.play)
+            if (pm == PractiseMode.mini)
             {
                 vulnerability = Vulnerability.None;
                 dealer = Position.N;
@@ -72,7 +72,7 @@ namespace ZentaRa.Bidding
             DM = new DecisionManager(bsp, map, secondaryMap, defaultMap);
             allPlayedBidCard = new List<BidCard>();
             createPlayers();
-            _PBN = Utils.DictionaryToPBN(hands, dealer);
+            _PBN = Utils.DictionaryToPBN(Players.ToDictionary(p => p.Position, p => p.Hand), dealer);
             reportBidding = new ReportBidding();
         }
 
@@ -85,7 +85,7 @@ namespace ZentaRa.Bidding
             DM = new DecisionManager(bsp, map, secondaryMap, defaultMap);
             allPlayedBidCard = new List<BidCard>();
             createPlayers();
-            _PBN = Utils.DictionaryToPBN(hands, dealer);
+            _PBN = Utils.DictionaryToPBN(Players.ToDictionary(p => p.Position, p => p.Hand), dealer);
             reportBidding = new ReportBidding();
         }
 
@@ -348,7 +348,7 @@ namespace ZentaRa.Bidding
             // Four passes with no bid give a passed-out contract made of a pass card.
             if (numPass == 4)
             {
-                return new Contract(new BidCard(Special.P), Special.P);
+                return new Contract(new BidCard(Special.PASS), Special.PASS);
             }
             // The contract is rebuilt on each call. The last non-special card is the contract bid.
             // The doubling state comes from the three cards before the final pass, checked newest
@@ -360,12 +360,12 @@ namespace ZentaRa.Bidding
                 last3.Reverse();
                 foreach (BidCard bc in last3)
                 {
-                    if (bc.Special != Special.P)
+                    if (bc.Special != Special.PASS)
                     {
                         return new Contract(active.BidKnowledge.AllPlayedBidCards.FindLast(x => !x.IsSpecial), bc.Special);
                     }
                 }
-                return new Contract(active.BidKnowledge.AllPlayedBidCards.FindLast(x => !x.IsSpecial), Special.P);
+                return new Contract(active.BidKnowledge.AllPlayedBidCards.FindLast(x => !x.IsSpecial), Special.PASS);
             }
             return contract;
         }
@@ -422,7 +422,7 @@ namespace ZentaRa.Bidding
             
             BidCard bc = bid;
             
-            if (bc.IsSpecial && bc.Special == Special.P)
+            if (bc.IsSpecial && bc.Special == Special.PASS)
             {
                     numPass++;
                 }
@@ -490,7 +490,7 @@ namespace ZentaRa.Bidding
                 }
                 else
                 {
-                    dictionarymate.Add(p.Position, new BidCard(Special.P));
+                    dictionarymate.Add(p.Position, new BidCard(Special.PASS));
                 }
             }
             return dictionarymate;

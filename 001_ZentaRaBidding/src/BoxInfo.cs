@@ -63,42 +63,42 @@ namespace ZentaRa.Bidding
 
         public void makeNameCard()
         {
-            infos.Add(BoxInfoElement.CARD_NAME, bc.getName());
+            infos.Add(BoxInfoElement.namecard, bc.getName());
         }
 
         public void makeConvention()
         {
             if (!string.IsNullOrEmpty(bc.ConventionName))
             {
-                infos.Add(BoxInfoElement.CONVENTION_NAME, bc.ConventionName);
+                infos.Add(BoxInfoElement.convention, bc.ConventionName);
             }
             else if (bc.Artificial)
             {
-                infos.Add(BoxInfoElement.CONVENTION_NAME, "Artificial");
+                infos.Add(BoxInfoElement.convention, "Artificial");
             }
             else
             {
-                infos.Add(BoxInfoElement.CONVENTION_NAME, "Natural");
+                infos.Add(BoxInfoElement.convention, "Natural");
             }
         }
 
         public void makeRequest()
         {
-            if (bc.ForcingGame || bc.RequestCard == RequestCard.INQUIRY)
+            if (bc.ForcingGame || bc.RequestCard == RequestCard.forcingmanga)
             {
-                infos.Add(BoxInfoElement.FORCING, "Forcing Game");
+                infos.Add(BoxInfoElement.request, "Forcing Game");
             }
-            else if (bc.Forcing || bc.RequestCard == RequestCard.CHECK_RESUME || bc.RequestCard == RequestCard.CELEBRATE_FINISH)
+            else if (bc.Forcing || bc.RequestCard == RequestCard.forcing || bc.RequestCard == RequestCard.forcing3C)
             {
-                infos.Add(BoxInfoElement.FORCING, "Forcing");
+                infos.Add(BoxInfoElement.request, "Forcing");
             }
-            else if (bc.RequestCard == RequestCard.NOT_CRITICAL || bc.RequestCard == RequestCard.CRITICAL)
+            else if (bc.RequestCard == RequestCard.invitation || bc.RequestCard == RequestCard.invitation5)
             {
-                infos.Add(BoxInfoElement.FORCING, "Invitation");
+                infos.Add(BoxInfoElement.request, "Invitation");
             }
-            else if(bc.RequestCard == RequestCard.FINISH)
+            else if(bc.RequestCard == RequestCard.close)
             {
-                infos.Add(BoxInfoElement.FORCING, "Close");
+                infos.Add(BoxInfoElement.request, "Close");
             }
         }
 
@@ -111,14 +111,14 @@ namespace ZentaRa.Bidding
             valueFieldNoSuit = bc.HdpPairPromised.Max - bc.HdpPairPromised.Min;
             // Honor points are shown unless there is a fit and the distribution range is the
             // narrower one; ties show HP.
-            if (fittedSuit == BidSuit.NEXISTE||valueField<=valueFieldNoSuit)
+            if (fittedSuit == BidSuit.NT||valueField<=valueFieldNoSuit)
             {
 
-                infos.Add(BoxInfoElement.TEAM_POINTS, "HP " + formatPlusRange(bc.HonorPointsPairPromised, fixTextMax));
+                infos.Add(BoxInfoElement.teampoints, "HP " + formatPlusRange(bc.HonorPointsPairPromised, fixTextMax));
             }
             else
             {
-                infos.Add(BoxInfoElement.TEAM_POINTS, "DP " + formatPlusRange(bc.HdpPairPromised, fixTextMax));
+                infos.Add(BoxInfoElement.teampoints, "DP " + formatPlusRange(bc.HdpPairPromised, fixTextMax));
             }
         }
 
@@ -137,11 +137,11 @@ namespace ZentaRa.Bidding
                 if (bc.TotalPointsPromised.Min > bc.HonorPointsPromised.Min && valueFieldNoSuit <= valueField)
                 {
 
-                    infos.Add(BoxInfoElement.OWN_POINTS, "DP " + formatPlusRange(bc.TotalPointsPromised, fixTextMax));
+                    infos.Add(BoxInfoElement.ownpoints, "DP " + formatPlusRange(bc.TotalPointsPromised, fixTextMax));
                 }
                 else
                 {
-                    infos.Add(BoxInfoElement.OWN_POINTS, "HP " + formatPlusRange(bc.HonorPointsPromised, fixTextMax));
+                    infos.Add(BoxInfoElement.ownpoints, "HP " + formatPlusRange(bc.HonorPointsPromised, fixTextMax));
                 }
             }
 
@@ -158,7 +158,7 @@ namespace ZentaRa.Bidding
                 // e.g. 13-(2+2+2)-5=2 spare cards.
                 max = Utils.CARDS_FOR_SUITS - bc.NumSuitCardsPromised.Where(x => x.Key != s).Select(x => x.Value.Min).Sum() - bc.NumSuitCardsPromised[s].Max;
                 int priority = Utils.MIN_NEUTRAL_PRIORTY;
-                if (fittedSuit != BidSuit.NEXISTE && s == Utils.bidSuitToSuit(fittedSuit))
+                if (fittedSuit != BidSuit.NT && s == Utils.bidSuitToSuit(fittedSuit))
                 {
                     priority = Utils.MAX_HIGH_PRIORITY;
                 }
@@ -173,11 +173,11 @@ namespace ZentaRa.Bidding
                 {
                     pondered = pondered + numcard;
                 }
-                if (bc.StopperSuitPromised[s] == KnowStatus.SECURE__ACCEPT)
+                if (bc.StopperSuitPromised[s] == KnowStatus.yes)
                 {
                     pondered++;
                 }
-                if (bc.ControlSuitPromised[s] == KnowStatus.SECURE__ACCEPT)
+                if (bc.ControlSuitPromised[s] == KnowStatus.yes)
                 {
                     pondered++;
                 }
@@ -247,7 +247,7 @@ namespace ZentaRa.Bidding
                 {
                     nameSuit = nameSuit + "|";
                 }
-                if (bc.StopperSuitPromised[s] == KnowStatus.SECURE__ACCEPT)
+                if (bc.StopperSuitPromised[s] == KnowStatus.yes)
                 {
                     nameSuit = nameSuit + "|stopper";
                 }
@@ -255,7 +255,7 @@ namespace ZentaRa.Bidding
                 {
                     nameSuit = nameSuit + "|";
                 }
-                if (bc.ControlSuitPromised[s] == KnowStatus.SECURE__ACCEPT)
+                if (bc.ControlSuitPromised[s] == KnowStatus.yes)
                 {
                     nameSuit = nameSuit + "|control";
                 }
@@ -263,7 +263,7 @@ namespace ZentaRa.Bidding
                 {
                     nameSuit = nameSuit + "|";
                 }
-                if (fittedSuit != BidSuit.NEXISTE && s == Utils.bidSuitToSuit(fittedSuit))
+                if (fittedSuit != BidSuit.NT && s == Utils.bidSuitToSuit(fittedSuit))
                 {
                     nameSuit = nameSuit + "|fitted";
                 }
@@ -304,7 +304,7 @@ namespace ZentaRa.Bidding
 
         public void makeIdInfo()
         {
-            infos.Add(BoxInfoElement.ID, bc.IdInfo);
+            infos.Add(BoxInfoElement.idinfo, bc.IdInfo);
         }
 
         private string formatPlusRangeSuit(Model.Range r, int maxLimit, int maxLimitDiff)

@@ -29,13 +29,13 @@ namespace ZentaRa.Bidding
             {
                 lastCardOwnPair = bk.LastBidCardMe;
             }
-            else if (Utils.relativePosition(bk.Position, kap.Position) == RelativePosition.Right)
+            else if (Utils.relativePosition(bk.Position, kap.Position) == RelativePosition.Rigth)
             {
                 lastCardOwnPair = bk.getLasBidCardOponent(RelativePosition.Left);
             }
             else
             {
-                lastCardOwnPair = bk.getLasBidCardOponent(RelativePosition.Right);
+                lastCardOwnPair = bk.getLasBidCardOponent(RelativePosition.Rigth);
             }
 
             // The opposing side's last call: for a teammate, the opponent's card. For an opponent,

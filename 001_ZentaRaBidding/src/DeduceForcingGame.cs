@@ -26,13 +26,13 @@ namespace ZentaRa.Bidding
             {
                 lastCardOwnPair = bk.LastBidCardMe;
             }
-            else if (Utils.relativePosition(bk.Position, kap.Position) == RelativePosition.Right)
+            else if (Utils.relativePosition(bk.Position, kap.Position) == RelativePosition.Rigth)
             {
                 lastCardOwnPair = bk.getLasBidCardOponent(RelativePosition.Left);
             }
             else
             {
-                lastCardOwnPair = bk.getLasBidCardOponent(RelativePosition.Right);
+                lastCardOwnPair = bk.getLasBidCardOponent(RelativePosition.Rigth);
             }
 
             // For a teammate the second card checked is the partner's last call. For an opponent

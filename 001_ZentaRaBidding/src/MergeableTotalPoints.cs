@@ -37,7 +37,7 @@ namespace ZentaRa.Bidding
       self.Min = mergedCard.HonorPointsPromised.Min + mergedCard.DistributionPointsPromised.Min;
       self.Max = mergedCard.HonorPointsPromised.Max + mergedCard.DistributionPointsPromised.Max;
 
-      if (fittedSuit != BidSuit.nt)
+      if (fittedSuit != BidSuit.NT)
       {
         Range fitted = mergedCard.NumSuitCardsPromised[Utils.bidSuitToSuit(fittedSuit)];
         // Example: fit promised at 10-11 cards raises the minimum by 2 and the maximum by 3.
@@ -50,7 +50,7 @@ namespace ZentaRa.Bidding
         List<Range> others = mergedCard.NumSuitCardsPromised.Values.ToList();
         if (others.First().Min > exclude)
         {
-          length = Math.Min(0, others.First().Min - exclude);
+          length = Math.Max(0, others.First().Min - exclude);
           lengthPartnerMax = Math.Min(5, others.First().Max - exclude);
         }        
       }

@@ -89,7 +89,7 @@ namespace ZentaRa.Bidding
         {
             // The East team side takes the current preferences; the other side takes the default
             // ones.
-            if (Utils.isTeam(pos, Position.East))
+            if (Utils.isTeam(pos, Position.E))
             {
                 baseSystem = "/" + BidSystemPreferences.Instance.System + "/";
             }
@@ -119,7 +119,7 @@ namespace ZentaRa.Bidding
 		/// </summary>
 		public string getPath(string sequence, Position pos, BidSystemPreferences bsp, out string baseSystem)
 		{
-			if (Utils.isTeam(pos, Position.East))
+			if (Utils.isTeam(pos, Position.E))
 			{
 				baseSystem = "/" + BidSystemPreferences.Instance.System + "/";
 			}

@@ -80,13 +80,13 @@ namespace ZentaRa.Bidding.DecisionBid
             {
                 // The flag selects the default system for East-West, which matches how the other
                 // lookups pick a map by side.
-                if (lastbidcardpartner.RequestCard==RequestCard.TakeOutDoubleX) path += getTakeoutXRequestPath(player.BidKnowledge.AllPlayedBidCards, !Utils.isTeam(player.Position, Position.NorthSouth));
-                else path += getRequestPath(fittedsuit, lastbidcardpartner.RequestCard, !Utils.isTeam(player.Position, Position.NorthSouth));
+                if (lastbidcardpartner.RequestCard==RequestCard.takeoutX) path += getTakeoutXRequestPath(player.BidKnowledge.AllPlayedBidCards, !Utils.isTeam(player.Position, Position.N));
+                else path += getRequestPath(fittedsuit, lastbidcardpartner.RequestCard, !Utils.isTeam(player.Position, Position.N));
             }
             else
             {
 
-                if (Utils.isTeam(player.Position, Position.NorthSouth))
+                if (Utils.isTeam(player.Position, Position.N))
                 {
                     // North-South uses the partnership's own map and system. East-West below
                     // always uses the default map and system. The out parameter replaces
@@ -131,7 +131,7 @@ namespace ZentaRa.Bidding.DecisionBid
                     // secondary system is DEFAULT and that loader would end on forcing or default
                     // rules, rulespath stays empty. The forcing/default files of this loader's own
                     // system are then used instead.
-                    if (bidSystemPreferences.SecondarySystem != SystemsBidding.DEFAULT || !securoaux.isForcingOrDefault(player)) rulespath = securoaux.getNextPath(player);
+                    if (bidSystemPreferences.SecondarySystem != SystemsBidding.BanditSystem || !securoaux.isForcingOrDefault(player)) rulespath = securoaux.getNextPath(player);
                     
                     // This must run after the secondary lookup so that later calls read the
                     // primary system again from the shared preferences.
@@ -141,7 +141,7 @@ namespace ZentaRa.Bidding.DecisionBid
                 // produced nothing usable.
                 if (rulespath.Equals(String.Empty))
                 {
-                    if (Utils.isTeam(player.Position, Position.NorthSouth))
+                    if (Utils.isTeam(player.Position, Position.N))
                     {
                         if (player.BidKnowledge.Forcing)
                         {
@@ -174,7 +174,7 @@ namespace ZentaRa.Bidding.DecisionBid
             {
                 // The final path is the system prefix, then the round folder or "100/", then the
                 // file from the map.
-                if (Utils.isTeam(player.Position, Position.NorthSouth)) rulespath = systemPath + rulespath + path;
+                if (Utils.isTeam(player.Position, Position.N)) rulespath = systemPath + rulespath + path;
                 else rulespath = defaultSystemPath + rulespath + path;
                 // The flags are reset so that isForcingOrDefault reports only the outcome of the
                 // latest lookup.
@@ -212,22 +212,22 @@ namespace ZentaRa.Bidding.DecisionBid
             
             // Request answers always come from the "100/" folder, whatever the round is.
             rulespath = 100 + "/";
-            if (allBidCards[allBidCards.Count - 2].Special == Special.DB || allBidCards[allBidCards.Count - 2].Special == Special.RDB)
+            if (allBidCards[allBidCards.Count - 2].Special == Special.X || allBidCards[allBidCards.Count - 2].Special == Special.XX)
             {
                 for (int i = allBidCards.Count - 3; i >= 0; i--)
                 {
                     if (!allBidCards[i].IsSpecial)
                     {
-                        if (allBidCards[i].BidSuit != BidSuit.NoTrump)
+                        if (allBidCards[i].BidSuit != BidSuit.NT)
                         {
-                            if (isDefaultSystem) return defaultPathLoader.getPath(RequestCard.TakeOutDoubleX.ToString() + allBidCards[i].BidSuit + "#", Position.EastWest, BidSystemPreferences.DefaultInstance, out defaultSystemPath);
-                            return pathloader.getPath(RequestCard.TakeOutDoubleX.ToString() + allBidCards[i].BidSuit + "#", Position.NorthSouth, bidSystemPreferences, out systemPath);
+                            if (isDefaultSystem) return defaultPathLoader.getPath(RequestCard.takeoutX.ToString() + allBidCards[i].BidSuit + "#", Position.E, BidSystemPreferences.DefaultInstance, out defaultSystemPath);
+                            return pathloader.getPath(RequestCard.takeoutX.ToString() + allBidCards[i].BidSuit + "#", Position.N, bidSystemPreferences, out systemPath);
                         }
                     }
                 }
             }
-            if (isDefaultSystem) return defaultPathLoader.getPath(RequestCard.TakeOutDoubleX.ToString() + "#", Position.EastWest, BidSystemPreferences.DefaultInstance, out defaultSystemPath);
-            return pathloader.getPath(RequestCard.TakeOutDoubleX.ToString() + "#", Position.NorthSouth, bidSystemPreferences, out systemPath);
+            if (isDefaultSystem) return defaultPathLoader.getPath(RequestCard.takeoutX.ToString() + "#", Position.E, BidSystemPreferences.DefaultInstance, out defaultSystemPath);
+            return pathloader.getPath(RequestCard.takeoutX.ToString() + "#", Position.N, bidSystemPreferences, out systemPath);
         }
 
         private String getRequestPath(BidSuit fittedSuit, RequestCard requestcard, bool isDefaultSystem)
@@ -236,28 +236,28 @@ namespace ZentaRa.Bidding.DecisionBid
             rulespath = 100 + "/";
             // With a fitted suit, transfer-style requests look up a suit-specific key such as
             // request + suit + "#". All other requests use the generic key.
-            if (fittedSuit != BidSuit.NoTrump)
+            if (fittedSuit != BidSuit.NT)
             {
                 switch (requestcard)
                 {
-                    case RequestCard.MilbergRequest:
-                    case RequestCard.PuppetTransfer:
-                    case RequestCard.SuitTransfer:
-                    case RequestCard.TransferBid:
-                    case RequestCard.MilbergRequestThreeLevel:
-                    case RequestCard.PuppetTransfer3:
-                    case RequestCard.SuitTransfer3:
-                    case RequestCard.TransferBid3:
-                        if (isDefaultSystem) return defaultPathLoader.getPath(requestcard.ToString() + fittedSuit.ToString() + "#", Position.EastWest, BidSystemPreferences.DefaultInstance, out defaultSystemPath);
-                        return pathloader.getPath(requestcard.ToString() + fittedSuit.ToString() + "#", Position.NorthSouth, bidSystemPreferences, out systemPath);
+                    case RequestCard.suitrequest:
+                    case RequestCard.trialbid:
+                    case RequestCard.trialbid2:
+                    case RequestCard.control:
+                    case RequestCard.controlcon:
+                    case RequestCard.askking:
+                    case RequestCard.askqueen:
+                    case RequestCard.stopperask:
+                        if (isDefaultSystem) return defaultPathLoader.getPath(requestcard.ToString() + fittedSuit.ToString() + "#", Position.E, BidSystemPreferences.DefaultInstance, out defaultSystemPath);
+                        return pathloader.getPath(requestcard.ToString() + fittedSuit.ToString() + "#", Position.N, bidSystemPreferences, out systemPath);
                     default:
-                        if (isDefaultSystem) return defaultPathLoader.getPath(requestcard.ToString() + "#", Position.EastWest, BidSystemPreferences.DefaultInstance, out defaultSystemPath);
-                        return pathloader.getPath(requestcard.ToString() + "#", Position.NorthSouth, bidSystemPreferences, out systemPath);
+                        if (isDefaultSystem) return defaultPathLoader.getPath(requestcard.ToString() + "#", Position.E, BidSystemPreferences.DefaultInstance, out defaultSystemPath);
+                        return pathloader.getPath(requestcard.ToString() + "#", Position.N, bidSystemPreferences, out systemPath);
                 }
             }
 
-            if (isDefaultSystem) return defaultPathLoader.getPath(requestcard.ToString() + "#", Position.EastWest, BidSystemPreferences.DefaultInstance, out defaultSystemPath);
-            return pathloader.getPath(requestcard.ToString() + "#", Position.NorthSouth, bidSystemPreferences, out systemPath);
+            if (isDefaultSystem) return defaultPathLoader.getPath(requestcard.ToString() + "#", Position.E, BidSystemPreferences.DefaultInstance, out defaultSystemPath);
+            return pathloader.getPath(requestcard.ToString() + "#", Position.N, bidSystemPreferences, out systemPath);
         }
 
         private void notRules() {
@@ -425,7 +425,7 @@ namespace ZentaRa.Bidding.DecisionBid
                 if (att.Name.ToString().Equals("request"))
                     return Utils.stringToRequestCard(att.Value);
             }
-            return RequestCard.NoRequest;
+            return RequestCard.none;
         }
 
         public List<BidCard> getSecuenceFromOpenBid(List<BidCard> playedcards, BidCard openbid)
@@ -482,7 +482,7 @@ namespace ZentaRa.Bidding.DecisionBid
                 case RolePlayer.Responser:
                     return "Default/defaultResponser.xml";
                 case RolePlayer.Interventor:
-                case RolePlayer.AdvancerResp:
+                case RolePlayer.Advancer:
                     return "Default/defaultInterventorAdvancer.xml";
                 default:
                     return "default.xml";

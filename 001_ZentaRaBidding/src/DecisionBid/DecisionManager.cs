@@ -141,7 +141,7 @@ namespace ZentaRa.Bidding.DecisionBid
                 if (minSuits.Count <= 1) return false;
 
                 int maxTeamValues = -1;
-                Suit maxTeamSuit = Suit.CLUB;
+                Suit maxTeamSuit = Suit.C;
 
                 Dictionary<Suit, Range> dictTeam = bidKnowledge.NumSuitCardsTeam;
                 foreach (KeyValuePair<Suit, Range> pair in dictTeam)
@@ -202,18 +202,18 @@ namespace ZentaRa.Bidding.DecisionBid
             // Only applies after the left opponent has bid and the right opponent passed. If
             // partner's suit is short in the team (under 7 cards) and the opponents promise five
             // or more in it, or seven combined, a pass is turned into a forcing bid.
-            if (bk.getLasBidCardOponent(RelativePosition.LEFT) != null)
+            if (bk.getLasBidCardOponent(RelativePosition.Left) != null)
             {
                 BidCard bidCardPartner = bk.LastBidCardPartner;
 
-                if (!bidCardPartner.IsSpecial && bk.getLasBidCardOponent(RelativePosition.RIGHT).IsSpecialPASS)
+                if (!bidCardPartner.IsSpecial && bk.getLasBidCardOponent(RelativePosition.Rigth).IsSpecialPASS)
                 {
                     foreach (Suit s in Enum.GetValues(typeof(Suit)))
                     {
                         if (bidCardPartner.BidSuit == Utils.SuitToBidSuit(s) )
                         {
                             if (bk.NumSuitCardsTeam[s].Min < 7)
-                                if (bk.minPromisedSuitOpponent(s, RelativePosition.LEFT) >= 5 || bk.minPromisedSuitOpponent(s, RelativePosition.RIGHT) >= 5 || bk.minPromisedSuitOpponent(s, RelativePosition.LEFT) + bk.minPromisedSuitOpponent(s, RelativePosition.RIGHT) >= 7)
+                                if (bk.minPromisedSuitOpponent(s, RelativePosition.Left) >= 5 || bk.minPromisedSuitOpponent(s, RelativePosition.Rigth) >= 5 || bk.minPromisedSuitOpponent(s, RelativePosition.Left) + bk.minPromisedSuitOpponent(s, RelativePosition.Rigth) >= 7)
                                 {
                                     return avoidPassForcing(bidbox, bk);
                                 }
@@ -237,10 +237,10 @@ namespace ZentaRa.Bidding.DecisionBid
             // Any exception, such as a missing last bid, keeps the chosen card unchanged.
             try
             {
-                if (bknowledge.getLasBidCardOponent(RelativePosition.LEFT) != null)
+                if (bknowledge.getLasBidCardOponent(RelativePosition.Left) != null)
                 {
-                    BidCard bidCardOponentLeft = bknowledge.getLasBidCardOponent(RelativePosition.LEFT);
-                    BidCard bidCardOponentRight = bknowledge.getLasBidCardOponent(RelativePosition.RIGHT);
+                    BidCard bidCardOponentLeft = bknowledge.getLasBidCardOponent(RelativePosition.Left);
+                    BidCard bidCardOponentRight = bknowledge.getLasBidCardOponent(RelativePosition.Rigth);
                     BidCard bidCardPartner = bknowledge.LastBidCardPartner;
                     BidCard bidCardPartnerNotBidded = bknowledge.LastBidCardMe;
                     BidCard bidCardPartnerNotSpecial = bknowledge.getLastBidCardPartnerNotSpecial();
@@ -307,7 +307,7 @@ namespace ZentaRa.Bidding.DecisionBid
             if (canDouble)
             {
                 avoids.Add(DecisionManager.DOUBLE);
-                return new BidCard(Special.DOUBLE);
+                return new BidCard(Special.X);
             }
             return new BidCard(Special.PASS);
         }
@@ -355,17 +355,17 @@ namespace ZentaRa.Bidding.DecisionBid
                     suit5th.Sort();
                     // If either opponent has bid the chosen five-card suit, the method bids
                     // notrump instead.
-                    if (bk.allPlayListCard(RelativePosition.RIGHT).Exists(x => x.BidSuit == Utils.SuitToBidSuit(suit5th.First())) ||
-                        bk.allPlayListCard(RelativePosition.LEFT).Exists(x => x.BidSuit == Utils.SuitToBidSuit(suit5th.First())))
+                    if (bk.allPlayListCard(RelativePosition.Rigth).Exists(x => x.BidSuit == Utils.SuitToBidSuit(suit5th.First())) ||
+                        bk.allPlayListCard(RelativePosition.Left).Exists(x => x.BidSuit == Utils.SuitToBidSuit(suit5th.First())))
                     {
                         return bidbox.BoxCards.Find(x => x.BoxPosition > lastCard.BoxPosition && x.BidSuit == BidSuit.NT);
                     }
                     return bidbox.BoxCards.Find(x => x.BoxPosition > lastCard.BoxPosition && x.BidSuit == Utils.SuitToBidSuit(suit5th.First()));
                 }
             }
-            else if ( bk.NumSuitCards[Suit.SPADE] == 5 || bk.NumSuitCards[Suit.HEART] == 5)
+            else if ( bk.NumSuitCards[Suit.S] == 5 || bk.NumSuitCards[Suit.H] == 5)
 			{
-                return bidbox.BoxCards.Find(x => x.BoxPosition > lastCard.BoxPosition && x.BidSuit == Utils.SuitToBidSuit(bk.NumSuitCards.First(y => y.Value == 5 && (y.Key == Suit.SPADE || y.Key == Suit.HEART)).Key));
+                return bidbox.BoxCards.Find(x => x.BoxPosition > lastCard.BoxPosition && x.BidSuit == Utils.SuitToBidSuit(bk.NumSuitCards.First(y => y.Value == 5 && (y.Key == Suit.S || y.Key == Suit.H)).Key));
             }
             else if (bk.TeamHonorPoints.Min >= 25 && lastCard.BoxPosition < new BidCard("3NT").BoxPosition)
             {

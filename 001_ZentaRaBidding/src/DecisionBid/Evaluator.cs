@@ -53,28 +53,28 @@ namespace ZentaRa.Bidding.DecisionBid
                     }
                     switch (type)
                     {
-                        case KNOWLEDGETYPE.DEDUCE_HONOR_POINTS:
+                        case KNOWLEDGETYPE.HonorPoints:
                             result = reduceRestrictive(result, c.deduceHonorPoints(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_HONOR_POINTS_PAIR:
+                        case KNOWLEDGETYPE.HonorPointsPair:
                             result = reduceRestrictive(result, c.deduceHonorPointsPair(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_DISTRIBUTION_POINTS:
+                        case KNOWLEDGETYPE.DistributionPoints:
                             result = reduceRestrictive(result, c.deduceDistributionPoints(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_TOTAL_POINTS:
+                        case KNOWLEDGETYPE.TotalPoints:
                             result = reduceRestrictive(result, c.deduceTotalPoints(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_HDP_PAIR:
+                        case KNOWLEDGETYPE.HDPPair:
                             result = reduceRestrictive(result, c.deduceHdpPair(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_LONGEST_SUIT:
+                        case KNOWLEDGETYPE.LongSuitNumCards:
                             result = reduceRestrictive(result, c.deduceLongSuitNumCards(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_ACES:
+                        case KNOWLEDGETYPE.NumAces:
                             result = reduceRestrictive(result, c.deduceNumAces(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_KINGS:
+                        case KNOWLEDGETYPE.NumKings:
                             result = reduceRestrictive(result, c.deduceNumKings(bk));
                             break;
                     }
@@ -87,28 +87,28 @@ namespace ZentaRa.Bidding.DecisionBid
                 {
                     switch (type)
                     {
-                        case KNOWLEDGETYPE.DEDUCE_HONOR_POINTS:
+                        case KNOWLEDGETYPE.HonorPoints:
                             result = reduceNonRestrictive(result, c.deduceHonorPoints(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_HONOR_POINTS_PAIR:
+                        case KNOWLEDGETYPE.HonorPointsPair:
                             result = reduceNonRestrictive(result, c.deduceHonorPointsPair(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_DISTRIBUTION_POINTS:
+                        case KNOWLEDGETYPE.DistributionPoints:
                             result = reduceNonRestrictive(result, c.deduceDistributionPoints(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_TOTAL_POINTS:
+                        case KNOWLEDGETYPE.TotalPoints:
                             result = reduceNonRestrictive(result, c.deduceTotalPoints(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_HDP_PAIR:
+                        case KNOWLEDGETYPE.HDPPair:
                             result = reduceNonRestrictive(result, c.deduceHdpPair(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_LONGEST_SUIT:
+                        case KNOWLEDGETYPE.LongSuitNumCards:
                             result = reduceNonRestrictive(result, c.deduceLongSuitNumCards(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_ACES:
+                        case KNOWLEDGETYPE.NumAces:
                             result = reduceNonRestrictive(result, c.deduceNumAces(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_KINGS:
+                        case KNOWLEDGETYPE.NumKings:
                             result = reduceNonRestrictive(result, c.deduceNumKings(bk));
                             break;
                     }
@@ -146,7 +146,7 @@ namespace ZentaRa.Bidding.DecisionBid
                     {
                         if (fix != null)
                         {
-                            if (type == KNOWLEDGETYPE.DEDUCE_NUMBER_OF_SUIT_CARDS)
+                            if (type == KNOWLEDGETYPE.NumSuitCards)
                             {
                                 fixMaxRangeSuit(fix);
                             }
@@ -155,14 +155,14 @@ namespace ZentaRa.Bidding.DecisionBid
                     }
                     switch (type)
                     {
-                        case KNOWLEDGETYPE.DEDUCE_NUMBER_OF_SUIT_CARDS:
+                        case KNOWLEDGETYPE.NumSuitCards:
                             result = reduceRestrictive(result, c.deduceNumSuitCards(bk));
                             if (result != null)
                             {
                                 fixMaxRangeSuit(result);
                             }
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_NUMBER_OF_SUIT_CARDS_PAIR:
+                        case KNOWLEDGETYPE.NumSuitCardsPair:
                             result = reduceRestrictive(result, c.deduceNumSuitCardsPair(bk));
                             break;
                     }
@@ -175,14 +175,14 @@ namespace ZentaRa.Bidding.DecisionBid
                 {
                     switch (type)
                     {
-                        case KNOWLEDGETYPE.DEDUCE_NUMBER_OF_SUIT_CARDS:
+                        case KNOWLEDGETYPE.NumSuitCards:
                             result = reduceNonRestrictive(result, c.deduceNumSuitCards(bk));
                             if (result != null)
                             {
                                 fixMaxRangeSuit(result);
                             }
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_NUMBER_OF_SUIT_CARDS_PAIR:
+                        case KNOWLEDGETYPE.NumSuitCardsPair:
                             result = reduceNonRestrictive(result, c.deduceNumSuitCardsPair(bk));
                             break;
                     }
@@ -212,8 +212,8 @@ namespace ZentaRa.Bidding.DecisionBid
         private KnowStatus reduceEvaluatorKnowStatus(BidKnowledge bk, KNOWLEDGETYPE type)
         {
 
-            KnowStatus result = KnowStatus.UNKNOWN;
-            KnowStatus fix = KnowStatus.UNKNOWN;
+            KnowStatus result = KnowStatus.unknown;
+            KnowStatus fix = KnowStatus.unknown;
             if (comparables.Count == 0)
             {
                 return result;
@@ -221,7 +221,7 @@ namespace ZentaRa.Bidding.DecisionBid
             if (this.type == Comparator.AND) //AND
             {
 
-                if (result != KnowStatus.UNKNOWN || result != KnowStatus.EMPTY)
+                if (result != KnowStatus.unknown || result != KnowStatus.firstcase)
                 {
                     fix = result;
                 }
@@ -234,10 +234,10 @@ namespace ZentaRa.Bidding.DecisionBid
                     }
                     switch (type)
                     {
-                        case KNOWLEDGETYPE.DEDUCE_IS_VOID:
+                        case KNOWLEDGETYPE.IsVoid:
                             result = reduceRestrictive(result, c.deduceIsVoid(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_IS_SINGLETON:
+                        case KNOWLEDGETYPE.IsSingleton:
                             result = reduceRestrictive(result, c.deduceIsSingleton(bk));
                             break;
                     }
@@ -250,10 +250,10 @@ namespace ZentaRa.Bidding.DecisionBid
                 {
                     switch (type)
                     {
-                        case KNOWLEDGETYPE.DEDUCE_IS_VOID:
+                        case KNOWLEDGETYPE.IsVoid:
                             result = reduceNonRestrictive(result, c.deduceIsVoid(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_IS_SINGLETON:
+                        case KNOWLEDGETYPE.IsSingleton:
                             result = reduceNonRestrictive(result, c.deduceIsSingleton(bk));
                             break;
                     }
@@ -269,8 +269,8 @@ namespace ZentaRa.Bidding.DecisionBid
 
         private BidSuitKnow reduceEvaluatorBidSuit(BidKnowledge bk, KNOWLEDGETYPE type)
         {
-            BidSuitKnow result = BidSuitKnow.EMPTY;
-            BidSuitKnow fix = BidSuitKnow.EMPTY;
+            BidSuitKnow result = BidSuitKnow.firstcase;
+            BidSuitKnow fix = BidSuitKnow.firstcase;
             if (comparables.Count == 0)
             {
                 return result;
@@ -278,7 +278,7 @@ namespace ZentaRa.Bidding.DecisionBid
             if (this.type == Comparator.AND) //AND
             {
 
-                if (result != BidSuitKnow.EMPTY || result != BidSuitKnow.NONE)
+                if (result != BidSuitKnow.firstcase || result != BidSuitKnow.unknown)
                 {
                     fix = result;
                 }
@@ -293,7 +293,7 @@ namespace ZentaRa.Bidding.DecisionBid
                     switch (type)
                     {
 
-                        case KNOWLEDGETYPE.DEDUCE_MAX_SUIT:
+                        case KNOWLEDGETYPE.LongSuit:
                             result = reduceRestrictive(result, c.deduceLongSuit(bk));
                             break;
                     }
@@ -308,7 +308,7 @@ namespace ZentaRa.Bidding.DecisionBid
                     switch (type)
                     {
 
-                        case KNOWLEDGETYPE.DEDUCE_MAX_SUIT:
+                        case KNOWLEDGETYPE.LongSuit:
                             result = reduceNonRestrictive(result, c.deduceLongSuit(bk));
                             break;
                     }
@@ -345,10 +345,10 @@ namespace ZentaRa.Bidding.DecisionBid
                     }
                     switch (type)
                     {
-                        case KNOWLEDGETYPE.DEDUCE_HAS_CARDS:
+                        case KNOWLEDGETYPE.HasCards:
                             result = reduceRestrictive(result, c.deduceHasCards(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_NOT_HAS_CARDS:
+                        case KNOWLEDGETYPE.NotHasCards:
                             result = reduceRestrictive(result, c.deduceNotHasCards(bk));
                             break;
                     }
@@ -361,10 +361,10 @@ namespace ZentaRa.Bidding.DecisionBid
                 {
                     switch (type)
                     {
-                        case KNOWLEDGETYPE.DEDUCE_HAS_CARDS:
+                        case KNOWLEDGETYPE.HasCards:
                             result = reduceNonRestrictive(result, c.deduceHasCards(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_NOT_HAS_CARDS:
+                        case KNOWLEDGETYPE.NotHasCards:
                             result = reduceNonRestrictive(result, c.deduceNotHasCards(bk));
                             break;
                     }
@@ -393,7 +393,7 @@ namespace ZentaRa.Bidding.DecisionBid
                     fix = new Dictionary<Suit, KnowStatus>();
                     foreach (Suit s in result.Keys)
                     {
-                        fix.Add(s, KnowStatus.EMPTY);
+                        fix.Add(s, KnowStatus.firstcase);
                     }
                 }
                 foreach (Comparable c in comparables)
@@ -404,13 +404,13 @@ namespace ZentaRa.Bidding.DecisionBid
                     }
                     switch (type)
                     {
-                        case KNOWLEDGETYPE.DEDUCE_STOPPER_IN_SUIT:
+                        case KNOWLEDGETYPE.StopperSuit:
                             result = reduceRestrictive(result, c.deduceStopperInSuit(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_CONTROL_IN_SUIT:
+                        case KNOWLEDGETYPE.ControlSuit:
                             result = reduceRestrictive(result, c.deduceControlInSuit(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_FIRST_CONTROL_IN_SUIT:
+                        case KNOWLEDGETYPE.FirstControlSuit:
                             result = reduceRestrictive(result, c.deduceFirstControlInSuit(bk));
                             break;
                     }
@@ -423,13 +423,13 @@ namespace ZentaRa.Bidding.DecisionBid
                 {
                     switch (type)
                     {
-                        case KNOWLEDGETYPE.DEDUCE_STOPPER_IN_SUIT:
+                        case KNOWLEDGETYPE.StopperSuit:
                             result = reduceNonRestrictive(result, c.deduceStopperInSuit(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_CONTROL_IN_SUIT:
+                        case KNOWLEDGETYPE.ControlSuit:
                             result = reduceNonRestrictive(result, c.deduceControlInSuit(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_FIRST_CONTROL_IN_SUIT:
+                        case KNOWLEDGETYPE.FirstControlSuit:
                             result = reduceNonRestrictive(result, c.deduceFirstControlInSuit(bk));
                             break;
                     }
@@ -466,10 +466,10 @@ namespace ZentaRa.Bidding.DecisionBid
                     }
                     switch (type)
                     {
-                        case KNOWLEDGETYPE.DEDUCE_ACES_BLACKWOOD:
+                        case KNOWLEDGETYPE.AcesBlackwood:
                             result = reduceRestrictive(result, c.deduceAcesBlackwood(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_KINGS_BLACKWOOD:
+                        case KNOWLEDGETYPE.KingsBlackwood:
                             result = reduceRestrictive(result, c.deduceKingsBlackwood(bk));
                             break;
 
@@ -483,10 +483,10 @@ namespace ZentaRa.Bidding.DecisionBid
                 {
                     switch (type)
                     {
-                        case KNOWLEDGETYPE.DEDUCE_ACES_BLACKWOOD:
+                        case KNOWLEDGETYPE.AcesBlackwood:
                             result = reduceNonRestrictive(result, c.deduceAcesBlackwood(bk));
                             break;
-                        case KNOWLEDGETYPE.DEDUCE_KINGS_BLACKWOOD:
+                        case KNOWLEDGETYPE.KingsBlackwood:
                             result = reduceNonRestrictive(result, c.deduceKingsBlackwood(bk));
                             break;
                     }
@@ -602,25 +602,25 @@ namespace ZentaRa.Bidding.DecisionBid
 
         private KnowStatus reduceRestrictive(KnowStatus a, KnowStatus b)
         {
-            if (a == KnowStatus.UNKNOWN)
+            if (a == KnowStatus.unknown)
             {
                 return b;
             }
-            if (b == KnowStatus.UNKNOWN)
+            if (b == KnowStatus.unknown)
             {
                 return a;
             }
-            if (a == KnowStatus.EMPTY)
+            if (a == KnowStatus.firstcase)
             {
                 return b;
             }
-            if (b == KnowStatus.EMPTY)
+            if (b == KnowStatus.firstcase)
             {
                 return a;
             }
             if (a != b)
             {
-                a = KnowStatus.EMPTY;
+                a = KnowStatus.firstcase;
             }
             return a;
         }
@@ -628,17 +628,17 @@ namespace ZentaRa.Bidding.DecisionBid
         private KnowStatus reduceNonRestrictive(KnowStatus a, KnowStatus b)
         {
             //comprobaremos que no tenga pasarlos a null...
-            if (a == KnowStatus.UNKNOWN)
+            if (a == KnowStatus.unknown)
             {
                 return b;
             }
-            if (b == KnowStatus.UNKNOWN)
+            if (b == KnowStatus.unknown)
             {
                 return a;
             }
-            if (a == KnowStatus.EMPTY || b == KnowStatus.EMPTY)
+            if (a == KnowStatus.firstcase || b == KnowStatus.firstcase)
             {
-                return KnowStatus.EMPTY;
+                return KnowStatus.firstcase;
             }
             if (b == a)
             {
@@ -646,7 +646,7 @@ namespace ZentaRa.Bidding.DecisionBid
             }
             if (a != b)
             {
-                return KnowStatus.EMPTY;
+                return KnowStatus.firstcase;
             }
 
             return a;
@@ -668,17 +668,17 @@ namespace ZentaRa.Bidding.DecisionBid
             }
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                if (a[s] == KnowStatus.EMPTY)
+                if (a[s] == KnowStatus.firstcase)
                 {
                     a[s] = b[s];
                 }
-                else if (b[s] == KnowStatus.EMPTY)
+                else if (b[s] == KnowStatus.firstcase)
                 {
                     b[s] = a[s];
                 }
                 else if (a[s] != b[s])
                 {
-                    a[s] = KnowStatus.EMPTY;
+                    a[s] = KnowStatus.firstcase;
                 }
             }
             return a;
@@ -703,7 +703,7 @@ namespace ZentaRa.Bidding.DecisionBid
             {
                 if (a[s] != b[s])
                 {
-                    a[s] = KnowStatus.EMPTY;
+                    a[s] = KnowStatus.firstcase;
                 }
             }
             return a;
@@ -711,25 +711,25 @@ namespace ZentaRa.Bidding.DecisionBid
 
         private BidSuitKnow reduceRestrictive(BidSuitKnow a, BidSuitKnow b)
         {
-            if (a == BidSuitKnow.EMPTY)
+            if (a == BidSuitKnow.firstcase)
             {
                 return b;
             }
-            if (b == BidSuitKnow.EMPTY)
+            if (b == BidSuitKnow.firstcase)
             {
                 return a;
             }
-            if (a == BidSuitKnow.NONE)
+            if (a == BidSuitKnow.unknown)
             {
                 return b;
             }
-            if (b == BidSuitKnow.NONE)
+            if (b == BidSuitKnow.unknown)
             {
                 return a;
             }
             if (a != b)
             {
-                a = BidSuitKnow.NONE;
+                a = BidSuitKnow.unknown;
             }
             return a;
         }
@@ -737,17 +737,17 @@ namespace ZentaRa.Bidding.DecisionBid
         private BidSuitKnow reduceNonRestrictive(BidSuitKnow a, BidSuitKnow b)
         {
             //comprobaremos que no tenga pasarlos a null...
-            if (a == BidSuitKnow.EMPTY)
+            if (a == BidSuitKnow.firstcase)
             {
                 return b;
             }
-            if (b == BidSuitKnow.EMPTY)
+            if (b == BidSuitKnow.firstcase)
             {
                 return a;
             }
-            if (a == BidSuitKnow.NONE || b == BidSuitKnow.NONE)
+            if (a == BidSuitKnow.unknown || b == BidSuitKnow.unknown)
             {
-                return BidSuitKnow.NONE;
+                return BidSuitKnow.unknown;
             }
             if (b == a)
             {
@@ -755,7 +755,7 @@ namespace ZentaRa.Bidding.DecisionBid
             }
             if (a != b)
             {
-                return BidSuitKnow.NONE;
+                return BidSuitKnow.unknown;
             }
 
             return a;
@@ -892,102 +892,102 @@ namespace ZentaRa.Bidding.DecisionBid
         // Gets the set of knowledge from commands.
         public Range deduceHonorPoints(BidKnowledge bk)
         {
-            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.DEDUCE_HONOR_POINTS);
+            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.HonorPoints);
         }
 
         public Range deduceHonorPointsPair(BidKnowledge bk)
         {
-            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.DEDUCE_HONOR_POINTS_PAIR);
+            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.HonorPointsPair);
         }
 
         public KnowStatus deduceIsVoid(BidKnowledge bk)
         {
-            return this.reduceEvaluatorKnowStatus(bk, KNOWLEDGETYPE.DEDUCE_IS_VOID);
+            return this.reduceEvaluatorKnowStatus(bk, KNOWLEDGETYPE.IsVoid);
         }
 
         public KnowStatus deduceIsSingleton(BidKnowledge bk)
         {
-            return this.reduceEvaluatorKnowStatus(bk, KNOWLEDGETYPE.DEDUCE_IS_SINGLETON);
+            return this.reduceEvaluatorKnowStatus(bk, KNOWLEDGETYPE.IsSingleton);
         }
 
         public Range deduceDistributionPoints(BidKnowledge bk)
         {
-            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.DEDUCE_DISTRIBUTION_POINTS);
+            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.DistributionPoints);
         }
 
         public Range deduceTotalPoints(BidKnowledge bk)
         {
-            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.DEDUCE_TOTAL_POINTS);
+            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.TotalPoints);
         }
 
         public Range deduceHdpPair(BidKnowledge bk)
         {
-            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.DEDUCE_HDP_PAIR);
+            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.HDPPair);
         }
 
         public Dictionary<Suit, Range> deduceNumSuitCards(BidKnowledge bk)
         {
-            return this.reduceEvaluatorSuits(bk, KNOWLEDGETYPE.DEDUCE_NUMBER_OF_SUIT_CARDS);
+            return this.reduceEvaluatorSuits(bk, KNOWLEDGETYPE.NumSuitCards);
         }
 
         public Range deduceLongSuitNumCards(BidKnowledge bk)
         {
-            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.DEDUCE_LONGEST_SUIT);
+            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.LongSuitNumCards);
         }
 
         public Dictionary<Suit, Range> deduceNumSuitCardsPair(BidKnowledge bk)
         {
-            return this.reduceEvaluatorSuits(bk, KNOWLEDGETYPE.DEDUCE_NUMBER_OF_SUIT_CARDS_PAIR);
+            return this.reduceEvaluatorSuits(bk, KNOWLEDGETYPE.NumSuitCardsPair);
         }
 
         public BidSuitKnow deduceLongSuit(BidKnowledge bk)
         {
-            return this.reduceEvaluatorBidSuit(bk, KNOWLEDGETYPE.DEDUCE_MAX_SUIT);
+            return this.reduceEvaluatorBidSuit(bk, KNOWLEDGETYPE.LongSuit);
         }
 
         public Range deduceNumAces(BidKnowledge bk)
         {
-            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.DEDUCE_ACES);
+            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.NumAces);
         }
 
         public Range deduceNumKings(BidKnowledge bk)
         {
-            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.DEDUCE_KINGS);
+            return this.reduceEvaluatorRange(bk, KNOWLEDGETYPE.NumKings);
         }
 
         public List<Card> deduceHasCards(BidKnowledge bk)
         {
-            return this.reduceEvaluatorCards(bk, KNOWLEDGETYPE.DEDUCE_HAS_CARDS);
+            return this.reduceEvaluatorCards(bk, KNOWLEDGETYPE.HasCards);
         }
 
         public List<Card> deduceNotHasCards(BidKnowledge bk)
         {
-            return this.reduceEvaluatorCards(bk, KNOWLEDGETYPE.DEDUCE_NOT_HAS_CARDS);
+            return this.reduceEvaluatorCards(bk, KNOWLEDGETYPE.NotHasCards);
         }
 
         public Dictionary<Suit, KnowStatus> deduceStopperInSuit(BidKnowledge bk)
         {
-            return this.reduceEvaluatorSuitKnowStatus(bk, KNOWLEDGETYPE.DEDUCE_STOPPER_IN_SUIT);
+            return this.reduceEvaluatorSuitKnowStatus(bk, KNOWLEDGETYPE.StopperSuit);
         }
 
         public Dictionary<Suit, KnowStatus> deduceControlInSuit(BidKnowledge bk)
         {
-            return this.reduceEvaluatorSuitKnowStatus(bk, KNOWLEDGETYPE.DEDUCE_CONTROL_IN_SUIT);
+            return this.reduceEvaluatorSuitKnowStatus(bk, KNOWLEDGETYPE.ControlSuit);
         }
 
         public Dictionary<Suit, KnowStatus> deduceFirstControlInSuit(BidKnowledge bk)
         {
-            return this.reduceEvaluatorSuitKnowStatus(bk, KNOWLEDGETYPE.DEDUCE_FIRST_CONTROL_IN_SUIT);
+            return this.reduceEvaluatorSuitKnowStatus(bk, KNOWLEDGETYPE.FirstControlSuit);
         }
 
         public List<Int32> deduceAcesBlackwood(BidKnowledge bk)
         {
-            return this.reduceEvaluatorNums(bk, KNOWLEDGETYPE.DEDUCE_ACES_BLACKWOOD);
+            return this.reduceEvaluatorNums(bk, KNOWLEDGETYPE.AcesBlackwood);
         }
 
         public List<Int32> deduceKingsBlackwood(BidKnowledge bk)
         {
-            return this.reduceEvaluatorNums(bk, KNOWLEDGETYPE.DEDUCE_KINGS_BLACKWOOD);
+            return this.reduceEvaluatorNums(bk, KNOWLEDGETYPE.KingsBlackwood);
         }
     }
 }

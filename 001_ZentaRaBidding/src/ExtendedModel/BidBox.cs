@@ -106,13 +106,13 @@ namespace ZentaRa.Bidding.ExtendedModel
             bool hasReDouble = boxcards.Exists(x=> x.getName().Equals("XX"));
             if (bk.isDoublePosition())
             {
-                if (!hasDouble) boxcards.Add(new BidCard(Special.DOUBLE));
+                if (!hasDouble) boxcards.Add(new BidCard(Special.X));
             }
             else if (hasDouble) boxcards.RemoveAt(boxcards.FindIndex(x => x.getName().Equals("X")));
             
             if (bk.isReDoublePosition())
             {
-                if (!hasReDouble) boxcards.Add(new BidCard(Special.REDOUBLE));
+                if (!hasReDouble) boxcards.Add(new BidCard(Special.XX));
             }
             else if (hasReDouble) boxcards.RemoveAt(boxcards.FindIndex(x => x.getName().Equals("XX")));
          }

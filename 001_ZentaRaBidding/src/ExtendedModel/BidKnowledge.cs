@@ -111,29 +111,29 @@ namespace ZentaRa.Bidding.ExtendedModel
         #region methodes
         private bool setVulnerability(Vulnerability v)
         {
-            if (v == Vulnerability.ALL)
+            if (v == Vulnerability.All)
             {
                 vulnerability = true;
-                VulnerabilityCompared = VulnerabilityCompared.ALL;
+                VulnerabilityCompared = VulnerabilityCompared.All;
                 return true;
             }
             else
             {
                 if (v == Vulnerability.NS)
                 {
-                    // Only the side named by the vulnerability is vulnerable; for any other seat
-                    // vulnerability keeps its previous value.
-                    if ((position == Position.OESTE) || (position == Position.SUR))
+                    // Only the side named by the vulnerability is vulnerable; the other side sees
+                    // They.
+                    if ((position == Position.N) || (position == Position.S))
                     {
                         vulnerability = true;
 
-                        if (v == Vulnerability.ALL)
+                        if (v == Vulnerability.All)
                         {
-                            VulnerabilityCompared = VulnerabilityCompared.ALL;
+                            VulnerabilityCompared = VulnerabilityCompared.All;
                         }
                         else
                         {
-                            VulnerabilityCompared = VulnerabilityCompared.US;
+                            VulnerabilityCompared = VulnerabilityCompared.We;
                         }
 
                         return true;
@@ -141,19 +141,19 @@ namespace ZentaRa.Bidding.ExtendedModel
                 }
                 else
                 {
-                    if (v == Vulnerability.EO)
+                    if (v == Vulnerability.EW)
                     {
-                        if ((position == Position.ESTE) || (position == Position.NORTE))
+                        if ((position == Position.E) || (position == Position.W))
                         {
                             vulnerability = true;
 
-                            if (v == Vulnerability.ALL)
+                            if (v == Vulnerability.All)
                             {
-                                VulnerabilityCompared = VulnerabilityCompared.ALL;
+                                VulnerabilityCompared = VulnerabilityCompared.All;
                             }
                             else
                             {
-                                VulnerabilityCompared = VulnerabilityCompared.US;
+                                VulnerabilityCompared = VulnerabilityCompared.We;
                             }
 
                             return true;
@@ -162,16 +162,17 @@ namespace ZentaRa.Bidding.ExtendedModel
                     }
                     else
                     {
-                        if (v == Vulnerability.NONE)
+                        if (v == Vulnerability.None)
                         {
                             vulnerability = false;
-                            VulnerabilityCompared = VulnerabilityCompared.THEM;
+                            VulnerabilityCompared = VulnerabilityCompared.none;
                             return false;
                         }
                     }
                 }
 
             }
+            VulnerabilityCompared = VulnerabilityCompared.They;
             return false;
         }
 
@@ -257,71 +258,71 @@ namespace ZentaRa.Bidding.ExtendedModel
             // The first match wins, so pattern checks that overlap must keep this order.
             if (isBalanced_4())
             {
-                handDistributionPrecised = HandDistributionPrecised.BALANCED_4;
+                handDistributionPrecised = HandDistributionPrecised.Balanced_4;
             }
             else
             {
                 if (isBalanced_5())
                 {
-                    handDistributionPrecised = HandDistributionPrecised.BALANCED_5;
+                    handDistributionPrecised = HandDistributionPrecised.Balanced_5;
                 }
                 else
                 {
                     if (isMonocolor_6())
                     {
-                        handDistributionPrecised = HandDistributionPrecised.MONOCOLOR_6;
+                        handDistributionPrecised = HandDistributionPrecised.Monocolor_6;
                     }
                     else
                     {
                         if (isMonocolor_7())
                         {
-                            handDistributionPrecised = HandDistributionPrecised.MONOCOLOR_7;
+                            handDistributionPrecised = HandDistributionPrecised.Monocolor_7;
                         }
                         else
                         {
                             if (isMonocolor_8())
                             {
-                                handDistributionPrecised = HandDistributionPrecised.MONOCOLOR_8;
+                                handDistributionPrecised = HandDistributionPrecised.Monocolor_8;
                             }
                             else
                             {
                                 if (isBicolor_74())
                                 {
-                                    handDistributionPrecised = HandDistributionPrecised.BICOLOR_7_4;
+                                    handDistributionPrecised = HandDistributionPrecised.Bicolor_74;
                                 }
                                 else
                                 {
                                     if (isBicolor_9())
                                     {
-                                        handDistributionPrecised = HandDistributionPrecised.BICOLOR_9;
+                                        handDistributionPrecised = HandDistributionPrecised.Bicolor_9;
                                     }
                                     else
                                     {
                                         if (isBicolor_10())
                                         {
-                                            handDistributionPrecised = HandDistributionPrecised.BICOLOR_10;
+                                            handDistributionPrecised = HandDistributionPrecised.Bicolor_10;
                                         }
                                         else
                                         {
                                             if (isBicolor_11())
                                             {
-                                                handDistributionPrecised = HandDistributionPrecised.BICOLOR_11;
+                                                handDistributionPrecised = HandDistributionPrecised.Bicolor_11;
                                             }
                                             else
                                             {
                                                 if (isTricolor_4())
                                                 {
-                                                    handDistributionPrecised = HandDistributionPrecised.TRICOLOR_4;
+                                                    handDistributionPrecised = HandDistributionPrecised.Tricolor_4;
                                                 }
                                                 else
                                                 {
                                                     if (isTricolor_5())
                                                     {
-                                                        handDistributionPrecised = HandDistributionPrecised.TRICOLOR_5;
+                                                        handDistributionPrecised = HandDistributionPrecised.Tricolor_5;
                                                     }
                                                     else
                                                     {
-                                                        handDistributionPrecised = HandDistributionPrecised.OTHER;
+                                                        handDistributionPrecised = HandDistributionPrecised.unknown;
                                                     }
                                                 }
                                             }
@@ -375,7 +376,7 @@ namespace ZentaRa.Bidding.ExtendedModel
 
         private bool isMonocolor_8()
         {
-            List<Suit> suits = new List<Suit> { Suit.SPADE, Suit.HEART, Suit.DIAMOND, Suit.CLUB };
+            List<Suit> suits = new List<Suit> { Suit.S, Suit.H, Suit.D, Suit.C };
             List<Suit> suitsLongs = getLongSuits(suits);
             if (!(numSuitCards[suitsLongs.First()] >= 8))
             {
@@ -396,7 +397,7 @@ namespace ZentaRa.Bidding.ExtendedModel
 
         private bool isBicolor_9()
         {
-            List<Suit> suits = new List<Suit> { Suit.SPADE, Suit.HEART, Suit.DIAMOND, Suit.CLUB };
+            List<Suit> suits = new List<Suit> { Suit.S, Suit.H, Suit.D, Suit.C };
             List<Suit> suitsLongs = getLongSuits(suits);
             // The longest suit must be exactly five and the next exactly four, so only 5-4-x-x
             // shapes with no second four-card side suit pass.
@@ -423,7 +424,7 @@ namespace ZentaRa.Bidding.ExtendedModel
 
         private bool isBicolor_10()
         {
-            List<Suit> suits = new List<Suit> { Suit.SPADE, Suit.HEART, Suit.DIAMOND, Suit.CLUB };
+            List<Suit> suits = new List<Suit> { Suit.S, Suit.H, Suit.D, Suit.C };
             List<Suit> suitsLongs = getLongSuits(suits);
             int numSuitLong1 = 0;
             if (!(numSuitCards[suitsLongs.First()] >= 4))
@@ -445,7 +446,7 @@ namespace ZentaRa.Bidding.ExtendedModel
 
         private bool isBicolor_11()
         {
-            List<Suit> suits = new List<Suit> { Suit.SPADE, Suit.HEART, Suit.DIAMOND, Suit.CLUB };
+            List<Suit> suits = new List<Suit> { Suit.S, Suit.H, Suit.D, Suit.C };
             List<Suit> suitsLongs = getLongSuits(suits);
             int numSuitLong1 = 0;
             if (!(numSuitCards[suitsLongs.First()] >= 6))
@@ -473,7 +474,7 @@ namespace ZentaRa.Bidding.ExtendedModel
 
         private bool isBicolor_74()
         {
-            List<Suit> suits = new List<Suit> { Suit.SPADE, Suit.HEART, Suit.DIAMOND, Suit.CLUB };
+            List<Suit> suits = new List<Suit> { Suit.S, Suit.H, Suit.D, Suit.C };
             List<Suit> suitsLongs = getLongSuits(suits);
             if (!(numSuitCards[suitsLongs.First()] >= 7))
             {
@@ -555,7 +556,7 @@ namespace ZentaRa.Bidding.ExtendedModel
         //cardsTwoLongsSuits
         private int calculateCardsTwoLongsSuits()
         {
-            List<Suit> lsuits = new List<Suit> { Suit.SPADE, Suit.HEART, Suit.DIAMOND, Suit.CLUB };
+            List<Suit> lsuits = new List<Suit> { Suit.S, Suit.H, Suit.D, Suit.C };
             lsuits.Remove(OwnLongSuit);
             // The long suit is removed first, so this adds the longest of the remaining three
             // suits.
@@ -599,13 +600,13 @@ namespace ZentaRa.Bidding.ExtendedModel
 
         private void updateBiddingMode()
         {
-            if (Position == Position.SUR)
+            if (Position == Position.S)
             {
                 if (getOpenBidCard() != null)
                 {
                     calculateOwnHonorPoints();
                     switch (BidSystemPreferences.Instance.
-                        getPreference(Preferences.EventualOpenRaise).Active)
+                        getPreference(Preferences.P1LOB).Active)
                     {
                         case 0:
                             {
@@ -726,7 +727,7 @@ namespace ZentaRa.Bidding.ExtendedModel
         //ownLongSuit
         private Suit calculateOwnLongSuit()
         {
-            List<Suit> lsuits = new List<Suit> { Suit.SPADE, Suit.HEART, Suit.DIAMOND, Suit.CLUB };
+            List<Suit> lsuits = new List<Suit> { Suit.S, Suit.H, Suit.D, Suit.C };
             return ownLongSuit = getLongHighSuit(lsuits);
         }
 
@@ -746,19 +747,19 @@ namespace ZentaRa.Bidding.ExtendedModel
             // The broad class is checked in this order: balanced, tricolor, monocolor, bicolor. A
             // shape none of them matches leaves handDistribution at its previous value.
             if (isBalanced(distributionHand))
-                handDistribution = HandDistribution.BALANCED;
+                handDistribution = HandDistribution.Balanced;
             else
             {
                 if (isTricolor(distributionHand))
-                    handDistribution = HandDistribution.TRICOLOR;
+                    handDistribution = HandDistribution.Tricolor;
                 else
                 {
                     if (isMonocolor(distributionHand))
-                        handDistribution = HandDistribution.MONOCOLOR;
+                        handDistribution = HandDistribution.Monocolor;
                     else
                     {
                         if (isBicolor(distributionHand))
-                          handDistribution = HandDistribution.BICOLOR;
+                          handDistribution = HandDistribution.Bicolor;
                     }
                 }
             }
@@ -857,9 +858,9 @@ namespace ZentaRa.Bidding.ExtendedModel
             for (int i = 0; i < Constants.NUM_OF_SUITS; i++)
             {
                 if (hasControl((Suit)i))
-                    controlSuit[i] = KnowStatus.YES;
+                    controlSuit[i] = KnowStatus.yes;
                 else
-                    controlSuit[i] = KnowStatus.NO;
+                    controlSuit[i] = KnowStatus.no;
             }
         }
 
@@ -890,9 +891,9 @@ namespace ZentaRa.Bidding.ExtendedModel
             for (int i = 0; i < Constants.NUM_OF_SUITS; i++)
             {
                 if (hasStopper((Suit)i))
-                    stopperSuit[i] = KnowStatus.YES;
+                    stopperSuit[i] = KnowStatus.yes;
                 else
-                    stopperSuit[i] = KnowStatus.NO;
+                    stopperSuit[i] = KnowStatus.no;
             }
         }
 
@@ -926,9 +927,9 @@ namespace ZentaRa.Bidding.ExtendedModel
             for (int i = 0; i < Constants.NUM_OF_SUITS; i++)
             {
                 if (hasFirstControl((Suit)i))
-                    firstControlSuit[i] = KnowStatus.YES;
+                    firstControlSuit[i] = KnowStatus.yes;
                 else
-                    firstControlSuit[i] = KnowStatus.NO;
+                    firstControlSuit[i] = KnowStatus.no;
             }
         }
 
@@ -956,7 +957,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             pairNumAces = new Range(Constants.MIN_PAIR_NUM_ACES, Constants.MAX_PAIR_NUM_ACES);
             //hpPromised
             hpPromised = new Range(0, 37);
-            fittedSuit = BidSuit.PASS;
+            fittedSuit = BidSuit.NT;
             fittedSuits = new List<Suit>();
             allBidCardsMe = new List<BidCard>();
             allBidCardsPartner = new List<BidCard>();
@@ -1015,7 +1016,7 @@ namespace ZentaRa.Bidding.ExtendedModel
         public void updateDynamicKnowledgeAfterKAP(KAPManager kap)
         {
             KnowledgeAboutPlayer kappartner = kap.getKAP(position,
-                                                         RelativePosition.PARTNER);
+                                                         RelativePosition.Partner);
             // The team, fit and hdp steps depend on each other in sequence. updateFittedSuits
             // reads the numSuitCardsTeam updated just above, and updateHDP reads the fit results.
             updateHpPromised();
@@ -1062,7 +1063,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             {
                 if (Utils.relativePosition(
                     positionOrder, (i % Constants.NUM_OF_PLAYERS))
-                    == RelativePosition.ME)
+                    == RelativePosition.Me)
                 {
                     lastBidCardMe = allPlayedBidCards.ElementAt(i);
                     return lastBidCardMe;
@@ -1079,7 +1080,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             {
                 if (Utils.relativePosition(
                     positionOrder, (i % Constants.NUM_OF_PLAYERS))
-                    == RelativePosition.ME)
+                    == RelativePosition.Me)
                 {
                     // These lists are appended to without being cleared, so each call adds the
                     // whole auction again and entries repeat across turns.
@@ -1098,7 +1099,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             {
                 if (Utils.relativePosition(
                     positionOrder, (i % Constants.NUM_OF_PLAYERS))
-                    == RelativePosition.PARTNER)
+                    == RelativePosition.Partner)
                 {
                     allBidCardsPartner.Add(allPlayedBidCards.ElementAt(i));
 
@@ -1115,7 +1116,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             {
                 if (Utils.relativePosition(
                     positionOrder, (i % Constants.NUM_OF_PLAYERS))
-                    == RelativePosition.PARTNER
+                    == RelativePosition.Partner
                     && !(allPlayedBidCards.ElementAt(i)).IsSpecialPASS)
                 {
                     firstBidCardPartner = allPlayedBidCards.ElementAt(i);
@@ -1133,7 +1134,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             {
                 if (Utils.relativePosition(
                     positionOrder, (i % Constants.NUM_OF_PLAYERS))
-                    == RelativePosition.PARTNER)
+                    == RelativePosition.Partner)
                 {
                     lastBidCardPartner = allPlayedBidCards.ElementAt(i);
                     return lastBidCardPartner;
@@ -1149,7 +1150,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             {
                 if (Utils.relativePosition(
                     positionOrder, (i % Constants.NUM_OF_PLAYERS))
-                    == RelativePosition.PARTNER
+                    == RelativePosition.Partner
                     && !(allPlayedBidCards.ElementAt(i)).IsSpecial)
                 {
                     return allPlayedBidCards.ElementAt(i);
@@ -1168,9 +1169,9 @@ namespace ZentaRa.Bidding.ExtendedModel
                 // NUM_OF_PLAYERS. Which seat an index maps to therefore depends on how
                 // Utils.relativePosition handles values above the seat count.
                 if (Utils.relativePosition(
-                    positionOrder, i) == RelativePosition.RIGHT_OPONENT
+                    positionOrder, i) == RelativePosition.Rigth
                     || Utils.relativePosition(
-                    positionOrder, i) == RelativePosition.LEFT_OPONENT)
+                    positionOrder, i) == RelativePosition.Left)
                 {
                     lastBidCardOponent = allPlayedBidCards.ElementAt(i);
                     return lastBidCardOponent;
@@ -1217,13 +1218,13 @@ namespace ZentaRa.Bidding.ExtendedModel
             // opener.
             if (getOpenBidCard() == null)
             {
-                rolePlayer = RolePlayer.OPENER;
+                rolePlayer = RolePlayer.Opener;
             }
             else
             {
                 // The role is fixed only once, on the first turn that sees an opening bid. After
                 // it leaves OPENER it is never recalculated.
-                if (rolePlayer == RolePlayer.OPENER)
+                if (rolePlayer == RolePlayer.Opener)
                 {
                     int openBidCardPosition = allPlayedBidCards.
                         FindIndex(x => x.Equals(getOpenBidCard()));
@@ -1250,7 +1251,7 @@ namespace ZentaRa.Bidding.ExtendedModel
         public int minPromisedSuitOpponent(Suit suit,
             RelativePosition position)
         {
-            int pos = (position == RelativePosition.RIGHT_OPONENT) ? 0 : 1;
+            int pos = (position == RelativePosition.Rigth) ? 0 : 1;
             int s = (int)suit;
             return publicNumSuitCardsOponent[pos, s];
         }
@@ -1266,7 +1267,7 @@ namespace ZentaRa.Bidding.ExtendedModel
         private int updateHDP()
         {
             int dp = 0;
-            if (fittedSuitPrivate != BidSuit.PASS)
+            if (fittedSuitPrivate != BidSuit.NT)
             {
                 // With a private fit, the extra points are the combined length of my real cards
                 // and partner's public cards above the fit threshold. If the threshold is 8,
@@ -1313,14 +1314,14 @@ namespace ZentaRa.Bidding.ExtendedModel
             for (int i = 0; i < Constants.NUM_OF_SUITS; i++)
             {
                 if (hasStopper((Suit)i))
-                    stopperSuitTeam[i] = KnowStatus.YES;
+                    stopperSuitTeam[i] = KnowStatus.yes;
                 else
-                    stopperSuitTeam[i] = KnowStatus.NO;
+                    stopperSuitTeam[i] = KnowStatus.no;
 
                 // A team stopper exists if either hand has one. Partner's YES overrides our NO,
                 // but never the reverse.
-                stopperSuitTeam[i] = (kappartner.StopperSuit[(Suit)i] == KnowStatus.YES) ? 
-                    KnowStatus.YES : stopperSuitTeam[i];
+                stopperSuitTeam[i] = (kappartner.StopperSuit[(Suit)i] == KnowStatus.yes) ? 
+                    KnowStatus.yes : stopperSuitTeam[i];
             }
         }
 
@@ -1449,23 +1450,23 @@ namespace ZentaRa.Bidding.ExtendedModel
 
 
                     numFittedSuits++;
-                    if (i == (int)Suit.SPADE || i == (int)Suit.HEART)
+                    if (i == (int)Suit.S || i == (int)Suit.H)
                     {
                         majors = true;
                     }
                     // oneMajor is set only when hearts is reached after spades or hearts already
                     // counted, which in SPADE-to-CLUB order means at least one major fitted. The
                     // CLUB case sets it when only minors are fitted.
-                    if (i == (int)Suit.HEART && majors)
+                    if (i == (int)Suit.H && majors)
                     {
                         oneMajor = true;
                     }
-                    if (i == (int)Suit.DIAMOND || i == (int)Suit.CLUB)
+                    if (i == (int)Suit.D || i == (int)Suit.C)
                     {
                         minor = true;
                     }
 
-                    if (i == (int)Suit.CLUB && minor && !majors)
+                    if (i == (int)Suit.C && minor && !majors)
                     {
                         oneMajor = true;
                     }
@@ -1474,7 +1475,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             //try no trump 
             if (numFittedSuits == 0)
             {
-                fitted = BidSuit.PASS;
+                fitted = BidSuit.NT;
                 return saveFittedSuit(publicNumSuitCards_same, fitted, saveCalculated);
             }
             //if only one suit then it is the fitted suit
@@ -1509,32 +1510,32 @@ namespace ZentaRa.Bidding.ExtendedModel
                 // Tie-breaks run in this order: longer combined length, then the more even split
                 // between the two hands, then the earlier round modulo 4. Each step first compares
                 // the majors and then the minors.
-                if ((publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.SPADE] +
-                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.SPADE]) !=
-                    (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.HEART] +
-                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.HEART]))
+                if ((publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.S] +
+                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.S]) !=
+                    (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.H] +
+                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.H]))
                 {
                     fitted =
-                        ((publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.SPADE] +
-                        publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.SPADE]) >
-                        (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.HEART] +
-                        publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.HEART])) ?
-                        BidSuit.SPADE : BidSuit.HEART;
+                        ((publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.S] +
+                        publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.S]) >
+                        (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.H] +
+                        publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.H])) ?
+                        BidSuit.S : BidSuit.H;
                     return saveFittedSuit(publicNumSuitCards_same, fitted, saveCalculated);
                 }
                 else
                 {
-                    if (minor && (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.DIAMOND] +
-                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.DIAMOND]) !=
-                    (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.CLUB] +
-                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.CLUB]))
+                    if (minor && (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.D] +
+                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.D]) !=
+                    (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.C] +
+                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.C]))
                     {
                         fitted =
-                            ((publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.DIAMOND] +
-                            publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.DIAMOND]) >
-                            (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.CLUB] +
-                            publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.CLUB])) ?
-                            BidSuit.DIAMOND : BidSuit.CLUB;
+                            ((publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.D] +
+                            publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.D]) >
+                            (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.C] +
+                            publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.C])) ?
+                            BidSuit.D : BidSuit.C;
                         return saveFittedSuit(publicNumSuitCards_same, fitted, saveCalculated);
                     }
                 }
@@ -1542,32 +1543,32 @@ namespace ZentaRa.Bidding.ExtendedModel
             }
             if (majors)
             {
-                if (Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.SPADE] -
-                             publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.SPADE]) !=
-                    Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.HEART] -
-                             publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.HEART]))
+                if (Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.S] -
+                             publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.S]) !=
+                    Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.H] -
+                             publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.H]))
                 {
                     fitted =
-                        (Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.SPADE] -
-                                 publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.SPADE]) <
-                        Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.HEART] -
-                                 publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.HEART]))
-                        ? BidSuit.SPADE : BidSuit.HEART;
+                        (Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.S] -
+                                 publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.S]) <
+                        Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.H] -
+                                 publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.H]))
+                        ? BidSuit.S : BidSuit.H;
                     return saveFittedSuit(publicNumSuitCards_same, fitted, saveCalculated);
                 }
                 else
                 {
-                    if (minor && (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.DIAMOND] -
-                                 publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.DIAMOND]) !=
-                    (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.CLUB] -
-                             publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.CLUB]))
+                    if (minor && (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.D] -
+                                 publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.D]) !=
+                    (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.C] -
+                             publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.C]))
                     {
                         fitted =
-                            (Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.DIAMOND] -
-                                     publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.DIAMOND]) <
-                            Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.CLUB] -
-                                     publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.CLUB]))
-                            ? BidSuit.DIAMOND : BidSuit.CLUB;
+                            (Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.D] -
+                                     publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.D]) <
+                            Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.C] -
+                                     publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.C]))
+                            ? BidSuit.D : BidSuit.C;
                         return saveFittedSuit(publicNumSuitCards_same, fitted, saveCalculated);
                     }
                 }
@@ -1575,24 +1576,24 @@ namespace ZentaRa.Bidding.ExtendedModel
             }
             if (majors)
             {
-                if ((publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.SPADE] % 4) !=
-                    (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.HEART] % 4))
+                if ((publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.S] % 4) !=
+                    (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.H] % 4))
                 {
                     fitted =
-                        (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.SPADE] % 4 <
-                        publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.HEART] % 4)
-                        ? BidSuit.SPADE : BidSuit.HEART;
+                        (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.S] % 4 <
+                        publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.H] % 4)
+                        ? BidSuit.S : BidSuit.H;
                     return saveFittedSuit(publicNumSuitCards_same, fitted, saveCalculated);
                 }
                 else
                 {
-                    if (minor && (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.DIAMOND] % 4) !=
-                    (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.CLUB] % 4))
+                    if (minor && (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.D] % 4) !=
+                    (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.C] % 4))
                     {
                         fitted =
-                            (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.DIAMOND] % 4 <
-                            publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.CLUB] % 4)
-                             ? BidSuit.DIAMOND : BidSuit.CLUB;
+                            (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.D] % 4 <
+                            publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.C] % 4)
+                             ? BidSuit.D : BidSuit.C;
                         return saveFittedSuit(publicNumSuitCards_same, fitted, saveCalculated);
                     }
                 }
@@ -1602,12 +1603,12 @@ namespace ZentaRa.Bidding.ExtendedModel
             // when no major is fitted.
             if (majors)
             {
-                fitted = BidSuit.SPADE;
+                fitted = BidSuit.S;
                 return saveFittedSuit(publicNumSuitCards_same, fitted, saveCalculated);
             }
             if (minor)
             {
-                fitted = BidSuit.DIAMOND;
+                fitted = BidSuit.D;
                 return saveFittedSuit(publicNumSuitCards_same, fitted, saveCalculated);
             }
             return fitted;
@@ -1649,20 +1650,20 @@ namespace ZentaRa.Bidding.ExtendedModel
 
 
                     numFittedSuits++;
-                    if (i == (int)Suit.SPADE || i == (int)Suit.HEART)
+                    if (i == (int)Suit.S || i == (int)Suit.H)
                     {
                         majors = true;
                     }
-                    if (i == (int)Suit.HEART && majors)
+                    if (i == (int)Suit.H && majors)
                     {
                         oneMajor = true;
                     }
-                    if (i == (int)Suit.DIAMOND || i == (int)Suit.CLUB)
+                    if (i == (int)Suit.D || i == (int)Suit.C)
                     {
                         minor = true;
                     }
 
-                    if (i == (int)Suit.CLUB && minor && !majors)
+                    if (i == (int)Suit.C && minor && !majors)
                     {
                         oneMajor = true;
                     }
@@ -1671,7 +1672,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             //try no trump 
             if (numFittedSuits == 0)
             {
-                fitted = BidSuit.PASS;
+                fitted = BidSuit.NT;
                 return fitted;
             }
             //if only one suit then it is the fitted suit
@@ -1703,32 +1704,32 @@ namespace ZentaRa.Bidding.ExtendedModel
             //the fitted suit is the longer suit between the mayors
             if (majors)
             {
-                if ((publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.SPADE] +
-                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.SPADE]) !=
-                    (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.HEART] +
-                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.HEART]))
+                if ((publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.S] +
+                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.S]) !=
+                    (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.H] +
+                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.H]))
                 {
                     fitted =
-                        ((publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.SPADE] +
-                        publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.SPADE]) >
-                        (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.HEART] +
-                        publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.HEART])) ?
-                        BidSuit.SPADE : BidSuit.HEART;
+                        ((publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.S] +
+                        publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.S]) >
+                        (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.H] +
+                        publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.H])) ?
+                        BidSuit.S : BidSuit.H;
                     return fitted;
                 }
                 else
                 {
-                    if (minor && (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.DIAMOND] +
-                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.DIAMOND]) !=
-                    (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.CLUB] +
-                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.CLUB]))
+                    if (minor && (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.D] +
+                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.D]) !=
+                    (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.C] +
+                    publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.C]))
                     {
                         fitted =
-                            ((publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.DIAMOND] +
-                            publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.DIAMOND]) >
-                            (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.CLUB] +
-                            publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.CLUB])) ?
-                            BidSuit.DIAMOND : BidSuit.CLUB;
+                            ((publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.D] +
+                            publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.D]) >
+                            (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.C] +
+                            publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.C])) ?
+                            BidSuit.D : BidSuit.C;
                         return fitted;
                     }
                 }
@@ -1736,32 +1737,32 @@ namespace ZentaRa.Bidding.ExtendedModel
             }
             if (majors)
             {
-                if (Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.SPADE] -
-                             publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.SPADE]) !=
-                    Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.HEART] -
-                             publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.HEART]))
+                if (Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.S] -
+                             publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.S]) !=
+                    Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.H] -
+                             publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.H]))
                 {
                     fitted =
-                        (Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.SPADE] -
-                                 publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.SPADE]) <
-                        Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.HEART] -
-                                 publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.HEART]))
-                        ? BidSuit.SPADE : BidSuit.HEART;
+                        (Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.S] -
+                                 publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.S]) <
+                        Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.H] -
+                                 publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.H]))
+                        ? BidSuit.S : BidSuit.H;
                     return fitted;
                 }
                 else
                 {
-                    if (minor && (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.DIAMOND] -
-                                 publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.DIAMOND]) !=
-                    (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.CLUB] -
-                             publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.CLUB]))
+                    if (minor && (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.D] -
+                                 publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.D]) !=
+                    (publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.C] -
+                             publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.C]))
                     {
                         fitted =
-                            (Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.DIAMOND] -
-                                     publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.DIAMOND]) <
-                            Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.CLUB] -
-                                     publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.CLUB]))
-                            ? BidSuit.DIAMOND : BidSuit.CLUB;
+                            (Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.D] -
+                                     publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.D]) <
+                            Math.Abs(publicNumSuitCards_same[(int)PublicNumType.ME, (int)Suit.C] -
+                                     publicNumSuitCards_same[(int)PublicNumType.PARTNER, (int)Suit.C]))
+                            ? BidSuit.D : BidSuit.C;
                         return fitted;
                     }
                 }
@@ -1769,24 +1770,24 @@ namespace ZentaRa.Bidding.ExtendedModel
             }
             if (majors)
             {
-                if ((publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.SPADE] % 4) !=
-                    (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.HEART] % 4))
+                if ((publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.S] % 4) !=
+                    (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.H] % 4))
                 {
                     fitted =
-                        (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.SPADE] % 4 <
-                        publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.HEART] % 4)
-                        ? BidSuit.SPADE : BidSuit.HEART;
+                        (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.S] % 4 <
+                        publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.H] % 4)
+                        ? BidSuit.S : BidSuit.H;
                     return fitted;
                 }
                 else
                 {
-                    if (minor && (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.DIAMOND] % 4) !=
-                    (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.CLUB] % 4))
+                    if (minor && (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.D] % 4) !=
+                    (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.C] % 4))
                     {
                         fitted =
-                            (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.DIAMOND] % 4 <
-                            publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.CLUB] % 4)
-                             ? BidSuit.DIAMOND : BidSuit.CLUB;
+                            (publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.D] % 4 <
+                            publicNumSuitCards_same[(int)PublicNumType.ROUND, (int)Suit.C] % 4)
+                             ? BidSuit.D : BidSuit.C;
                         return fitted;
                     }
                 }
@@ -1794,12 +1795,12 @@ namespace ZentaRa.Bidding.ExtendedModel
             }
             if (majors)
             {
-                fitted = BidSuit.SPADE;
+                fitted = BidSuit.S;
                 return fitted;
             }
             if (minor)
             {
-                fitted = BidSuit.DIAMOND;
+                fitted = BidSuit.D;
                 return fitted;
             }
             return fitted;
@@ -1831,8 +1832,8 @@ namespace ZentaRa.Bidding.ExtendedModel
             bool oneMajor = false;
             bool minor = false;
 
-            BidCard bidCardRigthOponent = getLasBidCardOponent(RelativePosition.RIGHT_OPONENT);
-            BidCard bidCardLeftOponent = getLasBidCardOponent(RelativePosition.LEFT_OPONENT);
+            BidCard bidCardRigthOponent = getLasBidCardOponent(RelativePosition.Rigth);
+            BidCard bidCardLeftOponent = getLasBidCardOponent(RelativePosition.Left);
 
             // The right opponent's promises go into the ME row and the left opponent's into the
             // PARTNER row. The opponents' table is updated in place, with no clone.
@@ -1870,20 +1871,20 @@ namespace ZentaRa.Bidding.ExtendedModel
 
 
                     numFittedSuits++;
-                    if (i == (int)Suit.SPADE || i == (int)Suit.HEART)
+                    if (i == (int)Suit.S || i == (int)Suit.H)
                     {
                         majors = true;
                     }
-                    if (i == (int)Suit.HEART && majors)
+                    if (i == (int)Suit.H && majors)
                     {
                         oneMajor = true;
                     }
-                    if (i == (int)Suit.DIAMOND || i == (int)Suit.CLUB)
+                    if (i == (int)Suit.D || i == (int)Suit.C)
                     {
                         minor = true;
                     }
 
-                    if (i == (int)Suit.CLUB && minor && !majors)
+                    if (i == (int)Suit.C && minor && !majors)
                     {
                         oneMajor = true;
                     }
@@ -1892,7 +1893,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             //try no trump 
             if (numFittedSuits == 0)
             {
-                fittedSuitOponent = BidSuit.PASS;
+                fittedSuitOponent = BidSuit.NT;
                 return;
             }
             //if only one suit then it is the fitted suit
@@ -1924,32 +1925,32 @@ namespace ZentaRa.Bidding.ExtendedModel
             //the fitted suit is the longer suit between the mayors
             if (majors)
             {
-                if ((publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.SPADE] +
-                    publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.SPADE]) !=
-                    (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.HEART] +
-                    publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.HEART]))
+                if ((publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.S] +
+                    publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.S]) !=
+                    (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.H] +
+                    publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.H]))
                 {
                     fittedSuitOponent =
-                        ((publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.SPADE] +
-                        publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.SPADE]) >
-                        (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.HEART] +
-                        publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.HEART])) ?
-                        BidSuit.SPADE : BidSuit.HEART;
+                        ((publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.S] +
+                        publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.S]) >
+                        (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.H] +
+                        publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.H])) ?
+                        BidSuit.S : BidSuit.H;
                     return;
                 }
                 else
                 {
-                    if (minor && (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.DIAMOND] +
-                    publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.DIAMOND]) !=
-                    (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.CLUB] +
-                    publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.CLUB]))
+                    if (minor && (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.D] +
+                    publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.D]) !=
+                    (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.C] +
+                    publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.C]))
                     {
                         fittedSuitOponent =
-                            ((publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.DIAMOND] +
-                            publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.DIAMOND]) >
-                            (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.CLUB] +
-                            publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.CLUB])) ?
-                            BidSuit.DIAMOND : BidSuit.CLUB;
+                            ((publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.D] +
+                            publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.D]) >
+                            (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.C] +
+                            publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.C])) ?
+                            BidSuit.D : BidSuit.C;
                         return;
                     }
                 }
@@ -1957,30 +1958,30 @@ namespace ZentaRa.Bidding.ExtendedModel
             }
             if (majors)
             {
-                if (Math.Abs(publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.SPADE] -
-                             publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.SPADE]) !=
-                    Math.Abs(publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.HEART] -
-                             publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.HEART]))
+                if (Math.Abs(publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.S] -
+                             publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.S]) !=
+                    Math.Abs(publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.H] -
+                             publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.H]))
                 {
                     fittedSuitOponent =
-                    (Math.Abs(publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.SPADE] -
-                                 publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.SPADE]) <
-                        Math.Abs(publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.HEART] -
-                                 publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.HEART])) ? BidSuit.SPADE : BidSuit.HEART;
+                    (Math.Abs(publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.S] -
+                                 publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.S]) <
+                        Math.Abs(publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.H] -
+                                 publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.H])) ? BidSuit.S : BidSuit.H;
                     return;
                 }
                 else
                 {
-                    if (minor && (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.DIAMOND] -
-                                 publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.DIAMOND]) !=
-                    (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.CLUB] -
-                             publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.CLUB]))
+                    if (minor && (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.D] -
+                                 publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.D]) !=
+                    (publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.C] -
+                             publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.C]))
                     {
                         fittedSuitOponent =
-                        (Math.Abs(publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.DIAMOND] -
-                                     publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.DIAMOND]) <
-                            Math.Abs(publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.CLUB] -
-                                     publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.CLUB])) ? BidSuit.DIAMOND : BidSuit.CLUB;
+                        (Math.Abs(publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.D] -
+                                     publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.D]) <
+                            Math.Abs(publicNumSuitCardsOponent[(int)PublicNumType.ME, (int)Suit.C] -
+                                     publicNumSuitCardsOponent[(int)PublicNumType.PARTNER, (int)Suit.C])) ? BidSuit.D : BidSuit.C;
                         return;
                     }
                 }
@@ -1988,22 +1989,22 @@ namespace ZentaRa.Bidding.ExtendedModel
             }
             if (majors)
             {
-                if ((publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.SPADE] % 4) !=
-                    (publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.HEART] % 4))
+                if ((publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.S] % 4) !=
+                    (publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.H] % 4))
                 {
                     fittedSuitOponent =
-                        (publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.SPADE] % 4 <
-                        publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.HEART] % 4) ? BidSuit.SPADE : BidSuit.HEART;
+                        (publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.S] % 4 <
+                        publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.H] % 4) ? BidSuit.S : BidSuit.H;
                     return;
                 }
                 else
                 {
-                    if (minor && (publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.DIAMOND] % 4) !=
-                    (publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.CLUB] % 4))
+                    if (minor && (publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.D] % 4) !=
+                    (publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.C] % 4))
                     {
                         fittedSuitOponent =
-                            (publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.DIAMOND] % 4 <
-                            publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.CLUB] % 4) ? BidSuit.DIAMOND : BidSuit.CLUB;
+                            (publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.D] % 4 <
+                            publicNumSuitCardsOponent[(int)PublicNumType.ROUND, (int)Suit.C] % 4) ? BidSuit.D : BidSuit.C;
                         return;
                     }
                 }
@@ -2011,12 +2012,12 @@ namespace ZentaRa.Bidding.ExtendedModel
             }
             if (majors)
             {
-                fittedSuitOponent = BidSuit.SPADE;
+                fittedSuitOponent = BidSuit.S;
                 return;
             }
             if (minor)
             {
-                fittedSuitOponent = BidSuit.DIAMOND;
+                fittedSuitOponent = BidSuit.D;
                 return;
             }
         }
@@ -2026,12 +2027,12 @@ namespace ZentaRa.Bidding.ExtendedModel
         {
             numAcesBlackwoodTeam = 0;
             numAcesBlackwoodTeam += numAces;
-            if ((BidSystemPreferences.Instance.isActivePreference(Preferences.QueenAsA, 1)) ||
-                (BidSystemPreferences.Instance.isActivePreference(Preferences.QueenAsA, 0)))
+            if ((BidSystemPreferences.Instance.isActivePreference(Preferences.CVoidwood, 1)) ||
+                (BidSystemPreferences.Instance.isActivePreference(Preferences.CVoidwood, 0)))
             {
                 // When the QueenAsA preference is on, a trump king held by either hand counts as
                 // an extra key card.
-                if (fittedSuit != BidSuit.PASS &&
+                if (fittedSuit != BidSuit.NT &&
                     (hand.Exists(x => x.Value == Constants.VALUE_K_CARD && x.Suit == Utils.bidSuitToSuit(fittedSuit))
                     || partner.HasCards.Exists(x => x.Value == Constants.VALUE_K_CARD && 
                     x.Suit == Utils.bidSuitToSuit(fittedSuit))))
@@ -2064,12 +2065,12 @@ namespace ZentaRa.Bidding.ExtendedModel
         {
             numKingsBlackwoodTeam = 0;
             numKingsBlackwoodTeam += numKings;
-            if ((BidSystemPreferences.Instance.isActivePreference(Preferences.QueenAsA, 1)) ||
-                (BidSystemPreferences.Instance.isActivePreference(Preferences.QueenAsA, 0)))
+            if ((BidSystemPreferences.Instance.isActivePreference(Preferences.CVoidwood, 1)) ||
+                (BidSystemPreferences.Instance.isActivePreference(Preferences.CVoidwood, 0)))
             {
                 // With the same preference, my trump king is taken off the king count because it
                 // was already counted as a key card. Partner's trump king is not removed.
-                if (fittedSuit != BidSuit.PASS &&
+                if (fittedSuit != BidSuit.NT &&
                     hand.Exists(x => x.Value == Constants.VALUE_K_CARD && x.Suit == Utils.bidSuitToSuit(fittedSuit)))
                 {
                     numKingsBlackwoodTeam--;
@@ -2097,7 +2098,7 @@ namespace ZentaRa.Bidding.ExtendedModel
         private void updateCardsFittedSuitPartner(KnowledgeAboutPlayer partner)
         {
             cardsFittedSuitPartner.Clear();
-            if (fittedSuit != BidSuit.PASS)
+            if (fittedSuit != BidSuit.NT)
             {
                 // The list is rebuilt by reassignment, so the Clear above only matters when there
                 // is no fit.
@@ -2195,8 +2196,8 @@ namespace ZentaRa.Bidding.ExtendedModel
             }
             //right oponent pass and before is forcing, not double
             if (kap.getKAP(Utils.previousPlayer(position)).IsForcing
-                && getLasBidCardOponent(RelativePosition.RIGHT_OPONENT) != null
-                && getLasBidCardOponent(RelativePosition.RIGHT_OPONENT).getName().Equals("PASS"))
+                && getLasBidCardOponent(RelativePosition.Rigth) != null
+                && getLasBidCardOponent(RelativePosition.Rigth).getName().Equals("PASS"))
             {
                 return canDouble;
             }
@@ -2227,14 +2228,14 @@ namespace ZentaRa.Bidding.ExtendedModel
            bool sevenP = false;
             // If the right opponent's last call was special, the left opponent's bid is judged
             // instead. Both calls must exist, which isDoublePosition ensures.
-            BidCard bidTry = getLasBidCardOponent(RelativePosition.RIGHT_OPONENT);
+            BidCard bidTry = getLasBidCardOponent(RelativePosition.Rigth);
 
             if (bidTry.IsSpecial)
             {
-                bidTry = getLasBidCardOponent(RelativePosition.LEFT_OPONENT);
+                bidTry = getLasBidCardOponent(RelativePosition.Left);
             }
 
-            sevenP = (bidTry.BidSuit != BidSuit.PASS);
+            sevenP = (bidTry.BidSuit != BidSuit.NT);
 
             sevenP = sevenP && (levelBid() == 3);
 
@@ -2265,12 +2266,12 @@ namespace ZentaRa.Bidding.ExtendedModel
         private bool level4CanDouble()
         {
            bool buenosPointes = false;
-            BidCard bidTry = getLasBidCardOponent(RelativePosition.RIGHT_OPONENT);
+            BidCard bidTry = getLasBidCardOponent(RelativePosition.Rigth);
             if (bidTry.IsSpecial)
             {
-                bidTry = getLasBidCardOponent(RelativePosition.LEFT_OPONENT);
+                bidTry = getLasBidCardOponent(RelativePosition.Left);
             }
-            buenosPointes = (bidTry.BidSuit != BidSuit.PASS);
+            buenosPointes = (bidTry.BidSuit != BidSuit.NT);
 
             buenosPointes = buenosPointes && (levelBid() == 4);
 
@@ -2299,12 +2300,12 @@ namespace ZentaRa.Bidding.ExtendedModel
         private bool level5moreCanDouble(KAPManager kap)
         {
             bool seisP = false;
-            BidCard bidTry = getLasBidCardOponent(RelativePosition.RIGHT_OPONENT);
+            BidCard bidTry = getLasBidCardOponent(RelativePosition.Rigth);
             if (bidTry.IsSpecial)
             {
-                bidTry = getLasBidCardOponent(RelativePosition.LEFT_OPONENT);
+                bidTry = getLasBidCardOponent(RelativePosition.Left);
             }
-            seisP = (bidTry.BidSuit != BidSuit.PASS);
+            seisP = (bidTry.BidSuit != BidSuit.NT);
 
             seisP = seisP && (!(levelBid() < 5));
 
@@ -2328,13 +2329,13 @@ namespace ZentaRa.Bidding.ExtendedModel
         private bool NT3orMoreCanDouble()
         {
            bool triste = false;
-            BidCard bidTry = getLasBidCardOponent(RelativePosition.RIGHT_OPONENT);
+            BidCard bidTry = getLasBidCardOponent(RelativePosition.Rigth);
             if (bidTry.IsSpecial)
             {
-                bidTry = getLasBidCardOponent(RelativePosition.LEFT_OPONENT);
+                bidTry = getLasBidCardOponent(RelativePosition.Left);
             }
             // BidSuit.PASS is used here as the notrump marker for the judged bid.
-            triste = (bidTry.BidSuit == BidSuit.PASS);
+            triste = (bidTry.BidSuit == BidSuit.NT);
 
             triste = triste && (!(levelBid() < 3));
 
@@ -2352,8 +2353,8 @@ namespace ZentaRa.Bidding.ExtendedModel
 
         private bool NT6CanDouble()
         {
-            BidCard bidTryOne = getLasBidCardOponent(RelativePosition.RIGHT_OPONENT);
-            BidCard bidTryTwo = getLasBidCardOponent(RelativePosition.LEFT_OPONENT);
+            BidCard bidTryOne = getLasBidCardOponent(RelativePosition.Rigth);
+            BidCard bidTryTwo = getLasBidCardOponent(RelativePosition.Left);
             if ((bidTryTwo != null && bidTryTwo.getName().Equals("6NT")) ||
                (bidTryOne != null && bidTryOne.getName().Equals("6NT")))
             {
@@ -2364,8 +2365,8 @@ namespace ZentaRa.Bidding.ExtendedModel
 
         private bool NT7CanDouble()
         {
-            BidCard bidTryOne = getLasBidCardOponent(RelativePosition.RIGHT_OPONENT);
-            BidCard bidTryTwo = getLasBidCardOponent(RelativePosition.LEFT_OPONENT);
+            BidCard bidTryOne = getLasBidCardOponent(RelativePosition.Rigth);
+            BidCard bidTryTwo = getLasBidCardOponent(RelativePosition.Left);
             if ((bidTryTwo != null && bidTryTwo.getName().Equals("7NT")) ||
                (bidTryOne != null && bidTryOne.getName().Equals("7NT")))
             {
@@ -2381,11 +2382,11 @@ namespace ZentaRa.Bidding.ExtendedModel
 
             // The level is the highest Value among the right opponent's, partner's and left
             // opponent's last bids. My own bid is not included.
-            int tryB = getLasBidCardOponent(RelativePosition.RIGHT_OPONENT) == null ? 0 : getLasBidCardOponent(RelativePosition.RIGHT_OPONENT).Value;
+            int tryB = getLasBidCardOponent(RelativePosition.Rigth) == null ? 0 : getLasBidCardOponent(RelativePosition.Rigth).Value;
             level = Math.Max(level, tryB);
             tryB = lastBidCardPartner == null ? 0 : lastBidCardPartner.Value;
             level = Math.Max(level, tryB);
-            tryB = getLasBidCardOponent(RelativePosition.LEFT_OPONENT) == null ? 0 : getLasBidCardOponent(RelativePosition.LEFT_OPONENT).Value;
+            tryB = getLasBidCardOponent(RelativePosition.Left) == null ? 0 : getLasBidCardOponent(RelativePosition.Left).Value;
             level = Math.Max(level, tryB);
 
             return level;
@@ -2402,8 +2403,8 @@ namespace ZentaRa.Bidding.ExtendedModel
 
         public bool isDoublePosition()
         {
-            BidCard bidTryOne = getLasBidCardOponent(RelativePosition.RIGHT_OPONENT);
-            BidCard bidTryTwo = getLasBidCardOponent(RelativePosition.LEFT_OPONENT);
+            BidCard bidTryOne = getLasBidCardOponent(RelativePosition.Rigth);
+            BidCard bidTryTwo = getLasBidCardOponent(RelativePosition.Left);
 
             if (bidTryOne == null)
             {
@@ -2411,7 +2412,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             }
             // Doubling is possible right after a real bid by the right opponent, or in balancing
             // seat when the left opponent bid and both partner and the right opponent passed.
-            if (!getLasBidCardOponent(RelativePosition.RIGHT_OPONENT).IsSpecial)
+            if (!getLasBidCardOponent(RelativePosition.Rigth).IsSpecial)
             {
                 return true;
             }
@@ -2428,8 +2429,8 @@ namespace ZentaRa.Bidding.ExtendedModel
 
         public bool isReDoublePosition()
         {
-            BidCard bidTryOne = getLasBidCardOponent(RelativePosition.RIGHT_OPONENT);
-            BidCard bidTryTwo = getLasBidCardOponent(RelativePosition.LEFT_OPONENT);
+            BidCard bidTryOne = getLasBidCardOponent(RelativePosition.Rigth);
+            BidCard bidTryTwo = getLasBidCardOponent(RelativePosition.Left);
 
             if (bidTryOne == null)
             {
@@ -2454,7 +2455,7 @@ namespace ZentaRa.Bidding.ExtendedModel
         //getLongSuit()
         public Suit getLongHighSuit(List<Suit> suits)
         {
-            Suit maxSuit = Suit.SPADE;
+            Suit maxSuit = Suit.S;
             int num = 0;
             foreach (Suit suit in suits)
             {
@@ -2473,7 +2474,7 @@ namespace ZentaRa.Bidding.ExtendedModel
 
         public Suit getLongHighSuit()
         {
-            List<Suit> suits = new List<Suit> { Suit.SPADE, Suit.HEART, Suit.DIAMOND, Suit.CLUB };
+            List<Suit> suits = new List<Suit> { Suit.S, Suit.H, Suit.D, Suit.C };
             return getLongHighSuit(suits);
         }
 
@@ -2574,8 +2575,8 @@ namespace ZentaRa.Bidding.ExtendedModel
             st +=
                 String.Format("\t|{0,-9}|{1,-10}|{2,-15}|{3,-15}|{4,-15}|{5,-15}|{6,-20}|{7,-20}|{8,-18}|\n",
                     hdp, canDouble, lastBidCardMe, lastBidCardPartner,
-                    getLasBidCardOponent(RelativePosition.LEFT_OPONENT),
-                    getLasBidCardOponent(RelativePosition.RIGHT_OPONENT), forcing,
+                    getLasBidCardOponent(RelativePosition.Left),
+                    getLasBidCardOponent(RelativePosition.Rigth), forcing,
                     forcingGame, numAcesBlackwoodTeam);
             st += dash;
             st +=
@@ -2597,7 +2598,7 @@ namespace ZentaRa.Bidding.ExtendedModel
                     fittedSuitOponent, toStringPublicNumCards(publicNumSuitCardsOponent));
             st += dash;
             st += "\tPlayed Bid Cards: " + Utils.toStringListFormat2(allPlayedBidCards) + "\n";
-            st += "\tParnter Bid Cards:" + Utils.toStringListFormat2(allPlayListCard(RelativePosition.PARTNER)) + "\n";
+            st += "\tParnter Bid Cards:" + Utils.toStringListFormat2(allPlayListCard(RelativePosition.Partner)) + "\n";
             return st;
         }
 
@@ -2944,10 +2945,10 @@ namespace ZentaRa.Bidding.ExtendedModel
             {
                 if (Utils.relativePosition(
                     positionOrder, (i % Constants.NUM_OF_PLAYERS))
-                    == RelativePosition.PARTNER ||
+                    == RelativePosition.Partner ||
                     Utils.relativePosition(
                     positionOrder, (i % Constants.NUM_OF_PLAYERS))
-                    == RelativePosition.ME)
+                    == RelativePosition.Me)
                 {
                     return allPlayedBidCards.ElementAt(i);
                 }
@@ -2972,10 +2973,10 @@ namespace ZentaRa.Bidding.ExtendedModel
             {
                 if (Utils.relativePosition(
                     positionOrder, (i % Constants.NUM_OF_PLAYERS))
-                    == RelativePosition.PARTNER ||
+                    == RelativePosition.Partner ||
                     Utils.relativePosition(
                     positionOrder, (i % Constants.NUM_OF_PLAYERS))
-                    == RelativePosition.ME)
+                    == RelativePosition.Me)
                 {
                     if (!allPlayedBidCards.ElementAt(i).IsSpecial)
                         return allPlayedBidCards.ElementAt(i);

@@ -20,22 +20,22 @@ namespace ZentaRa.Bidding.ExtendedModel
 
         public Contract(string contract)
         {
-            Special s = Special.Pass;
+            Special s = Special.PASS;
 
             // The redouble text is checked inside the double branch, so the redouble marker's text
             // is expected to contain the double marker's text.
-            if (contract.Contains(Special.DOUBLE.ToString()))
+            if (contract.Contains(Special.X.ToString()))
             {
-                if (contract.Contains(Special.REDOUBLE.ToString()))
+                if (contract.Contains(Special.XX.ToString()))
                 {
-                    s = Special.REDOUBLE;
+                    s = Special.XX;
                     // Removes a 2-character redouble suffix, then any spaces, before the bid is
                     // parsed.
                     contract = contract.Substring(0, contract.Length - 2).Replace(" ", string.Empty);
                 }
                 else 
                 {
-                    s = Special.DOUBLE;
+                    s = Special.X;
                     // Removes a 1-character double suffix, then any spaces.
                     contract = contract.Substring(0, contract.Length - 1).Replace(" ", string.Empty);
                 }
@@ -50,20 +50,20 @@ namespace ZentaRa.Bidding.ExtendedModel
 
         public bool isDouble()
         {
-            if (special == Special.DOUBLE) return true;
+            if (special == Special.X) return true;
             return false;
         }
 
         public bool isReDouble()
         {
-            if (special == Special.REDOUBLE) return true;
+            if (special == Special.XX) return true;
             return false;
         }
         
         public bool isPass()
         {
             // Needs both a special bid card and no double marker.
-            if (contract.IsSpecial && special == Special.Pass)
+            if (contract.IsSpecial && special == Special.PASS)
             {
                 return true;
             }
@@ -80,7 +80,7 @@ namespace ZentaRa.Bidding.ExtendedModel
         public string getNameSymbol()
         {
             string res = string.Empty;
-            if (contract.BidSuit == BidSuit.NoTrump)
+            if (contract.BidSuit == BidSuit.NT)
             {
                 res = "NT";
             }
@@ -88,16 +88,16 @@ namespace ZentaRa.Bidding.ExtendedModel
             {
                 switch (contract.BidSuit)
                 {
-                    case BidSuit.Spades:
+                    case BidSuit.S:
                         res = "♠";
                         break;
-                    case BidSuit.Hearts:
+                    case BidSuit.H:
                         res = "♥";
                         break;
-                    case BidSuit.Diamonds:
+                    case BidSuit.D:
                         res = "♦";
                         break;
-                    case BidSuit.Clubs:
+                    case BidSuit.C:
                         res = "♣";
                         break;
                 }
@@ -152,7 +152,7 @@ namespace ZentaRa.Bidding.ExtendedModel
         override
         public string ToString()
         {
-            if (special != Special.Pass)
+            if (special != Special.PASS)
             {
                 return contract.getName() + String.Empty + special.ToString();
             }

@@ -74,8 +74,8 @@ namespace ZentaRa.Bidding.ExtendedModel
             this.honorPoints = new Range(0, 37);
             // The pair bound is the whole deck's honor count, 4 × (4 + 3 + 2 + 1) = 40.
             this.honorPointsPairPromised = new Range(0, 40);
-            this.isVoid = KnowStatus.No;
-            this.isSingleton = KnowStatus.No;
+            this.isVoid = KnowStatus.unknown;
+            this.isSingleton = KnowStatus.unknown;
             // Distribution points start at their full allowed range until a bid limits them.
             this.distributionPoints = new Range(0, 9);
             // This is the widest promise before any conventional bid. Bids narrow it from here.
@@ -88,7 +88,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             this.longSuitNumCards = new Range(4, 13);
             this.initNumSuitCardsPair();
             // No long suit is known until a bid shows one.
-            this.longSuit = BidSuitKnow.No;
+            this.longSuit = BidSuitKnow.unknown;
             this.numAces = new Range(0, 4);
             this.numKings = new Range(0, 4);
             if (this.hasCards == null)
@@ -121,7 +121,7 @@ namespace ZentaRa.Bidding.ExtendedModel
                 numAcesBlackwood.Add(i);
             }
             // Add 5th response if 1430 convention is activated
-            if (BidSystemPreferences.Instance.isActivePreference(Preferences.PreciseNotrump, (int)PreciseConventions.Convention1430) || BidSystemPreferences.Instance.isActivePreference(Preferences.PreciseNotrump, (int)PreciseConventions.Used1430Exclusively))
+            if (BidSystemPreferences.Instance.isActivePreference(Preferences.CAcesAftInter, (int)PreciseConventions.Convention1430) || BidSystemPreferences.Instance.isActivePreference(Preferences.CAcesAftInter, (int)PreciseConventions.Used1430Exclusively))
             {
                 numAcesBlackwood.Add(5);
             }
@@ -133,7 +133,7 @@ namespace ZentaRa.Bidding.ExtendedModel
                 numKingsBlackwood.Add(i);
             }
             // Add 4th response if Blackwood fixed is activated or Blackwood is exclusively used
-            if (BidSystemPreferences.Instance.isActivePreference(Preferences.PreciseNotrump, (int)PreciseConventions.FixedBlackwood) || BidSystemPreferences.Instance.isActivePreference(Preferences.PreciseNotrump, (int)PreciseConventions.UsedBlackwoodExclusively))
+            if (BidSystemPreferences.Instance.isActivePreference(Preferences.CAcesAftInter, (int)PreciseConventions.FixedBlackwood) || BidSystemPreferences.Instance.isActivePreference(Preferences.CAcesAftInter, (int)PreciseConventions.UsedBlackwoodExclusively))
             {
                 numKingsBlackwood.Add(4);
             }
@@ -601,7 +601,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             foreach (Suit key in Enum.GetValues(typeof(Suit)))
             {
                 // Each suit starts as No, meaning unknown. ToString prints it as "?".
-                this.stopperSuit.Add(key, KnowStatus.No);
+                this.stopperSuit.Add(key, KnowStatus.unknown);
             }
             return this.stopperSuit;
         }
@@ -615,7 +615,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             this.controlSuit = new Dictionary<Suit, KnowStatus>();
             foreach (Suit key in Enum.GetValues(typeof(Suit)))
             {
-                this.controlSuit.Add(key, KnowStatus.No);
+                this.controlSuit.Add(key, KnowStatus.unknown);
             }
             return this.controlSuit;
         }
@@ -631,7 +631,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             this.firstControlSuit = new Dictionary<Suit, KnowStatus>();
             foreach (Suit key in Enum.GetValues(typeof(Suit)))
             {
-                this.firstControlSuit.Add(key, KnowStatus.No);
+                this.firstControlSuit.Add(key, KnowStatus.unknown);
             }
             return this.firstControlSuit;
         }
@@ -673,7 +673,7 @@ namespace ZentaRa.Bidding.ExtendedModel
             returnString += string.Format("\t|{0,-31}|{1,-31}|{2,-25}|{3,-21}|{4,-15}|{5,-18}|\n", "Stopper Suit", "Control Suit", "First Control Suit", "Kings Blackwood", "Forcing", "ForcingGame");
             // Each No in the three suit dictionaries is shown as "?". The Replace works on the
             // formatted text, so it changes every occurrence of the status name in that text.
-            returnString += string.Format("\t|{0,-31}|{1,-31}|{2,-25}|{3,-21}|{4,-15}|{5,-18}|\n", ((Utils.toStringDictionaryFormat2(this.stopperSuit).Replace(KnowStatus.No.ToString(), "?"))), (Utils.toStringDictionaryFormat2(this.controlSuit).Replace(KnowStatus.No.ToString(), "?")), (Utils.toStringDictionaryFormat2(this.firstControlSuit).Replace(KnowStatus.No.ToString(), "?")), Utils.toStringListFormat2(this.numKingsBlackwood), isForcing, isForcingGame);
+            returnString += string.Format("\t|{0,-31}|{1,-31}|{2,-25}|{3,-21}|{4,-15}|{5,-18}|\n", ((Utils.toStringDictionaryFormat2(this.stopperSuit).Replace(KnowStatus.unknown.ToString(), "?"))), (Utils.toStringDictionaryFormat2(this.controlSuit).Replace(KnowStatus.unknown.ToString(), "?")), (Utils.toStringDictionaryFormat2(this.firstControlSuit).Replace(KnowStatus.unknown.ToString(), "?")), Utils.toStringListFormat2(this.numKingsBlackwood), isForcing, isForcingGame);
             returnString += line;
             return returnString;
         }

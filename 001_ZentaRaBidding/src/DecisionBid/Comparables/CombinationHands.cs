@@ -45,13 +45,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 
 				case HandDistribution.Balanced:
 					return new Range(0, 37);
-				case HandDistribution.Distrib4441:
+				case HandDistribution.Tricolor:
 					return new Range(0, 37);
-				case HandDistribution.Distrib5332:
+				case HandDistribution.unknown:
 					return new Range(0, 32);
-				case HandDistribution.Distrib5431:
+				case HandDistribution.Bicolor:
 					return new Range(0, 34);
-				case HandDistribution.Distrib6421:
+				case HandDistribution.Monocolor:
 					return new Range(0, 34);
 				default:
 					return new Range(0, 37);
@@ -65,17 +65,17 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 		/// guessing.
 		/// </summary>
 		public override KnowStatus deduceIsVoid(BidKnowledge bk) {
-			if (dist == HandDistribution.Distrib4441) {
-				return KnowStatus.NO;
+			if (dist == HandDistribution.Tricolor) {
+				return KnowStatus.no;
 			}
-			return KnowStatus.INCONCLUSIVE;
+			return KnowStatus.unknown;
 		}
 
 		public override KnowStatus deduceIsSingleton(BidKnowledge bk) {
-			if (dist == HandDistribution.Distrib4441) {
-				return KnowStatus.NO;
+			if (dist == HandDistribution.Tricolor) {
+				return KnowStatus.no;
 			}
-			return KnowStatus.INCONCLUSIVE;
+			return KnowStatus.unknown;
 		}
 
 		public override Range deduceDistributionPoints(BidKnowledge bk) {
@@ -83,13 +83,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 
 				case HandDistribution.Balanced:
 					return new Range(0, 9);
-				case HandDistribution.Distrib4441:
+				case HandDistribution.Tricolor:
 					return new Range(0, 1);
-				case HandDistribution.Distrib5332:
+				case HandDistribution.unknown:
 					return new Range(2, 9);
-				case HandDistribution.Distrib5431:
+				case HandDistribution.Bicolor:
 					return new Range(2, 6);
-				case HandDistribution.Distrib6421:
+				case HandDistribution.Monocolor:
 					return new Range(2, 3);
 				// The fallback here uses the honor-point ceiling of 37, while the detailed class
 				// falls back to 0..9.
@@ -137,28 +137,28 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 					return retDictionary;
 
 
-				case HandDistribution.Distrib4441:
+				case HandDistribution.Tricolor:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(2, 5));
 					}
 
 					return retDictionary;
 
-				case HandDistribution.Distrib5332:
+				case HandDistribution.unknown:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(0, 13));
 					}
 
 					return retDictionary;
 
-				case HandDistribution.Distrib5431:
+				case HandDistribution.Bicolor:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(0, 9));
 					}
 
 					return retDictionary;
 
-				case HandDistribution.Distrib6421:
+				case HandDistribution.Monocolor:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(0, 5));
 					}
@@ -180,13 +180,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 			switch (dist) {
 				case HandDistribution.Balanced:
 					return new Range(4, 13);
-				case HandDistribution.Distrib4441:
+				case HandDistribution.Tricolor:
 					return new Range(4, 5);
-				case HandDistribution.Distrib5332:
+				case HandDistribution.unknown:
 					return new Range(4, 13);
-				case HandDistribution.Distrib5431:
+				case HandDistribution.Bicolor:
 					return new Range(4, 9);
-				case HandDistribution.Distrib6421:
+				case HandDistribution.Monocolor:
 					return new Range(4, 5);
 				default:
 					return new Range(0, 13);
@@ -258,29 +258,29 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 
 			switch (dist) {
 
-				case HandDistributionPrecised.Balanced:
+				case HandDistributionPrecised.Balanced_4:
 					return new Range(0, 37);
-				case HandDistributionPrecised.Distrib4441:
+				case HandDistributionPrecised.Tricolor_4:
 					return new Range(0, 37);
-				case HandDistributionPrecised.Distrib5332:
+				case HandDistributionPrecised.Balanced_5:
 					return new Range(0, 35);
-				case HandDistributionPrecised.Distrib5431:
+				case HandDistributionPrecised.Bicolor_9:
 					return new Range(0, 33);
-				case HandDistributionPrecised.Distrib6421:
+				case HandDistributionPrecised.Bicolor_10:
 					return new Range(0, 31);
-				case HandDistributionPrecised.Distrib7411:
+				case HandDistributionPrecised.Bicolor_74:
 					return new Range(0, 28);
-				case HandDistributionPrecised.DistribVoid5431:
+				case HandDistributionPrecised.Tricolor_5:
 					return new Range(0, 34);
-				case HandDistributionPrecised.DistribVoid6421:
+				case HandDistributionPrecised.Bicolor_11:
 					return new Range(0, 31);
-				case HandDistributionPrecised.DistribVoid7411:
+				case HandDistributionPrecised.Monocolor_8:
 					return new Range(0, 28);
-				case HandDistributionPrecised.DistribVoid5422:
+				case HandDistributionPrecised.unknown:
 					return new Range(0, 28);
-				case HandDistributionPrecised.DistribSingl6331:
+				case HandDistributionPrecised.Monocolor_6:
 					return new Range(0, 34);
-				case HandDistributionPrecised.DistribSingl7321:
+				case HandDistributionPrecised.Monocolor_7:
 					return new Range(0, 30);
 
 				default:
@@ -297,28 +297,28 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 
 			switch (dist) {
 
-				case HandDistributionPrecised.Balanced:
-					return KnowStatus.INCONCLUSIVE;
+				case HandDistributionPrecised.Balanced_4:
+					return KnowStatus.unknown;
 
-				case HandDistributionPrecised.Distrib4441:
-					return KnowStatus.NO;
+				case HandDistributionPrecised.Tricolor_4:
+					return KnowStatus.no;
 
-				case HandDistributionPrecised.Distrib5332:
-					return KnowStatus.NO;
+				case HandDistributionPrecised.Balanced_5:
+					return KnowStatus.no;
 
-				case HandDistributionPrecised.Distrib5431:
-					return KnowStatus.NO;
+				case HandDistributionPrecised.Bicolor_9:
+					return KnowStatus.no;
 
-				case HandDistributionPrecised.DistribVoid5431:
-					return KnowStatus.NO;
+				case HandDistributionPrecised.Tricolor_5:
+					return KnowStatus.no;
 
-				case HandDistributionPrecised.DistribSingl6331:
-					return KnowStatus.NO;
-				case HandDistributionPrecised.DistribSingl7321:
-					return KnowStatus.YES;
+				case HandDistributionPrecised.Monocolor_6:
+					return KnowStatus.no;
+				case HandDistributionPrecised.Monocolor_7:
+					return KnowStatus.yes;
 				
 				default:
-					return KnowStatus.INCONCLUSIVE;
+					return KnowStatus.unknown;
 			}
 		}
 
@@ -329,52 +329,52 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 
 			switch (dist) {	
 
-				case HandDistributionPrecised.Balanced:
-					return KnowStatus.INCONCLUSIVE;
+				case HandDistributionPrecised.Balanced_4:
+					return KnowStatus.unknown;
 
-				case HandDistributionPrecised.Distrib4441:
-					return KnowStatus.NO;
+				case HandDistributionPrecised.Tricolor_4:
+					return KnowStatus.no;
 
-				case HandDistributionPrecised.Distrib5332:
-					return KnowStatus.NO;
+				case HandDistributionPrecised.Balanced_5:
+					return KnowStatus.no;
 
-				case HandDistributionPrecised.DistribSingl6331:
-					return KnowStatus.YES;
+				case HandDistributionPrecised.Monocolor_6:
+					return KnowStatus.yes;
 
-				case HandDistributionPrecised.DistribSingl7321:
-					return KnowStatus.NO;
+				case HandDistributionPrecised.Monocolor_7:
+					return KnowStatus.no;
 
 				default:
-					return KnowStatus.INCONCLUSIVE;
+					return KnowStatus.unknown;
 			}
 		}
 
 		public override Range deduceDistributionPoints(BidKnowledge bk) {
 			switch (dist) {
 
-				case HandDistributionPrecised.Balanced:
+				case HandDistributionPrecised.Balanced_4:
 					return new Range(0, 9);
-				case HandDistributionPrecised.Distrib4441:
+				case HandDistributionPrecised.Tricolor_4:
 					return new Range(0, 1);
-				case HandDistributionPrecised.Distrib5332:
+				case HandDistributionPrecised.Balanced_5:
 					return new Range(1, 1);
-				case HandDistributionPrecised.Distrib5431:
+				case HandDistributionPrecised.Bicolor_9:
 					return new Range(2, 2);
-				case HandDistributionPrecised.Distrib6421:
+				case HandDistributionPrecised.Bicolor_10:
 					return new Range(3, 3);
-				case HandDistributionPrecised.Distrib7411:
+				case HandDistributionPrecised.Bicolor_74:
 					return new Range(4, 9);
-				case HandDistributionPrecised.DistribVoid5431:
+				case HandDistributionPrecised.Tricolor_5:
 					return new Range(2, 2);
-				case HandDistributionPrecised.DistribVoid6421:
+				case HandDistributionPrecised.Bicolor_11:
 					return new Range(3, 3);
-				case HandDistributionPrecised.DistribVoid7411:
+				case HandDistributionPrecised.Monocolor_8:
 					return new Range(4, 4);
-				case HandDistributionPrecised.DistribVoid5422:
+				case HandDistributionPrecised.unknown:
 					return new Range(4, 6);
-				case HandDistributionPrecised.DistribSingl6331:
+				case HandDistributionPrecised.Monocolor_6:
 					return new Range(2, 2);
-				case HandDistributionPrecised.DistribSingl7321:
+				case HandDistributionPrecised.Monocolor_7:
 					return new Range(3, 3);
 
 				default:
@@ -409,73 +409,73 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 
 			switch (dist) {
 
-				case HandDistributionPrecised.Balanced:
+				case HandDistributionPrecised.Balanced_4:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(0, 13));
 					}
 					return retDictionary;
 
-				case HandDistributionPrecised.Distrib4441:
+				case HandDistributionPrecised.Tricolor_4:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(2, 4));
 					}
 					return retDictionary;
 
-				case HandDistributionPrecised.Distrib5332:
+				case HandDistributionPrecised.Balanced_5:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(2, 5));
 					}
 					return retDictionary;
 
-				case HandDistributionPrecised.Distrib5431:
+				case HandDistributionPrecised.Bicolor_9:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(1, 6));
 					}
 					return retDictionary;
 
-				case HandDistributionPrecised.Distrib6421:
+				case HandDistributionPrecised.Bicolor_10:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(0, 7));
 					}
 					return retDictionary;
 
-				case HandDistributionPrecised.Distrib7411:
+				case HandDistributionPrecised.Bicolor_74:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(0, 13));
 					}
 					return retDictionary;
 
-				case HandDistributionPrecised.DistribVoid5431:
+				case HandDistributionPrecised.Tricolor_5:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(1, 5));
 					}
 					return retDictionary;
 
-				case HandDistributionPrecised.DistribVoid6421:
+				case HandDistributionPrecised.Bicolor_11:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(0, 6));
 					}
 					return retDictionary;
 
-				case HandDistributionPrecised.DistribVoid7411:
+				case HandDistributionPrecised.Monocolor_8:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(0, 8));
 					}
 					return retDictionary;
 
-				case HandDistributionPrecised.DistribVoid5422:
+				case HandDistributionPrecised.unknown:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(0, 9));
 					}
 					return retDictionary;
 
-				case HandDistributionPrecised.DistribSingl6331:
+				case HandDistributionPrecised.Monocolor_6:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(1, 4));
 					}
 					return retDictionary;
 
-				case HandDistributionPrecised.DistribSingl7321:
+				case HandDistributionPrecised.Monocolor_7:
 					foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
 						retDictionary.Add(suit, new Range(0, 5));
 					}
@@ -493,29 +493,29 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 		public override Range deduceLongSuitNumCards(BidKnowledge bk) {
 			switch (dist) {
 
-				case HandDistributionPrecised.Balanced:
+				case HandDistributionPrecised.Balanced_4:
 					return new Range(4, 13);
-				case HandDistributionPrecised.Distrib4441:
+				case HandDistributionPrecised.Tricolor_4:
 					return new Range(4, 4);
-				case HandDistributionPrecised.Distrib5332:
+				case HandDistributionPrecised.Balanced_5:
 					return new Range(5, 5);
-				case HandDistributionPrecised.Distrib5431:
+				case HandDistributionPrecised.Bicolor_9:
 					return new Range(6, 6);
-				case HandDistributionPrecised.Distrib6421:
+				case HandDistributionPrecised.Bicolor_10:
 					return new Range(7, 7);
-				case HandDistributionPrecised.Distrib7411:
+				case HandDistributionPrecised.Bicolor_74:
 					return new Range(8, 13);
-				case HandDistributionPrecised.DistribVoid5431:
+				case HandDistributionPrecised.Tricolor_5:
 					return new Range(5, 5);
-				case HandDistributionPrecised.DistribVoid6421:
+				case HandDistributionPrecised.Bicolor_11:
 					return new Range(5, 6);
-				case HandDistributionPrecised.DistribVoid7411:
+				case HandDistributionPrecised.Monocolor_8:
 					return new Range(6, 7);
-				case HandDistributionPrecised.DistribVoid5422:
+				case HandDistributionPrecised.unknown:
 					return new Range(7, 9);
-				case HandDistributionPrecised.DistribSingl6331:
+				case HandDistributionPrecised.Monocolor_6:
 					return new Range(4, 4);
-				case HandDistributionPrecised.DistribSingl7321:
+				case HandDistributionPrecised.Monocolor_7:
 					return new Range(5, 5);
 				
 				default:
@@ -545,7 +545,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 
 			switch (dist) {
 
-				case HandDistributionPrecised.DistribSingl7321:
+				case HandDistributionPrecised.Monocolor_7:
 					return new Range(0, 3);
 				default:
 					return new Range(0, 4);
@@ -556,7 +556,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 
 			switch (dist) {
 
-				case HandDistributionPrecised.DistribSingl7321:
+				case HandDistributionPrecised.Monocolor_7:
 					return new Range(0, 3);
 				default:
 					return new Range(0, 4);

@@ -31,12 +31,12 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
 		public virtual KnowStatus deduceIsVoid(BidKnowledge bk)
 		{
-			return KnowStatus.Unknown;
+			return KnowStatus.unknown;
 		}
 
 		public virtual KnowStatus deduceIsSingleton(BidKnowledge bk)
 		{
-			return KnowStatus.Unknown;
+			return KnowStatus.unknown;
 		}
 
 		public virtual Range deduceDistributionPoints(BidKnowledge bk)
@@ -56,7 +56,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Range dp = new Range(this.deduceDistributionPoints(bk).Min + this.deduceHonorPoints(bk).Min,
 				this.deduceDistributionPoints(bk).Max + this.deduceHonorPoints(bk).Max);
 
-			if (bk.FittedSuit != BidSuit.Notrump)
+			if (bk.FittedSuit != BidSuit.NT)
 			{
 				// Length points count cards past eight in the fitted suit: a 10 card fit gives 2.
 				Range noArdCards = this.deduceNumSuitCards(bk)[Utils.bidSuitToSuit(bk.FittedSuit)];
@@ -71,9 +71,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
 				if (lr.First().Min > 8)
 				{
-					// Math.Min with 0 makes the added minimum zero or less here; the maximum is
-					// capped at 5.
-					minLengthPoints = System.Math.Min(0, lr.First().Min - 8);
+					// The maximum is capped at 5.
+					minLengthPoints = System.Math.Max(0, lr.First().Min - 8);
 					maxLengthPoints = System.Math.Min(5, lr.First().Max - 8);
 				}
 			}
@@ -147,7 +146,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Dictionary<Suit, KnowStatus> hasStopper = new Dictionary<Suit, KnowStatus>();
 			foreach (Suit s in Enum.GetValues(typeof(Suit)))
 			{
-				hasStopper.Add(s, KnowStatus.Unknown);
+				hasStopper.Add(s, KnowStatus.unknown);
 			}
 
 			return hasStopper;
@@ -158,7 +157,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Dictionary<Suit, KnowStatus> hasControl = new Dictionary<Suit, KnowStatus>();
 			foreach (Suit s in Enum.GetValues(typeof(Suit)))
 			{
-				hasControl.Add(s, KnowStatus.Unknown);
+				hasControl.Add(s, KnowStatus.unknown);
 			}
 
 			return hasControl;
@@ -169,7 +168,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Dictionary<Suit, KnowStatus> hasFirstControl = new Dictionary<Suit, KnowStatus>();
 			foreach (Suit s in Enum.GetValues(typeof(Suit)))
 			{
-				hasFirstControl.Add(s, KnowStatus.Unknown);
+				hasFirstControl.Add(s, KnowStatus.unknown);
 			}
 
 			return hasFirstControl;
@@ -187,8 +186,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 				values.Add(i);
 			}
 
-			if (BidSystemPreferences.Instance.isActivePreference(Preferences.BLACKWOOD, (int)Black.FIVE_ACES) ||
-				BidSystemPreferences.Instance.isActivePreference(Preferences.BLACKWOOD, (int)Black.A_K_Q_J))
+			if (BidSystemPreferences.Instance.isActivePreference(Preferences.CBlackwood, (int)Black.FIVE_ACES) ||
+				BidSystemPreferences.Instance.isActivePreference(Preferences.CBlackwood, (int)Black.A_K_Q_J))
 			{
 				values.Add(5);
 			}
@@ -208,17 +207,16 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 				values.Add(i);
 			}
 
-			if (BidSystemPreferences.Instance.isActivePreference(Preferences.BLACKWOOD, (int)Black.FIVE_KINGS))
+			if (BidSystemPreferences.Instance.isActivePreference(Preferences.CBlackwood, (int)Black.FIVE_KINGS))
 			{
 				values.Add(4);
 			}
-			else if (BidSystemPreferences.Instance.isActivePreference(Preferences.BLACKWOOD, (int)Black.RKCB_NEW_LAST_RULE) &&
+			else if (BidSystemPreferences.Instance.isActivePreference(Preferences.CBlackwood, (int)Black.RKCB_NEW_LAST_RULE) &&
 				bk.LastBidCardPartner != null)
 			{
-				// Bids are compared by name; a Card built from suit and level 5 stands for the
-				// bid.
-				if (bk.LastBidCardPartner.getName().Equals((new Card(Suit.D, 5)).getName()) ||
-					bk.LastBidCardPartner.getName().Equals((new Card(Suit.H, 5)).getName()))
+				// Bids are compared by name with a level-5 bid card of that suit.
+				if (bk.LastBidCardPartner.getName().Equals((new BidCard(BidSuit.D, 5)).getName()) ||
+					bk.LastBidCardPartner.getName().Equals((new BidCard(BidSuit.H, 5)).getName()))
 				{
 					values.Add(4);
 				}
@@ -237,8 +235,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 		/// </summary>
 		public bool isFiveAces()
 		{
-			if (BidSystemPreferences.Instance.isActivePreference(Preferences.BLACKWOOD, (int)Black.FIVE_ACES) ||
-				BidSystemPreferences.Instance.isActivePreference(Preferences.BLACKWOOD, (int)Black.A_K_Q_J))
+			if (BidSystemPreferences.Instance.isActivePreference(Preferences.CBlackwood, (int)Black.FIVE_ACES) ||
+				BidSystemPreferences.Instance.isActivePreference(Preferences.CBlackwood, (int)Black.A_K_Q_J))
 			{
 				return true;
 			}

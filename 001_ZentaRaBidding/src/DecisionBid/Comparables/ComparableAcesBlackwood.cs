@@ -30,7 +30,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             int numAces = bidKnowledge.NumAces;
             // When isFiveAces() and a suit is fitted, holding the king of that suit counts as one
             // more answer, so a hand with 2 aces and the trump king matches a list containing 3.
-            if (isFiveAces() && bidKnowledge.FittedSuit != BidSuit.NO_SUIT && bidKnowledge.Hand.Exists(x => x.getName().Equals(new Card(Utils.bidSuitToSuit(bidKnowledge.FittedSuit), 13).getName())))
+            if (isFiveAces() && bidKnowledge.FittedSuit != BidSuit.NT && bidKnowledge.Hand.Exists(x => x.getName().Equals(new Card(Utils.bidSuitToSuit(bidKnowledge.FittedSuit), 13).getName())))
             {
                 numAces++;
             }
@@ -67,11 +67,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // five-ace counting, which this treats as ruling out a void.
             if (min >= 4)
             {
-                return KnowStatus.FALSE;
+                return KnowStatus.no;
             }
             else
             {
-                return KnowStatus.UNKNOWN;
+                return KnowStatus.unknown;
             }
         }
         public override Range deduceDistributionPoints(ExtendedModel.BidKnowledge bk)
@@ -122,7 +122,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 {
                     if (min == 5)
                     {
-                        if (bk.FittedSuit != BidSuit.NO_SUIT && Utils.bidSuitToSuit(bk.FittedSuit) == suit)
+                        if (bk.FittedSuit != BidSuit.NT && Utils.bidSuitToSuit(bk.FittedSuit) == suit)
                         {
                             dRes.Add(suit, new Range(2, 10));
                         }
@@ -220,7 +220,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                     {
                         res.Add(new Card(suit, 14));
                     }
-                    if (bk.FittedSuit != BidSuit.NO_SUIT)
+                    if (bk.FittedSuit != BidSuit.NT)
                     {
                         res.Add(new Card(Utils.bidSuitToSuit(bk.FittedSuit), 13));
                     }
@@ -257,7 +257,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 }
                 if (isFiveAces())
                 {
-                    if (bk.FittedSuit != BidSuit.NO_SUIT)
+                    if (bk.FittedSuit != BidSuit.NT)
                     {
                         res.Add(new Card(Utils.bidSuitToSuit(bk.FittedSuit), 13));
                     }
@@ -272,7 +272,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
             foreach (Suit suit in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(suit, KnowStatus.UNKNOWN);
+                res.Add(suit, KnowStatus.unknown);
             }
 
             acesBlackwood.Sort();
@@ -285,7 +285,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
                     foreach (Suit suit in Enum.GetValues(typeof(Suit)))
                     {
-                        res[suit] = KnowStatus.TRUE;
+                        res[suit] = KnowStatus.yes;
                     }
                 }
             }
@@ -296,7 +296,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
                     foreach (Suit suit in Enum.GetValues(typeof(Suit)))
                     {
-                        res[suit] = KnowStatus.TRUE;
+                        res[suit] = KnowStatus.yes;
                     }
                 }
             }
@@ -309,7 +309,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
             foreach (Suit suit in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(suit, KnowStatus.UNKNOWN);
+                res.Add(suit, KnowStatus.unknown);
             }
 
             acesBlackwood.Sort();
@@ -322,7 +322,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
                     foreach (Suit suit in Enum.GetValues(typeof(Suit)))
                     {
-                        res[suit] = KnowStatus.TRUE;
+                        res[suit] = KnowStatus.yes;
                     }
                 }
             }
@@ -333,7 +333,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
                     foreach (Suit suit in Enum.GetValues(typeof(Suit)))
                     {
-                        res[suit] = KnowStatus.TRUE;
+                        res[suit] = KnowStatus.yes;
                     }
                 }
             }
@@ -346,7 +346,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
             foreach (Suit suit in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(suit, KnowStatus.UNKNOWN);
+                res.Add(suit, KnowStatus.unknown);
             }
 
             acesBlackwood.Sort();
@@ -359,7 +359,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
                     foreach (Suit suit in Enum.GetValues(typeof(Suit)))
                     {
-                        res[suit] = KnowStatus.TRUE;
+                        res[suit] = KnowStatus.yes;
                     }
                 }
             }
@@ -370,7 +370,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
                     foreach (Suit suit in Enum.GetValues(typeof(Suit)))
                     {
-                        res[suit] = KnowStatus.TRUE;
+                        res[suit] = KnowStatus.yes;
                     }
                 }
             }

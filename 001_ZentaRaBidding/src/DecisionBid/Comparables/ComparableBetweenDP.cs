@@ -125,13 +125,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // out.
             if (min > 6)
             {
-                return KnowStatus.IS;
+                return KnowStatus.yes;
             }
             if (max < 3)
             {
-                return KnowStatus.IS_NOT;
+                return KnowStatus.no;
             }
-            return KnowStatus.MIGHT_BE;
+            return KnowStatus.unknown;
            
 
         }
@@ -142,13 +142,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // A minimum of 8 is read as a singleton and 9 as not one; other values tell nothing.
             if (min ==9)
             {
-                return KnowStatus.IS_NOT;
+                return KnowStatus.no;
             }
             if (min == 8)
             {
-                return KnowStatus.IS;
+                return KnowStatus.yes;
             }
-            return KnowStatus.MIGHT_BE;
+            return KnowStatus.unknown;
         }
 
         public override Range deduceDistributionPoints(BidKnowledge bk)
@@ -298,7 +298,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(s, KnowStatus.MIGHT_BE);
+                res.Add(s, KnowStatus.unknown);
             }
 
             // A minimum of 8 or more marks every suit as controlled; 9 alone gives first-round
@@ -307,7 +307,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Suit s in Enum.GetValues(typeof(Suit)))
                 {
-                    res[s] = KnowStatus.IS;
+                    res[s] = KnowStatus.yes;
                 }
             }
             return res;
@@ -318,14 +318,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(s, KnowStatus.MIGHT_BE);
+                res.Add(s, KnowStatus.unknown);
             }
 
             if (min == 9)
             {
                 foreach (Suit s in Enum.GetValues(typeof(Suit)))
                 {
-                    res[s] = KnowStatus.IS;
+                    res[s] = KnowStatus.yes;
                 }
             }
             return res;

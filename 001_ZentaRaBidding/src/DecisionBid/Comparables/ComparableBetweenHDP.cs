@@ -37,9 +37,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
 		public override Range deduceHonorPoints(BidKnowledge bk)
 		{
-			// Math.Min with 0 holds the lower bound at zero or less for any min; the maximum
-			// equals max.
-			return new Range(Math.Min(0, this.min - 9), this.max);
+			// Distribution points are at most 9, so the honor minimum is min - 9, never below 0;
+			// the maximum equals max.
+			return new Range(Math.Max(0, this.min - 9), this.max);
 		}
 
 		public override Range deduceHonorPointsPair(BidKnowledge bk)
@@ -47,41 +47,41 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			// With a tiny max, 40 minus max bounds the pair; otherwise the pair keeps the full 40.
 			if (this.max < 3)
 			{
-				return new Range(Math.Min(0, this.min - 9), 40 - this.max);
+				return new Range(Math.Max(0, this.min - 9), 40 - this.max);
 			}
 			else
 			{
-				return new Range(Math.Min(0, this.min - 9), 40);
+				return new Range(Math.Max(0, this.min - 9), 40);
 			}
 		}
 
 		public override KnowStatus deduceIsVoid(BidKnowledge bk)
 		{
-			// A very high minimum or a maximum below 3 is read as a sure void.
+			// A very high minimum or a maximum below 3 rules out a void.
 			if (this.min > 33)
 			{
-				return KnowStatus.True;
+				return KnowStatus.no;
 			}
 			if (this.max < 3)
 			{
-				return KnowStatus.True;
+				return KnowStatus.no;
 			}
 
-			return KnowStatus.Unknown;
+			return KnowStatus.unknown;
 		}
 
 		public override KnowStatus deduceIsSingleton(BidKnowledge bk)
 		{
 			if (this.min > 36)
 			{
-				return KnowStatus.True;
+				return KnowStatus.no;
 			}
 			if (this.max < 2)
 			{
-				return KnowStatus.True;
+				return KnowStatus.no;
 			}
 
-			return KnowStatus.Unknown;
+			return KnowStatus.unknown;
 		}
 
 		public override Range deduceDistributionPoints(BidKnowledge bk)
@@ -383,21 +383,21 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Dictionary<Suit, KnowStatus> hasStopper = new Dictionary<Suit, KnowStatus>();
 			foreach (Suit s in Enum.GetValues(typeof(Suit)))
 			{
-				hasStopper.Add(s, KnowStatus.Unknown);
+				hasStopper.Add(s, KnowStatus.unknown);
 			}
-			// The max 0 check runs last, so True overrides Assumed when both hold.
+			// The max 0 check runs last, so no overrides yes when both hold.
 			if (this.min >= 34)
 			{
 				foreach (Suit s in Enum.GetValues(typeof(Suit)))
 				{
-					hasStopper[s] = KnowStatus.Assumed;
+					hasStopper[s] = KnowStatus.yes;
 				}
 			}
 			if (this.max == 0)
 			{
 				foreach (Suit s in Enum.GetValues(typeof(Suit)))
 				{
-					hasStopper[s] = KnowStatus.True;
+					hasStopper[s] = KnowStatus.no;
 				}
 			}
 			return hasStopper;
@@ -408,20 +408,20 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Dictionary<Suit, KnowStatus> hasControl = new Dictionary<Suit, KnowStatus>();
 			foreach (Suit s in Enum.GetValues(typeof(Suit)))
 			{
-				hasControl.Add(s, KnowStatus.Unknown);
+				hasControl.Add(s, KnowStatus.unknown);
 			}
 			if (this.min >= 34)
 			{
 				foreach (Suit s in Enum.GetValues(typeof(Suit)))
 				{
-					hasControl[s] = KnowStatus.Assumed;
+					hasControl[s] = KnowStatus.yes;
 				}
 			}
 			if (this.max == 0)
 			{
 				foreach (Suit s in Enum.GetValues(typeof(Suit)))
 				{
-					hasControl[s] = KnowStatus.True;
+					hasControl[s] = KnowStatus.no;
 				}
 			}
 			return hasControl;
@@ -432,22 +432,22 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Dictionary<Suit, KnowStatus> hasFirstControl = new Dictionary<Suit, KnowStatus>();
 			foreach (Suit s in Enum.GetValues(typeof(Suit)))
 			{
-				hasFirstControl.Add(s, KnowStatus.Unknown);
+				hasFirstControl.Add(s, KnowStatus.unknown);
 			}
 			if (this.min > 35)
 			{
 				foreach (Suit s in Enum.GetValues(typeof(Suit)))
 				{
-					hasFirstControl[s] = KnowStatus.Assumed;
+					hasFirstControl[s] = KnowStatus.yes;
 				}
 			}
-			// The max below 35 test and the void deduction decide a certain first control in every
-			// suit, overriding Assumed.
-			if (this.max < 35 && this.deduceIsVoid(bk) == KnowStatus.True)
+			// The max below 35 test and a ruled-out void deny a first control in every suit,
+			// overriding yes.
+			if (this.max < 35 && this.deduceIsVoid(bk) == KnowStatus.no)
 			{
 				foreach (Suit s in Enum.GetValues(typeof(Suit)))
 				{
-					hasFirstControl[s] = KnowStatus.True;
+					hasFirstControl[s] = KnowStatus.no;
 				}
 			}
 			return hasFirstControl;

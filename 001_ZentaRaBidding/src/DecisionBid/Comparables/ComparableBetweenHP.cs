@@ -63,13 +63,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             // Only a hand with more than 30 points is ruled out of holding a void; anything lower
             // leaves the answer open.
-            if (min > 30) return KnowStatus.False;
-            return KnowStatus.Unknown;
+            if (min > 30) return KnowStatus.no;
+            return KnowStatus.unknown;
         }
         public override KnowStatus deduceIsSingleton(BidKnowledge bk)
         {
-            if (min > 34) return KnowStatus.False;
-            return KnowStatus.Unknown;
+            if (min > 34) return KnowStatus.no;
+            return KnowStatus.unknown;
 
         }
 
@@ -371,7 +371,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> stoppers = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in System.Enum.GetValues(typeof(Suit))) 
             {
-                stoppers.Add(s, KnowStatus.Unknown);
+                stoppers.Add(s, KnowStatus.unknown);
             }
 
             // The max check comes second, so max 0 overrides a True set by min.
@@ -379,14 +379,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Suit s in System.Enum.GetValues(typeof(Suit)))
                 {
-                    stoppers[s] = KnowStatus.True;
+                    stoppers[s] = KnowStatus.yes;
                 }
             }
             if (max == 0)
             {
                 foreach (Suit s in System.Enum.GetValues(typeof(Suit)))
                 {
-                    stoppers[s] = KnowStatus.False;
+                    stoppers[s] = KnowStatus.no;
                 }
             }
 
@@ -398,14 +398,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> controls = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in System.Enum.GetValues(typeof(Suit))) 
             {
-                controls.Add(s, KnowStatus.Unknown);
+                controls.Add(s, KnowStatus.unknown);
             }
 
             if (min >= 33)
             {
                 foreach (Suit s in System.Enum.GetValues(typeof(Suit)))
                 {
-                    controls[s] = KnowStatus.True;
+                    controls[s] = KnowStatus.yes;
                 }
             }
             return controls;
@@ -416,7 +416,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> firstControls = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in System.Enum.GetValues(typeof(Suit)))
             {
-                firstControls.Add(s, KnowStatus.Unknown);
+                firstControls.Add(s, KnowStatus.unknown);
             }
 
             // First-round control in every suit needs min above 34, which is stricter than the 33
@@ -425,7 +425,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Suit s in System.Enum.GetValues(typeof(Suit)))
                 {
-                    firstControls[s] = KnowStatus.True;
+                    firstControls[s] = KnowStatus.yes;
                 }
             }
             return firstControls;

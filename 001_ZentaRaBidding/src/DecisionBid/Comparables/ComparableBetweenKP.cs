@@ -83,13 +83,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public override KnowStatus deduceIsVoid(BidKnowledge bk)
         {
             // Only a hand with more than 9 control points is ruled out of holding a void.
-            if (minKP > 9) return KnowStatus.False;
-            return KnowStatus.Unknown;
+            if (minKP > 9) return KnowStatus.no;
+            return KnowStatus.unknown;
         }
         public override KnowStatus deduceIsSingleton(BidKnowledge bk)
         {
-            if (minKP ==12) return KnowStatus.False;
-            return KnowStatus.Unknown;
+            if (minKP ==12) return KnowStatus.no;
+            return KnowStatus.unknown;
 
         }
 
@@ -327,7 +327,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> stoppers = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in System.Enum.GetValues(typeof(Suit)))
             {
-                stoppers.Add(s, KnowStatus.Unknown);
+                stoppers.Add(s, KnowStatus.unknown);
             }
 
             // Stoppers, controls and first controls in every suit all switch to True at the same
@@ -336,7 +336,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Suit s in System.Enum.GetValues(typeof(Suit)))
                 {
-                    stoppers[s] = KnowStatus.True;
+                    stoppers[s] = KnowStatus.yes;
                 }
             }
             return stoppers;
@@ -347,14 +347,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> controls = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in System.Enum.GetValues(typeof(Suit)))
             {
-                controls.Add(s, KnowStatus.Unknown);
+                controls.Add(s, KnowStatus.unknown);
             }
 
             if (minKP >= 10)
             {
                 foreach (Suit s in System.Enum.GetValues(typeof(Suit)))
                 {
-                    controls[s] = KnowStatus.True;
+                    controls[s] = KnowStatus.yes;
                 }
             }
             return controls;
@@ -365,14 +365,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> firstControls = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in System.Enum.GetValues(typeof(Suit)))
             {
-                firstControls.Add(s, KnowStatus.Unknown);
+                firstControls.Add(s, KnowStatus.unknown);
             }
 
             if (minKP >= 10)
             {
                 foreach (Suit s in System.Enum.GetValues(typeof(Suit)))
                 {
-                    firstControls[s] = KnowStatus.True;
+                    firstControls[s] = KnowStatus.yes;
                 }
             }
             return firstControls;

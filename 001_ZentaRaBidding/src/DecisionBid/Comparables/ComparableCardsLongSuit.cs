@@ -85,9 +85,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public override KnowStatus deduceIsSingleton(BidKnowledge bk) {
             // Proved only for a 12-card suit exactly; other lengths leave it unknown.
             if (min == 12 && max == 12) {
-                return KnowStatus.PROVED;
+                return KnowStatus.yes;
             }
-            return KnowStatus.UNKNOWN;
+            return KnowStatus.unknown;
         }
 
         public override Range deduceDistributionPoints(BidKnowledge bk) {

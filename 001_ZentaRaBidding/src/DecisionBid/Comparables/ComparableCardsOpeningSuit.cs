@@ -133,18 +133,18 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // A maximum of zero means the opening suit is proved void.
             if (maxCards == 0)
             {
-                return KnowStatus.PROVED;
+                return KnowStatus.yes;
             }
-            return KnowStatus.UNKNOWN;
+            return KnowStatus.unknown;
         }
 
         public override KnowStatus deduceIsSingleton(BidKnowledge bk)
         {
             if (minCards == 1 && maxCards == 1)
             {
-                return KnowStatus.PROVED;
+                return KnowStatus.yes;
             }
-            return KnowStatus.UNKNOWN;
+            return KnowStatus.unknown;
         }
 
         public override Range deduceDistributionPoints(BidKnowledge bk)
@@ -266,7 +266,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                     return longSuit.suitToBidSuitKnow(); ;
                 }
             }
-            return BidSuitKnow.UNKNOWN;
+            return BidSuitKnow.unknown;
         }
 
         public override Range deduceNumAces(BidKnowledge bk)
@@ -346,7 +346,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public override Dictionary<Suit, KnowStatus> deduceStopperInSuit(BidKnowledge bk) {
             Dictionary<Suit, KnowStatus> ret = new Dictionary<Suit, KnowStatus>();
             foreach (Suit itemB in Enum.GetValues(typeof(Suit))) {
-                ret.Add(itemB, KnowStatus.UNKNOWN);
+                ret.Add(itemB, KnowStatus.unknown);
             }
 
             if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NT) {
@@ -354,9 +354,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 // Ten or more cards proves a stopper in the opening suit, and a void rules one
                 // out.
                 if (minCards >= 10) {
-                    ret[longSuit] = KnowStatus.PROVED;
+                    ret[longSuit] = KnowStatus.yes;
                 } else if (maxCards == 0) {
-                    ret[longSuit] = KnowStatus.IMPOSSIBLE;
+                    ret[longSuit] = KnowStatus.no;
                 }
             }
 
@@ -366,7 +366,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public override Dictionary<Suit, KnowStatus> deduceControlInSuit(BidKnowledge bk) {
             Dictionary<Suit, KnowStatus> ret = new Dictionary<Suit, KnowStatus>();
             foreach (Suit itemB in Enum.GetValues(typeof(Suit))) {
-                ret.Add(itemB, KnowStatus.UNKNOWN);
+                ret.Add(itemB, KnowStatus.unknown);
             }
 
             if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NT) {
@@ -374,11 +374,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 // Zero or one card in the opening suit proves control in it, as does holding all
                 // 13.
                 if (maxCards < 2) {
-                    ret[longSuit] = KnowStatus.PROVED;
+                    ret[longSuit] = KnowStatus.yes;
                 }
 
                 if (minCards > 12) {
-                    ret[longSuit] = KnowStatus.PROVED;
+                    ret[longSuit] = KnowStatus.yes;
                 }
 
             }
@@ -389,18 +389,18 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public override Dictionary<Suit, KnowStatus> deduceFirstControlInSuit(BidKnowledge bk) {
             Dictionary<Suit, KnowStatus> ret = new Dictionary<Suit, KnowStatus>();
             foreach (Suit itemB in Enum.GetValues(typeof(Suit))) {
-                ret.Add(itemB, KnowStatus.UNKNOWN);
+                ret.Add(itemB, KnowStatus.unknown);
             }
 
             if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NT) {
                 Suit longSuit = bk.getOpenBidCard().BidSuit.bidSuitToSuit();
                 // Only a void proves first control in the opening suit.
                 if (maxCards < 1) {
-                    ret[longSuit] = KnowStatus.PROVED;
+                    ret[longSuit] = KnowStatus.yes;
                 }
 
                 if (minCards > 13) {
-                    ret[longSuit] = KnowStatus.PROVED;
+                    ret[longSuit] = KnowStatus.yes;
                 }
 
             }

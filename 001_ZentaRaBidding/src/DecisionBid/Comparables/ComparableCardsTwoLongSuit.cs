@@ -61,16 +61,16 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
             // Twelve or more cards in two suits leaves at most one for the other two, so a void
             // and a singleton are both taken as proved.
             if (min >= 12) {
-                return KnowStatus.PROVED;
+                return KnowStatus.yes;
             }
-            return KnowStatus.UNKNOWN;
+            return KnowStatus.unknown;
         }
 
         public override KnowStatus deduceIsSingleton(BidKnowledge bk) {
             if (min >= 12) {
-                return KnowStatus.PROVED;
+                return KnowStatus.yes;
             }
-            return KnowStatus.UNKNOWN;
+            return KnowStatus.unknown;
         }
 
         public override Range deduceDistributionPoints(BidKnowledge bk) {

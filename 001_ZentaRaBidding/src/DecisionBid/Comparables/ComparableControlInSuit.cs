@@ -47,9 +47,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             foreach (Suit suit in this.suits)
             {
                 //si pas control du suit.
-                if (bidKnowledge.ControlSuit[suit] == KnowStatus.FALSE || 
-                    bidKnowledge.ControlSuit[suit] == KnowStatus.UNKNOWN || 
-                    bidKnowledge.ControlSuit[suit] == KnowStatus.UNREACHABLE)
+                if (bidKnowledge.ControlSuit[(int)suit] == KnowStatus.no || 
+                    bidKnowledge.ControlSuit[(int)suit] == KnowStatus.unknown || 
+                    bidKnowledge.ControlSuit[(int)suit] == KnowStatus.firstcase)
                 {
                     // Only a known TRUE passes, so UNKNOWN counts as a failure here and the rule
                     // fires only when every listed suit is proven controlled.
@@ -124,13 +124,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 if (this.suits.Contains(suit))
                 {
-                    d.Add(suit, KnowStatus.TRUE);
+                    d.Add(suit, KnowStatus.yes);
                 }
                 else
                 {
                     // A suit that is not listed stays UNKNOWN rather than FALSE, because this rule
                     // says nothing about it.
-                    d.Add(suit, KnowStatus.UNKNOWN);
+                    d.Add(suit, KnowStatus.unknown);
                 }
             }
 

@@ -29,7 +29,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 // FALSE, UNKNOWN and DISTMAXVALUE all fail the rule, so only a positively known
                 // control passes; an empty suit list always passes.
-                if (bidKnowledge.ControlSuit[(int)suit] == KnowStatus.FALSE || bidKnowledge.ControlSuit[(int)suit] == KnowStatus.UNKNOWN || (bidKnowledge.ControlSuit[(int)suit] == KnowStatus.DISTMAXVALUE))
+                if (bidKnowledge.ControlSuit[(int)suit] == KnowStatus.no || bidKnowledge.ControlSuit[(int)suit] == KnowStatus.unknown || (bidKnowledge.ControlSuit[(int)suit] == KnowStatus.firstcase))
                 {
                     return false;
                 }
@@ -52,20 +52,20 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // the indexer throws.
             foreach (Suit suit in Enum.GetValues(typeof(Suit)))
             {
-                if (bc.ControlSuitPromised[suit] == KnowStatus.FALSE || bc.ControlSuitPromised[suit] == KnowStatus.UNKNOWN || (bc.ControlSuitPromised[suit] == KnowStatus.DISTMAXVALUE))
+                if (bc.ControlSuitPromised[suit] == KnowStatus.no || bc.ControlSuitPromised[suit] == KnowStatus.unknown || (bc.ControlSuitPromised[suit] == KnowStatus.firstcase))
                 {
                     if (suits.Contains(suit))
                     {
-                        result.Add(suit, KnowStatus.DISTMINVALUE);
+                        result.Add(suit, KnowStatus.yes);
                     }
                     else
                     {
-                        result.Add(suit, KnowStatus.UNKNOWN);
+                        result.Add(suit, KnowStatus.unknown);
                     }
                 }
                 else
                 {
-                    result.Add(suit, KnowStatus.UNKNOWN);
+                    result.Add(suit, KnowStatus.unknown);
                 }
             }
             return result;
@@ -75,7 +75,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             // cnt counts listed suits whose control comes from this player rather than the
             // partner, from 0 up to the number of Suit values.
-            int cnt = ControlIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.DISTMINVALUE);
+            int cnt = ControlIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.yes);
             // Only three or four such controls raise the minimum above zero; any other count keeps
             // it at 0.
             if (cnt == 3)
@@ -95,7 +95,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public override Range deduceHonorPointsPair(BidKnowledge bk)
         {
             // Same thresholds as deduceHonorPoints, with 40 rather than 37 as the upper limit.
-            int cnt = ControlIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.DISTMINVALUE);
+            int cnt = ControlIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.yes);
             if (cnt == 3)
             {
                 return new Range(1, 40);

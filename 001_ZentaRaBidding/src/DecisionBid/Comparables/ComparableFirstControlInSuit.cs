@@ -48,7 +48,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 // Unlike the other conditions, only a known FALSE rejects the rule, so UNKNOWN and
                 // UNREACHABLE pass here.
-                if (bidKnowledge.FirstControlSuit[suit] == KnowStatus.FALSE)
+                if (bidKnowledge.FirstControlSuit[(int)suit] == KnowStatus.no)
                 {
                     return false;
                 }
@@ -164,11 +164,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 // and FirstControlSuit agree on them.
                 if (this.suits.Contains(suit))
                 {
-                    d.Add(suit, KnowStatus.TRUE);
+                    d.Add(suit, KnowStatus.yes);
                 }
                 else
                 {
-                    d.Add(suit, KnowStatus.UNKNOWN);
+                    d.Add(suit, KnowStatus.unknown);
                 }
             }
 
@@ -188,11 +188,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 if (this.suits.Contains(suit))
                 {
-                    d.Add(suit, KnowStatus.TRUE);
+                    d.Add(suit, KnowStatus.yes);
                 }
                 else
                 {
-                    d.Add(suit, KnowStatus.UNKNOWN);
+                    d.Add(suit, KnowStatus.unknown);
                 }
             }
 

@@ -305,7 +305,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> status = new Dictionary<Suit, KnowStatus>();
             foreach (Suit id in Enum.GetValues(typeof(Suit)))
             {
-                status.Add(id, KnowStatus.DONTKNOW);
+                status.Add(id, KnowStatus.unknown);
             }
             if (this.suits.Count == 1)
             {
@@ -314,10 +314,10 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 // taken as unstopped. Everything else stays DONTKNOW.
                 if (this.minHP >= 4)
                 {
-                    status[sas] = KnowStatus.TRUE;
+                    status[sas] = KnowStatus.yes;
                 }
                 else if (this.maxHP == 0)
-                    status[sas] = KnowStatus.FALSE;
+                    status[sas] = KnowStatus.no;
             }
             return status;
         }
@@ -327,14 +327,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> status = new Dictionary<Suit, KnowStatus>();
             foreach (Suit id in Enum.GetValues(typeof(Suit)))
             {
-                status.Add(id, KnowStatus.DONTKNOW);
+                status.Add(id, KnowStatus.unknown);
             }
             if (this.suits.Count == 1)
             {
                 Suit sas = this.suits.First();
                 // A floor of 4 or more is taken as holding a control (ace or king) in the suit.
                 if (this.minHP >= 4)
-                    status[sas] = KnowStatus.TRUE;
+                    status[sas] = KnowStatus.yes;
             }
             return status;
         }
@@ -344,7 +344,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> status = new Dictionary<Suit, KnowStatus>();
             foreach (Suit id in Enum.GetValues(typeof(Suit)))
             {
-                status.Add(id, KnowStatus.DONTKNOW);
+                status.Add(id, KnowStatus.unknown);
             }
             if (this.suits.Count == 1)
             {
@@ -352,7 +352,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 // First-round control uses the same conditions that force the ace in
                 // deduceHasCards.
                 if ((this.minHP >= 7) || (this.minHP == 4 && this.maxHP == 4))
-                    status[sas] = KnowStatus.TRUE;
+                    status[sas] = KnowStatus.yes;
             }
             return status;
         }

@@ -34,10 +34,10 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         /// </summary>
         public bool evaluate(ZentaRa.Bidding.ExtendedModel.BidKnowledge bidKnowledge)
         {
-            List<ZentaRa.Bidding.ExtendedModel.BidCard> cardsme = bidKnowledge.getAllBidCardFor(RelativePosition.ME);
-            List<ZentaRa.Bidding.ExtendedModel.BidCard> cardspartner = bidKnowledge.getAllBidCardFor(RelativePosition.PARTNER);
-            List<ZentaRa.Bidding.ExtendedModel.BidCard> cardsright = bidKnowledge.getAllBidCardFor(RelativePosition.RIGHT);
-            List<ZentaRa.Bidding.ExtendedModel.BidCard> cardsleft = bidKnowledge.getAllBidCardFor(RelativePosition.LEFT);
+            List<ZentaRa.Bidding.ExtendedModel.BidCard> cardsme = bidKnowledge.getAllBidCardFor(RelativePosition.Me);
+            List<ZentaRa.Bidding.ExtendedModel.BidCard> cardspartner = bidKnowledge.getAllBidCardFor(RelativePosition.Partner);
+            List<ZentaRa.Bidding.ExtendedModel.BidCard> cardsright = bidKnowledge.getAllBidCardFor(RelativePosition.Rigth);
+            List<ZentaRa.Bidding.ExtendedModel.BidCard> cardsleft = bidKnowledge.getAllBidCardFor(RelativePosition.Left);
             // "opponents" checks right then left, "team" checks me then partner; each returns on
             // the first matching bid.
             switch (positionPromised)

@@ -80,12 +80,12 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                      where x.Suit == s
                      select x).Count() > 11)
                 {
-                    return KnowStatus.Y;
+                    return KnowStatus.yes;
                 }
 
             }
 
-            return KnowStatus.N;
+            return KnowStatus.no;
         }
 
         public override KnowStatus deduceIsSingleton(BidKnowledge bk)
@@ -97,11 +97,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                      where x.Suit == s
                      select x).Count() == 12)
                 {
-                    return KnowStatus.Y;
+                    return KnowStatus.yes;
                 }
 
             }
-            return KnowStatus.N;
+            return KnowStatus.no;
 
         }
 
@@ -142,13 +142,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
             // The minimum rises by 2 for a singleton and by 3 for a void. Both checks rely on the
             // deductions above.
-            if (deduceIsSingleton(bk) == KnowStatus.Y)
+            if (deduceIsSingleton(bk) == KnowStatus.yes)
             {
                 range.Min += 2;
             }
 
 
-            if (deduceIsVoid(bk) == KnowStatus.Y)
+            if (deduceIsVoid(bk) == KnowStatus.yes)
             {
                 range.Min += 3;
             }
@@ -264,7 +264,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 }
             }
 
-            return BidSuitKnow.X;
+            return BidSuitKnow.unknown;
         }
 
 
@@ -332,31 +332,31 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 if (cards.Exists(x => x.Value == 14 && x.Suit == s))
                 {
 
-                    result.Add(s, KnowStatus.Y);
+                    result.Add(s, KnowStatus.yes);
                 }
                 else
                 {
                     if (cards.Exists(x => x.Value == 13 && x.Suit == s) && count > 1)
                     {
-                        result.Add(s, KnowStatus.Y);
+                        result.Add(s, KnowStatus.yes);
 
                     }
                     else
                     {
                         if (cards.Exists(x => x.Value == 12 && x.Suit == s) && count > 2)
                         {
-                            result.Add(s, KnowStatus.Y);
+                            result.Add(s, KnowStatus.yes);
 
                         }
                         else
                         {
                             if (cards.Exists(x => x.Value == 11 && x.Suit == s) && count > 3)
                             {
-                                result.Add(s, KnowStatus.Y);
+                                result.Add(s, KnowStatus.yes);
                             }
                             else
                             {
-                                result.Add(s, KnowStatus.N);
+                                result.Add(s, KnowStatus.no);
                             }
                         }
                     }
@@ -384,19 +384,19 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 if (cards.Exists(x => x.Value == 14 && x.Suit == s))
                 {
 
-                    result.Add(s, KnowStatus.Y);
+                    result.Add(s, KnowStatus.yes);
                 }
                 else
                 {
                     if (cards.Exists(x => x.Value == 13 && x.Suit == s) && count > 1)
                     {
 
-                        result.Add(s, KnowStatus.Y);
+                        result.Add(s, KnowStatus.yes);
 
                     }
                     else
                     {
-                        result.Add(s, KnowStatus.N);
+                        result.Add(s, KnowStatus.no);
                     }
                 }
 
@@ -417,11 +417,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 if (cards.Exists(x => x.Value == 14 && x.Suit == s))
                 {
 
-                    result.Add(s, KnowStatus.Y);
+                    result.Add(s, KnowStatus.yes);
                 }
                 else
                 {
-                    result.Add(s, KnowStatus.N);
+                    result.Add(s, KnowStatus.no);
                 }
 
             }

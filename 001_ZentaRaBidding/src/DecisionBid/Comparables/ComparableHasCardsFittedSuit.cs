@@ -31,7 +31,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 		public bool evaluate (BidKnowledge bidKnowledge)
 		{
 			// With no agreed trump suit there is nothing to check, so the condition fails.
-			if (bidKnowledge.FittedSuit == BidSuit.notknown)
+			if (bidKnowledge.FittedSuit == BidSuit.NT)
 				return false;
 
 			// Every rank must be present; one missing rank fails the whole condition, and an empty
@@ -129,7 +129,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Dictionary<Suit, Model.Range> res = new Dictionary<Suit, Model.Range> ();
 			foreach (Suit suit in Enum.GetValues(typeof (Suit))) {
 				// Every suit gets an entry, so callers can index the result by any suit.
-				if (bk.FittedSuit == BidSuit.notknown)
+				if (bk.FittedSuit == BidSuit.NT)
 					res.Add (suit, new Model.Range (0, 13));
 				else if (Utils.bidSuitToSuit (bk.FittedSuit) == suit)
 					res.Add (suit,new Model.Range (ranks.Count, 13));
@@ -155,7 +155,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 		{
 			Dictionary<Suit, Model.Range> res = new Dictionary<Suit, Model.Range> ();
 			foreach (Suit suit in Enum.GetValues(typeof (Suit))) {
-				if (bk.FittedSuit == BidSuit.notknown)
+				if (bk.FittedSuit == BidSuit.NT)
 					res.Add (suit, new Model.Range (0, 13));
 				else if (Utils.bidSuitToSuit (bk.FittedSuit) == suit)
 					res.Add (suit,new Model.Range (ranks.Count, 13));
@@ -169,11 +169,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 		/*Deduce long suit*/
 		public override BidSuitKnow deduceLongSuit (BidKnowledge bk)
 		{
-			if (bk.FittedSuit != BidSuit.notknown)
+			if (bk.FittedSuit != BidSuit.NT)
 				if (ranks.Count > 6)
 				return (BidSuitKnow)Enum.Parse (typeof (BidSuitKnow), bk.FittedSuit.ToString ());
 			
-			return BidSuitKnow.notknown;
+			return BidSuitKnow.unknown;
 		}
 		
 		/*Deduce num Aces*/
@@ -205,7 +205,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			List<Card> cards = new List<Card>();
 			
 			// With no trump suit agreed, no specific cards can be inferred, so the list is empty.
-			if (bk.FittedSuit == BidSuit.notknown)
+			if (bk.FittedSuit == BidSuit.NT)
 				return cards;
 			
 			Suit suit = Utils.bidSuitToSuit(bk.FittedSuit);
@@ -223,7 +223,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus> ();
 			
 			foreach (Suit suit in Enum.GetValues(typeof (Suit))) {
-				if (bk.FittedSuit != BidSuit.notknown && bk.FittedSuit == Utils.SuitToBidSuit (suit)) {
+				if (bk.FittedSuit != BidSuit.NT && bk.FittedSuit == Utils.SuitToBidSuit (suit)) {
 					// Stopper rule: an ace alone stops the suit, a king needs one other card, a
 					// queen two and a jack three.
 					if (ranks.Contains (14))
@@ -251,7 +251,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus> ();
 			
 			foreach (Suit suit in Enum.GetValues(typeof (Suit))) {
-				if (bk.FittedSuit != BidSuit.notknown && bk.FittedSuit == Utils.SuitToBidSuit (suit)) {
+				if (bk.FittedSuit != BidSuit.NT && bk.FittedSuit == Utils.SuitToBidSuit (suit)) {
 					// A control is the ace, or the king with at least one other listed card.
 					if (ranks.Contains (14))
 						res.Add(suit,KnowStatus.yes);
@@ -273,7 +273,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus> ();
 			
 			foreach (Suit suit in Enum.GetValues(typeof (Suit))) {
-				if (bk.FittedSuit != BidSuit.notknown && bk.FittedSuit == Utils.SuitToBidSuit (suit)) {
+				if (bk.FittedSuit != BidSuit.NT && bk.FittedSuit == Utils.SuitToBidSuit (suit)) {
 					// The first control is the trump ace only.
 					if (ranks.Contains (14))
 						res.Add(suit,KnowStatus.yes);

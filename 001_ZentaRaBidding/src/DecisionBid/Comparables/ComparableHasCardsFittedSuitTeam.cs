@@ -34,7 +34,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
 
             // With no fitted suit the condition is false even when the rank list is empty.
-            if (bidKnowledge.FittedSuit == BidSuit.NO_SUIT)
+            if (bidKnowledge.FittedSuit == BidSuit.NT)
             {
                 return false;
             }

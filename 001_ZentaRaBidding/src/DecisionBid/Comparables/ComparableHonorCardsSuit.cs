@@ -183,11 +183,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> retMap = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
                 if (s == this.suit && this.min >= 3)
-                    retMap.Add(s, KnowStatus.YES);
+                    retMap.Add(s, KnowStatus.yes);
                 else if (s == this.suit && this.max == 0)
-                    retMap.Add(s, KnowStatus.NO);
+                    retMap.Add(s, KnowStatus.no);
                 else
-                    retMap.Add(s, KnowStatus.MAY_BE);
+                    retMap.Add(s, KnowStatus.unknown);
 
             return retMap;
         }
@@ -197,21 +197,21 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> retMap = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
                 if (s == this.suit && this.min >= 4)
-                    retMap.Add(s, KnowStatus.YES);
+                    retMap.Add(s, KnowStatus.yes);
                 else
-                    retMap.Add(s, KnowStatus.MAY_BE);
+                    retMap.Add(s, KnowStatus.unknown);
 
             return retMap;
         }
 
-        public virtual Dictionary<Suit, KnowStatus> deduceFirstControlInSuit(ZentaRa.Bidding.ExtendedModel.BidKnowledge bk)
+        public override Dictionary<Suit, KnowStatus> deduceFirstControlInSuit(ZentaRa.Bidding.ExtendedModel.BidKnowledge bk)
         {
             Dictionary<Suit, KnowStatus> retMap = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
                 if (s == this.suit && this.min >= 5)
-                    retMap.Add(s, KnowStatus.YES);
+                    retMap.Add(s, KnowStatus.yes);
                 else
-                    retMap.Add(s, KnowStatus.MAY_BE);
+                    retMap.Add(s, KnowStatus.unknown);
 
             return retMap;
         }

@@ -35,7 +35,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             // Seats on North's team read DefaultInstance. The other team reads Instance, so each
             // partnership can play its own system.
-            if (Utils.isTeam(bidKnowledge.Position, Position.North))
+            if (Utils.isTeam(bidKnowledge.Position, Position.N))
             {
                 return BidSystemPreferences.DefaultInstance.isActivePreference(idpreference, value);
             }

@@ -31,7 +31,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             // The preference set is chosen by which side the evaluating seat is on: if it is on a
             // team with RIGHT, Instance is read, otherwise DefaultInstance.
-            if (Utils.isTeam(bidKnowledge.Position, Position.RIGHT))
+            if (Utils.isTeam(bidKnowledge.Position, Position.E))
             {
                 return ZentaRa.Bidding.ExtendedModel.BidSystemPreferences.Instance.isActivePreference(this.idpreference, this.value);
             }

@@ -30,7 +30,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             // The same side test as the preference condition picks Instance or DefaultInstance
             // before comparing systems.
-            if (Utils.isTeam(bidKnowledge.Position, Position.RIGHT))
+            if (Utils.isTeam(bidKnowledge.Position, Position.E))
             {
                 return ZentaRa.Bidding.ExtendedModel.BidSystemPreferences.Instance.System == this.bidSystem;
             }

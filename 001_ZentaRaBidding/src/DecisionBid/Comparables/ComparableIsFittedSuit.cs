@@ -29,7 +29,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         /// </summary>
         public bool evaluate(ExtendedModel.BidKnowledge bidKnowledge)
         {
-            if (bidKnowledge.FittedSuit == BidSuit.NO_SUIT)
+            if (bidKnowledge.FittedSuit == BidSuit.NT)
             {
                 return false;
             }

@@ -41,13 +41,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             if (isSingleton)
             {
-                return KnowStatus.Y;
+                return KnowStatus.yes;
             }
             else
             {
                 // A false flag gives Indifferent rather than N, so no conclusion is drawn about
                 // singletons.
-                return KnowStatus.Indifferent;
+                return KnowStatus.unknown;
             }
         }
 

@@ -35,9 +35,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 
         public override KnowStatus deduceIsVoid(BidKnowledge bk) {
             if (isVoid) {
-                return KnowStatus.True;
+                return KnowStatus.yes;
             } else {
-                return KnowStatus.False;
+                return KnowStatus.no;
             }
         }
 

@@ -39,28 +39,28 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             int numKings = bidKnowledge.NumKings;
             // With a Roman "exclude aces" option on, a king of the fitted suit is not counted, so
             // 2 kings including the trump king match the list as 1.
-            if (BidSystemPreferences.Instance.isActivePreference(Preferences.ROMAN, RomanPreferences.FOUR_EXCLUDE_ACES) ||
-                BidSystemPreferences.Instance.isActivePreference(Preferences.ROMAN, RomanPreferences.FIVE_EXCLUDE_ACES))
+            if (BidSystemPreferences.Instance.isActivePreference(Preferences.CGerber, RomanPreferences.FOUR_EXCLUDE_ACES) ||
+                BidSystemPreferences.Instance.isActivePreference(Preferences.CGerber, RomanPreferences.FIVE_EXCLUDE_ACES))
             {
-                if (bidKnowledge.FittedSuit != BidSuit.NEXISTE)
+                if (bidKnowledge.FittedSuit != BidSuit.NT)
                 {
-                    bool isAceSuitFitted = bidKnowledge.Hand.Exists(x => x.Suit == Utils.bidSuitToSuit(bidKnowledge.FittedSuit) && x.Value == Model.Utils.VALUE_KING);
+                    bool isAceSuitFitted = bidKnowledge.Hand.Exists(x => x.Suit == Utils.bidSuitToSuit(bidKnowledge.FittedSuit) && x.Value == Utils.VALUE_KING);
                     if (isAceSuitFitted) numKings--;
                 }
             }
-            else if (BidSystemPreferences.Instance.isActivePreference(Preferences.ROMAN, RomanPreferences.RKC_DISTINCT))
+            else if (BidSystemPreferences.Instance.isActivePreference(Preferences.CGerber, RomanPreferences.RKC_DISTINCT))
             {
                 // Under RKC_DISTINCT the trump king is dropped only when the partner has bid and
                 // my last bid is five diamonds or five hearts.
                 if (bidKnowledge.LastBidCardPartner != null)
                 {
-                    if (bidKnowledge.LastBidCardMe.getName().Equals(new Card(Suit.DIAMOND, Utils.VALUE_FIVE).getName())
+                    if (bidKnowledge.LastBidCardMe.getName().Equals(new BidCard(BidSuit.D, Utils.VALUE_FIVE).getName())
                        ||
-                       bidKnowledge.LastBidCardMe.getName().Equals(new Card(Suit.HEART, Utils.VALUE_FIVE).getName()))
+                       bidKnowledge.LastBidCardMe.getName().Equals(new BidCard(BidSuit.H, Utils.VALUE_FIVE).getName()))
                     {
-                        if (bidKnowledge.FittedSuit != BidSuit.NEXISTE)
+                        if (bidKnowledge.FittedSuit != BidSuit.NT)
                         {
-                            bool isAceSuitFitted = bidKnowledge.Hand.Exists(x => x.Suit == Utils.bidSuitToSuit(bidKnowledge.FittedSuit) && x.Value == Model.Utils.VALUE_KING);
+                            bool isAceSuitFitted = bidKnowledge.Hand.Exists(x => x.Suit == Utils.bidSuitToSuit(bidKnowledge.FittedSuit) && x.Value == Utils.VALUE_KING);
                             if (isAceSuitFitted) numKings--;
                         }
                     }
@@ -101,11 +101,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             kingsBlackwood.Sort();
             KnowStatus result;
             if (isFiveAces()){
-                result=  KnowStatus.NEUTRAL__NONE;
+                result=  KnowStatus.unknown;
             }else{
                 // Showing 4 kings rejects a void; any smaller minimum accepts one, and with five
                 // aces nothing is concluded.
-                result=kingsBlackwood.First() == 4 ? KnowStatus.SECURE__REJECT : KnowStatus.SECURE__ACCEPT;
+                result=kingsBlackwood.First() == 4 ? KnowStatus.no : KnowStatus.yes;
             }
             return result;
         }
@@ -116,13 +116,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             int min = kingsBlackwood.First();
             // Each level of the minimum king count above FIRST_BID_LEVEL lowers the
             // distribution-point cap by one.
-            if (min > Model.Utils.FIRST_BID_LEVEL)
+            if (min > Utils.FIRST_BID_LEVEL)
             {
-                return new Model.Range(Model.Utils.MIN_NUM_POINTS_UNKNOWN, Model.Utils.MAX_NUM_POINTS_SHORT_UNKNOWN - (min - Model.Utils.FIRST_BID_LEVEL));
+                return new Model.Range(Utils.MIN_NUM_POINTS_UNKNOWN, Utils.MAX_NUM_POINTS_SHORT_UNKNOWN - (min - Utils.FIRST_BID_LEVEL));
             }
             else
             {
-                return new Model.Range(Model.Utils.MIN_NUM_POINTS_UNKNOWN, Model.Utils.MAX_NUM_POINTS_SHORT_UNKNOWN);
+                return new Model.Range(Utils.MIN_NUM_POINTS_UNKNOWN, Utils.MAX_NUM_POINTS_SHORT_UNKNOWN);
             }
         }
 
@@ -137,11 +137,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 // length, up to 10 cards.
                 if (min == 4)
                 {
-                    np.Add(su, new Model.Range(Model.Utils.MIN_NUM_CARDS_SHORT_SUIT_SECURED, 10));
+                    np.Add(su, new Model.Range(Utils.MIN_NUM_CARDS_SHORT_SUIT_SECURED, 10));
                 }
                 else
                 {
-                    np.Add(su, new Model.Range(Model.Utils.MIN_NUM_CARDS_SHORT_SUIT_UNKNOWN, Model.Utils.MAX_NUM_CARDS_SUIT));
+                    np.Add(su, new Model.Range(Utils.MIN_NUM_CARDS_SHORT_SUIT_UNKNOWN, Utils.MAX_NUM_CARDS_SUIT));
 
                 }
             }
@@ -156,11 +156,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // Only for five aces with zero kings is the long suit allowed up to 12 cards.
             if (isFiveAces() && max == 0)
             {
-                return new Model.Range(Model.Utils.MIN_NUM_CARDS_LONG_SUIT, 12);
+                return new Model.Range(Utils.MIN_NUM_CARDS_LONG_SUIT, 12);
             }
             else
             {
-                return new Model.Range(Model.Utils.MIN_NUM_CARDS_LONG_SUIT, Model.Utils.MAX_NUM_CARDS_LONG_SUIT);
+                return new Model.Range(Utils.MIN_NUM_CARDS_LONG_SUIT, Utils.MAX_NUM_CARDS_LONG_SUIT);
             }
         }
 
@@ -170,7 +170,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // from NumSUitCards pair it obtains the minimun value
             foreach (KeyValuePair<Model.Suit, Model.Range> entry in deduceNumSuitCards(bk))
             {
-                np.Add(entry.Key, new Model.Range(entry.Value.Min, Model.Utils.MAX_NUM_CARDS_SUIT));
+                np.Add(entry.Key, new Model.Range(entry.Value.Min, Utils.MAX_NUM_CARDS_SUIT));
             }
             return np;
         }
@@ -202,7 +202,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Model.Suit s in Enum.GetValues(typeof(Model.Suit)))
                 {
-                    hcs.Add(new Card(s, Model.Utils.VALUE_KING));
+                    hcs.Add(new Card(s, Utils.VALUE_KING));
                 }
             }
             return hcs;
@@ -219,7 +219,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Model.Suit s in Enum.GetValues(typeof(Model.Suit)))
                 {
-                    hcs.Add(new Card(s, Model.Utils.VALUE_KING));
+                    hcs.Add(new Card(s, Utils.VALUE_KING));
                 }
             }
             return hcs;
@@ -235,7 +235,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Model.Suit, KnowStatus> cs = new Dictionary<Model.Suit, KnowStatus>();
             foreach (Model.Suit s in Enum.GetValues(typeof(Model.Suit)))
             {
-                cs.Add(s, KnowStatus.NEUTRAL__NONE);
+                cs.Add(s, KnowStatus.unknown);
             }
             kingsBlackwood.Sort();
             int min = kingsBlackwood.First();
@@ -244,7 +244,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Model.Suit s in Enum.GetValues(typeof(Model.Suit)))
                 {
-                    cs[s] = KnowStatus.SECURE__ACCEPT;
+                    cs[s] = KnowStatus.yes;
                 }
             }
             return cs;
@@ -255,7 +255,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Model.Suit, KnowStatus> cs = new Dictionary<Model.Suit, KnowStatus>();
             foreach (Model.Suit s in Enum.GetValues(typeof(Model.Suit)))
             {
-                cs.Add(s, KnowStatus.NEUTRAL__NONE);
+                cs.Add(s, KnowStatus.unknown);
             }
             kingsBlackwood.Sort();
             int min = kingsBlackwood.First();
@@ -264,7 +264,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Model.Suit s in Enum.GetValues(typeof(Model.Suit)))
                 {
-                    cs[s] = KnowStatus.SECURE__ACCEPT;
+                    cs[s] = KnowStatus.yes;
                 }
             }
             return cs;

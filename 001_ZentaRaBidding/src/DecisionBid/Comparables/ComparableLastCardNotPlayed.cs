@@ -40,15 +40,15 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 // opponent's card is then never compared.
                 case "opponents" :
                     if(bidKnowledge.getLasBidCardOponent(RelativePosition.Left)==null
-                        ||bidKnowledge.getLasBidCardOponent(RelativePosition.Right)==null)
+                        ||bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth)==null)
                     {
                         return true;
                     }
                     
                     if((bidKnowledge.getLasBidCardOponent(RelativePosition.Left)!=null
                         && bidKnowledge.getLasBidCardOponent(RelativePosition.Left).getName().Equals(bidcard.getName()))
-                        ||(bidKnowledge.getLasBidCardOponent(RelativePosition.Right)!=null
-                        &&bidKnowledge.getLasBidCardOponent(RelativePosition.Right).getName().Equals(bidcard.getName())))
+                        ||(bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth)!=null
+                        &&bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth).getName().Equals(bidcard.getName())))
                     {
                         return false;
                     }
@@ -120,12 +120,12 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                     
                 case "left" :
                      
-                    if(bidKnowledge.getLasBidCardOponent(RelativePosition.Right)==null)
+                    if(bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth)==null)
                     {
                         return true;
                     }
                     
-                    if(bidKnowledge.getLasBidCardOponent(RelativePosition.Right).getName().Equals(bidcard.getName()))
+                    if(bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth).getName().Equals(bidcard.getName()))
                     {
                         return false;
                     }

@@ -32,11 +32,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public bool evaluate(BidKnowledge bidKnowledge)
         {
             // A left-hand opponent who has not bid never matches.
-            if (bidKnowledge.getLasBidCardOponent(Model.RelativePosition.LEFT) == null)
+            if (bidKnowledge.getLasBidCardOponent(Model.RelativePosition.Left) == null)
             {
                 return false;
             }
-            if (bidKnowledge.getLasBidCardOponent(Model.RelativePosition.LEFT).getName().Equals(bidcard.getName()))
+            if (bidKnowledge.getLasBidCardOponent(Model.RelativePosition.Left).getName().Equals(bidcard.getName()))
             {
                 return true;
             }

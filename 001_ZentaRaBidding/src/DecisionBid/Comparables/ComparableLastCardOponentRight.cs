@@ -32,11 +32,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public bool evaluate(BidKnowledge bidKnowledge)
         {
             // No bid yet from the right-hand opponent means no match, not an error.
-            if (bidKnowledge.getLasBidCardOponent(Model.RelativePosition.RIGHT)==null)
+            if (bidKnowledge.getLasBidCardOponent(Model.RelativePosition.Rigth)==null)
             {
                 return false;
             }
-            if (bidKnowledge.getLasBidCardOponent(Model.RelativePosition.RIGHT).getName().Equals(bidcard.getName()))
+            if (bidKnowledge.getLasBidCardOponent(Model.RelativePosition.Rigth).getName().Equals(bidcard.getName()))
             {
                 return true;
             }

@@ -25,7 +25,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public bool evaluate(BidKnowledge bidKnowledge) {
             // No opponent bid, or a bid with no suit, gives no suit to measure, so the condition
             // fails.
-            if (bidKnowledge.LastBidCardOponent == null || bidKnowledge.LastBidCardOponent.BidSuit == BidSuit.Null) {
+            if (bidKnowledge.LastBidCardOponent == null || bidKnowledge.LastBidCardOponent.BidSuit == BidSuit.NT) {
                 return false;
             }
             if (bidKnowledge.NumSuitHonorPoints[Utils.bidSuitToSuit(bidKnowledge.LastBidCardOponent.BidSuit)] >= minHP
@@ -66,7 +66,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
                 t.Add(suit, new Range(0, 13));
             }
             // Without an opponent suit all suits stay at 0..13.
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Null) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT) {
                 Suit oponentSuit = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
                 Range oSRange = t[oponentSuit];
                 // Minimum length that minHP needs in the opponent suit: 10 needs four cards, 8 or
@@ -153,7 +153,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         /// </summary>
         public override List<Card> deduceHasCards(BidKnowledge bk) {
             List<Card> result = new List<Card>();
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Null) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT) {
                 Suit oS = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
                 if (minHP >= 7) {
                     result.Add(new Card(oS, 14));// Ace
@@ -195,7 +195,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         /// </summary>
         public override List<Card> deduceNotHasCards(BidKnowledge bk) {
             List<Card> result = new List<Card>();
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Null) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT) {
                 Suit oS = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
                 if (minHP == 9 && maxHP == 9) {
                     result.Add(new Card(oS, 11));// Jack
@@ -238,14 +238,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public override Dictionary<Suit, KnowStatus> deduceStopperInSuit(BidKnowledge bk) {
             Dictionary<Suit, KnowStatus> ret = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit))) {
-                ret.Add(s, KnowStatus.Unknown);
+                ret.Add(s, KnowStatus.unknown);
             }
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Null) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT) {
                 Suit oS = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
                 if (minHP >= 4) {
-                    ret[oS] = KnowStatus.True;
+                    ret[oS] = KnowStatus.yes;
                 } else if (maxHP == 0) {
-                    ret[oS] = KnowStatus.False;
+                    ret[oS] = KnowStatus.no;
                 }
             }
             return ret;
@@ -257,12 +257,12 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public override Dictionary<Suit, KnowStatus> deduceControlInSuit(BidKnowledge bk) {
             Dictionary<Suit, KnowStatus> ret = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit))) {
-                ret.Add(s, KnowStatus.Unknown);
+                ret.Add(s, KnowStatus.unknown);
             }
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Null) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT) {
                 Suit oS = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
                 if (minHP >= 4) {
-                    ret[oS] = KnowStatus.True;
+                    ret[oS] = KnowStatus.yes;
                 }
             }
             return ret;
@@ -271,14 +271,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public override Dictionary<Suit, KnowStatus> deduceFirstControlInSuit(BidKnowledge bk) {
             Dictionary<Suit, KnowStatus> ret = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit))) {
-                ret.Add(s, KnowStatus.Unknown);
+                ret.Add(s, KnowStatus.unknown);
             }
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Null) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT) {
                 Suit oS = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
                 // First-round control is marked True at 7 or more or at exactly 4, the bands in
                 // which deduceHasCards lists the ace.
                 if (minHP >= 7 || (minHP == 4 && maxHP == 4)) {
-                    ret[oS] = KnowStatus.True;
+                    ret[oS] = KnowStatus.yes;
                 }
             }
             return ret;

@@ -34,7 +34,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public bool evaluate(BidKnowledge bidKnowledge) {
             BidKnowledge bk = bidKnowledge;
 
-            if (bk.LastBidCardOponent == null || bk.LastBidCardOponent.BidSuit == BidSuit.Pass)
+            if (bk.LastBidCardOponent == null || bk.LastBidCardOponent.BidSuit == BidSuit.NT)
                 return false;
 
             if (bk.NumSuitCards[Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit)] >= minCards && bk.NumSuitCards[Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit)] <= maxCards)
@@ -103,16 +103,16 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 
         public override KnowStatus deduceIsVoid(BidKnowledge bk) {
             if (maxCards == 0)
-                return KnowStatus.True;
+                return KnowStatus.yes;
 
-            return KnowStatus.Unknown;
+            return KnowStatus.unknown;
         }
 
         public override KnowStatus deduceIsSingleton(BidKnowledge bk) {
             if (minCards == 1 && maxCards == 1)
-                return KnowStatus.True;
+                return KnowStatus.yes;
 
-            return KnowStatus.Unknown;
+            return KnowStatus.unknown;
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public override Dictionary<Suit, Range> deduceNumSuitCards(BidKnowledge bk) {
             Dictionary<Suit, Range> final = new Dictionary<Suit, Range>();
 
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Pass) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT) {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
                     if (suit == Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit)) {
                         final.Add(suit, new Range(minCards, maxCards));
@@ -210,7 +210,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public override Dictionary<Suit, Range> deduceNumSuitCardsPair(BidKnowledge bk) {
             Dictionary<Suit, Range> final = new Dictionary<Suit, Range>();
 
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Pass) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT) {
                 Suit suitNeeded = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
                 foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
                     if (suit == suitNeeded) {
@@ -230,14 +230,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         }
 
         public override BidSuitKnow deduceLongSuit(BidKnowledge bk) {
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Pass) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT) {
                 Suit longSuit = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
                 // Only a holding of seven or more in the bid suit is taken as the long suit.
                 if (minCards >= 7)
                     return Utils.suitToBidSuitKnow(longSuit);
             }
 
-            return BidSuitKnow.NoInformation;
+            return BidSuitKnow.unknown;
         }
 
         /// <summary>
@@ -294,7 +294,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public override System.Collections.Generic.List<Card> deduceHasCards(BidKnowledge bk) {
             List<Card> list = new List<Card>();
 
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Pass && minCards == 13) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT && minCards == 13) {
                 Suit needed = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
 
                 for (int i = 0; i < 13; i++)
@@ -307,7 +307,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public override System.Collections.Generic.List<Card> deduceNotHasCards(BidKnowledge bk) {
             List<Card> list = new List<Card>();
 
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Pass && maxCards == 0) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT && maxCards == 0) {
                 Suit needed = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
                 foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
                     for (int i = 0; i < 13; i++)
@@ -325,17 +325,17 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public override Dictionary<Suit, KnowStatus> deduceStopperInSuit(BidKnowledge bk) {
             Dictionary<Suit, KnowStatus> list = new Dictionary<Suit, KnowStatus>();
             foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
-                list.Add(suit, KnowStatus.Unknown);
+                list.Add(suit, KnowStatus.unknown);
             }
 
 
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Pass) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT) {
                 Suit lastSuit = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
 
                 if(minCards >= 10)
-                    list[lastSuit] = KnowStatus.True;
+                    list[lastSuit] = KnowStatus.yes;
                 else if(maxCards == 0)
-                    list[lastSuit] = KnowStatus.False;  
+                    list[lastSuit] = KnowStatus.no;  
             }
 
             return list;
@@ -348,17 +348,17 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public override Dictionary<Suit, KnowStatus> deduceControlInSuit(BidKnowledge bk) {
             Dictionary<Suit, KnowStatus> list = new Dictionary<Suit, KnowStatus>();
             foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
-                list.Add(suit, KnowStatus.Unknown);
+                list.Add(suit, KnowStatus.unknown);
             }
 
 
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Pass) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT) {
                 Suit lastSuit = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
 
                 if (maxCards < 2)
-                    list[lastSuit] = KnowStatus.True;
+                    list[lastSuit] = KnowStatus.yes;
                 if (minCards > 12)
-                    list[lastSuit] = KnowStatus.True;
+                    list[lastSuit] = KnowStatus.yes;
             }
 
             return list;
@@ -367,17 +367,17 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public override Dictionary<Suit, KnowStatus> deduceFirstControlInSuit(BidKnowledge bk) {
             Dictionary<Suit, KnowStatus> list = new Dictionary<Suit, KnowStatus>();
             foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
-                list.Add(suit, KnowStatus.Unknown);
+                list.Add(suit, KnowStatus.unknown);
             }
 
 
-            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.Pass) {
+            if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT) {
                 Suit lastSuit = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
 
                 if (maxCards < 1)
-                    list[lastSuit] = KnowStatus.True;
+                    list[lastSuit] = KnowStatus.yes;
                 if (minCards > 13)
-                    list[lastSuit] = KnowStatus.True;
+                    list[lastSuit] = KnowStatus.yes;
             }
 
             return list;

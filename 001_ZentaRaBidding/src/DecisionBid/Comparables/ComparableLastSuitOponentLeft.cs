@@ -23,18 +23,18 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             // Checks for null before reading the bid so that a player with no bid yet just fails
             // the rule.
-            if (bidKnowledge.getLasBidCardOponent(RelativePosition.LEFT) == null)
+            if (bidKnowledge.getLasBidCardOponent(RelativePosition.Left) == null)
             {
                 return false;
             }
 
             // Special bids carry no suit to compare, so they never match.
-            if (bidKnowledge.getLasBidCardOponent(RelativePosition.LEFT).IsSpecial)
+            if (bidKnowledge.getLasBidCardOponent(RelativePosition.Left).IsSpecial)
             {
                 return false;
             }
 
-            if (bidKnowledge.getLasBidCardOponent(RelativePosition.LEFT).BidSuit == suit)
+            if (bidKnowledge.getLasBidCardOponent(RelativePosition.Left).BidSuit == suit)
             {
                 return true;
             }

@@ -23,18 +23,18 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             // Checks for null before reading the bid so that a player with no bid yet just fails
             // the rule.
-            if (bidKnowledge.getLasBidCardOponent(RelativePosition.RIGHT) == null)
+            if (bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth) == null)
             {
                 return false;
             }
 
             // Special bids carry no suit to compare, so they never match.
-            if (bidKnowledge.getLasBidCardOponent(RelativePosition.RIGHT).IsSpecial)
+            if (bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth).IsSpecial)
             {
                 return false;
             }
 
-            if (bidKnowledge.getLasBidCardOponent(RelativePosition.RIGHT).BidSuit == suit)
+            if (bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth).BidSuit == suit)
             {
                 return true;
             }

@@ -31,7 +31,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
             BidKnowledge bk = bidKnowledge;
 
             foreach (BidCard card in bk.AllPlayedBidCards) {
-                if (!card.IsSpecial && card.BidSuit != BidSuit.Pass) {
+                if (!card.IsSpecial && card.BidSuit != BidSuit.NT) {
                     if (openingsuit)
                         return bk.OwnLongSuit == Utils.bidSuitToSuit(card.BidSuit);
                     return bk.OwnLongSuit != Utils.bidSuitToSuit(card.BidSuit); 
@@ -50,7 +50,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
                 final.Add(suit, new Range(0, 13));
             }
 
-            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.Pass) {
+            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NT) {
                 Suit suit = Utils.bidSuitToSuit(bk.getOpenBidCard().BidSuit);
                 final[suit].Min = 4;
             }
@@ -59,14 +59,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         }
 
         public override BidSuitKnow deduceLongSuit(BidKnowledge bk) {
-            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.Pass) {
+            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NT) {
                 Suit suit = Utils.bidSuitToSuit(bk.getOpenBidCard().BidSuit);
                 // Maps Suit to BidSuitKnow by enum member name, so both enums must use the same
                 // suit names.
                 return (BidSuitKnow) Enum.Parse(typeof(BidSuitKnow), suit.ToString());
             }
 
-            return BidSuitKnow.NoInformation;
+            return BidSuitKnow.unknown;
         }
 
         public override Dictionary<Suit, Range> deduceNumSuitCardsPair(BidKnowledge bk) {

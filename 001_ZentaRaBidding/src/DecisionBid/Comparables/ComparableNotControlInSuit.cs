@@ -48,13 +48,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             foreach (Suit suit in this.suits)
             {
                 //si pas stopper du suit.
-                if (bidKnowledge.ControlSuit[suit] == KnowStatus.TRUE || 
-                    bidKnowledge.StopperSuit[suit] == KnowStatus.UNKNOWN || 
-                    bidKnowledge.StopperSuit[suit] == KnowStatus.UNREACHABLE)
+                if (bidKnowledge.ControlSuit[(int)suit] == KnowStatus.yes || 
+                    bidKnowledge.ControlSuit[(int)suit] == KnowStatus.unknown || 
+                    bidKnowledge.ControlSuit[(int)suit] == KnowStatus.firstcase)
                 {
-                    // A known control rejects the rule, but the other two tests read StopperSuit
-                    // rather than ControlSuit, so an UNKNOWN or UNREACHABLE stopper also rejects
-                    // it while a FALSE stopper lets it pass.
+                    // Only a known FALSE control in every listed suit passes.
                     return false;
                 }
             }
@@ -85,11 +83,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // the answer stays unknown.
             if (this.suits.Count == 4)
             {
-                return KnowStatus.FALSE;
+                return KnowStatus.no;
             }
             else
             {
-                return KnowStatus.UNKNOWN;
+                return KnowStatus.unknown;
             }
         }
 
@@ -103,11 +101,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // This follows the same four-suit rule as deduceIsVoid, this time for singletons.
             if (this.suits.Count == 4)
             {
-                return KnowStatus.FALSE;
+                return KnowStatus.no;
             }
             else
             {
-                return KnowStatus.UNKNOWN;
+                return KnowStatus.unknown;
             }
         }
 
@@ -269,11 +267,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 if (this.suits.Contains(suit))
                 {
                     // A listed suit becomes a known FALSE, and every other suit stays UNKNOWN.
-                    d.Add(suit, KnowStatus.FALSE);
+                    d.Add(suit, KnowStatus.no);
                 }
                 else
                 {
-                    d.Add(suit, KnowStatus.UNKNOWN);
+                    d.Add(suit, KnowStatus.unknown);
                 }
             }
 
@@ -294,11 +292,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 if (this.suits.Contains(suit))
                 {
                     // The same listed suits are also marked as lacking first-round control.
-                    d.Add(suit, KnowStatus.FALSE);
+                    d.Add(suit, KnowStatus.no);
                 }
                 else
                 {
-                    d.Add(suit, KnowStatus.UNKNOWN);
+                    d.Add(suit, KnowStatus.unknown);
                 }
             }
 

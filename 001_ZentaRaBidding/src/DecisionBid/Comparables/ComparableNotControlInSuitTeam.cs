@@ -28,7 +28,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             foreach (Suit suit in suits)
             {
                 // Only a known FALSE passes; DISTMINVALUE, UNKNOWN and DISTMAXVALUE all fail.
-                if (bidKnowledge.ControlSuit[(int)suit] == KnowStatus.DISTMINVALUE || bidKnowledge.ControlSuit[(int)suit] == KnowStatus.UNKNOWN || (bidKnowledge.ControlSuit[(int)suit] == KnowStatus.DISTMAXVALUE))
+                if (bidKnowledge.ControlSuit[(int)suit] == KnowStatus.yes || bidKnowledge.ControlSuit[(int)suit] == KnowStatus.unknown || (bidKnowledge.ControlSuit[(int)suit] == KnowStatus.firstcase))
                 {
                     return false;
                 }
@@ -49,11 +49,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // no void or singleton is possible.
             if (suits.Count == 4)
             {
-                return KnowStatus.FALSE;
+                return KnowStatus.no;
             }
             else
             {
-                return KnowStatus.UNKNOWN;
+                return KnowStatus.unknown;
             }
         }
 
@@ -61,11 +61,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             if (suits.Count == 4)
             {
-                return KnowStatus.FALSE;
+                return KnowStatus.no;
             }
             else
             {
-                return KnowStatus.UNKNOWN;
+                return KnowStatus.unknown;
             }
         }
 
@@ -159,11 +159,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 if (suits.Contains(suit))
                 {
-                    result.Add(suit, KnowStatus.FALSE);
+                    result.Add(suit, KnowStatus.no);
                 }
                 else
                 {
-                    result.Add(suit, KnowStatus.UNKNOWN);
+                    result.Add(suit, KnowStatus.unknown);
                 }
             }
             return result;
@@ -177,11 +177,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 if (suits.Contains(suit))
                 {
-                    result.Add(suit, KnowStatus.FALSE);
+                    result.Add(suit, KnowStatus.no);
                 }
                 else
                 {
-                    result.Add(suit, KnowStatus.UNKNOWN);
+                    result.Add(suit, KnowStatus.unknown);
                 }
             }
             return result;

@@ -47,9 +47,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             foreach (Suit suit in this.suits)
             {
                 //if not first control on the suit.
-                if (bidKnowledge.FirstControlSuit[suit] == KnowStatus.TRUE || 
-                    bidKnowledge.FirstControlSuit[suit] == KnowStatus.UNKNOWN || 
-                    bidKnowledge.FirstControlSuit[suit] == KnowStatus.UNREACHABLE)
+                if (bidKnowledge.FirstControlSuit[(int)suit] == KnowStatus.yes || 
+                    bidKnowledge.FirstControlSuit[(int)suit] == KnowStatus.unknown || 
+                    bidKnowledge.FirstControlSuit[(int)suit] == KnowStatus.firstcase)
                 {
                     // Only a known FALSE in every listed suit passes, and an empty list returns
                     // true.
@@ -82,10 +82,10 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // the answer stays unknown.
             if (this.suits.Count == 4)
             {
-                return KnowStatus.FALSE;
+                return KnowStatus.no;
             }
 
-            return KnowStatus.UNKNOWN;
+            return KnowStatus.unknown;
         }
 
         /// <summary>
@@ -227,11 +227,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 {
                     // A listed suit becomes a known FALSE for first-round control, and ControlSuit
                     // is left unchanged.
-                    d.Add(suit, KnowStatus.FALSE);
+                    d.Add(suit, KnowStatus.no);
                 }
                 else
                 {
-                    d.Add(suit, KnowStatus.UNKNOWN);
+                    d.Add(suit, KnowStatus.unknown);
                 }
             }
 

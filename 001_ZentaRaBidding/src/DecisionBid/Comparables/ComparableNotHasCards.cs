@@ -56,11 +56,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 // Only a list holding all 13 cards of a suit proves the hand is void in it.
                 if (cards.Count(x => x.Suit == s) == 13)
                 {
-                    return KnowStatus.IS;
+                    return KnowStatus.yes;
                 }
             }
             
-            return KnowStatus.MIGHT_BE;
+            return KnowStatus.unknown;
 
         }
         
@@ -145,11 +145,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 if (cards.Exists(x => x.Value == 14 && x.Suit == s) && cards.Exists(x => x.Value == 13 && x.Suit == s)
                     && cards.Exists(x => x.Value == 12 && x.Suit == s) && cards.Exists(x => x.Value == 11 && x.Suit == s))
                 {
-                    res.Add(s, KnowStatus.IS_NOT);
+                    res.Add(s, KnowStatus.no);
                 }
                 else
                 {
-                    res.Add(s, KnowStatus.MIGHT_BE);
+                    res.Add(s, KnowStatus.unknown);
                 }
             }
             return res;
@@ -166,11 +166,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 // which counts as a control.
                 if (numC == 13 || numC == 12)
                 {
-                    res.Add(s, KnowStatus.IS);
+                    res.Add(s, KnowStatus.yes);
                 }
                 else
                 {
-                    res.Add(s, KnowStatus.MIGHT_BE);
+                    res.Add(s, KnowStatus.unknown);
                 }
             }
             return res;
@@ -186,11 +186,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 // Only a full void, all 13 excluded, counts as first-round control.
                 if (numC == 13)
                 {
-                    res.Add(s, KnowStatus.IS);
+                    res.Add(s, KnowStatus.yes);
                 }
                 else
                 {
-                    res.Add(s, KnowStatus.MIGHT_BE);
+                    res.Add(s, KnowStatus.unknown);
                 }
             }
             return res;

@@ -27,7 +27,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 		public bool evaluate (BidKnowledge bidKnowledge)
 		{
 			// With no agreed trump suit, the cards cannot be held there, so the condition passes.
-			if (bidKnowledge.FittedSuit == BidSuit.notknown)
+			if (bidKnowledge.FittedSuit == BidSuit.NT)
 				return true;
 
 			foreach (int rank in ranks) {
@@ -100,7 +100,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 		{
 			Dictionary<Suit, Model.Range> res = new Dictionary<Suit, Model.Range> ();
 			foreach (Suit suit in Enum.GetValues(typeof (Suit))) {
-				if (bk.FittedSuit == BidSuit.notknown)
+				if (bk.FittedSuit == BidSuit.NT)
 					res.Add (suit, new Model.Range (0, 13));
 				else if (Utils.bidSuitToSuit (bk.FittedSuit) == suit)
 					res.Add (suit,new Model.Range (0, 13-ranks.Count));
@@ -136,7 +136,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			List<Card> cards = new List<Card>();
 			
 			// With no trump suit, no specific cards can be ruled out, so the list is empty.
-			if (bk.FittedSuit == BidSuit.notknown)
+			if (bk.FittedSuit == BidSuit.NT)
 				return cards;
 			
 			Suit suit = Utils.bidSuitToSuit(bk.FittedSuit);
@@ -154,14 +154,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus> ();
 			
 			foreach (Suit suit in Enum.GetValues(typeof (Suit))) {
-				if (bk.FittedSuit != BidSuit.notknown && bk.FittedSuit == Utils.SuitToBidSuit (suit)) {
+				if (bk.FittedSuit != BidSuit.NT && bk.FittedSuit == Utils.SuitToBidSuit (suit)) {
 					// Only when all four honours are excluded does the answer become notknown;
 					// every other case reports no stopper.
 					if (ranks.Contains (14)
 					    && ranks.Contains (13) 
 						&& ranks.Contains (12) 
 						&& ranks.Contains (11))
-						res.Add (suit, KnowStatus.notknown);
+						res.Add (suit, KnowStatus.unknown);
 					else
 						res.Add(suit,KnowStatus.no);
 				}
@@ -179,7 +179,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus> ();
 			
 			foreach (Suit suit in Enum.GetValues(typeof (Suit))) {
-				if (bk.FittedSuit != BidSuit.notknown && bk.FittedSuit == Utils.SuitToBidSuit (suit)) {
+				if (bk.FittedSuit != BidSuit.NT && bk.FittedSuit == Utils.SuitToBidSuit (suit)) {
 					// Excluding 12 or 13 ranks is reported as a control.
 					if (ranks.Count == 13 || ranks.Count == 12)
 						res.Add(suit,KnowStatus.yes);
@@ -199,7 +199,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 			Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus> ();
 			
 			foreach (Suit suit in Enum.GetValues(typeof (Suit))) {
-				if (bk.FittedSuit != BidSuit.notknown && bk.FittedSuit == Utils.SuitToBidSuit (suit)) {
+				if (bk.FittedSuit != BidSuit.NT && bk.FittedSuit == Utils.SuitToBidSuit (suit)) {
 					// Only excluding all 13 ranks is reported as the first control.
 					if (ranks.Count == 13)
 						res.Add(suit,KnowStatus.yes);

@@ -33,7 +33,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
             // Without a fitted suit this is false too, so it is not simply the negation of the Has
             // condition.
-            if (bidKnowledge.FittedSuit == BidSuit.NO_SUIT)
+            if (bidKnowledge.FittedSuit == BidSuit.NT)
             {
                 return false;
             }

@@ -46,9 +46,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                     if((bidKnowledge.getLasBidCardOponent(RelativePosition.Left)==null
                         || (bidKnowledge.getLasBidCardOponent(RelativePosition.Left) != null 
                         && bidKnowledge.getLasBidCardOponent(RelativePosition.Left).NumSuitCardsPromised[suit].Min <= CARDSPROMISED))
-                         && (bidKnowledge.getLasBidCardOponent(RelativePosition.Right) == null
-                         || (bidKnowledge.getLasBidCardOponent(RelativePosition.Right) != null 
-                         && bidKnowledge.getLasBidCardOponent(RelativePosition.Right).NumSuitCardsPromised[suit].Min <= CARDSPROMISED)))
+                         && (bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth) == null
+                         || (bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth) != null 
+                         && bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth).NumSuitCardsPromised[suit].Min <= CARDSPROMISED)))
                     {
                         return true;
                     }
@@ -97,9 +97,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                     return false;
                     
                 case "left" :                    
-                    if (bidKnowledge.getLasBidCardOponent(RelativePosition.Right) == null
-                         || (bidKnowledge.getLasBidCardOponent(RelativePosition.Right) != null 
-                         && bidKnowledge.getLasBidCardOponent(RelativePosition.Right).NumSuitCardsPromised[suit].Min <= CARDSPROMISED))
+                    if (bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth) == null
+                         || (bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth) != null 
+                         && bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth).NumSuitCardsPromised[suit].Min <= CARDSPROMISED))
                     {
                         return true;
                     }

@@ -47,9 +47,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             foreach (Suit suit in this.suits)
             {
                 //if not a stopper for that suit.
-                if(bidKnowledge.StopperSuit[suit] == KnowStatus.TRUE || 
-                    bidKnowledge.StopperSuit[suit] == KnowStatus.UNKNOWN || 
-                    bidKnowledge.StopperSuit[suit] == KnowStatus.UNREACHABLE)
+                if(bidKnowledge.StopperSuit[(int)suit] == KnowStatus.yes || 
+                    bidKnowledge.StopperSuit[(int)suit] == KnowStatus.unknown || 
+                    bidKnowledge.StopperSuit[(int)suit] == KnowStatus.firstcase)
                 {
                     // Only a known FALSE stopper in every listed suit passes, and an empty list
                     // returns true.
@@ -175,11 +175,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 {
                     // A listed suit becomes a known FALSE stopper, and every other suit stays
                     // UNKNOWN.
-                    d.Add(suit, KnowStatus.FALSE);
+                    d.Add(suit, KnowStatus.no);
                 }
                 else
                 {
-                    d.Add(suit, KnowStatus.UNKNOWN);
+                    d.Add(suit, KnowStatus.unknown);
                 }
             }
 

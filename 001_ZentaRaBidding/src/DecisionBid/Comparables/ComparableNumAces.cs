@@ -53,9 +53,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // Holding all four aces means every suit has at least one card, so no suit is void.
             if (this.min == 4)
             {
-                return KnowStatus.NO;
+                return KnowStatus.no;
             }
-            return KnowStatus.MAY_BE;
+            return KnowStatus.unknown;
         }
 
         public override Range deduceDistributionPoints(ZentaRa.Bidding.ExtendedModel.BidKnowledge bk)
@@ -148,14 +148,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> retMap = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                retMap.Add(s, KnowStatus.MAY_BE);
+                retMap.Add(s, KnowStatus.unknown);
             }
             // All four aces give a stopper, a control and a first-round control in every suit.
             if (this.min == 4)
             {
                 foreach (Suit s in Enum.GetValues(typeof(Suit)))
                 {
-                    retMap[s] = KnowStatus.YES;
+                    retMap[s] = KnowStatus.yes;
                 }
             }
             return retMap;
@@ -166,13 +166,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> retMap = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                retMap.Add(s, KnowStatus.MAY_BE);
+                retMap.Add(s, KnowStatus.unknown);
             }
             if (this.min == 4)
             {
                 foreach (Suit s in Enum.GetValues(typeof(Suit)))
                 {
-                    retMap[s] = KnowStatus.YES;
+                    retMap[s] = KnowStatus.yes;
                 }
             }
             return retMap;
@@ -183,13 +183,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> retMap = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                retMap.Add(s, KnowStatus.MAY_BE);
+                retMap.Add(s, KnowStatus.unknown);
             }
             if (this.min == 4)
             {
                 foreach (Suit s in Enum.GetValues(typeof(Suit)))
                 {
-                    retMap[s] = KnowStatus.YES;
+                    retMap[s] = KnowStatus.yes;
                 }
             }
             return retMap;

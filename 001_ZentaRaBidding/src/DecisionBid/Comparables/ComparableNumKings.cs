@@ -53,10 +53,10 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // Holding all four kings means every suit has a card, so no void.
             if (min == 4)
             {
-                return KnowStatus.IS_NOT;
+                return KnowStatus.no;
             }
 
-            return KnowStatus.MIGHT_BE;
+            return KnowStatus.unknown;
         }
 
         public override Range deduceDistributionPoints(BidKnowledge bk)
@@ -169,14 +169,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(s, KnowStatus.MIGHT_BE);
+                res.Add(s, KnowStatus.unknown);
             }
             // Four kings give second-round control in every suit.
             if (min == 4)
             {
                 foreach (Suit s in Enum.GetValues(typeof(Suit)))
                 {
-                    res[s] = KnowStatus.IS;
+                    res[s] = KnowStatus.yes;
                 }
             }
 

@@ -109,16 +109,16 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         /// </summary>
         public override KnowStatus deduceIsVoid(BidKnowledge bk) {
             if (minLoserHands > 9)
-                return KnowStatus.False;
+                return KnowStatus.no;
 
-            return KnowStatus.Unknown;
+            return KnowStatus.unknown;
         }
 
         public override KnowStatus deduceIsSingleton(BidKnowledge bk) {
             if (minLoserHands > 10)
-                return KnowStatus.False;
+                return KnowStatus.no;
 
-            return KnowStatus.Unknown;
+            return KnowStatus.unknown;
         }
 
         /// <summary>
@@ -160,11 +160,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 
             // The singleton check comes first because it gives the stronger minimum of two cards
             // in each suit.
-            if (deduceIsSingleton(bk) == KnowStatus.False) {
+            if (deduceIsSingleton(bk) == KnowStatus.no) {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
                     final[suit].Min = 2;
                 }
-            } else if (deduceIsVoid(bk) == KnowStatus.False) {
+            } else if (deduceIsVoid(bk) == KnowStatus.no) {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
                     final[suit].Min = 1;
                 }
@@ -235,19 +235,19 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public override Dictionary<Suit, KnowStatus> deduceControlInSuit(BidKnowledge bk) {
             Dictionary<Suit, KnowStatus> list = new Dictionary<Suit, KnowStatus>();
             foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
-                list.Add(suit, KnowStatus.Unknown);
+                list.Add(suit, KnowStatus.unknown);
             }
 
             if (maxLoserHands < 2) {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
-                    list[suit] = KnowStatus.True;
+                    list[suit] = KnowStatus.yes;
                 }
             }
 
             // This runs after the low-loser rule, so twelve losers always ends as no control.
             if (minLoserHands == 12) {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
-                    list[suit] = KnowStatus.False;
+                    list[suit] = KnowStatus.no;
                 }
             }
 
@@ -257,18 +257,18 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
         public override Dictionary<Suit, KnowStatus> deduceFirstControlInSuit(BidKnowledge bk) {
             Dictionary<Suit, KnowStatus> list = new Dictionary<Suit, KnowStatus>();
             foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
-                list.Add(suit, KnowStatus.Unknown);
+                list.Add(suit, KnowStatus.unknown);
             }
 
             if (maxLoserHands == 0) {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
-                    list[suit] = KnowStatus.True;
+                    list[suit] = KnowStatus.yes;
                 }
             }
 
             if (minLoserHands == 12) {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit))) {
-                    list[suit] = KnowStatus.False;
+                    list[suit] = KnowStatus.no;
                 }
             }
 

@@ -128,27 +128,27 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             if (maxCards == 0)
             {
-                return KnowStatus.HAS;
+                return KnowStatus.yes;
             }
             if(minCards == 13){
-                return KnowStatus.HAS;
+                return KnowStatus.yes;
             }
 
-            return KnowStatus.UNKNOWN;
+            return KnowStatus.unknown;
         }
 
         public override KnowStatus deduceIsSingleton(BidKnowledge bk)
         {
             if (maxCards == 1 && minCards == 1)
             {
-                return KnowStatus.HAS;
+                return KnowStatus.yes;
             }
             // Twelve cards in one suit leave exactly one other card, hence a singleton.
             if (minCards == 12 && maxCards == 12)
             {
-                return KnowStatus.HAS;
+                return KnowStatus.yes;
             }
-            return KnowStatus.UNKNOWN;            
+            return KnowStatus.unknown;            
         }
 
         public override Range deduceDistributionPoints(BidKnowledge bk)
@@ -313,7 +313,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                     return Utils.suitToBidSuitKnow(s);
                 }
             }
-            return BidSuitKnow.NONE;
+            return BidSuitKnow.unknown;
         }
 
         public override Range deduceNumAces(BidKnowledge bk)
@@ -404,7 +404,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(s, KnowStatus.UNKNOWN);
+                res.Add(s, KnowStatus.unknown);
             }
             if (minCards == 13)
             {
@@ -412,14 +412,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 {
                     if (!suits.Contains(s))
                     {
-                        res[s] = KnowStatus.HASNT;
+                        res[s] = KnowStatus.no;
                     }
                 }
             }
 
             // Ten or more cards in the single named suit are counted as a stopper there.
             if(suits.Count==1 && minCards>=10){
-                res[suits.First()] = KnowStatus.HAS;            
+                res[suits.First()] = KnowStatus.yes;            
             }
 
             return res;
@@ -430,24 +430,24 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(s, KnowStatus.UNKNOWN);
+                res.Add(s, KnowStatus.unknown);
             }
             // A one-suited hand is void in every other suit, so every suit is marked HAS.
             if (minCards == 13)//suit monosuited
             {
                 foreach (Suit s in Enum.GetValues(typeof(Suit)))
                 {
-                    res[s] = KnowStatus.HAS;
+                    res[s] = KnowStatus.yes;
                 }
             }
             if (suits.Count == 1 && minCards>=12)
             {
-                res[suits.First()] = KnowStatus.HAS;
+                res[suits.First()] = KnowStatus.yes;
             }
             // A singleton or void in the named suit is counted as a control.
             if (suits.Count == 1 && maxCards <= 1)
             {
-                res[suits.First()] = KnowStatus.HAS;
+                res[suits.First()] = KnowStatus.yes;
             }
             return res;
         }
@@ -457,19 +457,19 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(s, KnowStatus.UNKNOWN);
+                res.Add(s, KnowStatus.unknown);
             }
             if (minCards == 13)//suit monosuited
             {
                 foreach (Suit s in Enum.GetValues(typeof(Suit)))
                 {
-                    res[s] = KnowStatus.HAS;
+                    res[s] = KnowStatus.yes;
                 }
             }
             // Only a void, not a singleton, counts as a first control.
             if (suits.Count == 1 && maxCards == 0)
             {
-                res[suits.First()] = KnowStatus.HAS;
+                res[suits.First()] = KnowStatus.yes;
             }
             return res;
         }

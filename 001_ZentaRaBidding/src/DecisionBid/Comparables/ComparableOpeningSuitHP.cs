@@ -32,7 +32,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             BidCard os = bidKnowledge.AllPlayedBidCards.Find(x => x.IsSpecial == false);
             // With no non-special opening bid, or one in no suit, the condition is false.
-            if (os != null && os.BidSuit!=BidSuit.NONE)
+            if (os != null && os.BidSuit!=BidSuit.NT)
             {
                 if(
                     bidKnowledge.NumSuitHonorPoints[Utils.bidSuitToSuit(os.BidSuit)] >= minHP  && 
@@ -89,7 +89,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 res.Add(x, new Range(0, 13));
             }
 
-            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NONE)
+            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NT)
             {
                 Suit osSuit = Utils.bidSuitToSuit(bk.getOpenBidCard().BidSuit);
                 Range auxRange = res[osSuit];
@@ -204,7 +204,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public override List<Card> deduceHasCards(BidKnowledge bk)
         {
             List<Card> res = new List<Card>();
-            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NONE)
+            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NT)
             {
                 Suit openingSuit = Utils.bidSuitToSuit(bk.getOpenBidCard().BidSuit);
                 // 7 points or more need the ace for the reason above.
@@ -245,7 +245,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public override List<Card> deduceNotHasCards(BidKnowledge bk)
         {
             List<Card> res = new List<Card>();
-            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NONE)
+            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NT)
             {
                 Suit openingSuit = Utils.bidSuitToSuit(bk.getOpenBidCard().BidSuit);
                 // Exact totals rule out honours, e.g. 9 is A+K+Q, so no jack.
@@ -286,18 +286,18 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(s, KnowStatus.UNKNOWN);
+                res.Add(s, KnowStatus.unknown);
             }
-            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NONE)
+            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NT)
             {
                 Suit suit = Utils.bidSuitToSuit(bk.getOpenBidCard().BidSuit);
                 // 4 points or more in the suit imply the ace or a king with more, taken as a
                 // stopper and control; 0 points means no stopper.
                 if (minHP >= 4)
                 {
-                    res[suit] = KnowStatus.HAS;                    
+                    res[suit] = KnowStatus.yes;                    
                 }else if(maxHP==0){
-                    res[suit] = KnowStatus.HASNT;
+                    res[suit] = KnowStatus.no;
                 }
             }            
             return res;
@@ -308,14 +308,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(s, KnowStatus.UNKNOWN);
+                res.Add(s, KnowStatus.unknown);
             }
-            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NONE)
+            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NT)
             {
                 Suit suit = Utils.bidSuitToSuit(bk.getOpenBidCard().BidSuit);
                 if (minHP >= 4)
                 {
-                    res[suit] = KnowStatus.HAS;
+                    res[suit] = KnowStatus.yes;
                 }
             }
             return res;
@@ -326,14 +326,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Dictionary<Suit, KnowStatus> res = new Dictionary<Suit, KnowStatus>();
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(s, KnowStatus.UNKNOWN);
+                res.Add(s, KnowStatus.unknown);
             }
-            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NONE)
+            if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NT)
             {
                 Suit suit = Utils.bidSuitToSuit(bk.getOpenBidCard().BidSuit);
                 // First control needs the ace, guaranteed at 7 or more or at exactly 4.
                 if(minHP>=7 || (minHP==4 && maxHP==4)){
-                    res[suit] = KnowStatus.HAS;
+                    res[suit] = KnowStatus.yes;
                 }
             }
             return res;

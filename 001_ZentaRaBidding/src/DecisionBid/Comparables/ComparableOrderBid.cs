@@ -39,7 +39,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             if (openBC == null)
             {
                 // With no opening yet, PASS_ORDER_BID stands in for the order.
-                order = Model.Utils.PASS_ORDER_BID;
+                order = Utils.PASS_ORDER_BID;
             }
             else
             {

@@ -33,12 +33,12 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public bool evaluate(BidKnowledge bidKnowledge)
         {
             // If we have not called yet, the result is always false, for either flag value.
-            if (bidKnowledge.allPlayListCard(RelativePosition.Us).Count == 0)
+            if (bidKnowledge.allPlayListCard(RelativePosition.Me).Count == 0)
             {
                 return false;
             }
 
-            return bidKnowledge.allPlayListCard(RelativePosition.Us).First().IsSpecialPASS == isPass;
+            return bidKnowledge.allPlayListCard(RelativePosition.Me).First().IsSpecialPASS == isPass;
         }
 
         public Comparable generate(XElement xmlnode)

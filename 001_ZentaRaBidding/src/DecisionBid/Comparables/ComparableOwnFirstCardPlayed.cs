@@ -22,11 +22,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public bool evaluate(BidKnowledge bidKnowledge)
         {
             // With no bids yet the rule fails at once.
-            if (bidKnowledge.allPlayListCard(RelativePosition.CURRENT).Count == 0)
+            if (bidKnowledge.allPlayListCard(RelativePosition.Me).Count == 0)
             {
                 return false;
             }
-            foreach (BidCard bc in bidKnowledge.allPlayListCard(RelativePosition.CURRENT))
+            foreach (BidCard bc in bidKnowledge.allPlayListCard(RelativePosition.Me))
             {
                 // Passes are skipped; the first other bid decides the result either way, so later
                 // bids are never compared.

@@ -140,18 +140,18 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public override KnowStatus deduceIsVoid(BidKnowledge bk)
         {
             Range r = HDPIndPromised(bk);
-            if (r.Min > 33) return KnowStatus.NO;
-            if (r.Max < 3) return KnowStatus.NO;
-            return KnowStatus.UNDEFINED;
+            if (r.Min > 33) return KnowStatus.no;
+            if (r.Max < 3) return KnowStatus.no;
+            return KnowStatus.unknown;
         }
 
         public override KnowStatus deduceIsSingleton(BidKnowledge bk)
         {
             
             Range r = HDPIndPromised(bk);
-            if (r.Min > 36) return KnowStatus.NO;
-            if (r.Max < 2) return KnowStatus.NO;
-            return KnowStatus.UNDEFINED;
+            if (r.Min > 36) return KnowStatus.no;
+            if (r.Max < 2) return KnowStatus.no;
+            return KnowStatus.unknown;
         }
 
         public override Range deduceDistributionPoints(BidKnowledge bk)
@@ -465,7 +465,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
             foreach (Suit suit in Enum.GetValues(typeof(Suit)))
             {
-                stopper.Add(suit, KnowStatus.UNDEFINED);
+                stopper.Add(suit, KnowStatus.unknown);
             }
 
             // At 34 or more every suit is stopped; a maximum of 0 is checked next and overrides
@@ -474,7 +474,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit)))
                 {
-                    stopper[suit] = KnowStatus.YES;
+                    stopper[suit] = KnowStatus.yes;
                 }
 
             }
@@ -483,7 +483,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit)))
                 {
-                    stopper[suit] = KnowStatus.NO;
+                    stopper[suit] = KnowStatus.no;
                 }
 
             }
@@ -500,7 +500,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
             foreach (Suit suit in Enum.GetValues(typeof(Suit)))
             {
-                stopper.Add(suit, KnowStatus.UNDEFINED);
+                stopper.Add(suit, KnowStatus.unknown);
             }
 
             // Same thresholds as for stoppers; a maximum of 0 wins because it is checked last.
@@ -508,7 +508,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit)))
                 {
-                    stopper[suit] = KnowStatus.YES;
+                    stopper[suit] = KnowStatus.yes;
                 }
 
             }
@@ -517,7 +517,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit)))
                 {
-                    stopper[suit] = KnowStatus.NO;
+                    stopper[suit] = KnowStatus.no;
                 }
 
             }
@@ -534,23 +534,23 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
             foreach (Suit suit in Enum.GetValues(typeof(Suit)))
             {
-                stopper.Add(suit, KnowStatus.UNDEFINED);
+                stopper.Add(suit, KnowStatus.unknown);
             }
 
             if (rhdp.Min > 35)
             {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit)))
                 {
-                    stopper[suit] = KnowStatus.YES;
+                    stopper[suit] = KnowStatus.yes;
                 }
             }
             // First control needs an ace or a void; below 35 with a void ruled out, no suit gets
             // first control and this overwrites the YES set above.
-            if (rhdp.Max < 35 && deduceIsVoid(bk) == KnowStatus.NO)
+            if (rhdp.Max < 35 && deduceIsVoid(bk) == KnowStatus.no)
             {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit)))
                 {
-                    stopper[suit] = KnowStatus.NO;
+                    stopper[suit] = KnowStatus.no;
                 }
 
             }

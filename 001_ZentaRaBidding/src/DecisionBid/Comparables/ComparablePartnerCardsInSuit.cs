@@ -68,17 +68,17 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // Only when partner has all 13 cards is our void in the suit certain.
             if (this.minCards == 13)
             {
-                return KnowStatus.CONFIRMED;
+                return KnowStatus.yes;
             }
 
-            return KnowStatus.DONT_KNOW;
+            return KnowStatus.unknown;
         }
 
         //DISTRIBUTION POINTS
         public override Range deduceDistributionPoints(BidKnowledge bk)
         {
             // A confirmed void guarantees at least 3 distribution points.
-            return new Range(this.deduceIsVoid(bk) == KnowStatus.CONFIRMED ? 3 : 0, 9);
+            return new Range(this.deduceIsVoid(bk) == KnowStatus.yes ? 3 : 0, 9);
         }
 
         //HDP PAIR
@@ -93,7 +93,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 pHDP.Min = this.minCards - 4;
             }
 
-            if (this.deduceIsVoid(bk) == KnowStatus.CONFIRMED)
+            if (this.deduceIsVoid(bk) == KnowStatus.yes)
             {
                 pHDP.Min += 3;
             }
@@ -184,14 +184,14 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(s, KnowStatus.DONT_KNOW);
+                res.Add(s, KnowStatus.unknown);
             }
 
             // With 12 or more cards in partner's hand we are taken not to stop the suit, while the
             // pair counts as controlling it.
             if (this.minCards > 11)
             {
-                res[this.suit] = KnowStatus.DENIED;
+                res[this.suit] = KnowStatus.no;
             }
 
             return res;
@@ -205,12 +205,12 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(s, KnowStatus.DONT_KNOW);
+                res.Add(s, KnowStatus.unknown);
             }
 
             if (this.minCards > 11)
             {
-                res[this.suit] = KnowStatus.CONFIRMED;
+                res[this.suit] = KnowStatus.yes;
             }
 
             return res;
@@ -223,13 +223,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(s, KnowStatus.DONT_KNOW);
+                res.Add(s, KnowStatus.unknown);
             }
 
             // First-round control is confirmed only at 13 cards.
             if (this.minCards > 12)
             {
-                res[this.suit] = KnowStatus.CONFIRMED;
+                res[this.suit] = KnowStatus.yes;
             }
 
             return res;

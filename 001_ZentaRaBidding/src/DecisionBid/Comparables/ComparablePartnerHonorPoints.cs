@@ -231,7 +231,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
             foreach (Suit s in Enum.GetValues(typeof(Suit)))
             {
-                res.Add(s, KnowStatus.DONT_KNOW);
+                res.Add(s, KnowStatus.unknown);
             }
 
             // Consistent with the ace rule above: no first-round control in any suit.
@@ -239,7 +239,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Suit s in Enum.GetValues(typeof(Suit)))
                 {
-                    res[s] = KnowStatus.DENIED;
+                    res[s] = KnowStatus.no;
                 }
             }
 

@@ -45,8 +45,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                         return true;
                     }
                       
-                    if(bidKnowledge.getLasBidCardOponent(RelativePosition.Right)!=null
-                        && bidKnowledge.getLasBidCardOponent(RelativePosition.Right).NumSuitCardsPromised[suit].Min>=CARDSPROMISED)
+                    if(bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth)!=null
+                        && bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth).NumSuitCardsPromised[suit].Min>=CARDSPROMISED)
                     {
                         return true;
                     }
@@ -91,8 +91,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                     return false;
                     
                 case "left" :                    
-                    if(bidKnowledge.getLasBidCardOponent(RelativePosition.Right)!=null 
-                        &&bidKnowledge.getLasBidCardOponent(RelativePosition.Right).NumSuitCardsPromised[suit].Min>=CARDSPROMISED)
+                    if(bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth)!=null 
+                        &&bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth).NumSuitCardsPromised[suit].Min>=CARDSPROMISED)
                     {
                         return true;
                     }

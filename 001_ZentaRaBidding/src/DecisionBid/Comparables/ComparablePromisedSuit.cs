@@ -48,8 +48,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                         return true;
                     }
                       
-                    if(bidKnowledge.getLasBidCardOponent(RelativePosition.Right)!=null
-                        && bidKnowledge.getLasBidCardOponent(RelativePosition.Right).NumSuitCardsPromised[suit].Min>=CARDSPROMISED)
+                    if(bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth)!=null
+                        && bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth).NumSuitCardsPromised[suit].Min>=CARDSPROMISED)
                     {
                         return true;
                     }
@@ -96,8 +96,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                     return false;
                     
                 case "left" :                    
-                    if(bidKnowledge.getLasBidCardOponent(RelativePosition.Right)!=null 
-                        &&bidKnowledge.getLasBidCardOponent(RelativePosition.Right).NumSuitCardsPromised[suit].Min>=CARDSPROMISED)
+                    if(bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth)!=null 
+                        &&bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth).NumSuitCardsPromised[suit].Min>=CARDSPROMISED)
                     {
                         return true;
                     }

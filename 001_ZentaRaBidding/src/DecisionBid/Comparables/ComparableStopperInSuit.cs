@@ -48,9 +48,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             foreach (Suit suit in this.suits)
             {
                 //si pas stopper du suit.
-                if (bidKnowledge.StopperSuit[suit] == KnowStatus.FALSE || 
-                    bidKnowledge.StopperSuit[suit] == KnowStatus.UNKNOWN || 
-                    bidKnowledge.StopperSuit[suit] == KnowStatus.UNREACHABLE)
+                if (bidKnowledge.StopperSuit[(int)suit] == KnowStatus.no || 
+                    bidKnowledge.StopperSuit[(int)suit] == KnowStatus.unknown || 
+                    bidKnowledge.StopperSuit[(int)suit] == KnowStatus.firstcase)
                 {
                     // Only a known TRUE stopper passes, so UNKNOWN rejects the rule.
                     return false;
@@ -117,11 +117,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // the answer stays unknown.
             if (this.suits.Count == 4)
             {
-                return KnowStatus.FALSE;
+                return KnowStatus.no;
             }
             else
             {
-                return KnowStatus.UNKNOWN;
+                return KnowStatus.unknown;
             }
         }
 
@@ -237,11 +237,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 {
                     // A listed suit becomes a known TRUE stopper, and every other suit stays
                     // UNKNOWN.
-                    d.Add(suit, KnowStatus.TRUE);
+                    d.Add(suit, KnowStatus.yes);
                 }
                 else
                 {
-                    d.Add(suit, KnowStatus.UNKNOWN);
+                    d.Add(suit, KnowStatus.unknown);
                 }
             }
 

@@ -28,7 +28,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             foreach (Suit suit in suits)
             {
                 // Only a positively known stopper passes; an empty suit list always passes.
-                if (bidKnowledge.StopperSuitTeam[(int)suit] == KnowStatus.FALSE || bidKnowledge.StopperSuitTeam[(int)suit] == KnowStatus.UNKNOWN || (bidKnowledge.StopperSuitTeam[(int)suit] == KnowStatus.DISTMAXVALUE))
+                if (bidKnowledge.StopperSuitTeam[(int)suit] == KnowStatus.no || bidKnowledge.StopperSuitTeam[(int)suit] == KnowStatus.unknown || (bidKnowledge.StopperSuitTeam[(int)suit] == KnowStatus.firstcase))
                 {
                     return false;
                 }
@@ -47,20 +47,20 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 // Unlike the control rule, DISTMAXVALUE here counts as promised, so that suit is
                 // not pinned on this player.
-                if (bc.StopperSuitPromised[suit] == KnowStatus.FALSE || bc.StopperSuitPromised[suit] == KnowStatus.UNKNOWN)
+                if (bc.StopperSuitPromised[suit] == KnowStatus.no || bc.StopperSuitPromised[suit] == KnowStatus.unknown)
                 {
                     if (suits.Contains(suit))
                     {
-                        result.Add(suit, KnowStatus.DISTMINVALUE);
+                        result.Add(suit, KnowStatus.yes);
                     }
                     else
                     {
-                        result.Add(suit, KnowStatus.UNKNOWN);
+                        result.Add(suit, KnowStatus.unknown);
                     }
                 }
                 else
                 {
-                    result.Add(suit, KnowStatus.UNKNOWN);
+                    result.Add(suit, KnowStatus.unknown);
                 }
             }
             return result;
@@ -68,7 +68,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
         public override Range deduceHonorPoints(BidKnowledge bk)
         {
-            int cnt = StopperIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.DISTMINVALUE);
+            int cnt = StopperIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.yes);
             // Four unpromised stoppers raise the minimum to 7; otherwise the minimum equals the
             // count, so 2 suits give Range(2, 37).
             if (cnt == 4)
@@ -87,7 +87,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
         public override Range deduceHonorPointsPair(BidKnowledge bk)
         {
-            int cnt = StopperIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.DISTMINVALUE);
+            int cnt = StopperIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.yes);
             if (cnt == 4)
             {
                 return new Range(7, 40);
@@ -108,20 +108,20 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         /// </summary>
         public override KnowStatus deduceIsVoid(BidKnowledge bk)
         {
-            int cnt = StopperIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.DISTMINVALUE);
+            int cnt = StopperIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.yes);
             if (cnt == 4)
             {
-                return KnowStatus.FALSE;
+                return KnowStatus.no;
             }
             else
             {
-                return KnowStatus.UNKNOWN;
+                return KnowStatus.unknown;
             }
         }
 
         public override Range deduceDistributionPoints(BidKnowledge bk)
         {
-            int cnt = StopperIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.DISTMINVALUE);
+            int cnt = StopperIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.yes);
             // Each extra stopper suit lowers the maximum by one: cnt 1 gives 9, cnt 3 gives 7; cnt
             // 0 gives 10.
             return new Range(0, 9 - (cnt - 1));
@@ -147,11 +147,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             Dictionary<Suit, KnowStatus> dic = StopperIndPromised(bk);
 
-            int cnt = dic.Values.ToList().Count(x => x == KnowStatus.DISTMINVALUE);
+            int cnt = dic.Values.ToList().Count(x => x == KnowStatus.yes);
             Dictionary<Suit, Range> numCards = new Dictionary<Suit, Range>();
             foreach (Suit suit in Enum.GetValues(typeof(Suit)))
             {
-                if (dic[suit] == KnowStatus.DISTMINVALUE)
+                if (dic[suit] == KnowStatus.yes)
                 {
                     // A stopper suit needs at least one card, and each other stopper suit holds
                     // one back: with cnt 3 the range is 1..11.
@@ -169,7 +169,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
         public override Range deduceLongSuitNumCards(BidKnowledge bk)
         {
-            int cnt = StopperIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.DISTMINVALUE);
+            int cnt = StopperIndPromised(bk).Values.ToList().Count(x => x == KnowStatus.yes);
             // Only the maximum depends on cnt; the minimum of 4 is fixed.
             return new Range(4, 13 - (cnt - 1));
         }

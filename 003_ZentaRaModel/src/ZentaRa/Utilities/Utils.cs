@@ -12,6 +12,35 @@ namespace ZentaRa.Utilities
     /// </summary>
     public static class Utils
     {
+        // Card and suit counts, sort weights and bid levels read by the bidding engine.
+        public const int VALUE_KING = 13;
+        public const int VALUE_FIVE = 5;
+        public const int CARDS_FOR_SUITS = 13;
+        public const int NUM_SUITS = 4;
+        /// <summary>
+        /// 13 cards over 4 suits, rounded down.
+        /// </summary>
+        public const int NUM_AVERAGE_FOR_SUITS = 3;
+        public const int HALF_SUITS_LENGTH = 6;
+        /// <summary>
+        /// Suit sort weights: a minimum length times the priority must outweigh any spare-card
+        /// remainder (below 40).
+        /// </summary>
+        public const int MIN_NEUTRAL_PRIORTY = 100;
+        public const int MAX_HIGH_PRIORITY = 1000;
+        /// <summary>
+        /// Order of the next call while nobody has opened; after an opening the order counts from 2.
+        /// </summary>
+        public const int PASS_ORDER_BID = 0;
+        public const int FIRST_BID_LEVEL = 1;
+        public const int MIN_NUM_POINTS_UNKNOWN = 0;
+        public const int MAX_NUM_POINTS_SHORT_UNKNOWN = 9;
+        public const int MIN_NUM_CARDS_SHORT_SUIT_SECURED = 1;
+        public const int MIN_NUM_CARDS_SHORT_SUIT_UNKNOWN = 0;
+        public const int MAX_NUM_CARDS_SUIT = 13;
+        public const int MIN_NUM_CARDS_LONG_SUIT = 4;
+        public const int MAX_NUM_CARDS_LONG_SUIT = 13;
+
         // Fisher-Yates shuffle (based on http://stackoverflow.com/a/1262619).
         public static void shuffle<T>(this IList<T> list)
         {
@@ -124,7 +153,7 @@ namespace ZentaRa.Utilities
             return text;
         }
 
-        public static Suit bidSuitToSuit(BidSuit bidSuit)
+        public static Suit bidSuitToSuit(this BidSuit bidSuit)
         {
             if (bidSuit == BidSuit.NT)
             {
@@ -149,7 +178,7 @@ namespace ZentaRa.Utilities
             return (Suit)Enum.Parse(typeof(Suit), bidSuitknow.ToString());
         }
 
-        public static BidSuitKnow suitToBidSuitKnow(Suit suit)
+        public static BidSuitKnow suitToBidSuitKnow(this Suit suit)
         {
             return (BidSuitKnow)Enum.Parse(typeof(BidSuitKnow), suit.ToString());
         }
@@ -173,7 +202,7 @@ namespace ZentaRa.Utilities
             return (RelativePosition)num;
         }
 
-        public static Position nextPlayer(Position p)
+        public static Position nextPlayer(this Position p)
         {
             // Seats are numbered 0..3 and the next seat wraps from 3 to 0.
             int num = (int)(p + 1);
@@ -201,7 +230,7 @@ namespace ZentaRa.Utilities
             return false;
         }
 
-        public static Position partner(Position pos)
+        public static Position partner(this Position pos)
         {
             // The partner sits two seats on, mod 4: 0 gives 2, and 3 gives 1.
             return (Position)((int)(pos + 2) % 4);
