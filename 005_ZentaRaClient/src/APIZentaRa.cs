@@ -8,13 +8,19 @@ using Newtonsoft.Json.Linq;
 using System.Net;
 using ZentaRa.Bidding;
 using ZentaRa.Bidding.ExtendedModel;
-using ZentaRa.Play.ExtendedModel;
 
 
 namespace ZentaRa.Client
 {
     public static class APIZentaRa
     {
+        /// <summary>
+        /// Address of the game server, read by every call below. The environment variable
+        /// ZENTARA_SERVER_URL, or setting this before the first call, points the client at another
+        /// server, e.g. one on this machine.
+        /// </summary>
+        public static String ServerURL { get; set; } = Environment.GetEnvironmentVariable("ZENTARA_SERVER_URL") ?? "http://api.zentara.example";
+
         #region GAMES
         public static JObject getDealInfo(int id, User user, String deviceID="")
         {
@@ -24,7 +30,7 @@ namespace ZentaRa.Client
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
             header.Add("Authentication","Bearer " + user.Auth.AccessToken);
-            String answer = APICall.GET("http://api.zentara.example/deal", data, header);
+            String answer = APICall.GET(ServerURL + "/deal", data, header);
             JObject response;
             try
             {
@@ -49,7 +55,7 @@ namespace ZentaRa.Client
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
             try
             {
-                String answer = APICall.GET("http://api.zentara.example/deal", data, header);
+                String answer = APICall.GET(ServerURL + "/deal", data, header);
                 JObject dealJSON;
                 try
                 {
@@ -79,7 +85,7 @@ namespace ZentaRa.Client
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
             try
             {
-                String answer = APICall.GET("http://api.zentara.example/deal", data, header);
+                String answer = APICall.GET(ServerURL + "/deal", data, header);
                 JArray jsonArray = JArray.Parse(answer);
                 JObject dealJSON = (JObject)jsonArray[0];
                 Deal deal = new Deal(dealJSON, user, true);
@@ -103,7 +109,7 @@ namespace ZentaRa.Client
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
             try
             {
-                String answer = APICall.GET("http://api.zentara.example/deal", data, header);
+                String answer = APICall.GET(ServerURL + "/deal", data, header);
                 JObject dealJSON;
                 try
                 {
@@ -132,7 +138,7 @@ namespace ZentaRa.Client
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            String answer = APICall.POST("http://api.zentara.example/game", data, header);
+            String answer = APICall.POST(ServerURL + "/game", data, header);
             JObject response = JObject.Parse(answer);
             try
             {
@@ -157,7 +163,7 @@ namespace ZentaRa.Client
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
             try
             {
-                String answer = APICall.GET("http://api.zentara.example/game", data, header);
+                String answer = APICall.GET(ServerURL + "/game", data, header);
                 JArray jsonArray = JArray.Parse(answer);
                 JObject response = (JObject)jsonArray[0];
                 int gameId = (int)response["id_game"];
@@ -166,7 +172,7 @@ namespace ZentaRa.Client
             }
             catch
             {
-                String answer = APICall.GET("http://api.zentara.example/game", data, header);
+                String answer = APICall.GET(ServerURL + "/game", data, header);
                 JObject response = JObject.Parse(answer);
                 int gameId = (int)response["id_game"];
                 isJoined = (Boolean)response["join"];
@@ -185,7 +191,7 @@ namespace ZentaRa.Client
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
             try
             {
-                String answer = APICall.GET("http://api.zentara.example/game", data, header);
+                String answer = APICall.GET(ServerURL + "/game", data, header);
                 JArray jsonArray = JArray.Parse(answer);
                 JObject response = (JObject)jsonArray[0];
                 int gameId = (int)response["id_game"];
@@ -194,7 +200,7 @@ namespace ZentaRa.Client
             }
             catch
             {
-                String answer = APICall.GET("http://api.zentara.example/game", data, header);
+                String answer = APICall.GET(ServerURL + "/game", data, header);
                 JObject response = JObject.Parse(answer);
                 int gameId = (int)response["id_game"];
                 isJoined = (Boolean)response["join"];
@@ -214,7 +220,7 @@ namespace ZentaRa.Client
             String answer;
             try
             {
-                answer = APICall.GET("http://api.zentara.example/deal", data, header);
+                answer = APICall.GET(ServerURL + "/deal", data, header);
                 JArray response;
                 try
                 {
@@ -253,7 +259,7 @@ namespace ZentaRa.Client
             String answer;
             try
             {
-                answer = APICall.GET("http://api.zentara.example/deal", data, header);
+                answer = APICall.GET(ServerURL + "/deal", data, header);
                 JArray response;
                 try
                 {
@@ -291,7 +297,7 @@ namespace ZentaRa.Client
             if (more)
                 data.Add("more", 0);
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            String answer = APICall.GET("http://api.zentara.example/deal", data, header);
+            String answer = APICall.GET(ServerURL + "/deal", data, header);
             try
             {
                 JArray response = JArray.Parse(answer);
@@ -312,7 +318,7 @@ namespace ZentaRa.Client
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            String answer = APICall.GET("http://api.zentara.example/deal", data, header);
+            String answer = APICall.GET(ServerURL + "/deal", data, header);
 
             JArray jsonArray = JArray.Parse(answer);
             
@@ -336,7 +342,7 @@ namespace ZentaRa.Client
 
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
-            String answer = APICall.GET("http://api.zentara.example/notifications", data, header);
+            String answer = APICall.GET(ServerURL + "/notifications", data, header);
             JArray jsonArray = JArray.Parse(answer);
             
             List<Notification> response=new List<Notification>();
@@ -356,7 +362,7 @@ namespace ZentaRa.Client
                 data.Add("device", deviceID);
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            return APICall.PUT("http://api.zentara.example/notifications", data, header);
+            return APICall.PUT(ServerURL + "/notifications", data, header);
         }
         #endregion
 
@@ -368,7 +374,7 @@ namespace ZentaRa.Client
                 data.Add("device", deviceID);
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            return JObject.Parse(APICall.GET("http://api.zentara.example/settings", data, header));
+            return JObject.Parse(APICall.GET(ServerURL + "/settings", data, header));
         }
 
         public static ServerResponse editPreferences(JObject jsonSettings, User user, String deviceID = "")
@@ -379,7 +385,7 @@ namespace ZentaRa.Client
                 data.Add("device", deviceID);
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            return APICall.PUT("http://api.zentara.example/settings", data, header);
+            return APICall.PUT(ServerURL + "/settings", data, header);
         }
         #endregion
 
@@ -393,7 +399,7 @@ namespace ZentaRa.Client
                 data.Add("device", deviceID);
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            return new ServerResponse(APICall.POST("http://api.zentara.example/followers", data, header));
+            return new ServerResponse(APICall.POST(ServerURL + "/followers", data, header));
         }
 
         public static ServerResponse removeFollower(int idUser, User user, String deviceID = "")
@@ -404,7 +410,7 @@ namespace ZentaRa.Client
                 data.Add("device", deviceID);
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            return new ServerResponse(APICall.POST("http://api.zentara.example/followers", data, header));
+            return new ServerResponse(APICall.POST(ServerURL + "/followers", data, header));
         }
 
         public static List<Follower> getFollowings(User user, String deviceID = "")
@@ -414,7 +420,7 @@ namespace ZentaRa.Client
                 data.Add("device", deviceID);
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            JArray jsonFollowings = JArray.Parse(APICall.GET("http://api.zentara.example/followers", data, header));
+            JArray jsonFollowings = JArray.Parse(APICall.GET(ServerURL + "/followers", data, header));
             List<Follower> followings = new List<Follower>();
             foreach (JObject jsonFollowing in jsonFollowings)
             {
@@ -431,7 +437,7 @@ namespace ZentaRa.Client
             data.Add("reverse", 0);
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            JArray jsonFollowers = JArray.Parse(APICall.GET("http://api.zentara.example/followers", data, header));
+            JArray jsonFollowers = JArray.Parse(APICall.GET(ServerURL + "/followers", data, header));
             List<Follower> followers = new List<Follower>();
             foreach (JObject jsonFollower in jsonFollowers)
             {
@@ -449,7 +455,7 @@ namespace ZentaRa.Client
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
 
-            JArray answer = JArray.Parse(APICall.GET("http://api.zentara.example/followers", data, header));
+            JArray answer = JArray.Parse(APICall.GET(ServerURL + "/followers", data, header));
             List<Follower> response = new List<Follower>();
             foreach (JObject followerJSON in answer)
             {
@@ -469,7 +475,7 @@ namespace ZentaRa.Client
 
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            JArray wallJSON = JArray.Parse(APICall.GET("http://api.zentara.example/comments", data, header));
+            JArray wallJSON = JArray.Parse(APICall.GET(ServerURL + "/comments", data, header));
             List<Comment> comments = new List<Comment>();
             foreach (JObject jsonComment in wallJSON)
             {
@@ -487,7 +493,7 @@ namespace ZentaRa.Client
                 data.Add("device", deviceID);
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            return new ServerResponse(APICall.POST("http://api.zentara.example/comments", data, header));
+            return new ServerResponse(APICall.POST(ServerURL + "/comments", data, header));
         }
 
         public static ServerResponse removeComment(int idComment, User user, String deviceID = "")
@@ -498,7 +504,7 @@ namespace ZentaRa.Client
                 data.Add("device", deviceID);
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            return new ServerResponse(APICall.POST("http://api.zentara.example/comments", data, header));
+            return new ServerResponse(APICall.POST(ServerURL + "/comments", data, header));
         }
 
         public static ServerResponse reportAbuse(int idComment, User user, String deviceID = "")
@@ -509,7 +515,7 @@ namespace ZentaRa.Client
                 data.Add("device", deviceID);
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            return new ServerResponse(APICall.POST("http://api.zentara.example/reports", data, header));
+            return new ServerResponse(APICall.POST(ServerURL + "/reports", data, header));
         }
         #endregion
         #endregion
@@ -539,7 +545,7 @@ namespace ZentaRa.Client
             if (deviceID != String.Empty)
                 regData.Add("device", deviceID);
 
-            String registerAnswer = APICall.POST("http://api.zentara.example/auth", regData, null);
+            String registerAnswer = APICall.POST(ServerURL + "/auth", regData, null);
             JObject response = JObject.Parse(registerAnswer);
             ServerResponse serverResponse=new ServerResponse(response);
             return serverResponse;
@@ -557,7 +563,7 @@ namespace ZentaRa.Client
 
             Dictionary<String, String> header = new Dictionary<string, string>();
 
-            String fbAuthAnswer = APICall.POST("http://api.zentara.example/auth", fbAuthData, header);
+            String fbAuthAnswer = APICall.POST(ServerURL + "/auth", fbAuthData, header);
             JObject json = JObject.Parse(fbAuthAnswer);
             return json;
         }
@@ -576,7 +582,7 @@ namespace ZentaRa.Client
 
             Dictionary<String, String> header = new Dictionary<string, string>();
             
-            String fbAuthAnswer = APICall.POST("http://api.zentara.example/auth", fbAuthData, header);
+            String fbAuthAnswer = APICall.POST(ServerURL + "/auth", fbAuthData, header);
             JObject json= JObject.Parse(fbAuthAnswer);
             return json;
         }
@@ -595,7 +601,7 @@ namespace ZentaRa.Client
 
             Dictionary<String, String> header = new Dictionary<string, string>();
             
-            String googleAuthAnswer = APICall.POST("http://api.zentara.example/auth", googleAuthData, header);
+            String googleAuthAnswer = APICall.POST(ServerURL + "/auth", googleAuthData, header);
             JObject json = JObject.Parse(googleAuthAnswer);
             return json;
         }
@@ -621,7 +627,7 @@ namespace ZentaRa.Client
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add("Authorization", authToken);
 
-            String answer = APICall.GET("http://api.zentara.example/auth",data,header);
+            String answer = APICall.GET(ServerURL + "/auth",data,header);
             JObject json= JObject.Parse(answer);
             return json;
         }
@@ -636,7 +642,7 @@ namespace ZentaRa.Client
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
             data.Add("refresh_token", refreshToken);
-            String refreshAnswer = APICall.GET("http://api.zentara.example/auth", data, null);
+            String refreshAnswer = APICall.GET(ServerURL + "/auth", data, null);
             JObject json = JObject.Parse(refreshAnswer);
             return json;
         }
@@ -652,7 +658,7 @@ namespace ZentaRa.Client
                 data.Add("device", deviceID);
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add ("Authentication", "Bearer " + accessToken);
-            return JObject.Parse(APICall.GET("http://api.zentara.example/user", data, header));
+            return JObject.Parse(APICall.GET(ServerURL + "/user", data, header));
         }
 
         public static ServerResponse updateUserInfo(UserInfo userInfo, String accessToken)
@@ -661,7 +667,7 @@ namespace ZentaRa.Client
             data.Add("data",JsonParser.userInfo2JSON(userInfo));
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add("Authentication", "Bearer " + accessToken);
-            return APICall.PUT("http://api.zentara.example/user", data,header);
+            return APICall.PUT(ServerURL + "/user", data,header);
         }
 
 
@@ -671,7 +677,7 @@ namespace ZentaRa.Client
             data.Add("share", user.getInfo().UserID + "__share");
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            return new ServerResponse(APICall.POST("http://api.zentara.example/user", data, header));
+            return new ServerResponse(APICall.POST(ServerURL + "/user", data, header));
         }
 
         public static ServerResponse postFacebookInviteFriends(User user)
@@ -680,7 +686,7 @@ namespace ZentaRa.Client
             data.Add("fbfriends", user.getInfo().UserID + "__fbfriends");
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            return new ServerResponse(APICall.POST("http://api.zentara.example/user", data, header));
+            return new ServerResponse(APICall.POST(ServerURL + "/user", data, header));
         }
 
         public static List<UserInfo> getTopBandits(User user, int topNum, String deviceID = "")
@@ -693,7 +699,7 @@ namespace ZentaRa.Client
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
 
-            JArray answer= JArray.Parse(APICall.GET("http://api.zentara.example", data, header));
+            JArray answer= JArray.Parse(APICall.GET(ServerURL, data, header));
 
             List<UserInfo> result = new List<UserInfo>();
             foreach (JObject userJSON in answer)
@@ -713,7 +719,7 @@ namespace ZentaRa.Client
                 if (deviceID != String.Empty)
                     data.Add("device", deviceID);
                 data.Add("remember", email);
-                return APICall.PUT("http://api.zentara.example/auth", data,null);
+                return APICall.PUT(ServerURL + "/auth", data,null);
             }
             throw new EmailException("Formato invalido de mail");       
         }
@@ -725,7 +731,7 @@ namespace ZentaRa.Client
             else throw new EmailException();
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            return new ServerResponse(APICall.POST("http://api.zentara.example/invitation", data, header));
+            return new ServerResponse(APICall.POST(ServerURL + "/invitation", data, header));
         }
 
         private static bool isValid(string emailaddress)
@@ -753,7 +759,7 @@ namespace ZentaRa.Client
                 data.Add("device", deviceID);
             data.Add("id_game", gameID);
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            return APICall.PUT("http://api.zentara.example/game", data, header);
+            return APICall.PUT(ServerURL + "/game", data, header);
         }
         #endregion
 
@@ -763,7 +769,7 @@ namespace ZentaRa.Client
         {
             Dictionary<String, String> header = new Dictionary<String, String>();
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            JArray jsonAvatarPoints = JArray.Parse(APICall.GET("http://api.zentara.example/avatar", new Dictionary<String, Object>(), header));
+            JArray jsonAvatarPoints = JArray.Parse(APICall.GET(ServerURL + "/avatar", new Dictionary<String, Object>(), header));
             Dictionary<Avatar, int> avatarPoints = JsonParser.JArrayToAvatarScore(jsonAvatarPoints);
             return avatarPoints;
         }
@@ -779,7 +785,7 @@ namespace ZentaRa.Client
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            JArray jsonArray = JArray.Parse(APICall.GET("http://api.zentara.example/codes", data, header));
+            JArray jsonArray = JArray.Parse(APICall.GET(ServerURL + "/codes", data, header));
             response = JsonParser.JArrayToPromoCode(jsonArray);
             return response;
         }
@@ -792,7 +798,7 @@ namespace ZentaRa.Client
             if (deviceID!=String.Empty)
                 data.Add("device",deviceID);
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            return new ServerResponse(APICall.POST("http://api.zentara.example/codes", data, header));
+            return new ServerResponse(APICall.POST(ServerURL + "/codes", data, header));
         }
         #endregion
 
@@ -806,13 +812,13 @@ namespace ZentaRa.Client
             data.Add("token", purchaseToken);
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
-            if (store == Store.AndroidStore && product == null) throw new ServerException(412, "Android necesita un product");
-            if (store == Store.AmazonStore && userAmazon == null) throw new ServerException(412, "Amazon necesita un user propio");
-            if (store == Store.AmazonStore || store == Store.AndroidStore) if (userAmazon != null) data.Add("user", userAmazon);
+            if (store == Store.android && product == null) throw new ServerException(412, "Android necesita un product");
+            if (store == Store.amazon && userAmazon == null) throw new ServerException(412, "Amazon necesita un user propio");
+            if (store == Store.amazon || store == Store.android) if (userAmazon != null) data.Add("user", userAmazon);
             if (product != null) data.Add("product", product);
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
             
-            return new ServerResponse(APICall.POST("http://api.zentara.example/hands", data, header));
+            return new ServerResponse(APICall.POST(ServerURL + "/hands", data, header));
         }
 
         public static ServerResponse purchaseLesson(Store store, User user, String productId=null,String purchaseToken = null, String userAmazon = null)
@@ -821,13 +827,13 @@ namespace ZentaRa.Client
             Dictionary<String, String> header = new Dictionary<string, string>();
             data.Add("store", store.ToString());
             if (purchaseToken!=null) data.Add("token", purchaseToken);
-            if (store == Store.AndroidStore && productId == null) throw new ServerException(412, "Android necesita un product");
-            if (store == Store.AmazonStore && userAmazon == null) throw new ServerException(412, "Amazon necesita un user propio");
-            if (store == Store.AmazonStore || store == Store.AndroidStore) if (userAmazon != null) data.Add("user", userAmazon);
+            if (store == Store.android && productId == null) throw new ServerException(412, "Android necesita un product");
+            if (store == Store.amazon && userAmazon == null) throw new ServerException(412, "Amazon necesita un user propio");
+            if (store == Store.amazon || store == Store.android) if (userAmazon != null) data.Add("user", userAmazon);
             if (productId == null && purchaseToken==null) throw new ServerException(412, "Se necesita un token o un product ID");
             if (productId != null) data.Add("product", productId);
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            return new ServerResponse(APICall.POST("http://api.zentara.example/lessons", data, header));
+            return new ServerResponse(APICall.POST(ServerURL + "/lessons", data, header));
         }
 
         #endregion
@@ -842,7 +848,7 @@ namespace ZentaRa.Client
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            JArray jsonArray = JArray.Parse(APICall.GET("http://api.zentara.example/assetbundles", data, header));
+            JArray jsonArray = JArray.Parse(APICall.GET(ServerURL + "/assetbundles", data, header));
             listAssetBundles = JsonParser.JArrayToAssetBundlesBB(jsonArray);
             return listAssetBundles;
         }
@@ -859,7 +865,7 @@ namespace ZentaRa.Client
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            JArray jsonArray = JArray.Parse(APICall.GET("http://api.zentara.example/game", data, header));
+            JArray jsonArray = JArray.Parse(APICall.GET(ServerURL + "/game", data, header));
             foreach (JObject json in jsonArray)
             {
                 score = (string)json["score"];
@@ -877,7 +883,7 @@ namespace ZentaRa.Client
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            JArray jsonArray = JArray.Parse(APICall.GET("http://api.zentara.example/game", data, header));
+            JArray jsonArray = JArray.Parse(APICall.GET(ServerURL + "/game", data, header));
             foreach (JObject json in jsonArray)
             {
                 listHistoric.Add(JsonParser.composeHistoricScore(json, user));
@@ -893,7 +899,7 @@ namespace ZentaRa.Client
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            JArray jsonArray = JArray.Parse(APICall.GET("http://api.zentara.example/game", data, header));
+            JArray jsonArray = JArray.Parse(APICall.GET(ServerURL + "/game", data, header));
             foreach (JObject json in jsonArray)
             {
                 listHistoric.Add(JsonParser.composeHistoricMasterScore(json, user));
@@ -915,7 +921,7 @@ namespace ZentaRa.Client
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            JArray jsonArray = JArray.Parse(APICall.GET("http://api.zentara.example/ranking", data, header));
+            JArray jsonArray = JArray.Parse(APICall.GET(ServerURL + "/ranking", data, header));
             listRank = JsonParser.composeBlitzRank(jsonArray,filterFollowers);
             return listRank;
         }
@@ -931,7 +937,7 @@ namespace ZentaRa.Client
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            JArray jsonArray = JArray.Parse(APICall.GET("http://api.zentara.example/ranking", data, header));
+            JArray jsonArray = JArray.Parse(APICall.GET(ServerURL + "/ranking", data, header));
             listRank = JsonParser.composeMasterRank(jsonArray,filterFollowers);
             return listRank;
         }
@@ -945,7 +951,7 @@ namespace ZentaRa.Client
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            JObject json = JObject.Parse(APICall.GET("http://api.zentara.example/ranking", data, header));
+            JObject json = JObject.Parse(APICall.GET(ServerURL + "/ranking", data, header));
             try
             {
                 listRank = JsonParser.composeLeagueRank((JArray)json["open"],filterFollowers);
@@ -976,17 +982,17 @@ namespace ZentaRa.Client
         #endregion
 
         #region LESSONS
-        public static List<Professor> getProfessorsLessons(User user, Lang language=Lang.DefaultLang,Store os=Store.UnknownStore, String deviceID = "")
+        public static List<Professor> getProfessorsLessons(User user, Lang language=Lang.def,Store os=Store.none, String deviceID = "")
         {
             List<Professor> listProfessors = new List<Professor>();
             Dictionary<String, Object> data = new Dictionary<String, Object>();
             Dictionary<String, String> header = new Dictionary<string, string>();
-            if (language != Lang.DefaultLang) data.Add("lang", language);
-            if (os != Store.UnknownStore) data.Add("os", os);
+            if (language != Lang.def) data.Add("lang", language);
+            if (os != Store.none) data.Add("os", os);
             if (deviceID != String.Empty)
                 data.Add("device", deviceID);
             header.Add ("Authentication", "Bearer " + user.Auth.AccessToken);
-            JArray jsonArray = JArray.Parse(APICall.GET("http://api.zentara.example/lessons", data, header));
+            JArray jsonArray = JArray.Parse(APICall.GET(ServerURL + "/lessons", data, header));
             listProfessors = JsonParser.JArrayToProfessor(jsonArray);
             return listProfessors;
         }
@@ -1041,7 +1047,7 @@ namespace ZentaRa.Client
                 data.Add("device", deviceID);
             Dictionary<String, String> header = new Dictionary<string, string>();
             header.Add("Authentication", "Bearer " + user.Auth.AccessToken);
-            ServerResponse response = APICall.PUT("http://api.zentara.example/deal", data, header);
+            ServerResponse response = APICall.PUT(ServerURL + "/deal", data, header);
             if (eraseAfterSending)
             {
                 File.Delete(fileName);

@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using System.Globalization;
+using ZentaRa.Bidding;
 using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Model;
 
@@ -154,7 +155,7 @@ namespace ZentaRa.Client {
         /// </summary>
         public static JObject composeResult(int dealID, int gameId, List<BidCard> auction, Position declarer,
              Contract contract = null, List<Trick> play = null, int result = -1, int score = -1, String PBN = null,
-             Vulnerability vul = Vulnerability.N_S, Position dealer = 0) {
+             Vulnerability vul = Vulnerability.NS, Position dealer = 0) {
             JObject json = new JObject();
 
             // Deal, dealer and vulnerability are added only when a PBN string is supplied,

@@ -94,7 +94,7 @@ namespace ZentaRa.Client {
 			this.discartedLoaded = false;
 			this.result = -1;
 			this.score = -1;
-			this.statusPlay = Claim.NOT_ENDED;
+			this.statusPlay = Claim.no;
 			this.diffMasterPoints = -1;
 			this.idGame = 0;
 			this.numberPositionMaster = 0;
@@ -118,7 +118,7 @@ namespace ZentaRa.Client {
 			this.discarted = false;
 			this.discartedLoaded = false;
 			this.result = -1;
-			this.statusPlay = Claim.NOT_ENDED;
+			this.statusPlay = Claim.no;
 			this.diffMasterPoints = -1;
 			this.idGame = 0;
 			this.numberPositionMaster = 0;
@@ -142,7 +142,7 @@ namespace ZentaRa.Client {
 			this.discarted = false;
 			this.discartedLoaded = false;
 			this.result = -1;
-			this.statusPlay = Claim.NOT_ENDED;
+			this.statusPlay = Claim.no;
 			this.diffMasterPoints = -1;
 			this.idGame = idGame;
 			this.numberPositionMaster = positionMaster;
@@ -178,7 +178,7 @@ namespace ZentaRa.Client {
 			this.mpScore = new List<MPLocal> ();
 			this.discarted = false;
 			this.discartedLoaded = false;
-			this.statusPlay = Claim.NOT_ENDED;
+			this.statusPlay = Claim.no;
 			this.diffMasterPoints = -1;
 			this.numberPositionMaster = 0;
 
@@ -203,7 +203,7 @@ namespace ZentaRa.Client {
 			this.mpScore = new List<MPLocal> ();
 			this.discarted = false;
 			this.discartedLoaded = false;
-			this.statusPlay = Claim.NOT_ENDED;
+			this.statusPlay = Claim.no;
 			this.diffMasterPoints = -1;
 			this.numberPositionMaster = 0;
 
@@ -522,7 +522,7 @@ namespace ZentaRa.Client {
 					// A claim token ends the play; its value becomes statusPlay, and it is also
 					// parsed as a card below, since only empty entries are skipped.
 					Claim claim = Utils.stringToClaim (card);
-					if (claim != Claim.NOT_ENDED) {
+					if (claim != Claim.no) {
 						this.statusPlay = claim;
 						isClaimingFlag = true;
 					}else if(card == System.String.Empty){
@@ -864,7 +864,7 @@ namespace ZentaRa.Client {
 		/// Creates a blitz game
 		/// </summary>
 		/// <param name="user">User who will play the game</param>
-		public Blitz(User user) : this(APIZentaRa.createGame (GameType.BLITZ, user), user){}
+		public Blitz(User user) : this(APIZentaRa.createGame (GameType.Blitz, user), user){}
 
 		/// <summary>
 		/// Creates a blitz game
@@ -899,7 +899,7 @@ namespace ZentaRa.Client {
 		/// <param name="numRecentScores">How many recent scores wanted.</param>
 		/// <param name="totalBars">Total bars.</param>
 		public static List<HistoricScore> getListHistoricScore(User user, int numRecentScores, out int totalBars){
-			List<HistoricScore> hs = APIZentaRa.getGamesOfUser (GameType.BLITZ, user);
+			List<HistoricScore> hs = APIZentaRa.getGamesOfUser (GameType.Blitz, user);
 			totalBars = hs.Count;
 			// Returns the newest numRecentScores entries, taken from the end of the list;
 			// totalBars is always the full count.
@@ -1056,7 +1056,7 @@ namespace ZentaRa.Client {
 		/// <returns>The list historic score.</returns>
 		/// <param name="user">User.</param>
 		public static List<HistoricScore> getListHistoricScore(User user){
-			return APIZentaRa.getGamesOfUser (ZentaRa.Model.GameType.LEAGUE, user);
+			return APIZentaRa.getGamesOfUser (ZentaRa.Model.GameType.League, user);
 		}
 
 		/// <summary>

@@ -204,71 +204,71 @@ namespace ZentaRa.Client
         /// <summary>
         /// Maps message text to an avatar by substring. Order matters because the first match wins:
         /// a message naming both "Pearl" and "Capone" gives the Pearl avatar. Short keys like "Kid"
-        /// or "Ned" also match inside longer words. None is returned when nothing matches.
+        /// or "Ned" also match inside longer words. Default is returned when nothing matches.
         /// </summary>
         public Avatar getAvatar()
         {
             if (this.Message.Contains("Calico"))
-                return Avatar.BonitaAndCassidy_Calico;
+                return Avatar.CalicoJackRackham;
             if (this.Message.Contains("Hon-Cho"))
-                return Avatar.BonitaAndCassidy_Hon_Cho;
+                return Avatar.LoHonCho;
             if (this.Message.Contains("Machine"))
-                return Avatar.BonitaAndCassidy_Machine;
+                return Avatar.MachineGunKelly;
             if (this.Message.Contains("Pearl"))
-                return Avatar.BonitaAndCassidy_Pearl;
+                return Avatar.PearlHart;
             if (this.Message.Contains("Dick"))
-                return Avatar.BonitaAndCassidy_Dick;
+                return Avatar.DickTurpin;
             if (this.Message.Contains("Parker"))
-                return Avatar.BonitaAndCassidy_Parker;
+                return Avatar.BonnieParker;
             if (this.Message.Contains("Jesse"))
-                return Avatar.BonitaAndCassidy_Jesse;
+                return Avatar.JesseJames;
             if (this.Message.Contains("Bonny"))
-                return Avatar.BonitaAndCassidy_Bonny;
+                return Avatar.AnnyBonny;
             if (this.Message.Contains("Wallace"))
-                return Avatar.Capone_Wallace;
+                return Avatar.WillianWallace;
             if (this.Message.Contains("Cassidy"))
-                return Avatar.Capone_Cassidy;
+                return Avatar.ButchCassidy;
             if (this.Message.Contains("Bonita"))
-                return Avatar.Capone_Bonita;
+                return Avatar.MariaBonita;
             if (this.Message.Contains("Pancho"))
-                return Avatar.Capone_Pancho;
+                return Avatar.PanchoVilla;
             if (this.Message.Contains("Villon"))
-                return Avatar.Capone_Villon;
+                return Avatar.FrançoisVillon;
             if (this.Message.Contains("Marie-Antoinette"))
-                return Avatar.Villon_Marie_Antoinette;
+                return Avatar.MarieAntoinettedAutriche;
             if (this.Message.Contains("Barbarossa"))
-                return Avatar.Blackbeard_Barbarossa;
+                return Avatar.Barbarossa;
             if (this.Message.Contains("Ned"))
-                return Avatar.Blackbeard_Ned;
+                return Avatar.NedKelly;
             if (this.Message.Contains("Bloody"))
-                return Avatar.Blackbeard_BloodyMary;
+                return Avatar.BloodyMary;
             if (this.Message.Contains("Capone"))
-                return Avatar.Blackbeard_Capone;
+                return Avatar.AlCapone;
             if (this.Message.Contains("Drake"))
-                return Avatar.Barbarossa_Drake;
+                return Avatar.SirFrancisDrake;
             if (this.Message.Contains("Kid"))
-                return Avatar.Barbarossa_Kid;
+                return Avatar.BillyTheKid;
             if (this.Message.Contains("Hood"))
-                return Avatar.Ned_Hood;
+                return Avatar.RobinHood;
             if (this.Message.Contains("Belle"))
-                return Avatar.Villon_Fleur_de_Belle;
+                return Avatar.BelleStar;
             if (this.Message.Contains("Dillinger"))
-                return Avatar.Hood_Dillinger;
+                return Avatar.JohnDillinger;
             if (this.Message.Contains("Blackbeard"))
-                return Avatar.Hood_Blackbeard;
+                return Avatar.Blackbeard;
             if (this.Message.Contains("Pirate"))
-                return Avatar.Bloody_Mary_Pirate;
+                return Avatar.PirateCaptain;
             if (this.Message.Contains("Gangster"))
-                return Avatar.KidAndDrake_MafiaGangster;
+                return Avatar.GangsterLord;
             if (this.Message.Contains("Medieval"))
-                return Avatar.KidAndDrake_MedievalBarbarian;
+                return Avatar.MedievalMaster;
             if (this.Message.Contains("Sheriff"))
-                return Avatar.KidAndDrake_OldWestSheriff;
+                return Avatar.Sherif;
             if (this.Message.Contains("Joker"))
-                return Avatar.JokerBandit;
+                return Avatar.Joker;
             if (this.Message.Contains("Tester"))
-                return Avatar.Tester;
-            return Avatar.None;
+                return Avatar.BanditTester;
+            return Avatar.Default;
         }
 
         /// <summary>
@@ -289,17 +289,17 @@ namespace ZentaRa.Client
             {
                 if (this.Title.Contains("10%"))
                 {
-                    return NotificationType.BLITZ;
+                    return NotificationType.Blitz10;
                 }
 
                 if (this.Title.Contains("of the day"))
                 {
-                    return NotificationType.BLITZ_OF_THE_DAY;
+                    return NotificationType.BlitzTop;
                 }
 
                 if (this.Title.Contains("current"))
                 {
-                    return NotificationType.BLITZ_BEST_TIME_CHANGED;
+                    return NotificationType.BlitzCurrentHigh;
                 }
             }
 
@@ -308,76 +308,76 @@ namespace ZentaRa.Client
 
                 if (this.Title.Contains("promotion"))
                 {
-                    return NotificationType.LEAGUE_PROMOTION;
+                    return NotificationType.LeaguePromotion;
                 }
 
                 if (this.Title.Contains("maintain"))
                 {
-                    return NotificationType.LEAGUE_MAINTENANCE;
+                    return NotificationType.LeagueMaintain;
                 }
 
                 if (this.Title.Contains("demotion"))
                 {
-                    return NotificationType.LEAGUE_DEMOTION;
+                    return NotificationType.LeagueDemotion;
                 }
 
                 // Checked after promotion/maintain/demotion, so a title with both "promotion" and
-                // "1%" is LEAGUE_PROMOTION.
+                // "1%" is LeaguePromotion.
                 if (this.Title.Contains("1%"))
                 {
-                    return NotificationType.LEAGUE1;
+                    return NotificationType.League1;
                 }
 
                 if (this.Title.Contains("5%"))
                 {
-                    return NotificationType.LEAGUE5;
+                    return NotificationType.League5;
                 }
 
                 if (this.Title.Contains("leader"))
                 {
-                    return NotificationType.LEAGUE_LEADER;
+                    return NotificationType.LeagueCurrentLeader;
                 }
 
             }
 
             if (this.Title.Contains("Accumulated"))
             {
-                return NotificationType.BANDITPOINTS_ARRIVED;
+                return NotificationType.BPx1000;
             }
 
             if (this.Title.Contains("Unlocked"))
             {
-                return NotificationType.ELITEBANDIT_UNLOCKED;
+                return NotificationType.NewBandit;
             }
 
             if (this.Title.Contains("specialoffer"))
             {
-                return NotificationType.SPECIAL_OFFER;
+                return NotificationType.SpecialOffer;
             }
 
             if (this.Title.Contains("Birthday"))
             {
-                return NotificationType.HAPPY_BIRTHDAY;
+                return NotificationType.BirthdayPresent;
             }
 
             if (this.Title.Contains("Hands"))
             {
-                return NotificationType.HANDS;
+                return NotificationType.HandsPurchase;
             }
 
             // The numeric type is used only once no title keyword has matched.
             if (this.idNotificationType == 16)
             {
-                return NotificationType.WELCOME;
+                return NotificationType.DefaultNotification;
 
             }
 
             if (this.idNotificationType == 17)
             {
-                return NotificationType.CALCULATING_SCORE;
+                return NotificationType.DefaultNotification;
             }
 
-            return NotificationType.NO_NOTIFICATION;
+            return NotificationType.DefaultNotification;
         }
 	}
 }

@@ -54,7 +54,7 @@ namespace ZentaRa.Client
             this.campaignName = null;
             // Default is both the start value and the result of any unknown code, so such codes
             // are parsed again on each access.
-            this.codeType = PromoCodeType.Default;
+            this.codeType = PromoCodeType.None;
             this.codeName = null;
             this.codeAction = null;
             this.checkDate = false;
@@ -85,7 +85,7 @@ namespace ZentaRa.Client
         /// </summary>
         private void loadCodeType()
         {
-            if (codeType == PromoCodeType.Default)
+            if (codeType == PromoCodeType.None)
             {
                 try
                 {
@@ -95,13 +95,13 @@ namespace ZentaRa.Client
                     switch (type)
                     {
                         case 0:
-                            this.codeType = PromoCodeType.OneUse;
+                            this.codeType = PromoCodeType.Simple;
                             break;
                         case 1:
-                            this.codeType = PromoCodeType.Unlimited;
+                            this.codeType = PromoCodeType.Multiple;
                             break;
                         default:
-                            this.codeType = PromoCodeType.Default;
+                            this.codeType = PromoCodeType.None;
                             break;
                     }
                 }
@@ -109,7 +109,7 @@ namespace ZentaRa.Client
                 {
                     // Parse failures map to Default too, so a bad code_type cannot be told apart
                     // from an unknown one.
-                    codeType = PromoCodeType.Default;
+                    codeType = PromoCodeType.None;
                 }
             }
         }

@@ -21,10 +21,10 @@ namespace ZentaRa.Client
 		public static string generateBody(Deal d, User u, string version, string device, string os, GameType gameType, Play.Play play, Bidding.Bidding b, string comment) {
 			string body = generateHeader (b.PBN, b.Dealer.ToString (), b.Vulnerability.ToString (), u,version, device, os, d);
 			body += generateGameTable (b);
-			if (gameType != GameType.MINI)
+			if (gameType != GameType.Mini)
 				body += generateSequence (b.Dealer, b.Active.BidKnowledge.AllPlayedBidCards, b);
 			if (play != null) {
-				if (gameType != GameType.MINI) {
+				if (gameType != GameType.Mini) {
 					body += generateContract (play.Contract, play);
 				} else {
 					body += generateMiniContract (play.Contract, play);
@@ -38,7 +38,7 @@ namespace ZentaRa.Client
 			return body;
 		}
 			
-		private static string generateHeader(string PBN, string dealer, string vulnerability, User u, string version, string device, string os, Model.Deal d) {
+		private static string generateHeader(string PBN, string dealer, string vulnerability, User u, string version, string device, string os, Deal d) {
 			return String.Format ("<p><strong>Nickname:</strong> {0}<strong> IDUser:</strong> {1}</p>" +
 				"<p><strong>Bundle Version:</strong> {2}<strong> Device:</strong> {3}<strong> OS:</strong> {4}</p>" +
 				"<p><strong>Email:</strong> {5}" +
@@ -57,63 +57,63 @@ namespace ZentaRa.Client
 			// Find returns null if a position has no player, and reading .Hand then throws. All
 			// four seats are expected.
 			args[0] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.NORTH).Hand,
-				Suit.SPADES);
+				b.Players.Find (x => x.Position == Position.N).Hand,
+				Suit.S);
 			args[1] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.NORTH).Hand,
-				Suit.HEARTS);
+				b.Players.Find (x => x.Position == Position.N).Hand,
+				Suit.H);
 			args[2] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.NORTH).Hand,
-				Suit.DIAMONDS);
+				b.Players.Find (x => x.Position == Position.N).Hand,
+				Suit.D);
 			args[3] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.NORTH).Hand,
-				Suit.CLUBS);
+				b.Players.Find (x => x.Position == Position.N).Hand,
+				Suit.C);
 
 			args[4] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.WEST).Hand,
-				Suit.SPADES);
+				b.Players.Find (x => x.Position == Position.W).Hand,
+				Suit.S);
 			// "00" pads the honour points to two digits, so 7 shows as "07hp".
-			args[5] = String.Format("{0:00}", b.Players.Find (x => x.Position == Position.NORTH).BidKnowledge.OwnHonorPoints);
+			args[5] = String.Format("{0:00}", b.Players.Find (x => x.Position == Position.N).BidKnowledge.OwnHonorPoints);
 			args[6] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.EAST).Hand,
-				Suit.SPADES);
+				b.Players.Find (x => x.Position == Position.E).Hand,
+				Suit.S);
 
 			args[7] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.WEST).Hand,
-				Suit.HEARTS);
-			args[8] = String.Format("{0:00}", b.Players.Find (x => x.Position == Position.WEST).BidKnowledge.OwnHonorPoints);
-			args[9] = String.Format("{0:00}", b.Players.Find (x => x.Position == Position.EAST).BidKnowledge.OwnHonorPoints);
+				b.Players.Find (x => x.Position == Position.W).Hand,
+				Suit.H);
+			args[8] = String.Format("{0:00}", b.Players.Find (x => x.Position == Position.W).BidKnowledge.OwnHonorPoints);
+			args[9] = String.Format("{0:00}", b.Players.Find (x => x.Position == Position.E).BidKnowledge.OwnHonorPoints);
 			args[10] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.EAST).Hand,
-				Suit.HEARTS);
+				b.Players.Find (x => x.Position == Position.E).Hand,
+				Suit.H);
 
 			args[11] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.WEST).Hand,
-				Suit.DIAMONDS);
+				b.Players.Find (x => x.Position == Position.W).Hand,
+				Suit.D);
 			args[12] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.EAST).Hand,
-				Suit.DIAMONDS);
+				b.Players.Find (x => x.Position == Position.E).Hand,
+				Suit.D);
 
 			args[13] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.WEST).Hand,
-				Suit.CLUBS);
-			args[14] = String.Format("{0:00}", b.Players.Find (x => x.Position == Position.SOUTH).BidKnowledge.OwnHonorPoints);
+				b.Players.Find (x => x.Position == Position.W).Hand,
+				Suit.C);
+			args[14] = String.Format("{0:00}", b.Players.Find (x => x.Position == Position.S).BidKnowledge.OwnHonorPoints);
 			args[15] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.EAST).Hand,
-				Suit.CLUBS);
+				b.Players.Find (x => x.Position == Position.E).Hand,
+				Suit.C);
 
 			args[16] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.SOUTH).Hand,
-				Suit.SPADES);
+				b.Players.Find (x => x.Position == Position.S).Hand,
+				Suit.S);
 			args[17] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.SOUTH).Hand,
-				Suit.HEARTS);
+				b.Players.Find (x => x.Position == Position.S).Hand,
+				Suit.H);
 			args[18] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.SOUTH).Hand,
-				Suit.DIAMONDS);
+				b.Players.Find (x => x.Position == Position.S).Hand,
+				Suit.D);
 			args[19] = getCardsSuit (
-				b.Players.Find (x => x.Position == Position.SOUTH).Hand,
-				Suit.CLUBS);
+				b.Players.Find (x => x.Position == Position.S).Hand,
+				Suit.C);
 
 			string table = String.Format (
 				"<table border='0' cellpadding='1' cellspacing='1' style='table-layout: fixed; width: 500px;'>" +
@@ -404,7 +404,7 @@ namespace ZentaRa.Client
 
 		private static string colorSpanCardSpecial(Special sp) {
 			switch (sp) {
-			case Special.P:
+			case Special.PASS:
 				return "<span style='color:#008000;'>";
 			case Special.X:
 				return "<span style='color:#FF0000;'>";

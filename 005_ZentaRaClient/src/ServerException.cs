@@ -17,7 +17,7 @@ namespace ZentaRa.Client
         {
             this.code = code;
             this.description = description;
-            this.excType = checkExceptionType(description);
+            this.excType = checkExceptionType(description ?? string.Empty);
         }
 
         public int Code
@@ -48,7 +48,7 @@ namespace ZentaRa.Client
         /// Sorts the error by substrings, in order, and the first match wins. Matching is
         /// case-sensitive ("Email" and "App" are capitalised here). Reordering changes results:
         /// "nickname required" falls into the "required" check, and "password not found" ends up as
-        /// UserNotFound. A null description throws NullReferenceException.
+        /// UserNotFound. A null description is passed in as empty, so it gives GeneralError.
         /// </summary>
         private ExceptionEnum checkExceptionType(string excDescription)
         {

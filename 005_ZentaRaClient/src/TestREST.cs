@@ -6,15 +6,8 @@ using System.Text;
 using System.Linq;
 using Newtonsoft.Json.Linq;
 using ZentaRa.Utilities;
-using ZentaRa.Utilities.Structure;
-using ZentaRa.Utilities.Exceptions;
-using ZentaRa.Utilities.Database;
-using ZentaRa.BanditCastle;
 using ZentaRa.Model;
-using ZentaRa.Model.Manager;
-using ZentaRa.BanditCastle.Client;
 using System.Net.Sockets;
-using ZentaRa.Controller;
 
 namespace ZentaRa.Client
 {

@@ -81,13 +81,13 @@ namespace ZentaRa.Client
                 JObject jsonPrefs = APIZentaRa.loadPreferences(this);
                 this.prefDic = JsonParser.JsonToBidSysPref(JObject.Parse(jsonPrefs["BidSystemPref"].ToString()));
 
-                // An unknown or missing system name falls back to Strong2Club rather than aborting
+                // An unknown or missing system name falls back to BanditSystem rather than aborting
                 // the load.
                 try {
                     BidSystemPreferences.Instance.System = (SystemsBidding)System.Enum.Parse(typeof(SystemsBidding), jsonPrefs["BidSystem"].ToString());
                 }
                 catch {
-                    BidSystemPreferences.Instance.System = SystemsBidding.Strong2Club;
+                    BidSystemPreferences.Instance.System = SystemsBidding.BanditSystem;
                 }
 
                 // Runs after the system is set, so the loaded preferences apply to the chosen
@@ -284,11 +284,11 @@ namespace ZentaRa.Client
             return APIZentaRa.getDealOfUserByID(idDeal, idUser, this);
         }
         /// <summary>
-        /// Testers always have Tiger; otherwise the points must strictly exceed the stored score,
+        /// Testers always have BanditTester; otherwise the points must strictly exceed the stored score,
         /// and an avatar missing from the map throws KeyNotFoundException.
         /// </summary>
         public bool isUnblock (Avatar avatarUnblock, int BP) {
-            if (avatarUnblock == Avatar.Tiger && getInfo().IsTester) {
+            if (avatarUnblock == Avatar.BanditTester && getInfo().IsTester) {
                 return true;
             }
             if (BP > getAvatarScore()[avatarUnblock]) {
@@ -321,7 +321,7 @@ namespace ZentaRa.Client
             return APIZentaRa.getTopBandits(this, numTop);
         }
 
-        public List<Professor> getProfessorsLessons(Lang language = Lang.EN, Store os = Store.All) {
+        public List<Professor> getProfessorsLessons(Lang language = Lang.en, Store os = Store.none) {
             return APIZentaRa.getProfessorsLessons(this, language, os);
         }
 

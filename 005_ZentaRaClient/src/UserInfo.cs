@@ -379,7 +379,7 @@ namespace ZentaRa.Client
                 {
                     // Falls back to BRONZE but leaves subscriptionCheck false, so parsing is
                     // retried on the next access.
-                    this.subscription = SubscriptionType.BRONZE;
+                    this.subscription = SubscriptionType.none;
                     this.subscriptionCheck = false;
                 }
             }

@@ -33,9 +33,9 @@ namespace ZentaRa.Play
                     {
                         foreach (Signalling s in playerInfo.Signals[suit])
                         {
-                            if (s == Signalling.MEHIGHER || s == Signalling.MELOWER)
+                            if (s == Signalling.Like || s == Signalling.Dislike)
                             {
-                                if (s == Signalling.MEHIGHER && like(suit, handToEvaluate))
+                                if (s == Signalling.Like && like(suit, handToEvaluate))
                                 {
                                     counter++;
                                     isSet = true;
@@ -44,7 +44,7 @@ namespace ZentaRa.Play
                                 {
                                     isSet = true;
                                 }
-                                if (s == Signalling.MELOWER && !like(suit, handToEvaluate))
+                                if (s == Signalling.Dislike && !like(suit, handToEvaluate))
                                 {
                                     counter++;
                                     isSet = true;
@@ -90,7 +90,7 @@ namespace ZentaRa.Play
 
         private bool likeThisSuitDoubleton(Suit s, Hand handToEvaluate)
         {
-            if (trump == BidSuit.NOTRUMP)
+            if (trump == BidSuit.NT)
             {
                 return false;
             }

@@ -26,12 +26,12 @@ namespace ZentaRa.Play
                     {
                         foreach (Signalling s in playerInfo.Signals[suit])
                         {
-                            if (s == Signalling.LOHIGHER || s == Signalling.LOLOWER)
+                            if (s == Signalling.Even || s == Signalling.Odd)
                             {
-                                // Each matching LOHIGHER or LOLOWER signal adds a point when the
+                                // Each matching Even or Odd signal adds a point when the
                                 // parity fits. Any count signal marks the suit as set even when
                                 // the parity does not fit, so a mismatch scores 0.
-                                if (s == Signalling.LOHIGHER && handToEvaluate.numCardsInSuit(suit) % 2 == 0)
+                                if (s == Signalling.Even && handToEvaluate.numCardsInSuit(suit) % 2 == 0)
                                 {
                                     counter++;
                                     isSet = true;
@@ -40,7 +40,7 @@ namespace ZentaRa.Play
                                 {
                                     isSet = true;
                                 }
-                                if (s == Signalling.LOLOWER && handToEvaluate.numCardsInSuit(suit) % 2 == 1)
+                                if (s == Signalling.Odd && handToEvaluate.numCardsInSuit(suit) % 2 == 1)
                                 {
                                     counter++;
                                     isSet = true;

@@ -42,67 +42,67 @@ namespace ZentaRa.Play
                             {
                                 switch (s)
                                 {
-                                    case Signalling.SEQUENCE:
+                                    case Signalling.Sequence:
                                         if (checkSequence(handToEvaluate, playerInfo.OpeningLead))
                                         {
                                             counter = counter > SEQUENCE_POINTS ? SEQUENCE_POINTS : counter;
                                         }
                                         break;
-                                    case Signalling.SECOND_BEST:
+                                    case Signalling.SecondBest:
                                         if (checkNBest(handToEvaluate, playerInfo.OpeningLead, 2))
                                         {
                                             counter = counter > SECOND_BEST_POINTS ? SECOND_BEST_POINTS : counter;
                                         }
                                         break;
-                                    case Signalling.THIRD_BEST:
+                                    case Signalling.ThirdBest:
                                         if (checkNBest(handToEvaluate, playerInfo.OpeningLead, 3))
                                         {
                                             counter = counter > THIRD_BEST_POINTS ? THIRD_BEST_POINTS : counter;
                                         }
                                         break;
-                                    case Signalling.FOURTH_BEST:
+                                    case Signalling.FourthBest:
                                         if (checkNBest(handToEvaluate, playerInfo.OpeningLead, 4))
                                         {
                                             counter = counter > FOURTH_BEST_POINTS ? FOURTH_BEST_POINTS : counter;
                                         }
                                         break;
-                                    case Signalling.FIFTH_BEST:
+                                    case Signalling.FifthBest:
                                         if (checkNBest(handToEvaluate, playerInfo.OpeningLead, 5))
                                         {
                                             counter = counter > FIFTH_BEST_POINTS ? FIFTH_BEST_POINTS : counter;
                                         }
                                         break;
-                                    case Signalling.SINGLETON:
+                                    case Signalling.Singleton:
                                         if (checkSingleton(handToEvaluate, playerInfo.OpeningLead.Suit))
                                         {
                                             counter = counter > SINGLETON_POINTS ? SINGLETON_POINTS : counter;
                                         }
                                         break;
-                                    case Signalling.SPADE_SINGLETON:
-                                        if (checkSingleton(handToEvaluate, Suit.SPADE))
+                                    case Signalling.SingletonS:
+                                        if (checkSingleton(handToEvaluate, Suit.S))
                                         {
                                             counter = counter > SINGLETON_POINTS ? SINGLETON_POINTS : counter;
                                         }
                                         break;
-                                    case Signalling.HEARTH_SINGLETON:
-                                        if (checkSingleton(handToEvaluate, Suit.HEARTH))
+                                    case Signalling.SingletonH:
+                                        if (checkSingleton(handToEvaluate, Suit.H))
                                         {
                                             counter = counter > SINGLETON_POINTS ? SINGLETON_POINTS : counter;
                                         }
                                         break;
-                                    case Signalling.DIAMOND_SINGLETON:
-                                        if (checkSingleton(handToEvaluate, Suit.DIAMOND))
+                                    case Signalling.SingletonD:
+                                        if (checkSingleton(handToEvaluate, Suit.D))
                                         {
                                             counter = counter > SINGLETON_POINTS ? SINGLETON_POINTS : counter;
                                         }
                                         break;
-                                    case Signalling.CLUB_SINGLETON:
-                                        if (checkSingleton(handToEvaluate, Suit.CLUB))
+                                    case Signalling.SingletonC:
+                                        if (checkSingleton(handToEvaluate, Suit.C))
                                         {
                                             counter = counter > SINGLETON_POINTS ? SINGLETON_POINTS : counter;
                                         }
                                         break;
-                                    case Signalling.DOUBLETON:
+                                    case Signalling.Doubleton:
                                         if (checkDoubleton(handToEvaluate, playerInfo.OpeningLead.Suit))
                                         {
                                             counter = counter > DOUBLETON_POINTS ? DOUBLETON_POINTS : counter;
@@ -125,7 +125,7 @@ namespace ZentaRa.Play
         public bool checkSequence(Hand handToEvaluate, Card openingCard)
         {
             List<Card> cardsInSuit = handToEvaluate.toListCardsSuit(((int)openingCard.Suit));
-            if (contract.getSuit() == BidSuit.NOTRUMP)
+            if (contract.getSuit() == BidSuit.NT)
             {
                 return cardsInSuit.Exists(x => x.Value == openingCard.Value - 1) && cardsInSuit.Exists(x => x.Value == openingCard.Value - 2);
             }

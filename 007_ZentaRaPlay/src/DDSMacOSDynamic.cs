@@ -7,7 +7,7 @@ namespace ZentaRa.Play
     /// through index-only getters with no deal argument, so they depend on state held inside the
     /// library from earlier calls.
     /// </summary>
-    public class DDSMacOSDynamic : DDS
+    public class DDSSolver : DDS
     {
         /// <summary>
         /// The library is loaded on the first call to any of these functions, and that call throws
@@ -46,7 +46,7 @@ namespace ZentaRa.Play
 
 
 
-        public DDSMacOSDynamic() : base()
+        public DDSSolver() : base()
         {
 
         }

@@ -132,10 +132,10 @@ namespace ZentaRa.Play
         {
             switch (this.suit)
             {
-                case Model.Suit.Clubs: return 0;
-                case Model.Suit.Diamonds: return 1;
-                case Model.Suit.Hearts: return 2;
-                case Model.Suit.Spades: return 3;
+                case Model.Suit.C: return 0;
+                case Model.Suit.D: return 1;
+                case Model.Suit.H: return 2;
+                case Model.Suit.S: return 3;
                 default: return -1;
             }
         }
@@ -146,7 +146,7 @@ namespace ZentaRa.Play
         /// </summary>
         public bool isMayor()
         {
-            return (suit == Model.Suit.Clubs || suit == Model.Suit.Diamonds) ? false : true;
+            return (suit == Model.Suit.C || suit == Model.Suit.D) ? false : true;
         }
     }
 }

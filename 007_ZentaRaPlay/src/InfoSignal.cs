@@ -75,29 +75,29 @@ namespace ZentaRa.Play
         #endregion
 
         /// <summary>
-        /// A preference whose Active is 0 switches its situation to insanity. Any other Active
-        /// value keeps addSingal.
+        /// A preference whose Active is 0 switches its situation to Attitude. Any other Active
+        /// value keeps Count.
         /// </summary>
         private void setSignals()
         {
-            ZentaRa.Model.SignCardPlay partner = ZentaRa.Model.SignCardPlay.addSingal;
-            if (BidSystemPreferences.Instance.getPreference(Preferences.PlaySignalPartnersAce).Active == 0)
+            ZentaRa.Model.SignCardPlay partner = ZentaRa.Model.SignCardPlay.Count;
+            if (BidSystemPreferences.Instance.getPreference(Preferences.PRPA).Active == 0)
             {
-                partner = ZentaRa.Model.SignCardPlay.insanity;
+                partner = ZentaRa.Model.SignCardPlay.Attitude;
             }
             signResponsePartner = partner;
 
-            ZentaRa.Model.SignCardPlay dSuit = ZentaRa.Model.SignCardPlay.addSingal;
-            if (BidSystemPreferences.Instance.getPreference(Preferences.PlaySignalUnimportantSuit).Active == 0)
+            ZentaRa.Model.SignCardPlay dSuit = ZentaRa.Model.SignCardPlay.Count;
+            if (BidSystemPreferences.Instance.getPreference(Preferences.PDSC).Active == 0)
             {
-                dSuit = ZentaRa.Model.SignCardPlay.insanity;
+                dSuit = ZentaRa.Model.SignCardPlay.Attitude;
             }
             signDiscardSuit = dSuit;
 
-            ZentaRa.Model.SignCardPlay dNT = ZentaRa.Model.SignCardPlay.addSingal;
-            if (BidSystemPreferences.Instance.getPreference(Preferences.PlaySignalUnimportantSuitNT).Active == 0)
+            ZentaRa.Model.SignCardPlay dNT = ZentaRa.Model.SignCardPlay.Count;
+            if (BidSystemPreferences.Instance.getPreference(Preferences.PDNTC).Active == 0)
             {
-                dNT = ZentaRa.Model.SignCardPlay.insanity;
+                dNT = ZentaRa.Model.SignCardPlay.Attitude;
             }
             signDiscardNT = dNT;
         }
@@ -162,7 +162,7 @@ namespace ZentaRa.Play
                     // Partner is winning or led. When the player is void in partner's suit, the
                     // discard preference for NT or suit play applies; otherwise the
                     // partner-response preference does.
-                    if (Utils.relativePosition(winningPlayer, actualPlayer) == RelativePosition.partner)
+                    if (Utils.relativePosition(winningPlayer, actualPlayer) == RelativePosition.Partner)
                     {
                         Card winnerCard = actualTrick.getCard(Utils.nextPlayer(winningPlayer));
                         Card partnerCard = actualTrick.getCard(winningPlayer);
@@ -214,7 +214,7 @@ namespace ZentaRa.Play
                             }
                             else
                             {
-                                choosen = chooseFirstSecondSignal(actualPlayer, cardFrequency, cardStorage, SignCardPlay.addSingal, handsKnownByUsers);
+                                choosen = chooseFirstSecondSignal(actualPlayer, cardFrequency, cardStorage, SignCardPlay.Count, handsKnownByUsers);
                             }
 
                             if (choosen != null)
@@ -238,7 +238,7 @@ namespace ZentaRa.Play
                             }
                             else
                             {
-                                choosen = chooseFirstSecondSignal(actualPlayer, cardFrequency, cardStorage, SignCardPlay.addSingal, handsKnownByUsers);
+                                choosen = chooseFirstSecondSignal(actualPlayer, cardFrequency, cardStorage, SignCardPlay.Count, handsKnownByUsers);
                             }
 
                             if (choosen != null)
@@ -261,9 +261,9 @@ namespace ZentaRa.Play
         private Card chooseFirstSecondSignal(Position actualPlayer, Dictionary<int, int> cardFrequency, Dictionary<int, Card> cardStorage, SignCardPlay signCardPlay, Dictionary<Position, Hand[]> handsKnownByUsers)
         {
             Card toAddCard = null;
-            // addSingal asks SignalCards for a count card. Any other value asks for an attitude
+            // Count asks SignalCards for a count card. Any other value asks for an attitude
             // card, which also needs the trump and declarer's partner.
-            if (signCardPlay == SignCardPlay.addSingal)
+            if (signCardPlay == SignCardPlay.Count)
             {
                 toAddCard = SignalCards.cardSignalCount(handsKnownByUsers, originalHands, handsOfUser, actualPlayer, cardFrequency, cardStorage);
             }
@@ -284,7 +284,7 @@ namespace ZentaRa.Play
             }
             else if (secondCardUsers[actualPlayer][(int)toAddCard.Suit] == null)
             {
-                if (firstCardUsers[actualPlayer][(int)toAddCard.Suit].FirstSign == SignCardPlay.addSingal)
+                if (firstCardUsers[actualPlayer][(int)toAddCard.Suit].FirstSign == SignCardPlay.Count)
                 {
                     secondCardUsers[actualPlayer][(int)toAddCard.Suit] = SignalCards.cardSignalCount(handsKnownByUsers, originalHands, handsOfUser, actualPlayer, cardFrequency, cardStorage, firstCardUsers[actualPlayer][(int)toAddCard.Suit]);
                 }
@@ -322,7 +322,7 @@ namespace ZentaRa.Play
                         winningPlayer = actualTrick.Opener;
                     }
 
-                    if (Utils.relativePosition(winningPlayer, actualPlayer) == RelativePosition.partner)
+                    if (Utils.relativePosition(winningPlayer, actualPlayer) == RelativePosition.Partner)
                     {
                         Card winnerCard = actualTrick.getCard(winningPlayer);
 
@@ -373,7 +373,7 @@ namespace ZentaRa.Play
                             }
                             else
                             {
-                                choosen = addFirstSecondSignal(actualPlayer, c, SignCardPlay.addSingal, handsKnownByUsers);
+                                choosen = addFirstSecondSignal(actualPlayer, c, SignCardPlay.Count, handsKnownByUsers);
                             }
 
                             if (choosen != null)
@@ -397,7 +397,7 @@ namespace ZentaRa.Play
                             }
                             else
                             {
-                                choosen = addFirstSecondSignal(actualPlayer, c, SignCardPlay.addSingal, handsKnownByUsers);
+                                choosen = addFirstSecondSignal(actualPlayer, c, SignCardPlay.Count, handsKnownByUsers);
                             }
 
                             if (choosen != null)
@@ -420,7 +420,7 @@ namespace ZentaRa.Play
             // suit of the card SignalCards returns.
             if (firstCardUsers[actualPlayer][(int)c.Suit] == null)
             {
-                if (signCardPlay == SignCardPlay.addSingal)
+                if (signCardPlay == SignCardPlay.Count)
                 {
                     firstCardUsers[actualPlayer][(int)c.Suit] = SignalCards.cardSignalCountUser(handsKnownByUsers, actualPlayer, c);
                 }
@@ -433,7 +433,7 @@ namespace ZentaRa.Play
             }
             else if (secondCardUsers[actualPlayer][(int)c.Suit] == null)
             {
-                if (firstCardUsers[actualPlayer][(int)c.Suit].FirstSign == SignCardPlay.addSingal)
+                if (firstCardUsers[actualPlayer][(int)c.Suit].FirstSign == SignCardPlay.Count)
                 {
                     secondCardUsers[actualPlayer][(int)c.Suit] = SignalCards.cardSignalCountUser(handsKnownByUsers, actualPlayer, c, firstCardUsers[actualPlayer][(int)c.Suit]);
                 }
@@ -576,7 +576,7 @@ namespace ZentaRa.Play
                     // In first or second seat only a higher card of Ten or above counts as a
                     // winner. Over a led 6, an 8 gives false in second seat but true in third or
                     // fourth.
-                    if (positionInTrick > 2 || (positionInTrick <= 2 && ownCard.Value >= (int)Cards.Ten))
+                    if (positionInTrick > 2 || (positionInTrick <= 2 && ownCard.Value >= (int)CardValueStandard.Ten))
                     {
                         return true;
                     }

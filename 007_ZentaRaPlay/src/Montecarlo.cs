@@ -63,7 +63,7 @@ namespace ZentaRa.Play
 
             // A seat on South's side that is also on the declaring side gets only 5 deals, as does
             // South itself. Every other seat gets 100.
-            if ((Utils.isTeam(activePlayer, statusPlay.Declarer) && Utils.isTeam(activePlayer, Position.South)) || activePlayer == Position.South)
+            if ((Utils.isTeam(activePlayer, statusPlay.Declarer) && Utils.isTeam(activePlayer, Position.S)) || activePlayer == Position.S)
                 NUMGENERATION = 5;
             else
                 NUMGENERATION = 100;
@@ -120,7 +120,7 @@ namespace ZentaRa.Play
                     cardFrequency[keyCard] += PointsCalculator.calculateScore(statusPlay.Contract, 
                         vul,
                         activePlayer,
-                        (score + (activePlayer == Position.North || activePlayer == Position.South ? statusPlay.NumWinNS : statusPlay.NumWinEW)));
+                        (score + (activePlayer == Position.N || activePlayer == Position.S ? statusPlay.NumWinNS : statusPlay.NumWinEW)));
                 }
                 else
                 {
@@ -128,7 +128,7 @@ namespace ZentaRa.Play
                         PointsCalculator.calculateScore(statusPlay.Contract,
                         vul,
                         activePlayer,
-                        (score + (activePlayer == Position.North || activePlayer == Position.South ? statusPlay.NumWinNS : statusPlay.NumWinEW))));
+                        (score + (activePlayer == Position.N || activePlayer == Position.S ? statusPlay.NumWinNS : statusPlay.NumWinEW))));
                     cardStorage.Add(keyCard, card);
                 }
             }

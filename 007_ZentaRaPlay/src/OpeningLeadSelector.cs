@@ -49,7 +49,7 @@ namespace ZentaRa.Play
         /// </summary>
         public Card openingLead() //Choose an Opening Lead.
         {
-            if (contract.getSuit() == BidSuit.NOTRUMP)
+            if (contract.getSuit() == BidSuit.NT)
             {
                 return openingLeadNT();
             }
@@ -65,7 +65,7 @@ namespace ZentaRa.Play
         /// </summary>
         public Card addSignalOpeningLead(Card c)   //Check if an OPENING LEAD has to send some SIGNAL and in which order. Return the card to be play.
         {
-            if (contract.getSuit() == BidSuit.NOTRUMP)
+            if (contract.getSuit() == BidSuit.NT)
             {
                 return chooseSignalNT(c);
             }
@@ -117,26 +117,26 @@ namespace ZentaRa.Play
                     // PEncourageHigh and none of the partner-suit entries below.
                     if (contract.getValueContract() == 7 && op.Value == 13)
                     {
-                        op.Signal.Add(Signalling.PEncourageHigh);
+                        op.Signal.Add(Signalling.Attitude);
                     }
                     else if (contract.getValueContract() == 6 && op.Value == 13)
                     {
-                        op.Signal.Add(Signalling.PEncourageHigh);
+                        op.Signal.Add(Signalling.Attitude);
                     }
                     else if (pshipPSuit(suit).Contains(op.Suit))
                     {
                         if (op.Value >= MINHEADSEQUENCE)
                         {
-                            op.Signal.Add(Signalling.PEncourageHigh);
+                            op.Signal.Add(Signalling.Attitude);
                         }
                         else
                         {
-                            op.Signal.Add(Signalling.PEncourageLow);
-                            op.Signal.Add(Signalling.PCountEven);
+                            op.Signal.Add(Signalling.Attitude);
+                            op.Signal.Add(Signalling.Count);
                         }
-                        op.Signal.Add(Signalling.PEncourageHighTrumpLead);
-                        op.Signal.Add(Signalling.PAttitudeTrumpFirstDiscard);
-                        op.Signal.Add(Signalling.PPreferenceTrumpNotTrump);
+                        op.Signal.Add(Signalling.Attitude);
+                        op.Signal.Add(Signalling.Attitude);
+                        op.Signal.Add(Signalling.PartnerSuit);
                     }
                     else
                     {
@@ -152,12 +152,12 @@ namespace ZentaRa.Play
                         }
                         if (op.Value >= MINHEADSEQUENCE)
                         {
-                            op.Signal.Add(Signalling.PEncourageHigh);
+                            op.Signal.Add(Signalling.Attitude);
                         }
                         else
                         {
-                            op.Signal.Add(Signalling.PEncourageMinHeadSequenceAttitudeDiscard);
-                            op.Signal.Add(Signalling.PEncourageLowDiscardLowSuit);
+                            op.Signal.Add(Signalling.Attitude);
+                            op.Signal.Add(Signalling.Attitude);
                         }
                     }
                     return op;
@@ -181,12 +181,12 @@ namespace ZentaRa.Play
                     {
                         if (op.Value >= MINHEADSEQUENCE)
                         {
-                            op.Signal.Add(Signalling.PEncourageHigh);
+                            op.Signal.Add(Signalling.Attitude);
                         }
                         else
                         {
-                            op.Signal.Add(Signalling.PEncourageMinHeadSequenceAttitudeDiscard);
-                            op.Signal.Add(Signalling.PEncourageLowDiscardLowSuit);
+                            op.Signal.Add(Signalling.Attitude);
+                            op.Signal.Add(Signalling.Attitude);
                             foreach(Suit s in pshipPSuit(suit))
                             {
                                 op.Signal.Add((Signalling)Enum.Parse(typeof(Signalling), "Singleton" + s.ToString()));
@@ -198,12 +198,12 @@ namespace ZentaRa.Play
                     {
                         if (op.Value >= MINHEADSEQUENCE)
                         {
-                            op.Signal.Add(Signalling.PEncourageHigh);
+                            op.Signal.Add(Signalling.Attitude);
                         }
                         else
                         {
-                            op.Signal.Add(Signalling.PEncourageMinHeadSequenceAttitudeDiscard);
-                            op.Signal.Add(Signalling.PEncourageLowDiscardLowSuit);
+                            op.Signal.Add(Signalling.Attitude);
+                            op.Signal.Add(Signalling.Attitude);
                             foreach (Suit s in pshipPSuit(suit))
                             {
                                 op.Signal.Add((Signalling)Enum.Parse(typeof(Signalling), "Singleton" + s.ToString()));
@@ -225,20 +225,20 @@ namespace ZentaRa.Play
                     op.Signal = new List<Signalling>();
                     if (contract.getValueContract() == 7 && op.Value == 13)
                     {
-                        op.Signal.Add(Signalling.PEncourageHigh);
+                        op.Signal.Add(Signalling.Attitude);
                     }
                     else if (contract.getValueContract() == 6 && op.Value == 13)
                     {
-                        op.Signal.Add(Signalling.PEncourageHigh);
+                        op.Signal.Add(Signalling.Attitude);
                     }
                     else if (op.Value >= MINHEADSEQUENCE)
                     {
-                        op.Signal.Add(Signalling.PEncourageHigh);
+                        op.Signal.Add(Signalling.Attitude);
                     }
                     else
                     {
-                        op.Signal.Add(Signalling.PEncourageMinHeadSequenceAttitudeDiscard);
-                        op.Signal.Add(Signalling.PEncourageLowDiscardLowSuit);
+                        op.Signal.Add(Signalling.Attitude);
+                        op.Signal.Add(Signalling.Attitude);
                     }
                     return op;
                 }
@@ -248,20 +248,20 @@ namespace ZentaRa.Play
                     op.Signal = new List<Signalling>();
                     if (contract.getValueContract() == 7 && op.Value == 13)
                     {
-                        op.Signal.Add(Signalling.PEncourageHigh);
+                        op.Signal.Add(Signalling.Attitude);
                     }
                     else if (contract.getValueContract() == 6 && op.Value == 13)
                     {
-                        op.Signal.Add(Signalling.PEncourageHigh);
+                        op.Signal.Add(Signalling.Attitude);
                     }
                     else if (op.Value >= MINHEADSEQUENCE)
                     {
-                        op.Signal.Add(Signalling.PEncourageHigh);
+                        op.Signal.Add(Signalling.Attitude);
                     }
                     else
                     {
-                        op.Signal.Add(Signalling.PEncourageMinHeadSequenceAttitudeDiscard);
-                        op.Signal.Add(Signalling.PEncourageLowDiscardLowSuit);
+                        op.Signal.Add(Signalling.Attitude);
+                        op.Signal.Add(Signalling.Attitude);
                     }
                     return op;
                 }
@@ -284,38 +284,38 @@ namespace ZentaRa.Play
                     openinglead.Signal = new List<Signalling>();
                     if (contract.getValueContract() == 7 && openinglead.Value == 13)
                     {
-                        openinglead.Signal.Add(Signalling.PEncourageHigh);
+                        openinglead.Signal.Add(Signalling.Attitude);
                     }
                     else if (contract.getValueContract() == 6 && openinglead.Value == 13)
                     {
-                        openinglead.Signal.Add(Signalling.PEncourageHigh);
+                        openinglead.Signal.Add(Signalling.Attitude);
                     }
                     else if (pshipPSuit(suit).Contains(openinglead.Suit))
                     {
                         //When is a PARTNER'S suit, I give him the information the lead has.
                         if (openinglead.Value >= MINHEADSEQUENCE)
                         {
-                            openinglead.Signal.Add(Signalling.PEncourageHigh);
+                            openinglead.Signal.Add(Signalling.Attitude);
                         }
                         else //Attitude discard + compatibility discard
                         {
-                            openinglead.Signal.Add(Signalling.PEncourageLowDiscardLowSuit);
-                            openinglead.Signal.Add(Signalling.PEncourageMinHeadSequenceAttitudeDiscard);
+                            openinglead.Signal.Add(Signalling.Attitude);
+                            openinglead.Signal.Add(Signalling.Attitude);
                         }
-                        openinglead.Signal.Add(Signalling.PEncourageHighTrumpLead);
-                        openinglead.Signal.Add(Signalling.PAttitudeTrumpFirstDiscard);
-                        openinglead.Signal.Add(Signalling.PPreferenceTrumpNotTrump);
+                        openinglead.Signal.Add(Signalling.Attitude);
+                        openinglead.Signal.Add(Signalling.Attitude);
+                        openinglead.Signal.Add(Signalling.PartnerSuit);
                     }
                     else //Not a partner's suit. I give him the information the lead has.
                     {
                         if (openinglead.Value >= MINHEADSEQUENCE)
                         {
-                            openinglead.Signal.Add(Signalling.PEncourageHigh);
+                            openinglead.Signal.Add(Signalling.Attitude);
                         }
                         else
                         {
-                            openinglead.Signal.Add(Signalling.PEncourageMinHeadSequenceAttitudeDiscard);
-                            openinglead.Signal.Add(Signalling.PEncourageLowDiscardLowSuit);
+                            openinglead.Signal.Add(Signalling.Attitude);
+                            openinglead.Signal.Add(Signalling.Attitude);
                         }
                     }
                     return openinglead;
@@ -331,24 +331,24 @@ namespace ZentaRa.Play
                     {
                         if (openinglead.Value >= MINHEADSEQUENCE)
                         {
-                            openinglead.Signal.Add(Signalling.PEncourageHigh);
+                            openinglead.Signal.Add(Signalling.Attitude);
                         }
                         else
                         {
-                            openinglead.Signal.Add(Signalling.PEncourageMinHeadSequenceAttitudeDiscard);
-                            openinglead.Signal.Add(Signalling.PEncourageLowDiscardLowSuit);
+                            openinglead.Signal.Add(Signalling.Attitude);
+                            openinglead.Signal.Add(Signalling.Attitude);
                         }
                     }
                     else if (!bidding.notSuitBiddedByOpponents().Contains(openinglead.Suit))
                     {
                         if (openinglead.Value >= MINHEADSEQUENCE)
                         {
-                            openinglead.Signal.Add(Signalling.PEncourageHigh);
+                            openinglead.Signal.Add(Signalling.Attitude);
                         }
                         else
                         {
-                            openinglead.Signal.Add(Signalling.PEncourageMinHeadSequenceAttitudeDiscard);
-                            openinglead.Signal.Add(Signalling.PEncourageLowDiscardLowSuit);
+                            openinglead.Signal.Add(Signalling.Attitude);
+                            openinglead.Signal.Add(Signalling.Attitude);
                         }
                     }
                     return openinglead;
@@ -361,20 +361,20 @@ namespace ZentaRa.Play
                     openinglead.Signal = new List<Signalling>();
                     if (contract.getValueContract() == 7 && openinglead.Value == 13)
                     {
-                        openinglead.Signal.Add(Signalling.PEncourageHigh);
+                        openinglead.Signal.Add(Signalling.Attitude);
                     }
                     else if (contract.getValueContract() == 6 && openinglead.Value == 13)
                     {
-                        openinglead.Signal.Add(Signalling.PEncourageHigh);
+                        openinglead.Signal.Add(Signalling.Attitude);
                     }
                     else if (openinglead.Value >= MINHEADSEQUENCE)
                     {
-                        openinglead.Signal.Add(Signalling.PEncourageHigh);
+                        openinglead.Signal.Add(Signalling.Attitude);
                     }
                     else
                     {
-                        openinglead.Signal.Add(Signalling.PEncourageMinHeadSequenceAttitudeDiscard);
-                        openinglead.Signal.Add(Signalling.PEncourageLowDiscardLowSuit);
+                        openinglead.Signal.Add(Signalling.Attitude);
+                        openinglead.Signal.Add(Signalling.Attitude);
                     }
                     return openinglead;
                 }
@@ -383,20 +383,20 @@ namespace ZentaRa.Play
                     openinglead.Signal = new List<Signalling>();
                     if (contract.getValueContract() == 7 && openinglead.Value == 13)
                     {
-                        openinglead.Signal.Add(Signalling.PEncourageHigh);
+                        openinglead.Signal.Add(Signalling.Attitude);
                     }
                     else if (contract.getValueContract() == 6 && openinglead.Value == 13)
                     {
-                        openinglead.Signal.Add(Signalling.PEncourageHigh);
+                        openinglead.Signal.Add(Signalling.Attitude);
                     }
                     else if (openinglead.Value >= MINHEADSEQUENCE)
                     {
-                        openinglead.Signal.Add(Signalling.PEncourageHigh);
+                        openinglead.Signal.Add(Signalling.Attitude);
                     }
                     else
                     {
-                        openinglead.Signal.Add(Signalling.PEncourageMinHeadSequenceAttitudeDiscard);
-                        openinglead.Signal.Add(Signalling.PEncourageLowDiscardLowSuit);
+                        openinglead.Signal.Add(Signalling.Attitude);
+                        openinglead.Signal.Add(Signalling.Attitude);
                     }
                     return openinglead;
                 }
@@ -427,7 +427,7 @@ namespace ZentaRa.Play
                 {
                     if (h.hasCard(new Card(c.Suit, 12)))
                     {
-                        c.Signal = new List<Signalling>() { Signalling.PEncourageHigh, Signalling.PSuggestDirectionLed};
+                        c.Signal = new List<Signalling>() { Signalling.Attitude, Signalling.Like};
                         c.SignallingLikeSuit = c.Suit;
                     }
                     return c;
@@ -451,7 +451,7 @@ namespace ZentaRa.Play
                 {
                     if (h.hasCard(new Card(c.Suit, 13)))
                     {
-                        c.Signal = new List<Signalling>() { Signalling.PSuggestDirectionLed, Signalling.PEncourageHigh };
+                        c.Signal = new List<Signalling>() { Signalling.Like, Signalling.Attitude };
                         c.SignallingLikeSuit = c.Suit;
                         return c;
                     }
@@ -466,7 +466,7 @@ namespace ZentaRa.Play
                 {
                     if (h.hasCard(new Card(c.Suit, 12)))
                     {
-                        c.Signal = new List<Signalling>() { Signalling.PSuggestDirectionLed, Signalling.PEncourageHigh };
+                        c.Signal = new List<Signalling>() { Signalling.Like, Signalling.Attitude };
                         c.SignallingLikeSuit = c.Suit;
                         return c;
                     }
@@ -487,7 +487,7 @@ namespace ZentaRa.Play
         /// </summary>
         public Card openingLeadMini() //Choose an Opening Lead against a Mini Bid.
         {
-            if (contract.getSuit() == BidSuit.NOTRUMP)
+            if (contract.getSuit() == BidSuit.NT)
             {
                 return openingLeadMiniNT();
             }
@@ -995,26 +995,26 @@ namespace ZentaRa.Play
             // As in no trump, a value-13 lead at level 6 or 7 gets only PEncourageHigh.
             if (contract.getValueContract() == 7 && openinglead.Value == 13)
             {
-                openinglead.Signal.Add(Signalling.PEncourageHigh);
+                openinglead.Signal.Add(Signalling.Attitude);
             }
             else if (contract.getValueContract() == 6 && openinglead.Value == 13)
             {
-                openinglead.Signal.Add(Signalling.PEncourageHigh);
+                openinglead.Signal.Add(Signalling.Attitude);
             }
             else if (pshipPSuit(suit).Contains(openinglead.Suit))
             {
                 if (openinglead.Value >= MINHEADSEQUENCE)
                 {
-                    openinglead.Signal.Add(Signalling.PEncourageHigh);
+                    openinglead.Signal.Add(Signalling.Attitude);
                 }
                 else
                 {
-                    openinglead.Signal.Add(Signalling.PEncourageLow);
-                    openinglead.Signal.Add(Signalling.PCountEven);
+                    openinglead.Signal.Add(Signalling.Attitude);
+                    openinglead.Signal.Add(Signalling.Count);
                 }
-                openinglead.Signal.Add(Signalling.PEncourageHighTrumpLead);
-                openinglead.Signal.Add(Signalling.PAttitudeTrumpFirstDiscard);
-                openinglead.Signal.Add(Signalling.PPreferenceTrumpNotTrump);
+                openinglead.Signal.Add(Signalling.Attitude);
+                openinglead.Signal.Add(Signalling.Attitude);
+                openinglead.Signal.Add(Signalling.PartnerSuit);
             }
             else
             {
@@ -1027,12 +1027,12 @@ namespace ZentaRa.Play
                 }
                 if (openinglead.Value >= MINHEADSEQUENCE)
                 {
-                    openinglead.Signal.Add(Signalling.PEncourageHigh);
+                    openinglead.Signal.Add(Signalling.Attitude);
                 }
                 else
                 {
-                    openinglead.Signal.Add(Signalling.PEncourageLow);
-                    openinglead.Signal.Add(Signalling.PCountEven);
+                    openinglead.Signal.Add(Signalling.Attitude);
+                    openinglead.Signal.Add(Signalling.Count);
                 }
             }
             return openinglead;

@@ -25,7 +25,7 @@ namespace ZentaRa.Play
             Card cUser = cardStorage[cardFrequency.First(x => x.Value == cardFrequency.Values.Max()).Key];
             // Condición interior, para saber como decir las señales de conteo
             bool upDown = ZentaRa.Bidding.ExtendedModel.BidSystemPreferences.Instance.getPreference(
-                    ZentaRa.Model.Preferences.SIGN_DIRECTION_COUNT).Active == 0 ? true
+                    ZentaRa.Model.Preferences.PCC).Active == 0 ? true
                     : false;
             // Parity comes from the original hand, so it is the length the suit had before any
             // cards were played. The card itself is chosen from the current hand.
@@ -39,33 +39,33 @@ namespace ZentaRa.Play
                 // !upDown.
                 if (cardsInSuit.Count % 2 == 0)
                 {
-                    Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.COUNT, upDown, SignCardPlay.COUNT, true);
+                    Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.Count, upDown, SignCardPlay.Count, true);
                     if (c != null)
                     {
                         c.EvenSuit = true;
-                        c.FirstSign = SignCardPlay.COUNT;
+                        c.FirstSign = SignCardPlay.Count;
                         return c;
                     }
                 }
                 else
                 {
-                    Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.COUNT, !upDown, SignCardPlay.COUNT, false);
+                    Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.Count, !upDown, SignCardPlay.Count, false);
                     if (c != null)
                     {
                         c.EvenSuit = false;
-                        c.FirstSign = SignCardPlay.COUNT;
+                        c.FirstSign = SignCardPlay.Count;
                         return c;
                     }
                 }
             }
             else
             {
-                // The second card of a count signal uses LOHIGHER or LOLOWER and reuses the first
+                // The second card of a count signal uses Even or Odd and reuses the first
                 // card's per-user signals, so positions that already read a final signal are
                 // skipped.
                 if (cardsInSuit.Count % 2 == 0)
                 {
-                    Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.LOHIGHER, upDown, SignCardPlay.COUNT, true, firstCUser.SignalsPerUser);
+                    Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.Even, upDown, SignCardPlay.Count, true, firstCUser.SignalsPerUser);
                     if (c != null)
                     {
                         return c;
@@ -73,7 +73,7 @@ namespace ZentaRa.Play
                 }
                 else
                 {
-                    Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.LOLOWER, !upDown, SignCardPlay.COUNT, false, firstCUser.SignalsPerUser);
+                    Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.Odd, !upDown, SignCardPlay.Count, false, firstCUser.SignalsPerUser);
                     if (c != null)
                     {
                         return c;
@@ -94,14 +94,14 @@ namespace ZentaRa.Play
             Card cUser = cardStorage[cardFrequency.First(x => x.Value == cardFrequency.Values.Max()).Key];
             // Condición interior, para saber como decir las señales de actitud
             bool higherLower = ZentaRa.Bidding.ExtendedModel.BidSystemPreferences.Instance.getPreference(
-                    ZentaRa.Model.Preferences.SIGN_DIRECTION_ME_SO).Active == 0 ? true
+                    ZentaRa.Model.Preferences.PA).Active == 0 ? true
                     : false;
             List<Card> cardsInSuit = originalHands.getHand(actualPlayer).toListCardsSuit(((int)cUser.Suit));
             List<Card> cardsInSuitHand = handsOfUser.getHand(actualPlayer).toListCardsSuit(((int)cUser.Suit));
             List<Card> cardsInSuitDummy = handsOfUser.getHand(dummy).toListCardsSuit(((int)cUser.Suit));
             // Stays null in notrump, and likeThisSuitDoubleton then returns false.
             List<Card> cardsInTrump = null;
-            if (trump != BidSuit.NOTRUMP)
+            if (trump != BidSuit.NT)
             {
                 cardsInTrump = handsOfUser.getHand(actualPlayer).toListCardsSuit((int)ZentaRa.Utilities.Utils.bidSuitToSuit(trump));
             }
@@ -115,22 +115,22 @@ namespace ZentaRa.Play
                 {
                     if (likeThisSuitHonors(cardsInSuitHand) || likeThisSuitDoubleton(cardsInSuitHand, cardsInTrump, cardsInSuitDummy))
                     {
-                        Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.ME_SO, higherLower, SignCardPlay.ATTITUDE, true);
+                        Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.Attitude, higherLower, SignCardPlay.Attitude, true);
                         if (c != null)
                         {
                             c.LikeSuit = true;
-                            c.FirstSign = SignCardPlay.ATTITUDE;
+                            c.FirstSign = SignCardPlay.Attitude;
                             c.SignallingLikeSuit = c.Suit;
                             return c;
                         }
                     }
                     else
                     {
-                        Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.ME_SO, !higherLower, SignCardPlay.ATTITUDE, false);
+                        Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.Attitude, !higherLower, SignCardPlay.Attitude, false);
                         if (c != null)
                         {
                             c.LikeSuit = false;
-                            c.FirstSign = SignCardPlay.ATTITUDE;
+                            c.FirstSign = SignCardPlay.Attitude;
                             c.SignallingLikeSuit = c.Suit;
                             return c;
                         }
@@ -143,7 +143,7 @@ namespace ZentaRa.Play
                 // evaluation of the hand.
                 if (firstCUser.LikeSuit)
                 {
-                    Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.MEHIGHER, higherLower, SignCardPlay.ATTITUDE, true, firstCUser.SignalsPerUser);
+                    Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.Like, higherLower, SignCardPlay.Attitude, true, firstCUser.SignalsPerUser);
                     if (c != null)
                     {
                         c.SignallingLikeSuit = c.Suit;
@@ -152,7 +152,7 @@ namespace ZentaRa.Play
                 }
                 else
                 {
-                    Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.MELOWER, !higherLower, SignCardPlay.ATTITUDE, false, firstCUser.SignalsPerUser);
+                    Card c = chooseCardAndAddSignal(handsKnownByUsers, cardsInSuitHand, actualPlayer, Signalling.Dislike, !higherLower, SignCardPlay.Attitude, false, firstCUser.SignalsPerUser);
                     if (c != null)
                     {
                         c.SignallingLikeSuit = c.Suit;
@@ -165,36 +165,36 @@ namespace ZentaRa.Play
         }
 
         /// <summary>
-        /// Adds the final signal only when the card carries both ME_SO and COUNT. Any other card is
+        /// Adds the final signal only when the card carries both Attitude and Count. Any other card is
         /// returned unchanged.
         /// </summary>
         public static Card addExtremeSignal(Card card, List<Position> knowInfoPosition)
         {
-            if (card.Signal == null || !card.Signal.Contains(Signalling.ME_SO) || !card.Signal.Contains(Signalling.COUNT))
+            if (card.Signal == null || !card.Signal.Contains(Signalling.Attitude) || !card.Signal.Contains(Signalling.Count))
             {
                 return card;
             }
 
-            if (card.FirstSign == SignCardPlay.ATTITUDE)
+            if (card.FirstSign == SignCardPlay.Attitude)
             {
                 if (card.LikeSuit)
                 {
-                    card.Signal.Add(Signalling.MEHIGHER);
+                    card.Signal.Add(Signalling.Like);
                 }
                 else
                 {
-                    card.Signal.Add(Signalling.MELOWER);
+                    card.Signal.Add(Signalling.Dislike);
                 }
             }
-            else if (card.FirstSign == SignCardPlay.COUNT)
+            else if (card.FirstSign == SignCardPlay.Count)
             {
                 if (card.EvenSuit)
                 {
-                    card.Signal.Add(Signalling.LOHIGHER);
+                    card.Signal.Add(Signalling.Even);
                 }
                 else
                 {
-                    card.Signal.Add(Signalling.LOLOWER);
+                    card.Signal.Add(Signalling.Odd);
                 }
             }
 
@@ -356,28 +356,28 @@ namespace ZentaRa.Play
 
         private static Signalling extremeSignal(SignCardPlay firstSign, bool likeEvenSuit)
         {
-            if (firstSign == SignCardPlay.ATTITUDE || firstSign == SignCardPlay.OPEN)
+            if (firstSign == SignCardPlay.Attitude)
             {
                 if (likeEvenSuit)
                 {
-                    return Signalling.MEHIGHER;
+                    return Signalling.Like;
                 }
-                return Signalling.MELOWER;
+                return Signalling.Dislike;
             }
-            else if (firstSign == SignCardPlay.COUNT)
+            else if (firstSign == SignCardPlay.Count)
             {
                 if (likeEvenSuit)
                 {
-                    return Signalling.LOHIGHER;
+                    return Signalling.Even;
                 }
-                return Signalling.LOLOWER;
+                return Signalling.Odd;
             }
-            // Thrown for any first sign other than ATTITUDE, OPEN or COUNT.
+            // Thrown for any first sign other than Attitude or Count.
             throw new Exception("Esto no es una señal buena");
         }
 
         /// <summary>
-        /// A position with a LOHIGHER, LOLOWER, MEHIGHER or MELOWER entry has already completed its
+        /// A position with an Even, Odd, Like or Dislike entry has already completed its
         /// reading, and later cards do not change it.
         /// </summary>
         private static bool hasFinalSignal(List<Signalling> signals)
@@ -388,7 +388,7 @@ namespace ZentaRa.Play
             }
             foreach (Signalling sign in signals)
             {
-                if (sign == Signalling.LOHIGHER || sign == Signalling.LOLOWER || sign == Signalling.MEHIGHER || sign == Signalling.MELOWER)
+                if (sign == Signalling.Even || sign == Signalling.Odd || sign == Signalling.Like || sign == Signalling.Dislike)
                 {
                     return true;
                 }
@@ -406,31 +406,31 @@ namespace ZentaRa.Play
         {
             // Condición interior, para saber como decir las señales de conteo
             bool upDown = ZentaRa.Bidding.ExtendedModel.BidSystemPreferences.Instance.getPreference(
-                    ZentaRa.Model.Preferences.SIGN_DIRECTION_COUNT).Active == 0 ? true
+                    ZentaRa.Model.Preferences.PCC).Active == 0 ? true
                     : false;
 
             if (firstCUser == null)
             {
-                cUser = addSignalForUser(handsKnownByUser, cUser, Signalling.COUNT, upDown, SignCardPlay.COUNT);
-                cUser.FirstSign = SignCardPlay.COUNT;
+                cUser = addSignalForUser(handsKnownByUser, actualPlayer, cUser, Signalling.Count, upDown, SignCardPlay.Count);
+                cUser.FirstSign = SignCardPlay.Count;
             }
             else
             {
                 if (cUser.Suit == firstCUser.Suit)
                 {
                     int number = ZentaRa.Bidding.ExtendedModel.BidSystemPreferences.Instance.getPreference(
-                                        ZentaRa.Model.Preferences.SIGN_DIRECTION_COUNT).Active;
+                                        ZentaRa.Model.Preferences.PCC).Active;
                     // The multiplier flips the comparison when the preference is not 0. With
                     // preference 0 and a first card of 7, a second card of 4 gives 7 > 4, which is
-                    // LOHIGHER.
+                    // Even.
                     int multiplier = number == 0 ? 1 : -1;
                     if ((multiplier * firstCUser.Value) > (multiplier * cUser.Value))
                     {
-                        cUser = addSignalForUser(handsKnownByUser, cUser, Signalling.LOHIGHER, upDown, SignCardPlay.COUNT, firstCUser.SignalsPerUser);
+                        cUser = addSignalForUser(handsKnownByUser, actualPlayer, cUser, Signalling.Even, upDown, SignCardPlay.Count, firstCUser.SignalsPerUser);
                     }
                     else
                     {
-                        cUser = addSignalForUser(handsKnownByUser, cUser, Signalling.LOLOWER, upDown, SignCardPlay.COUNT, firstCUser.SignalsPerUser);
+                        cUser = addSignalForUser(handsKnownByUser, actualPlayer, cUser, Signalling.Odd, upDown, SignCardPlay.Count, firstCUser.SignalsPerUser);
                     }
                 }
             }
@@ -441,30 +441,30 @@ namespace ZentaRa.Play
         {
             // Condición interior
             bool higherLower = ZentaRa.Bidding.ExtendedModel.BidSystemPreferences.Instance.getPreference(
-                    ZentaRa.Model.Preferences.SIGN_DIRECTION_ME_SO).Active == 0 ? true
+                    ZentaRa.Model.Preferences.PA).Active == 0 ? true
                     : false;
 
             if (firstCUser == null)
             {
-                cUser = addSignalForUser(handsKnownByUser, cUser , Signalling.ME_SO, higherLower, SignCardPlay.ATTITUDE);
+                cUser = addSignalForUser(handsKnownByUser, actualPlayer, cUser , Signalling.Attitude, higherLower, SignCardPlay.Attitude);
                 cUser.SignallingLikeSuit = cUser.Suit;
-                cUser.FirstSign = SignCardPlay.ATTITUDE;
+                cUser.FirstSign = SignCardPlay.Attitude;
             }
             else
             {
                 if (cUser.Suit == firstCUser.Suit)
                 {
                     int number = ZentaRa.Bidding.ExtendedModel.BidSystemPreferences.Instance.getPreference(
-                                        ZentaRa.Model.Preferences.SIGN_DIRECTION_ME_SO).Active;
+                                        ZentaRa.Model.Preferences.PA).Active;
                     int multiplier = number == 0 ? 1 : -1;
                     if ((multiplier * firstCUser.Value) > (multiplier * cUser.Value))
                     {
-                        cUser = addSignalForUser(handsKnownByUser, cUser, Signalling.MEHIGHER, higherLower, SignCardPlay.ATTITUDE, firstCUser.SignalsPerUser);
+                        cUser = addSignalForUser(handsKnownByUser, actualPlayer, cUser, Signalling.Like, higherLower, SignCardPlay.Attitude, firstCUser.SignalsPerUser);
                         cUser.SignallingLikeSuit = cUser.Suit;
                     }
                     else
                     {
-                        cUser = addSignalForUser(handsKnownByUser, cUser, Signalling.MELOWER, higherLower, SignCardPlay.ATTITUDE, firstCUser.SignalsPerUser);
+                        cUser = addSignalForUser(handsKnownByUser, actualPlayer, cUser, Signalling.Dislike, higherLower, SignCardPlay.Attitude, firstCUser.SignalsPerUser);
                         cUser.SignallingLikeSuit = cUser.Suit;
                     }
                 }
@@ -473,11 +473,11 @@ namespace ZentaRa.Play
         }
 
         /// <summary>
-        /// Cards of value 10 and above carry no signals. Extreme-card checks always treat
-        /// Position.ZERO as the actual player and test both directions, and prefHL decides which
+        /// Cards of value 10 and above carry no signals. Extreme-card checks leave out
+        /// the actual player's own hand from its own entry and test both directions, and prefHL decides which
         /// direction counts as high.
         /// </summary>
-        private static Card addSignalForUser(Dictionary<Position, Hand[]> handUsers, Card c, Signalling signal, bool prefHL, SignCardPlay firstSign, Dictionary<Position, List<Signalling>> firstCardSignals = null)
+        private static Card addSignalForUser(Dictionary<Position, Hand[]> handUsers, Position actualPlayer, Card c, Signalling signal, bool prefHL, SignCardPlay firstSign, Dictionary<Position, List<Signalling>> firstCardSignals = null)
         {
             if (c.Value < 10)
             {
@@ -491,7 +491,7 @@ namespace ZentaRa.Play
                         }
 
                     }
-                    if (isExtremeCard(handUsers[user], user == Position.ZERO, Position.ZERO, c, true))
+                    if (isExtremeCard(handUsers[user], user == actualPlayer, actualPlayer, c, true))
                     {
                         if (prefHL)
                         {
@@ -502,7 +502,7 @@ namespace ZentaRa.Play
                             c.SignalsPerUser.Add(user, new List<Signalling>() { extremeSignal(firstSign, false) });
                         }
                     }
-                    else if(isExtremeCard(handUsers[user], user == Position.ZERO, Position.ZERO, c, false))
+                    else if(isExtremeCard(handUsers[user], user == actualPlayer, actualPlayer, c, false))
                     {
                         if (prefHL)
                         {

@@ -107,7 +107,7 @@ namespace ZentaRa.Play
             //i inicialitzant un nou trick
             if (actualTrick.Complete)
             {
-                if (actualTrick.Winner == Position.South || actualTrick.Winner == Position.North)
+                if (actualTrick.Winner == Position.S || actualTrick.Winner == Position.N)
                 {
                     numWinNS++;
                 }

@@ -233,26 +233,26 @@ namespace ZentaRa.Play
             string str = String.Empty;
             Dictionary<Position, List<Card>> hand = Utils.PBNtoDictionary(PBN);
 
-            str += "\t\t" + getCardsSuit(hand[Position.North], Suit.Spades) + "♠\n";
-            str += "\t\t" + getCardsSuit(hand[Position.North], Suit.Hearts) + "♥\n";
-            str += "\t\t" + getCardsSuit(hand[Position.North], Suit.Diamonds) + "♦\n";
-            str += "\t\t" + getCardsSuit(hand[Position.North], Suit.Clubs) + "♣\n";
-            str += getCardsSuit(hand[Position.West], Suit.Spades) + "♠\t\t";
-            str += string.Format("{0:00}", getCardsPoints(hand[Position.North]) + "hp");
-            str += "\t\t" + getCardsSuit(hand[Position.East], Suit.Spades) + "♠\n";
-            str += getCardsSuit(hand[Position.West], Suit.Hearts) + "♥";
-            str += "\t" + string.Format("{0:00}", getCardsPoints(hand[Position.West]) + "hp");
-            str += "\t\t" + string.Format("{0:00}", getCardsPoints(hand[Position.East]) + "hp");
-            str += "\t" + getCardsSuit(hand[Position.East], Suit.Hearts) + "♥\n";
-            str += getCardsSuit(hand[Position.West], Suit.Diamonds) + "♦";
-            str += "\t\t\t\t" + getCardsSuit(hand[Position.East], Suit.Diamonds) + "♦\n";
-            str += getCardsSuit(hand[Position.West], Suit.Clubs) + "♣";
-            str += "\t\t" + string.Format("{0:00}", getCardsPoints(hand[Position.South]) + "hp");
-            str += "\t\t" + getCardsSuit(hand[Position.East], Suit.Clubs) + "♣\n";
-            str += "\t\t" + getCardsSuit(hand[Position.South], Suit.Spades) + "♠\n";
-            str += "\t\t" + getCardsSuit(hand[Position.South], Suit.Hearts) + "♥\n";
-            str += "\t\t" + getCardsSuit(hand[Position.South], Suit.Diamonds) + "♦\n";
-            str += "\t\t" + getCardsSuit(hand[Position.South], Suit.Clubs) + "♣\n";
+            str += "\t\t" + getCardsSuit(hand[Position.N], Suit.S) + "♠\n";
+            str += "\t\t" + getCardsSuit(hand[Position.N], Suit.H) + "♥\n";
+            str += "\t\t" + getCardsSuit(hand[Position.N], Suit.D) + "♦\n";
+            str += "\t\t" + getCardsSuit(hand[Position.N], Suit.C) + "♣\n";
+            str += getCardsSuit(hand[Position.W], Suit.S) + "♠\t\t";
+            str += string.Format("{0:00}", getCardsPoints(hand[Position.N]) + "hp");
+            str += "\t\t" + getCardsSuit(hand[Position.E], Suit.S) + "♠\n";
+            str += getCardsSuit(hand[Position.W], Suit.H) + "♥";
+            str += "\t" + string.Format("{0:00}", getCardsPoints(hand[Position.W]) + "hp");
+            str += "\t\t" + string.Format("{0:00}", getCardsPoints(hand[Position.E]) + "hp");
+            str += "\t" + getCardsSuit(hand[Position.E], Suit.H) + "♥\n";
+            str += getCardsSuit(hand[Position.W], Suit.D) + "♦";
+            str += "\t\t\t\t" + getCardsSuit(hand[Position.E], Suit.D) + "♦\n";
+            str += getCardsSuit(hand[Position.W], Suit.C) + "♣";
+            str += "\t\t" + string.Format("{0:00}", getCardsPoints(hand[Position.S]) + "hp");
+            str += "\t\t" + getCardsSuit(hand[Position.E], Suit.C) + "♣\n";
+            str += "\t\t" + getCardsSuit(hand[Position.S], Suit.S) + "♠\n";
+            str += "\t\t" + getCardsSuit(hand[Position.S], Suit.H) + "♥\n";
+            str += "\t\t" + getCardsSuit(hand[Position.S], Suit.D) + "♦\n";
+            str += "\t\t" + getCardsSuit(hand[Position.S], Suit.C) + "♣\n";
             return str;
         }
 
@@ -338,7 +338,7 @@ namespace ZentaRa.Play
             handsGenerated = hpMaxGenerated;
 
             // South is passed as the dealer value.
-            return getPBN(Position.South);
+            return getPBN(Position.S);
         }
 
         public int meetConditions(Hand[] candidateHand)
@@ -410,9 +410,9 @@ namespace ZentaRa.Play
                     {
                         if (p == unknownPos1)
                         {
-                            // Invite and Refuse signals apply to the suit given by
+                            // Like and Dislike signals apply to the suit given by
                             // SignallingLikeSuit, not to the suit of the card played.
-                            if (sig == Signalling.Invite || sig == Signalling.Refuse)
+                            if (sig == Signalling.Like || sig == Signalling.Dislike)
                             {
                                 unkPosInfoBidding1.updateSignals(c.SignallingLikeSuit, sig);
                             }
@@ -423,7 +423,7 @@ namespace ZentaRa.Play
                         }
                         if (p == unknownPos2)
                         {
-                            if (sig == Signalling.Invite || sig == Signalling.Refuse)
+                            if (sig == Signalling.Like || sig == Signalling.Dislike)
                             {
                                 unkPosInfoBidding2.updateSignals(c.SignallingLikeSuit, sig);
                             }

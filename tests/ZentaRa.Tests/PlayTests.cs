@@ -1,0 +1,256 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Xunit;
+using ZentaRa.Bidding.ExtendedModel;
+using ZentaRa.Model;
+using ZentaRa.Play;
+using ZentaRa.Utilities;
+
+namespace ZentaRa.Tests
+{
+    // Drives 007 the way 006's PlayStateMachine and PlayLogic do: one Play per deal over a DDSSolver
+    // (the native stand-in in stubs/dds over libdds), robots through playTurnRobot, the human's
+    // cards through playTurn, nextTurn after each card. The solver and the 007 singletons are
+    // process-wide, so these tests run one at a time.
+    [Collection("Play")]
+    public class PlayTests
+    {
+        // Reference deal of the gaps map (double-dummy table known).
+        const string Sample = "S:AQJ987.8532.84.K T5.K4.652.A98542 K6.QJT976.QT7.Q6 432.A.AKJ93.JT73";
+
+        static readonly string Rules = Path.Combine(FindRepo(), "006_ZentaRa", "StreamingAssets") + "/rules";
+
+        static string FindRepo()
+        {
+            DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(d.FullName, "ZentaRa.sln"))) d = d.Parent;
+            return d.FullName;
+        }
+
+        static XElement Load(string path) => XElement.Load(Rules + path);
+
+        static Card C(string name) => Utils.PBNCard(name);
+
+        // An auction where nobody promised anything.
+        static Dictionary<Position, List<BidCard>> Passes() =>
+            ((Position[])Enum.GetValues(typeof(Position))).ToDictionary(p => p, p => new List<BidCard> { new BidCard(Special.PASS) });
+
+        // As PlayStateMachine builds it: the second argument is the opening leader.
+        static Play.Play NewPlay(string pbn, string contract, Position declarer, Dictionary<Position, List<BidCard>> bids = null)
+        {
+            Play.Play play = new Play.Play(Utils.PBNtoDictionary(pbn), Utils.nextPlayer(declarer), Vulnerability.None,
+                new Contract(contract), bids ?? Passes(), new DDSSolver(), true);
+            play.ActiveOpeningLeading = true;
+            return play;
+        }
+
+        // The human's cards, each followed by nextTurn as PlayLogic does.
+        static void PlayCards(Play.Play play, params string[] cards)
+        {
+            foreach (string c in cards)
+            {
+                play.playTurn(C(c));
+                play.nextTurn();
+            }
+        }
+
+        static Bidding.Bidding Auction(string pbn)
+        {
+            BidSystemPreferences bsp = BidSystemPreferences.Instance;
+            Bidding.Bidding b = new Bidding.Bidding(Utils.PBNtoDictionary(pbn), Load("/" + bsp.System + "/map.xml"), null,
+                Load("/" + BidSystemPreferences.DefaultInstance.System + "/map.xml"), Vulnerability.None, Utils.stringToPosition(pbn.Substring(0, 1)), bsp);
+            Assert.True(b.playAllBid(Rules));
+            return b;
+        }
+
+        [Fact]
+        public void RobotDefenderCashesTheSettingTricks()
+        {
+            // 3NT by S. After two tricks East is on lead with AKQJT98 of clubs: the clubs must go
+            // now, any other lead lets declarer run eleven tricks.
+            Play.Play play = NewPlay("N:KQJ.KQJ.KQJT.765 54.543.A.AKQJT98 AT98.AT98.987.43 7632.762.65432.2", "3NT", Position.S);
+            PlayCards(play, "S2", "SJ", "S4", "SA", "D9", "D2", "DT", "DA");
+            Assert.Equal(Position.E, play.ActivePlayer);
+
+            Assert.Equal(C("CA"), play.playTurnRobot());
+        }
+
+        [Fact]
+        public void RobotOpeningLeadAfterTheAuction()
+        {
+            // E opens 1D, W ends in 1NT: North leads the queen from its QJT976 hearts.
+            Bidding.Bidding b = Auction(Sample);
+            Assert.Equal("1NT", b.getContract().ToString());
+            Play.Play play = new Play.Play(Utils.PBNtoDictionary(Sample), Position.N, Vulnerability.None, b.getContract(),
+                b.allPlayedBidCardPosition(), new DDSSolver(), true);
+            play.ActiveOpeningLeading = true;
+
+            Card lead = play.playTurnRobot();
+
+            Assert.Equal(C("HQ"), lead);
+            Assert.NotEmpty(lead.Signal);
+            Assert.Equal(lead, play.allPlayedTricks().Single().getCard(Position.N));
+            Assert.DoesNotContain(lead, play.getHand(Position.N));
+        }
+
+        [Fact]
+        public void BestContractGivesTheDoubleDummyTable()
+        {
+            BestContract best = new BestContract(Sample, new DDSSolver());
+
+            // Tricks per declarer, strains C D H S NT.
+            int[] ns = { 2, 3, 8, 8, 5 }, ew = { 10, 9, 5, 5, 7 };
+            BidSuit[] strains = { BidSuit.C, BidSuit.D, BidSuit.H, BidSuit.S, BidSuit.NT };
+            for (int i = 0; i < 5; i++)
+            {
+                Assert.Equal(ns[i], best.getAllMaxTricks(strains[i], Position.N));
+                Assert.Equal(ns[i], best.getAllMaxTricks(strains[i], Position.S));
+                Assert.Equal(ew[i], best.getAllMaxTricks(strains[i], Position.E));
+                Assert.Equal(ew[i], best.getAllMaxTricks(strains[i], Position.W));
+            }
+            Assert.Equal(8, best.getMaxTricks(BidSuit.S, Position.S));
+            Assert.Equal(2, best.getMaxContract(BidSuit.S, Position.S));
+            Assert.Equal(0, best.getMaxTricks(BidSuit.NT, Position.N));
+            Assert.Equal(4, best.getMaxContract(BidSuit.C, Position.W));
+        }
+
+        [Theory]
+        [InlineData("3NT", Vulnerability.None, Position.N, 9, 400)]
+        [InlineData("4H", Vulnerability.NS, Position.S, 11, 650)]
+        [InlineData("6NT", Vulnerability.EW, Position.W, 12, 1440)]
+        [InlineData("1C XX", Vulnerability.None, Position.S, 7, 230)]
+        [InlineData("4S X", Vulnerability.EW, Position.E, 8, -500)]
+        [InlineData("3NT X", Vulnerability.None, Position.N, 5, -800)]
+        [InlineData("2S", Vulnerability.All, Position.S, 6, -200)]
+        public void ScoreOfTheDeclarer(string contract, Vulnerability vul, Position declarer, int tricks, int score)
+        {
+            Assert.Equal(score, PointsCalculator.calculateScore(new Contract(contract), vul, declarer, tricks));
+            Assert.Equal(score, PointsCalculator.scoreSummary(new Contract(contract), vul, declarer, tricks)["Total"]);
+        }
+
+        [Fact]
+        public void ScoreSummaryAndImps()
+        {
+            Dictionary<string, int> summary = PointsCalculator.scoreSummary(new Contract("4H"), Vulnerability.NS, Position.S, 11);
+            Assert.Equal(120, summary["Contract"]);
+            Assert.Equal(500, summary["GameBonus"]);
+            Assert.Equal(650, summary["Total"]);
+
+            Assert.Equal(-5, PointsCalculator.calculateIMP(420, 620));
+            Assert.Equal(13, PointsCalculator.calculateIMP(650, -100));
+            Assert.Equal(0, PointsCalculator.calculateIMP(430, 420));
+        }
+
+        [Theory]
+        [InlineData(5, Claim.accepted)]
+        [InlineData(4, Claim.refused)]
+        public void ClaimJudgedByTheSolver(int losers, Claim status)
+        {
+            // 2S by S after West's king of hearts: double dummy NS take 8 of the 13 tricks.
+            Play.Play play = NewPlay(Sample, "2S", Position.S);
+            PlayCards(play, "HK");
+
+            play.claim(losers);
+
+            Assert.Equal(status, play.StatusClaim);
+            Assert.True(play.isPlayEnd());
+            Assert.Equal(8, play.numWinTricks(Position.S));
+            Assert.Equal(5, play.numWinTricks(Position.W));
+            Assert.Equal(110, play.getScore());
+        }
+
+        [Fact]
+        public void RobotsPlayAWholeDeal()
+        {
+            // 1NT - 3NT by North, as the bidding engine bids it.
+            const string deal = "N:AK32.KJ3.Q84.K92 QJ9.T98.KJ32.864 T764.A54.A76.QJ3 85.Q762.T95.AT75";
+            Bidding.Bidding b = Auction(deal);
+            Play.Play play = new Play.Play(Utils.PBNtoDictionary(deal), Utils.nextPlayer(b.getDeclarer()), Vulnerability.None,
+                b.getContract(), b.allPlayedBidCardPosition(), new DDSSolver(), true);
+            play.ActiveOpeningLeading = true;
+            Dictionary<Position, List<Card>> left = Utils.PBNtoDictionary(deal);
+
+            while (!play.isPlayEnd())
+            {
+                Position p = play.ActivePlayer;
+                Card c = play.playTurnRobot();
+                Trick t = play.allPlayedTricks().Last();
+                // A legal card: from the hand, following the suit led when it can.
+                Assert.True(left[p].Remove(c));
+                Assert.True(c.Suit == t.selectedSuit() || left[p].All(x => x.Suit != t.selectedSuit()));
+                play.nextTurn();
+            }
+
+            Assert.Equal(Position.N, play.getDeclarer());
+            Assert.Equal(52, play.NumCardsPlayed);
+            Assert.Equal(13, play.allPlayedTricks().Count(t => t.Complete));
+            Assert.All(left.Values, Assert.Empty);
+            int tricks = play.numWinTricks(Position.N);
+            Assert.Equal(13, tricks + play.numWinTricks(Position.E));
+            Assert.Equal(PointsCalculator.calculateScore(b.getContract(), Vulnerability.None, Position.N, tricks), play.getScore());
+            Assert.Equal(play.getScore(), play.getScoreSummary()["Total"]);
+        }
+
+        [Theory]
+        [InlineData("2S", Position.S, 1)]
+        [InlineData("2NT", Position.E, 2)]
+        public void TrickWinnerWithAndWithoutTrumps(string contract, Position winner, int tricksEW)
+        {
+            // West cashes the club ace, then leads a club that South cannot follow.
+            Play.Play play = NewPlay(Sample, contract, Position.S);
+            PlayCards(play, "CA", "CQ", "C3", "CK", "C2", "C6", "CT", "S7");
+
+            Assert.Equal(winner, play.lastWinner());
+            Assert.Equal(winner, play.ActivePlayer);
+            Assert.Equal(tricksEW, play.numWinTricks(Position.W));
+            // The solver follows: the winner's robot plays on from its own hand.
+            Card next = play.playTurnRobot();
+            Assert.DoesNotContain(next, play.getHand(winner));
+            Assert.Equal(10, play.getHand(winner).Count);
+        }
+
+        [Theory]
+        [InlineData(Sample, "C7", true)]
+        [InlineData("S:AQJ987.8532.84.K T5.K4.652.AJT542 K6.QJT976.QT7.Q6 432.A.AKJ93.9873", "C3", false)]
+        public void DefenderSignalsAttitudeUnderPartnersAce(string deal, string card, bool like)
+        {
+            // West leads the club ace; East cannot beat it and shows attitude: high with the
+            // jack to four, low without an honour.
+            Play.Play play = NewPlay(deal, "2S", Position.S);
+            PlayCards(play, "CA", "C6");
+
+            Card c = play.playTurnRobot();
+
+            Assert.Equal(C(card), c);
+            Assert.Equal(SignCardPlay.Attitude, c.FirstSign);
+            Assert.Equal(like, c.LikeSuit);
+            Assert.Equal(4, c.SignalsPerUser.Count);
+        }
+
+        [Theory]
+        [InlineData(true, Claim.autoH, 13)]
+        [InlineData(false, Claim.no, 1)]
+        public void AutoClaimAskedWhenTheSideOnLeadTakesTheRest(bool accept, Claim status, int tricksNS)
+        {
+            // 7NT by S, all the top cards with North.
+            Play.Play play = NewPlay("N:AKQJ.AKQ.AKQ.AKQ 765.876.876.7654 T98.JT9.JT9.JT98 432.5432.5432.32", "7NT", Position.S);
+            PlayCards(play, "S2", "SA", "S5", "S8");
+            Assert.Equal(Claim.ask, play.StatusClaim);
+
+            play.answerAutoClaim(accept);
+
+            Assert.Equal(status, play.StatusClaim);
+            Assert.Equal(accept, play.isPlayEnd());
+            Assert.Equal(tricksNS, play.numWinTricks(Position.N));
+            if (!accept)
+            {
+                // Declined, it is not asked again.
+                PlayCards(play, "SK", "S6", "S9", "S3");
+                Assert.Equal(Claim.no, play.StatusClaim);
+            }
+        }
+    }
+}
