@@ -1,7 +1,6 @@
 using UnityEngine;
 using Holoville.HOTween;
 using UnityEngine.UI;
-using UnityEngine.Assertions;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
@@ -93,14 +92,14 @@ public class AverageLogic : MonoBehaviour {
         this.percentageTop = percentageTop;
         this.percentageBot = percentageBot;
 
-        if (actualCategory == LeagueType.Bronze)
+        if (actualCategory == LeagueType.C)
         {
 
             botCategory.gameObject.SetActive(false);
             topCategory.transform.Find("icon").GetComponent<Image>().SetSprite("Sprites/1Dp/General/leagueIcon" + (LeagueType)((int)actualCategory + 1));
             topCategory.transform.localPosition = new Vector3(topCategory.transform.localPosition.x, positionForTopCategory(percentageTop), 0);
         }
-        else if (actualCategory == LeagueType.Diamond)
+        else if (actualCategory == LeagueType.BB)
         {
             topCategory.gameObject.SetActive(false);
             botCategory.transform.Find("icon").GetComponent<Image>().SetSprite("Sprites/1Dp/General/leagueIcon" + (LeagueType)((int)actualCategory - 1));

@@ -4,6 +4,7 @@ using FenroTor.Values;
 using ZentaRa.Model;
 using TMPro;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 
 public class BidAbstract : MonoBehaviour
@@ -61,8 +62,8 @@ public class BidAbstract : MonoBehaviour
                 InvertBidAbstract();
             }
             
-            if (PlayManagerRefs.playManager.Declarer == Position.SOUTH ||
-                PlayManagerRefs.playManager.Declarer == Position.WEST)
+            if (PlayManagerRefs.playManager.Declarer == Position.S ||
+                PlayManagerRefs.playManager.Declarer == Position.W)
             {
                 MoveBidAbstract();
             }
@@ -140,7 +141,7 @@ public class BidAbstract : MonoBehaviour
     {
         switch (_vulnerability)
         {
-            case Vulnerability.BOTHAVULNERABLES:
+            case Vulnerability.All:
                 for (int i = 0; i < positionLabels.Length; i++)
                 {
                     positionLabels[i].color = Colors.vulnerabilityColors[true];
@@ -148,7 +149,7 @@ public class BidAbstract : MonoBehaviour
                 }
 
                 break;
-            case Vulnerability.NSVULNERABLE:
+            case Vulnerability.NS:
                 for (int i = 0; i < positionLabels.Length; i++)
                 {
                     // Vulnerability is assigned by the first letter of the label's GameObject
@@ -165,7 +166,7 @@ public class BidAbstract : MonoBehaviour
                 }
 
                 break;
-            case Vulnerability.EWVULNERABLE:
+            case Vulnerability.EW:
                 for (int i = 0; i < positionLabels.Length; i++)
                 {
                     if (positionLabels[i].name.StartsWith("E") || positionLabels[i].name.StartsWith("W"))
@@ -180,7 +181,7 @@ public class BidAbstract : MonoBehaviour
                 }
 
                 break;
-            case Vulnerability.NOBODYVULNERABLE:
+            case Vulnerability.None:
                 for (int i = 0; i < positionLabels.Length; i++)
                 {
                     positionLabels[i].color = Colors.vulnerabilityColors[false];
@@ -200,7 +201,7 @@ public class BidAbstract : MonoBehaviour
         int num = 0;
         switch (dealer)
         {
-            case Position.EAST:
+            case Position.E:
                 num = 2;
                 if (PlayManagerRefs.playManager.DummyInverted)
                 {
@@ -208,7 +209,7 @@ public class BidAbstract : MonoBehaviour
                 }
 
                 break;
-            case Position.SOUTH:
+            case Position.S:
                 num = 3;
                 if (PlayManagerRefs.playManager.DummyInverted)
                 {
@@ -216,7 +217,7 @@ public class BidAbstract : MonoBehaviour
                 }
 
                 break;
-            case Position.NORTH:
+            case Position.N:
                 num = 0;
                 if (PlayManagerRefs.playManager.DummyInverted)
                 {
@@ -224,7 +225,7 @@ public class BidAbstract : MonoBehaviour
                 }
 
                 break;
-            case Position.WEST:
+            case Position.W:
                 num = 1;
                 if (PlayManagerRefs.playManager.DummyInverted)
                 {

@@ -119,9 +119,9 @@ public class BidBoxLogic : MonoBehaviour
 
     private void Start()
     {
-        // Mini practice, learning and replay modes keep only the mini box. Every other mode keeps
-        // only the normal box.
-        if (BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.practiseBasic ||
+        // Mini and the mini practice, learning and replay modes keep only the mini box. Every other
+        // mode keeps only the normal box.
+        if (BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.mini ||
             BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.practiseMini ||
             BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.learningMini ||
             BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.replayMini)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using System.Text;
 using System.Linq;
@@ -13,7 +14,6 @@ using ZentaRa.Bidding;
 using ZentaRa.Play;
 using DG.Tweening;
 using ZentaRa.ConnectionManager;
-using ZentaRa.Bidding.Parser;
 using FenroTor.Sound;
 
 /// <summary>
@@ -182,19 +182,19 @@ public partial class BidInfoLogic : MonoBehaviour, IConnectionCallback {
         GameObject ramgeSuit = null;
         switch (element)
         {
-            case BoxInfoElement.ElementOne:
+            case BoxInfoElement.suit1:
                 ramgeSuit = this.bidinfoDataHolder.transform.Find("rangeHolder").Find("rangeScroll").FindChild("range1").gameObject;
                 break;
 
-            case BoxInfoElement.ElementTwo:
+            case BoxInfoElement.suit2:
                 ramgeSuit = this.bidinfoDataHolder.transform.Find("rangeHolder").Find("rangeScroll").FindChild("range2").gameObject;
                 break;
 
-            case BoxInfoElement.ElementThree:
+            case BoxInfoElement.suit3:
                 ramgeSuit = this.bidinfoDataHolder.transform.Find("rangeHolder").Find("rangeScroll").FindChild("range3").gameObject;
                 break;
 
-            case BoxInfoElement.ElementFour:
+            case BoxInfoElement.suit4:
                 ramgeSuit = this.bidinfoDataHolder.transform.Find("rangeHolder").Find("rangeScroll").FindChild("range4").gameObject;
                 break;
 
@@ -309,7 +309,7 @@ public partial class BidInfoLogic : MonoBehaviour, IConnectionCallback {
         this.bidinfoDataHolder.SetActive(false);
         this.btnCloseBidInfoCanvas.interactable = false;
         BidManagerRefs.bidboxManager.gameObject.SetActive(true);
-        if (BidManagerRefs.bidManager.bidding.Active != null && BidManagerRefs.bidManager.bidding.Active.Position == Position.South)
+        if (BidManagerRefs.bidManager.bidding.Active != null && BidManagerRefs.bidManager.bidding.Active.Position == Position.S)
         {
             BidManagerRefs.bidboxManager.ShowBidboxNormal();
         }
@@ -317,7 +317,7 @@ public partial class BidInfoLogic : MonoBehaviour, IConnectionCallback {
 
     public void checkBidInfo(int cardNumber, Position pos, ref bool _alerted, string cardName)
     {
-        if (BidManagerRefs.bidTableManager.HelpType == bidHelpType.AlwaysPlayCard || _alerted)
+        if (BidManagerRefs.bidTableManager.HelpType == bidHelpType.Unlimited || _alerted)
         {
             if (string.IsNullOrEmpty(cardName))
             {
@@ -360,7 +360,7 @@ public partial class BidInfoLogic : MonoBehaviour, IConnectionCallback {
     }
 
     public void checkBidInfo(string cardName, ref bool _helpUsed) {
-        checkBidInfo(-1, Position.South, ref _helpUsed, cardName);
+        checkBidInfo(-1, Position.S, ref _helpUsed, cardName);
     }
     public void checkBidInfo(int cardNumber, Position pos, ref bool _alerted)
     {

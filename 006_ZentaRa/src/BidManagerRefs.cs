@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using TMPro;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins;
 using ZentaRa.Play;
 using ZentaRa.Model;
 using DG.Tweening;

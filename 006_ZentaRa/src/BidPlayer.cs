@@ -1,5 +1,5 @@
 using FenroTor.Sound;
-using FenroTor.Tools;
+using static FenroTor.Tools;
 using ZentaRa;
 using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Model;
@@ -65,7 +65,7 @@ public partial class BidPlayer : MonoBehaviour {
 
         // South always gets its suits, and North gets them only in mini mode. Other seats get a
         // points label in mini mode but no suits, so Suits stays unset for them.
-        if (position == Position.South || ( (position == Position.North) && GameMode.IsMini(BidManagerRefs.bidManager.gameMode)))
+        if (position == Position.S || ( (position == Position.N) && GameMode.IsMini(BidManagerRefs.bidManager.gameMode)))
         {
             InitSuits(_hand);
             InitHpHolder();
@@ -83,7 +83,7 @@ public partial class BidPlayer : MonoBehaviour {
 
     private void InitBidcardsHolder()
     {
-        if (position == Position.North || position == Position.South)
+        if (position == Position.N || position == Position.S)
         {
             // North and South lay bids out horizontally, and East and West vertically. Spacing is
             // 10% of the played card height, for example 8 units for an 80-unit card.
@@ -175,7 +175,7 @@ public partial class BidPlayer : MonoBehaviour {
     public void SetReadability()
     {
         if (playedCards.Count > 1)
-            if (playedCards.ElementAt(playedCards.Count - 2).Bidtype != BidcardType.Pass)
+            if (!playedCards.ElementAt(playedCards.Count - 2).Card.IsSpecial || playedCards.ElementAt(playedCards.Count - 2).Card.Special != Special.PASS)
             {
                 playedCards[playedCards.Count - 2].AlterReadability(false);
             }
@@ -190,7 +190,7 @@ public partial class BidPlayer : MonoBehaviour {
 
     public void CompressPlayedBidcards()
     {
-        if (position == Position.North || position == Position.South)
+        if (position == Position.N || position == Position.S)
         {
             // Only shrinks spacing while at most 8 cards are shown and the row exceeds 95% of
             // table width. A first overlap goes to -0.2 card heights, and a row that is already
@@ -224,7 +224,7 @@ public partial class BidPlayer : MonoBehaviour {
 
         foreach (KeyValuePair<ZentaRa.Model.Suit, BiddingSuit> suit in Suits)
         {
-            if (position == Position.East || position == Position.West)
+            if (position == Position.E || position == Position.W)
             {
                 originalContraintsCount.Add(suit.Key, suit.Value.suitGlg.constraintCount);
                 originalSpacing.Add(suit.Key, suit.Value.suitGlg.spacing);
@@ -242,7 +242,7 @@ public partial class BidPlayer : MonoBehaviour {
 
         foreach (KeyValuePair<ZentaRa.Model.Suit, BiddingSuit> suit in Suits)
         {
-            if (position == Position.East || position == Position.West)
+            if (position == Position.E || position == Position.W)
             {
                 suit.Value.suitGlg.constraintCount = originalContraintsCount[suit.Key];
                 suit.Value.suitGlg.spacing = originalSpacing[suit.Key];

@@ -1,5 +1,5 @@
-using Model;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using SmartLocalization;
 using System.Collections;
 using FenroTor;
@@ -9,6 +9,7 @@ using ZentaRa.ConnectionManager;
 using FenroTor.Localization;
 using DG.Tweening;
 using TMPro;
+using Definitions = FenroTor.Definitions;
 
 /// <summary>
 /// Instancia en BidScene que contiene el panel de Bidding (la tabla)
@@ -60,7 +61,7 @@ public partial class BidTableLogic : MonoBehaviour {
 		GetTableSize();
 
 		// Se mueven mais cedo ao iniciar jogo
-		if (BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.@base ||
+		if (BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.mini ||
 			BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.practiseMini ||
 			BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.learningMini ||
 			BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.replayMini)
@@ -126,7 +127,7 @@ public partial class BidTableLogic : MonoBehaviour {
 		// Waiting on the fade means the turn marker below is only set up once the table is fully
 		// visible. The mini holder appears only when the fade ends.
 		yield return tableHolder.GetComponent<CanvasGroup>().DOFade(1f, 0.35f).SetEase(Ease.OutSine).OnComplete(() => {
-			if (BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.@base ||
+			if (BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.mini ||
 				BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.practiseMini ||
 				BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.learningMini ||
 				BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.replayMini)
@@ -135,7 +136,7 @@ public partial class BidTableLogic : MonoBehaviour {
 			}
 		}).WaitForCompletion();
 
-		if (BidManagerRefs.bidManager.gameMode != Definitions.gamesMode.@base &&
+		if (BidManagerRefs.bidManager.gameMode != Definitions.gamesMode.mini &&
 			BidManagerRefs.bidManager.gameMode != Definitions.gamesMode.practiseMini &&
 			BidManagerRefs.bidManager.gameMode != Definitions.gamesMode.learningMini &&
 			BidManagerRefs.bidManager.gameMode != Definitions.gamesMode.replayMini)
@@ -146,7 +147,7 @@ public partial class BidTableLogic : MonoBehaviour {
 	}
 
 	private void MarkDealer() {
-		if (BidManagerRefs.bidManager.gameMode != Definitions.gamesMode.@base &&
+		if (BidManagerRefs.bidManager.gameMode != Definitions.gamesMode.mini &&
 			BidManagerRefs.bidManager.gameMode != Definitions.gamesMode.practiseMini &&
 			BidManagerRefs.bidManager.gameMode != Definitions.gamesMode.learningMini &&
 			BidManagerRefs.bidManager.gameMode != Definitions.gamesMode.replayMini)
@@ -169,7 +170,7 @@ public partial class BidTableLogic : MonoBehaviour {
 	/// </summary>
 	private void MarkVulnerability(Vulnerability _vulnerability) {
 		switch (_vulnerability) {
-		case Vulnerability.AllVul:
+		case Vulnerability.All:
 			for (int i = 0; i < positionLabels.Length; i++) {
 				positionLabels[i].color = FenroTor.Values.Colors.vulnerabilityColors[true];
 				positionLabels[i].text = "<u>" + positionLabels[i].text + "</u>";
@@ -191,7 +192,7 @@ public partial class BidTableLogic : MonoBehaviour {
 			positionLabels[1].text = "<u>" + positionLabels[1].text + "</u>";
 			positionLabels[3].text = "<u>" + positionLabels[3].text + "</u>";
 			break;
-		case Vulnerability.NoVul:
+		case Vulnerability.None:
 			for (int i = 0; i < positionLabels.Length; i++) {
 				positionLabels[i].color = FenroTor.Values.Colors.vulnerabilityColors[false];
 			}
@@ -203,7 +204,7 @@ public partial class BidTableLogic : MonoBehaviour {
 		if (BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.practise) {
 			helpType = bidHelpType.Unlimited;
 		}
-		else if (BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.@base ||
+		else if (BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.mini ||
 				 BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.practiseMini ||
 				 BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.learningMini ||
 				 BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.replayMini)
@@ -213,18 +214,18 @@ public partial class BidTableLogic : MonoBehaviour {
 		else {
 			// A league not listed here leaves helpType at its previous or default value.
 			switch (ConnectionHelper<UserHelper>.Instance.userInfo.LeagueTypeEnum) {
-			case LeagueType.Bronze:
+			case LeagueType.C:
 				helpType = bidHelpType.Unlimited;
 				break;
-			case LeagueType.Silver:
+			case LeagueType.D:
 				helpType = bidHelpType.Limited3;
 				break;
-			case LeagueType.Gold:
+			case LeagueType.H:
 				helpType = bidHelpType.Limited2;
 				break;
-			case LeagueType.Platinum:
-			case LeagueType.Emerald:
-			case LeagueType.Sapphire:
+			case LeagueType.S:
+			case LeagueType.NT:
+			case LeagueType.BB:
 				helpType = bidHelpType.Limited1;
 				break;
 			}
@@ -244,7 +245,7 @@ public partial class BidTableLogic : MonoBehaviour {
 		if (helpType == bidHelpType.Unlimited || 
 			helpType == bidHelpType.None ||
 			BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.practise ||
-			BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.@base ||
+			BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.mini ||
 			BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.practiseMini ||
 			BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.learningMini ||
 			BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.replayMini)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using DG.Tweening;
 using ZentaRa.Model;
@@ -107,11 +108,11 @@ public class Bidbox : MonoBehaviour
         specialBidButtons.Add("X", sb);
         // Special PASS card obj.transform.GetChild(1)         
         sb = specialBtnHolder.transform.GetChild(1).GetComponent<BidboxBidcard>();                          
-        sb.Init(new BidCard(Special.pass));
+        sb.Init(new BidCard(Special.PASS));
         specialBidButtons.Add("PASS", sb);
         // Special XX card obj.transform.GetChild(2)            
         sb = specialBtnHolder.transform.GetChild(2).GetComponent<BidboxBidcard>();
-        sb.Init(new BidCard(Special.redouble));        
+        sb.Init(new BidCard(Special.XX));        
         specialBidButtons.Add("XX", sb);
 
         #endregion
@@ -140,15 +141,15 @@ public class Bidbox : MonoBehaviour
                 {
                     switch ((BidSuit)j)
                     {
-                        case BidSuit.clubs:
-                        case BidSuit.diamonds:
+                        case BidSuit.C:
+                        case BidSuit.D:
                         val = 5;
                         break;
-                        case BidSuit.hearts:
-                        case BidSuit.spades:
+                        case BidSuit.H:
+                        case BidSuit.S:
                         val = 4;
                         break;
-                        case BidSuit.notrumps:
+                        case BidSuit.NT:
                         val = 3;
                         break;
                     }  
@@ -180,7 +181,7 @@ public class Bidbox : MonoBehaviour
     {
         // These four modes use the mini layout. InitBidbox must use the same list, or the layout
         // it sizes would be the inactive one.
-        if (BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.regularGame || BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.practiseMini || BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.learningMini || BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.replayMini)
+        if (BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.mini || BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.practiseMini || BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.learningMini || BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.replayMini)
             DeactivateBidboxNormal();
         else
             DeactivateBidboxMini();
@@ -191,7 +192,7 @@ public class Bidbox : MonoBehaviour
     /// </summary>
     public void InitBidbox()
     {
-        if (BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.regularGame || BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.practiseMini || BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.learningMini || BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.replayMini)
+        if (BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.mini || BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.practiseMini || BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.learningMini || BidManagerRefs.bidManager.gameMode == FenroTor.Definitions.gamesMode.replayMini)
             InitBidboxMini();
         else
             InitBidboxNormal();
@@ -276,7 +277,7 @@ public class Bidbox : MonoBehaviour
             {   
                 pair.Value.SetSlicedBackgroundSprite();
 
-                if ( pair.Value.Card.Special == Special.@double || pair.Value.Card.Special == Special.redouble ) 
+                if ( pair.Value.Card.Special == Special.@double || pair.Value.Card.Special == Special.XX ) 
                     pair.Value.SetSize(new Vector2(playedBidcardSize.x * 2.5f, playedBidcardSize.y));
                 else 
                     pair.Value.SetSize(new Vector2(playedBidcardSize.x * 3, playedBidcardSize.y));

@@ -1,11 +1,10 @@
-using FenroTor.Bridge;
 using FenroTor.Sound;
-using FenroTor.Tools;
 using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Model;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -325,7 +324,7 @@ public class BidboxBidcard : Bidcard, IEventSystemHandler, IPointerDownHandler, 
     private void OnTriggerEnter(Collider _collider)
     {
         // Checks if the active player is north
-        if ((BidManagerRefs.bidManager.bidding.Active.Position == Position.north) && _collider.name == "audioCollider")
+        if ((BidManagerRefs.bidManager.bidding.Active.Position == Position.N) && _collider.name == "audioCollider")
             SoundManager.Instance.PlaySound(Sound.CounterPass);
     }
 }

@@ -1,8 +1,9 @@
-using FenroTor.Tools;
+using static FenroTor.Tools;
 using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Model;
 using TMPro;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 
 /// <summary>
@@ -70,7 +71,7 @@ public class Bidcard : MonoBehaviour
     {
         switch (_special)
         {
-            case Special.pass:
+            case Special.PASS:
                 // The pass text is chosen by where the card is shown. Only Bidinfo and Played
                 // cards get the white text colour. A Bidbox pass card keeps whatever colour it
                 // already has.
@@ -90,7 +91,7 @@ public class Bidcard : MonoBehaviour
                 value.text = "X";
                 SetValueColor();
                 break;
-            case Special.redouble:
+            case Special.XX:
                 value.text = "XX";
                 SetValueColor();
                 break;
@@ -133,7 +134,7 @@ public class Bidcard : MonoBehaviour
         value.text = "<sprite=" + (_value == 1 ? Atlas.BidSuitMiniToAtlasId(_bidSuit) : Atlas.BidSuitMiniToAtlasId(_bidSuit, false)) + ">";
 
         // No trumps uses the small font size, and the other suits use the normal one.
-        value.GetComponent<FontSize>().size = _bidSuit == BidSuit.notrumps ? FenroTor.Definitions.fontSize.small : FenroTor.Definitions.fontSize.normal;
+        value.GetComponent<FontSize>().size = _bidSuit == BidSuit.NT ? FenroTor.Definitions.fontSize.small : FenroTor.Definitions.fontSize.normal;
         value.GetComponent<FontSize>().font = FenroTor.Definitions.fontType.bbRank;
 
         value.GetComponent<FontSize>().ResetFontSize();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using DG.Tweening;
 using TouchScript.Gestures;
 using ZentaRa.Model;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using System;
 using System.Xml.Linq;
 using System.Collections;
@@ -14,8 +15,7 @@ using DG.Tweening;
 using TMPro;
 using FenroTor.Sound;
 using FenroTor.Scenes;
-using FenroTor.Tools;
-using FenroTor.Layout;
+using static FenroTor.Tools;
 using FenroTor.Definitions;
 using ZentaRa.ConnectionManager;
 using FenroTor.Localization;
@@ -25,6 +25,7 @@ using ZentaRa.Play;
 using UnityEngine.UI;
 using FenroTor;
 using Debug = ZentaRa.Debug;
+using Values = FenroTor.Values;
 
 public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 {
@@ -364,7 +365,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 
                         if (!deadAwaken) {
 							
-							StartCoroutine(bidPlayers[Position.North.ToString()].AwakePlayer());
+							StartCoroutine(bidPlayers[Position.N.ToString()].AwakePlayer());
 							
 						    deadAwaken = true;
                         }
@@ -385,7 +386,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 						Debug.Log("TABLE EXCEPTION ::\n"+ex +"\n"+ex.InnerException);
 					}
 
-                    if (bidding.Active.Position != Position.North) { //Comprobamos que es el turno del computador
+                    if (bidding.Active.Position != Position.N) { //Comprobamos que es el turno del computador
                         isHumanTurn = false; //El bool para controlar el turno de humano o ordenador lo ponemos a "false"
 						
 						
@@ -393,7 +394,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 
                         if (!deadAwaken) {
 							
-							StartCoroutine(bidPlayers[Position.North.ToString()].AwakePlayer());
+							StartCoroutine(bidPlayers[Position.N.ToString()].AwakePlayer());
 							
 						    deadAwaken = true;
 							
@@ -417,7 +418,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 						
 						if (!deadAwaken) {
 							
-							StartCoroutine(bidPlayers[Position.North.ToString()].AwakePlayer());
+							StartCoroutine(bidPlayers[Position.N.ToString()].AwakePlayer());
 							
 						    deadAwaken = true;
 							
@@ -501,13 +502,13 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 	/// end, so Update does not start the first Mini turn until all four are shown.
 	/// </summary>
 	private IEnumerator AwakePlayersMini(){
-		yield return StartCoroutine(bidPlayers[Position.North.ToString()].AwakePlayer());
+		yield return StartCoroutine(bidPlayers[Position.N.ToString()].AwakePlayer());
 		yield return new WaitForSeconds(Values.Timing.awakeTimeMiniPlayer);
-		yield return StartCoroutine(bidPlayers[Position.East.ToString()].LoadHCP());
+		yield return StartCoroutine(bidPlayers[Position.E.ToString()].LoadHCP());
 		yield return new WaitForSeconds(Values.Timing.awakeTimeMiniPlayer);
-		yield return StartCoroutine(bidPlayers[Position.South.ToString()].AwakePlayer());
+		yield return StartCoroutine(bidPlayers[Position.S.ToString()].AwakePlayer());
 		yield return new WaitForSeconds(Values.Timing.awakeTimeMiniPlayer);
-		yield return StartCoroutine(bidPlayers[Position.West.ToString()].LoadHCP());
+		yield return StartCoroutine(bidPlayers[Position.W.ToString()].LoadHCP());
 		yield return new WaitForSeconds(Values.Timing.awakeTimeMiniPlayer);
 		
 		deadAwaken = true;
@@ -565,7 +566,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 	}
 	
 	public void MachineBidMini(){
-        BidCard bidMade = new BidCard(Special.Pass);
+        BidCard bidMade = new BidCard(Special.PASS);
         bidding.playTurn(bidMade);
 
         cardNumber++;
@@ -579,12 +580,12 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
             // A null robot call, or an exception from the robot, is turned into a Pass so the
             // auction can always move on.
             if (bidMade == null) { 
-                bidMade = new BidCard(Special.Pass); //Si la variable es nula jugamos un pass
+                bidMade = new BidCard(Special.PASS); //Si la variable es nula jugamos un pass
                 bidding.playTurn(bidMade); 
             }
 		} catch (Exception ex) {
 			Debug.Log(ex);
-            bidMade = new BidCard(Special.Pass);
+            bidMade = new BidCard(Special.PASS);
 			bidding.playTurn(bidMade);
 		}
 
@@ -658,7 +659,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
             
             // With no earlier real bid, the jump is measured from a Pass.
             if (last == null) {
-                if (new BidCard(Special.Pass).isJump(bid)) {
+                if (new BidCard(Special.PASS).isJump(bid)) {
                     Debug.Log("Is JUMP, with pass.");
                     return true;
                 }
@@ -710,7 +711,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
         //Bid
         if(!alert){
         PlayedBidcard pbc = PoolManager.Pools["bidcards"].Spawn("playedBidcard").GetComponent<PlayedBidcard>();
-        pbc.Init(bidPlayers[pos.ToString()].bidsHolder, cardNumber, _infoUsed ? BidType.info : BidType.bid, bid, pos, false);
+        pbc.Init(bidPlayers[pos.ToString()].bidsHolder, cardNumber, _infoUsed ? BidType.alerted : BidType.normal, bid, pos, false);
         bidPlayers[pos.ToString()].playedCards.Add(pbc);
         }
         else{
@@ -725,7 +726,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
     public void updateBidboxGORessuming(Position pos, int cardNumber, BidCard bid, bool stop, bool alert)
     {
         PlayedBidcard pbc = PoolManager.Pools["bidcards"].Spawn("playedBidcard").GetComponent<PlayedBidcard>();
-        pbc.Init(bidPlayers[pos.ToString()].bidsHolder, cardNumber, alert ? BidType.info : BidType.bid, bid, pos, false);
+        pbc.Init(bidPlayers[pos.ToString()].bidsHolder, cardNumber, alert ? BidType.alerted : BidType.normal, bid, pos, false);
         bidPlayers[Utils.partner(pos).ToString()].playedCards.Add(pbc);
     }
 
@@ -743,13 +744,13 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 				txtSystem.text = LocalizationManager.instance.GetTextValue("bid.System").ToUpper () + " <b>";
 
 				switch (BidSystemPreferences.Instance.System) {
-				case SystemsBidding.Bandit:
+				case SystemsBidding.BanditSystem:
 					txtSystem.text += "BANDIT";
 					break;
 				case SystemsBidding.SAYC:
 					txtSystem.text += "SAYC";
 					break;
-				case SystemsBidding.TwoOne:
+				case SystemsBidding.TwoOverOne:
 					txtSystem.text += "2/1";
 					break;
 				case SystemsBidding.Acol:
@@ -976,7 +977,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 		}
 		else{
 			//Aqui se muestra lo del contrato. PopupManager lo controla todo.
-			PopupManager.Instance.showPopupContract(c, bidding.getDeclarer(), Utils.isVul(bidding.Vulnerability, bidding.getDeclarer()), bidding.getDeclarer() == Position.South, executeOnCloseAlertResult);
+			PopupManager.Instance.showPopupContract(c, bidding.getDeclarer(), Utils.isVul(bidding.Vulnerability, bidding.getDeclarer()), bidding.getDeclarer() == Position.S, executeOnCloseAlertResult);
 		}
 
 		BidManagerRefs.bidTableManager.hpMiniHolder.SetActive(false);

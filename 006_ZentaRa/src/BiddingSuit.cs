@@ -91,7 +91,7 @@ public class BiddingSuit : MonoBehaviour
 	{
 		suitGlg.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
 
-		if (_playerPos == Position.west)
+		if (_playerPos == Position.W)
 		{
 			suitGlg.childAlignment = TextAnchor.UpperRight;
 		}
@@ -158,7 +158,7 @@ public class BiddingSuit : MonoBehaviour
 			Destroy (go.gameObject);
 		}
 
-		if (_position == Position.east || _position == Position.west)
+		if (_position == Position.E || _position == Position.W)
 		{
 			// East and west hands wrap at 5 columns. For example, 7 cards make 5 columns over 2
 			// rows.
@@ -289,12 +289,12 @@ public class BiddingSuit : MonoBehaviour
 
 		switch (position)
 		{
-		case Position.north:
+		case Position.N:
 			// North hands start 10% of the world height above their slots and south hands start
 			// 10% below. East and west cards start on their slots.
 			offPosition += new Vector2(0, worldAnchors.y * 0.1f);
 			break;
-		case Position.south:
+		case Position.S:
 			offPosition -= new Vector2(0, worldAnchors.y * 0.1f);
 			break;
 		}
@@ -328,7 +328,7 @@ public class BiddingSuit : MonoBehaviour
 
 	public void changeDirection()
 	{
-		if (direction == SuitDirection.vertical)
+		if (direction == SuitDirection.Vertical)
 		{
 			suitGo.GetComponent<VerticalLayoutGroup>().enabled = true;
 			suitGo.GetComponent<VerticalLayoutGroup>().spacing = -30;

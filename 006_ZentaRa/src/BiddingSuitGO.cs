@@ -1,6 +1,6 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using TMPro;
-using Com.LuisPedroFonseca.ProCamera2D;
 using ZentaRa;
 using System;
 using System.Linq;
@@ -276,7 +276,7 @@ public class BiddingSuitGO {
 
         // Only West and East fit the collider to the background. Other positions keep the prefab's
         // collider.
-        if(playerPos == Position.WEST || playerPos == Position.EAST){
+        if(playerPos == Position.W || playerPos == Position.E){
             // BoxCollider center is local, so the world-space center is converted back.
             suitGO.GetComponent<BoxCollider>().center = suitGO.transform.InverseTransformPoint(cCenter.center);
             suitGO.GetComponent<BoxCollider>().size = cCenter.size;

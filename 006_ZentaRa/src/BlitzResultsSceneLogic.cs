@@ -7,7 +7,6 @@ using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 using System;
 using DG.Tweening;
-using FenroTor.Actions;
 
 /// <summary>
 /// The three sections sit side by side, and the holder slides so the chosen one lands at the

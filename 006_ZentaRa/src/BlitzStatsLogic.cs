@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using TMPro;
-using FenroTor.Tools;
+using static FenroTor.Tools;
 using FenroTor.Localization;
 using ZentaRa;
 using ZentaRa.Client;

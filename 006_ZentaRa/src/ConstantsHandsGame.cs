@@ -1,3 +1,6 @@
+/// <summary>
+/// Wall keeps whichever columns were visible before.
+/// </summary>
 public enum ResultsFilter { Name, Contract, Wall }
 public enum SuitDirection { Vertical, Horizontal }
 public enum TextTag { activatemail, internetbroken, pendingupload, genericerror, offlinemode, forgotpass, forgotpasssend,

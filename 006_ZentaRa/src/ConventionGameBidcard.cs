@@ -43,13 +43,13 @@ public class ConventionGameBidcard : Bidcard {
       // Any other Special value leaves the previous text in place.
       switch(_special)
       {
-         case ZentaRa.Model.Special.Pass:
+         case ZentaRa.Model.Special.PASS:
             value.text = "P";
             break;
-         case ZentaRa.Model.Special.Double:
+         case ZentaRa.Model.Special.X:
             value.text = "X";
             break;
-         case ZentaRa.Model.Special.Redouble:
+         case ZentaRa.Model.Special.XX:
             value.text = "XX";
             break;
       }

@@ -436,7 +436,7 @@ public class GameDataSession
     {
         games = new Dictionary<gamesMode, Game>();
         gameMode = gamesMode.none;
-        gameType = GameType.Masters; //Lo necesito siempre inicializado incluso en bid
+        gameType = GameType.Master; //Lo necesito siempre inicializado incluso en bid
         _replayMode = false;
         backScene = "";
 

@@ -12,7 +12,7 @@ public class ProfessorLocal
     //Campos perteneciemtes a los datos de la clase Professor
     private int idProfessor;
     /// <summary>
-    /// Name and description are keyed by language; callers fall back to Lang.EN when the current
+    /// Name and description are keyed by language; callers fall back to Lang.en when the current
     /// language has no entry.
     /// </summary>
     private Dictionary<Lang,string> name;

@@ -2,9 +2,7 @@ using System.IO;
 using System.Collections;
 using UnityEngine;
 using ZentaRa.Client;
-using FenroTor.Constants.Menus;
 using FenroTor.Scenes;
-using FenroTor.Social;
 
 /// <summary>
 /// Persistent singleton that starts the app: it loads the key files, hands them to Crypto, then

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using Model.Play;
-using VoxelBusters.NativePlugins.Internal;
 using Debug = ZentaRa.Debug;
 
 /// <summary>

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using System.Linq;
 using UnityEngine.UI;
-using Model.Play;
-using VoxelBusters.NativePlugins.Internal;
 using Debug = ZentaRa.Debug;
 
 /// <summary>

@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using TouchScript.Gestures.Simple;
 using ZentaRa.Client;
-using FenroTor.Actions;
 
 /// <summary>
 /// Swipeable help pages. Reaching past the last page marks this help type as read and destroys the

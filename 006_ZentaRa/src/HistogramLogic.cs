@@ -74,7 +74,7 @@ public class HistogramLogic : MonoBehaviour
 
         // Accounting for last removed deal
 
-        if (deals.Count > 0 && !deals[^1].isPlayed())
+        if (deals.Count > 0 && !deals[deals.Count - 1].isPlayed())
         {
             // Only the last deal is dropped when unplayed; other unplayed deals are skipped in the
             // loop but still counted in totalWidth. This changes the caller's list.

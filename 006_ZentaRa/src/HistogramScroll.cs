@@ -1,8 +1,6 @@
 using UnityEngine;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
 using TouchScript.Gestures;
-using TouchScript.Gestures.TransformGestures;
 
 public class HistogramScroll : MonoBehaviour
 {

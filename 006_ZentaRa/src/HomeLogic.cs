@@ -1,4 +1,5 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using DG.Tweening;
 using FenroTor.Functions;
 using FenroTor.Sound;
@@ -7,17 +8,14 @@ using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
 using ZentaRa.UNET;
-using FenroTor.Time;
 using System.Collections.Generic;
 using System;
-using ZentaRa.UNET.UtilsUnet;
 using FenroTor;
 using FenroTor.Scenes;
 using FenroTor.Values;
 using FenroTor.Definitions;
 using GameAnalyticsSDK;
 using UnityEngine.UI;
-using ZentaRa.SQLModel;
 using TMPro;
 
 /// <summary>

@@ -34,16 +34,16 @@ public class LeagueRankRow : RankRow
     {
         if (_finished)
         {
-            // Diamante league never shows the up arrow; a finished player at or above the top
+            // The BB league never shows the up arrow; a finished player at or above the top
             // threshold is promoted.
-            if (ZentaRa.ConnectionManager.ConnectionHelper<ZentaRa.ConnectionManager.UserHelper>.Instance.userInfo.LeagueTypeEnum != ZentaRa.Model.LeagueType.Diamante && _percentage >= percentageTop)
+            if (ZentaRa.ConnectionManager.ConnectionHelper<ZentaRa.ConnectionManager.UserHelper>.Instance.userInfo.LeagueTypeEnum != ZentaRa.Model.LeagueType.BB && _percentage >= percentageTop)
             {
                 status.rectTransform.localScale = new Vector3(1, 1);
                 status.transform.rotation = new Quaternion(0, 0, 0, 0);
                 status.sprite = Resources.Load<Sprite>(ResolutionManager.Instance.AssetsPath + "General/arrowUp");
 
             }
-            else if (ZentaRa.ConnectionManager.ConnectionHelper<ZentaRa.ConnectionManager.UserHelper>.Instance.userInfo.LeagueTypeEnum == ZentaRa.Model.LeagueType.Iniciado || _percentage > percentageBot)
+            else if (ZentaRa.ConnectionManager.ConnectionHelper<ZentaRa.ConnectionManager.UserHelper>.Instance.userInfo.LeagueTypeEnum == ZentaRa.Model.LeagueType.C || _percentage > percentageBot)
             {
                 status.sprite = Resources.Load<Sprite>(ResolutionManager.Instance.AssetsPath + "General/dataHolderBg");
                 status.transform.rotation = new Quaternion(0, 0, 0, 0);

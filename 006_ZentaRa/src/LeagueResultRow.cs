@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Client;
 using FenroTor.Values;
-using FenroTor.Tools;
+using static FenroTor.Tools;
 using ZentaRa.Model;
 using ZentaRa.Utilities;
 using ZentaRa.ConnectionManager;
@@ -96,7 +96,7 @@ public class LeagueResultRow : MonoBehaviour
         if (contract.isPass())
         {
             contractTxt.text = "PASS";
-            contractTxt.color = Colors.bidcardSpecialBackgroundColors[ZentaRa.Model.Special.Pass];
+            contractTxt.color = Colors.bidcardSpecialBackgroundColors[ZentaRa.Model.Special.PASS];
             contractTxt.gameObject.SetActive(true);
             declarerTxt.gameObject.SetActive(false);
             resultTxt.gameObject.SetActive(false);

@@ -3,6 +3,7 @@ using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
 using TMPro;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using FenroTor.Scenes;

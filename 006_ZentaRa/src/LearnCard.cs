@@ -1,16 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityStandardAssets.ImageEffects;
 using ZentaRa.Model;
-using FenroTor.Actions;
-using ZentaRa.DataStructures.Interfaces;
 using ZentaRa;
 using DG.Tweening;
 using PathologicalGames;
 using UnityEngine.UI;
-using ZentaRa.Model.Comparers;
-using TouchScript.Gestures.TransformGestures;
 
 /// <summary>
 /// Placeholder kept in a suit's layout grid. Its paired pooled card (associatedCard) is what gets

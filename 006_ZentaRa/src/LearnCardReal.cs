@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using ZentaRa.Model;
 using DG.Tweening;
 using PathologicalGames;
@@ -123,7 +124,7 @@ public class LearnCardReal : MonoBehaviour {
 		
 	public void SetValue(int value)
 	{
-		cardValue.text = value.getSymbolValue();
+		cardValue.text = Utils.getSymbolValue(value);
 	}
 	
 	private void SetColor()

@@ -4,9 +4,6 @@ using UnityEngine;
 using ZentaRa.Model;
 using ZentaRa.Utilities;
 using DG.Tweening;
-using ZentaRa.DataStructures.Interfaces;
-using FenroTor.Board;
-using ZentaRa.Model.Comparers;
 using System.Linq;
 using System;
 
@@ -46,7 +43,7 @@ public partial class LearnPlayer : MonoBehaviour {
 		{
 			// For EAST and NORTH, cards are walked in reverse so the reveal runs from the other
 			// end. The reverse is undone after the suit, so the stored order is kept.
-			if( playerPos == Position.EAST || playerPos == Position.NORTH )
+			if( playerPos == Position.E || playerPos == Position.N )
 				suit.Value.Cards.Reverse();
 
 			for(int i = 0; i < suit.Value.Cards.Count; i++)
@@ -61,7 +58,7 @@ public partial class LearnPlayer : MonoBehaviour {
 				{
 					// The suit symbol is shown only on the first active card of a suit (the last
 					// for EAST/NORTH). The other cards show only the background and value.
-					if(playerPos != Position.EAST && playerPos != Position.NORTH)
+					if(playerPos != Position.E && playerPos != Position.N)
 					{
 						if(IsFirstChildActive(card.transform))
 						{
@@ -90,7 +87,7 @@ public partial class LearnPlayer : MonoBehaviour {
 					yield return new WaitForSeconds(0.1f);
 			}
 
-			if( playerPos == Position.EAST || playerPos == Position.NORTH )
+			if( playerPos == Position.E || playerPos == Position.N )
 				suit.Value.Cards.Reverse();
 		}
 
@@ -142,7 +139,7 @@ public partial class LearnPlayer : MonoBehaviour {
 
 	public void SetSuitImage(LearnCard card)
 	{
-		if(playerPos != Position.EAST && playerPos != Position.NORTH)
+		if(playerPos != Position.E && playerPos != Position.N)
 		{		
 			if(IsFirstChildActive(card.transform))
 			{		

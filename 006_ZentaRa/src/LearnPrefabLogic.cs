@@ -1,7 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using ZentaRa;
-using FenroTor.Network;
 using ZentaRa.Model;
 
 /// <summary>

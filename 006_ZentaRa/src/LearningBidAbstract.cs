@@ -1,8 +1,8 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using ZentaRa.Client;
 using ZentaRa.Model;
-using FenroTor.Questions;
 using FenroTor.Localization;
 using ZentaRa;
 using DG.Tweening;
@@ -91,13 +91,13 @@ public class LearningBidAbstract : MonoBehaviour {
 	/// <param name="_vulnerability">Vulnerability.</param>
 	public void MarkVulnerability(Vulnerability _vulnerability) {
 		switch (_vulnerability) {
-			case Vulnerability.both:
+			case Vulnerability.All:
 				for (int i = 0; i < positionLabels.Length; ++i) {
 					positionLabels[i].color = Colors.vulnerabilityColors[true];
 					positionLabels[i].fontStyle = FontStyles.Underline;
 				}
 				break;
-			case Vulnerability.ns:
+			case Vulnerability.NS:
 				for (int i = 0; i < positionLabels.Length; ++i) {
 					// The partnership is found from the label name's first letter, so label names
 					// must start with the seat letter.
@@ -109,7 +109,7 @@ public class LearningBidAbstract : MonoBehaviour {
 					}
 				}
 				break;
-			case Vulnerability.ew:
+			case Vulnerability.EW:
 				for (int i = 0; i < positionLabels.Length; ++i) {
 					if (positionLabels[i].name.StartsWith("E") || positionLabels[i].name.StartsWith("W")) {
 						positionLabels[i].color = Colors.vulnerabilityColors[true];
@@ -119,7 +119,7 @@ public class LearningBidAbstract : MonoBehaviour {
 					}
 				}
 				break;
-			case Vulnerability.none:
+			case Vulnerability.None:
 				for (int i = 0; i < positionLabels.Length; ++i) {
 					positionLabels[i].color = Colors.vulnerabilityColors[false];
 				}
@@ -140,19 +140,19 @@ public class LearningBidAbstract : MonoBehaviour {
 		// order N, E, S, W. For example, dealer South gives 2 invisible cells, so the first real
 		// bid lands in the third column. A dealer outside these four cases adds no blanks.
 		switch (dealerPosition) {
-			case Position.South:
+			case Position.S:
 				blankSpaces = 2;
 				posToMove += new Vector3(-0.9f, 0, 0);
 				break;
-			case Position.West:
+			case Position.W:
 				blankSpaces = 3;
 				posToMove += new Vector3(-0.3f, 0, 0);
 				break;
-			case Position.North:
+			case Position.N:
 				blankSpaces = 0;
 				posToMove += new Vector3(0.3f, 0, 0);
 				break;
-			case Position.East:
+			case Position.E:
 				blankSpaces = 1;
 				posToMove += new Vector3(0.9f, 0, 0);
 				break;

@@ -15,6 +15,7 @@ using DG.Tweening;
 using TMPro;
 using System.Collections.Generic;
 using Debug = ZentaRa.Debug;
+using Functions = FenroTor.Functions;
 
 public class LearningConclusion : MonoBehaviour {
 
@@ -235,7 +236,7 @@ public class LearningConclusion : MonoBehaviour {
 					// Do nothing
 				}, delegate {
 					// Do nothing
-				}, new Deal(LearningManagerRefs.learningManager.DealPlayed.getPBN(), LearningManagerRefs.learningManager.DealPlayed.getVulnerability(), Position.North));
+				}, new Deal(LearningManagerRefs.learningManager.DealPlayed.getPBN(), LearningManagerRefs.learningManager.DealPlayed.getVulnerability(), Position.N));
 			} else { // Entire game
 				ConnectionHelper<DealManager>.Instance.loadDeal(gamesMode.learning, delegate {
 					// Do nothing

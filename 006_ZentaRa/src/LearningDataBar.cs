@@ -1,4 +1,5 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using System.Collections;
 using ZentaRa.Utilities;
 using ZentaRa.Model;
@@ -8,7 +9,7 @@ using System.Collections.Generic;
 using FenroTor.Values;
 using FenroTor.Localization;
 using UnityEngine.UI;
-using Debug = FenroTor.Utility.Debug;
+using Debug = ZentaRa.Debug;
 using FenroTor.Sound;
 
 /// \brief This class handles the data bar on the learning scene
@@ -135,7 +136,7 @@ public class LearningDataBar : MonoBehaviour
           yield return new WaitForSeconds(Timing.autoCollectTricksDuration);
 
         // last trick collect only supports NS team
-        RectTransform actualTrick = handWinLoseHolder.transform.FindChild("imgTrick" + (NumWinTricks(Position.North) + NumWinTricks(Position.South))).GetComponent<RectTransform>();
+        RectTransform actualTrick = handWinLoseHolder.transform.FindChild("imgTrick" + (NumWinTricks(Position.N) + NumWinTricks(Position.S))).GetComponent<RectTransform>();
         
         
         // fills the trick circle from a small bar when
@@ -151,7 +152,7 @@ public class LearningDataBar : MonoBehaviour
         else {
             // actualPlayer here is taken as the winner of the trick just collected, so NS wins
             // grow the marker to full height and EW wins to half.
-            if (LearningManagerRefs.learningManager.StateMachine.actualPlayer == Position.North || LearningManagerRefs.learningManager.StateMachine.actualPlayer == Position.South)
+            if (LearningManagerRefs.learningManager.StateMachine.actualPlayer == Position.N || LearningManagerRefs.learningManager.StateMachine.actualPlayer == Position.S)
                 actualTrick.DOScaleY(1.0f, (_immediately) ? 0.0f : 0.35f).SetEase(Ease.OutBounce);
             else
                 actualTrick.DOScaleY(0.5f, (_immediately) ? 0.0f : 0.35f).SetEase(Ease.OutBounce);
@@ -169,11 +170,11 @@ public class LearningDataBar : MonoBehaviour
                 // verifies if the team has enough tricks to win the contract
                 if (!ContractFulfilled) {
                     // PAIR/NORTH/SOUTH POINT OF VIEW
-                    if (Declarer == Position.North || Declarer == Position.South) {
+                    if (Declarer == Position.N || Declarer == Position.S) {
                         // Equality rather than >= fires the fulfilled animation exactly once, on
                         // the trick that reaches the target. NumWinTricks(North) returns the whole
                         // NS pair total.
-                        if (NumWinTricks (Position.North) == tricksToGo) {
+                        if (NumWinTricks (Position.N) == tricksToGo) {
                             StartCoroutine (ContractFulfill ());
                             yield break;
                         }
@@ -184,8 +185,8 @@ public class LearningDataBar : MonoBehaviour
                 // declarer, so at most one branch ever starts ContractFulfill.
                 if (!ContractFulfilled) {
                     // IMPAR/EAST/WEST POINT OF VIEW
-                    if (Declarer == Position.East || Declarer == Position.West) {
-                        if (NumWinTricks (Position.East) == tricksToGo) {
+                    if (Declarer == Position.E || Declarer == Position.W) {
+                        if (NumWinTricks (Position.E) == tricksToGo) {
                             StartCoroutine (ContractFulfill ());
                             yield break;
                         }
@@ -204,8 +205,8 @@ public class LearningDataBar : MonoBehaviour
     public void UpdateTrickWinLoseCounter()
     {
         // Passing East returns the EW pair total, the same as passing West.
-        int tNS = NumWinTricks(Position.North);
-        int tEW = NumWinTricks(Position.East);
+        int tNS = NumWinTricks(Position.N);
+        int tEW = NumWinTricks(Position.E);
         winNS.text = "" + tNS.ToString();
         winEW.text = "" + tEW.ToString();
     }
@@ -292,7 +293,7 @@ public class LearningDataBar : MonoBehaviour
                 {
                     // logic that places the collect side of the cards based on
                     // the winner on that specific hand
-                    if (tricks[t].Winner == Position.North || tricks[t].Winner == Position.South)
+                    if (tricks[t].Winner == Position.N || tricks[t].Winner == Position.S)
                         trickRT.localScale = new Vector3(1.0f, 1.0f, 1.0f);
                     else
                         trickRT.localScale = new Vector3(1.0f, 0.5f, 1.0f);
@@ -328,7 +329,7 @@ public class LearningDataBar : MonoBehaviour
     {
         // The two seats of a pair share one counter, so passing either partner gives the same
         // result.
-        if (_position == Position.North || _position == Position.South)
+        if (_position == Position.N || _position == Position.S)
             return LearningManagerRefs.learningManager.StateMachine.numTricksNS;
         else
             return LearningManagerRefs.learningManager.StateMachine.numTricksWE;

@@ -84,16 +84,16 @@ public class LearningHp : MonoBehaviour
 
         switch (_position)
         {
-            case Position.South:
+            case Position.S:
                 tmp = southHpHolder;
                 break;
-            case Position.West:
+            case Position.W:
                 tmp = westHpHolder;
                 break;
-            case Position.North:
+            case Position.N:
                 tmp = northHpHolder;
                 break;
-            case Position.East:
+            case Position.E:
                 tmp = eastHpHolder;
                 break;
         }

@@ -3,9 +3,8 @@ using System.Collections;
 using TMPro;
 using DG.Tweening;
 using UnityEngine.UI;
-using FenroTor.UI;
 using FenroTor.Values;
-using Debug = FenroTor.Utility.Debug;
+using Debug = ZentaRa.Debug;
 
 public class LearningIntroduction : MonoBehaviour
 {

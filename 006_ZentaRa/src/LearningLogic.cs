@@ -10,6 +10,7 @@ using FenroTor.Sound;
 using FenroTor.Values;
 
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using TMPro;
 using DG.Tweening;
@@ -707,7 +708,7 @@ public partial class LearningLogic : Pause, ZentaRa.ConnectionManager.IConnectio
         // The trick winner becomes the next player, and the trick is credited to North-South when
         // that player is North or South, otherwise to West-East.
         StateMachine.actualPlayer = StateMachine.playedTricks[StateMachine.actualTrick].Winner;
-        if (StateMachine.actualPlayer == Position.South || StateMachine.actualPlayer == Position.North)
+        if (StateMachine.actualPlayer == Position.S || StateMachine.actualPlayer == Position.N)
         {
             StateMachine.numTricksNS += 1;
         }
@@ -734,7 +735,7 @@ public partial class LearningLogic : Pause, ZentaRa.ConnectionManager.IConnectio
 
         // This must take the point away from the same side that EndTrick credited, so it uses the
         // stored Winner and not actualPlayer, which was just overwritten.
-        if (StateMachine.playedTricks[StateMachine.actualTrick].Winner == Position.South || StateMachine.playedTricks[StateMachine.actualTrick].Winner == Position.North)
+        if (StateMachine.playedTricks[StateMachine.actualTrick].Winner == Position.S || StateMachine.playedTricks[StateMachine.actualTrick].Winner == Position.N)
         {
             StateMachine.numTricksNS -= 1;
         }
@@ -922,8 +923,8 @@ public partial class LearningLogic : Pause, ZentaRa.ConnectionManager.IConnectio
             this.Pbn = null;
             // These are placeholder defaults; LoadLesson is expected to overwrite them before
             // InitPlay builds the deal.
-            this.Vulnerability = Vulnerability.VULevel2;
-            this.Dealer = Position.North;
+            this.Vulnerability = Vulnerability.None;
+            this.Dealer = Position.N;
             this.Tasks = null;
             this.SavedStates = null;
         }

@@ -6,12 +6,12 @@ using ZentaRa.Model;
 using ZentaRa.Utilities;
 using DG.Tweening;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using Debug = ZentaRa.Debug;
 
@@ -117,7 +117,7 @@ public partial class LearningTable : Pause
             // Vulnerable seats are coloured with the true entry and underlined. Both label arrays
             // are indexed by the Position enum, so they must hold the same number of labels in
             // seat order.
-            case Vulnerability.Both:
+            case Vulnerability.All:
                 for (int i = 0; i < bidPositionLabels.Length; i++)
                 {
                     bidPositionLabels[i].color = Colors.vulnerabilityColors[true];
@@ -127,7 +127,7 @@ public partial class LearningTable : Pause
                     playPositionLabels[i].text = "<u>" + bidPositionLabels[i].text + "</u>";
                 }
                 break;
-            case Vulnerability.None:
+            case Vulnerability.NS:
                 bidPositionLabels[(int)Position.S].color = Colors.vulnerabilityColors[true];
                 bidPositionLabels[(int)Position.W].color = Colors.vulnerabilityColors[false];
                 bidPositionLabels[(int)Position.N].color = Colors.vulnerabilityColors[true];
@@ -144,7 +144,7 @@ public partial class LearningTable : Pause
                 playPositionLabels[(int)Position.S].text = "<u>" + bidPositionLabels[(int)Position.S].text + "</u>";
                 playPositionLabels[(int)Position.N].text = "<u>" + bidPositionLabels[(int)Position.N].text + "</u>";
                 break;
-            case Vulnerability.TheRest:
+            case Vulnerability.EW:
                 bidPositionLabels[(int)Position.S].color = Colors.vulnerabilityColors[false];
                 bidPositionLabels[(int)Position.W].color = Colors.vulnerabilityColors[true];
                 bidPositionLabels[(int)Position.N].color = Colors.vulnerabilityColors[false];
@@ -162,7 +162,7 @@ public partial class LearningTable : Pause
                 playPositionLabels[(int)Position.E].text = "<u>" + bidPositionLabels[(int)Position.E].text + "</u>";
                 break;
             // Only colours change here. Label text is left untouched.
-            case Vulnerability.NoneVul:
+            case Vulnerability.None:
                 for (int i = 0; i < bidPositionLabels.Length; i++)
                 {
                     bidPositionLabels[i].color = Colors.vulnerabilityColors[false];

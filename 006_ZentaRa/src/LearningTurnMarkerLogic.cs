@@ -67,7 +67,7 @@ public class LearningTurnMarkerLogic : MonoBehaviour {
 			return BidManagerRefs.bidManager.bidding.Active.Position;
 		}
 		else {
-			return ZentaRa.Model.Position.North;
+			return ZentaRa.Model.Position.N;
 		}
 	}
 

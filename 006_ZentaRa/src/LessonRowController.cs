@@ -10,7 +10,7 @@ using FenroTor;
 using ZentaRa.Client;
 using ZentaRa.Model;
 using FenroTor.Functions;
-using FenroTor.Tools;
+using static FenroTor.Tools;
 using FenroTor.Localization;
 using SmartLocalization;
 using ZentaRa;

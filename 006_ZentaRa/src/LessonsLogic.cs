@@ -1,26 +1,22 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using System.Collections.Generic;
 using System.IO;
 using System;
 using ZentaRa.ConnectionManager;
-using ZentaRa.Controller;
 using ZentaRa.Model;
 using ZentaRa.Client;
-using FenroTor.Misc;
-using FenroTor.Utilities;
-using FenroTor.Model;
 using UnityEngine.UI;
 using DG.Tweening;
 using FenroTor.Localization;
 using FenroTor.Sound;
-using FenroTor.Storage;
 using FenroTor.Scenes;
-using FenroTor.Tools;
+using static FenroTor.Tools;
 using FenroTor;
-using FenroTor.InAppPurchasing;
 using ZentaRa;
 using TMPro;
 using Debug = ZentaRa.Debug;
+using Values = FenroTor.Values;
 
 /// <summary>
 /// Drives the teachers/lessons screen: fetches professors through the connection manager, drops
@@ -102,16 +98,16 @@ public class LessonsLogic : MonoBehaviour, ZentaRa.ConnectionManager.IConnection
         // because lessonsList has no such key.
         currentTeacher = -1;
 
-        store = Store.None;
+        store = Store.none;
         switch (AssetBundles.Utility.GetPlatformName()){
             case "Android":
-                store = Store.GooglePlay;
+                store = Store.android;
                 break;
             case "iOS":
-                store = Store.IOS;
+                store = Store.ios;
                 break;
             default:
-                store = Store.None;
+                store = Store.none;
                 break;
         }
         InitLayout();
@@ -148,7 +144,7 @@ public class LessonsLogic : MonoBehaviour, ZentaRa.ConnectionManager.IConnection
     /// </summary>
     private void LoadTeachers(){
         string trace = tracePrefix;
-        if (store == Store.None){
+        if (store == Store.none){
             throw new Exception(tracePrefix + "Store set to [NONE]. This will cause errors when deploying to platforms");
         }
         trace = "with store [" + store.ToString() + "]";
@@ -156,7 +152,7 @@ public class LessonsLogic : MonoBehaviour, ZentaRa.ConnectionManager.IConnection
             trace += " Loading teachers online async";
             // Requested always in Spanish; display language is resolved later from the
             // per-language dictionaries.
-            professorsList = ConnectionHelper<UserHelper>.Instance.User.getProfessorsLessons(Lang.ES, store);
+            professorsList = ConnectionHelper<UserHelper>.Instance.User.getProfessorsLessons(Lang.es, store);
     }
 
     //FUNCTION TO UPDATE LESSON
@@ -262,7 +258,7 @@ public class LessonsLogic : MonoBehaviour, ZentaRa.ConnectionManager.IConnection
                 else{
                     // Throws KeyNotFoundException if neither the current language nor English has
                     // a name.
-                    professorname = professorNameList[Lang.EN];
+                    professorname = professorNameList[Lang.en];
                 }
                 GameObject.Find("TopBar(Clone)").GetComponent<topbarLogic>().ForceTitle(professorname.ToUpper());
                 // Spaces are removed so the name can be used as a path segment, e.g. "Ana Ruiz"

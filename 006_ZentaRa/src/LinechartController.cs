@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using DG.Tweening;
-using FenroTor.Tools;
-using FenroTor.Actions;
 using TMPro;
 
 /// <summary>

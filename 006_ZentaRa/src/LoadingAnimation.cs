@@ -1,5 +1,4 @@
 using UnityEngine;
-using FenroTor.Tools;
 
 public class LoadingAnimation : MonoBehaviour
 {

@@ -1,10 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using FenroTor.Actions;
 using FenroTor.Sound;
 using FenroTor.Localization;
-using FenroTor.Tools;
 
 /// <summary>
 /// Spinner whose chosen holder must contain children named "asteroide" and "logo".

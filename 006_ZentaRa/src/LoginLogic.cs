@@ -12,7 +12,6 @@ using ZentaRa.Client;
 
 using FenroTor.Values;
 using FenroTor.Scenes;
-using FenroTor.Controllers;
 using FenroTor.Functions;
 using FenroTor.Localization;
 
@@ -166,8 +165,8 @@ public class LoginLogic : MonoBehaviour
             errorUserId.SetActive(_isActive);
             if (_isActive)
             {
-                if (_isEmptyError) { errorUserIdText.SetTraslationUpper("login.Error.EmptyUser"); }
-                else { errorUserIdText.SetTraslationUpper("login.Error.UserNotFound"); }
+                if (_isEmptyError) { LocalizationManager.SetTraslationUpper(errorUserIdText, "login.Error.EmptyUser"); }
+                else { LocalizationManager.SetTraslationUpper(errorUserIdText, "login.Error.UserNotFound"); }
                 errorUserId.GetComponentInChildren<SwitchBgResize>().UpdateSize(false);
             }
         }
@@ -176,8 +175,8 @@ public class LoginLogic : MonoBehaviour
             errorUserPass.SetActive(_isActive);
             if (_isActive)
             {
-                if (_isEmptyError) { errorUserPassText.SetTraslationUpper("login.Error.EmptyPass"); }
-                else { errorUserPassText.SetTraslationUpper("login.Error.WrongPass"); }
+                if (_isEmptyError) { LocalizationManager.SetTraslationUpper(errorUserPassText, "login.Error.EmptyPass"); }
+                else { LocalizationManager.SetTraslationUpper(errorUserPassText, "login.Error.WrongPass"); }
                 errorUserPass.GetComponentInChildren<SwitchBgResize>().UpdateSize(false);
             }
         }
@@ -201,7 +200,7 @@ public class LoginLogic : MonoBehaviour
         SoundManager.Instance.PlaySound(FenroTor.Sound.Sound.Tap);
 
         // Boton con animación
-        forgotPassRt.BtnPress(() => PopupManager.Instance.showPopupForgotPass());
+        Animations.BtnPress(forgotPassRt, () => PopupManager.Instance.showPopupForgotPass());
     }
 
     public void RememberPassButton()
@@ -217,7 +216,7 @@ public class LoginLogic : MonoBehaviour
         SoundManager.Instance.PlaySound(FenroTor.Sound.Sound.Tap);
 
         // Boton con animación
-        signInRt.BtnPress(true, () =>
+        Animations.BtnPress(signInRt, true, () =>
         {
             // Comprobamos si tenemos algún error de input field
             if (IsErrorInputField(inputUserId)) { ActivateErrorInputField(inputUserId, false, false); }
@@ -250,11 +249,11 @@ public class LoginLogic : MonoBehaviour
             {
                 PopupManager.Instance.HideLoading();
 
-                if (e is ServerException && ((ServerException)e).ExceptionType == ExceptionEnum.BAD_PASSWORD)
+                if (e is ServerException && ((ServerException)e).ExceptionType == ExceptionEnum.WrongPassword)
                 {
                     ActivateErrorInputField(inputUserPass, true, false);
                 }
-                else if (e is ServerException && ((ServerException)e).ExceptionType == ExceptionEnum.INVALID_LOGIN)
+                else if (e is ServerException && ((ServerException)e).ExceptionType == ExceptionEnum.UserNotFound)
                 {
                     ActivateErrorInputField(inputUserId, true, false);
                 }

@@ -2,7 +2,6 @@ using System;
 using FenroTor.Sound;
 using FenroTor.Values;
 using ZentaRa.ConnectionManager;
-using ZentaRa.Initializations;
 using ZentaRa.Model;
 using TMPro;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using FenroTor;
 using FenroTor.Definitions;
 using FenroTor.Functions;
-using FenroTor.Gameplay;
 using FenroTor.Localization;
 using FenroTor.Scenes;
 using FenroTor.Sound;
@@ -12,25 +11,17 @@ using ZentaRa.Bidding;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Utilities;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using TMPro;
-using ZentaRa.CardPlay;
 using ZentaRa.Model;
 using ZentaRa.Client;
 using UnityEngine.SocialPlatforms;
 using ZentaRa.Bidding.ExtendedModel;
-using ZentaRa.Communications;
-using ZentaRa.Json.Resource;
-using ZentaRa.Json.Position;
-using ZentaRa.Bidding.ExtendedModel.BiddingJsonParser;
-using ZentaRa.Json.Chat;
-using SimpleJSON;
-using AppsFlyerSDK;
 #if UNITY_ANDROID
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 #endif
-using UnityStandardAssets.CrossPlatformInput;
 
 public class MasterHandRow : MonoBehaviour
 {
@@ -93,7 +84,7 @@ public class MasterHandRow : MonoBehaviour
         if (deal.getContract().isPass())
         {
             statusText.text = "PASS";
-            statusText.color = Colors.bidcardSpecialBackgroundColors[Special.Pass];
+            statusText.color = Colors.bidcardSpecialBackgroundColors[Special.PASS];
             statusText.color = Colors.vulnerabilityColors[false];
 
             contractText.gameObject.SetActive(false);

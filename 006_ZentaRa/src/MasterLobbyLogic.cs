@@ -1,11 +1,11 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine.UI;
 using DG.Tweening;
 using ZentaRa;
-using Stores;
 using TMPro;
 using FenroTor;
 using FenroTor.Scenes;

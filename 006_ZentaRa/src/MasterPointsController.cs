@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using ZentaRa.ConnectionManager;
-using FenroTor.Actions;
-using FenroTor.Tools;
 using TMPro;
 
 public class MasterPointsController : MonoBehaviour

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using FenroTor.Tools;
+using static FenroTor.Tools;
 using FenroTor.Functions;
 using FenroTor.Values;
 using FenroTor.Definitions;

@@ -2,10 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.TextCore;
 using TMPro;
 using DG.Tweening;
-using FenroTor.Tools;
+using static FenroTor.Tools;
 
 public class MasterUserController : MonoBehaviour
 {

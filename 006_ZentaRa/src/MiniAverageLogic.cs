@@ -5,13 +5,11 @@ using ZentaRa.Model;
 using DG.Tweening;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using Holoville.HOTween.Core.Easing;
 using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using ZentaRa;
-using FenroTor.Actions;
 using GameUtils;
 using Debug = ZentaRa.Debug;
 
@@ -148,16 +146,16 @@ public class MiniAverageLogic : MonoBehaviour {
 		this.percentageTop = percentageTop;
 		this.percentageBot = percentageBot;
 
-		// The Second league shows only the top marker, Legend only the bottom one, and every other
+		// The C league shows only the top marker, BB only the bottom one, and every other
 		// league shows both.
-		if (actualCategory == LeagueType.Second) {
+		if (actualCategory == LeagueType.C) {
 			botCategory.gameObject.SetActive (false);
 
 
 			topCategory.transform.Find ("icon").GetComponent<Image>().SetSprite ("Sprites/1Dp/General/leagueIcon" + (actualCategory + 1));
 			topCategory.transform.localPosition = new Vector3 (topCategory.transform.localPosition.x, positionForTopCategory(percentageTop), 0);
 
-		} else if (actualCategory == LeagueType.Legend) {
+		} else if (actualCategory == LeagueType.BB) {
 			topCategory.gameObject.SetActive (false);
 
 			botCategory.transform.Find ("icon").GetComponent<Image>().SetSprite ("Sprites/1Dp/General/leagueIcon" + (actualCategory + 1));

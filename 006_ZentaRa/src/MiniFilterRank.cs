@@ -8,7 +8,6 @@ using FenroTor.Values;
 using FenroTor.Sound;
 
 using FenroTor.Localization;
-using FenroTor.Actions;
 
 /// <summary>
 /// Two-button switch for the mini ranking. Taps play a sound and pass the filter to the rank logic.

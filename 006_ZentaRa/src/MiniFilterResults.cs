@@ -8,7 +8,6 @@ using FenroTor.Values;
 using FenroTor.Sound;
 
 using FenroTor.Localization;
-using FenroTor.Actions;
 
 /// <summary>
 /// Three-button switch for the mini results list. Taps play a sound and pass the filter to the

@@ -4,12 +4,9 @@ using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
 using ZentaRa.Utilities;
-using FenroTor.Events;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
-using FenroTor.Store;
-using FenroTor.Constants;
 
 /// <summary>
 /// Lays out one bar per completed deal inside a strip wider than the visible parent, then tweens

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using TMPro;
 
 using ZentaRa.Client;
-using FenroTor.Constants;
 
 /// <summary>
 /// Leaderboard row for a league that shows the average percentage and a progress fill for deals

@@ -6,12 +6,7 @@ using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
 using ZentaRa.Bidding.ExtendedModel;
-using FenroTor.Constants;
 
-/// <summary>
-/// Wall keeps whichever columns were visible before.
-/// </summary>
-public enum ResultsFilter { Name, Contract, Wall }
 /// <summary>
 /// One player's line on a deal's results, switched between a name and percentage view and a
 /// contract view.
@@ -90,7 +85,7 @@ public class MiniResultRow : MonoBehaviour
         if (contract.isPass())
         {
             contractTxt.text = "PASS";
-            contractTxt.color = FenroTor.Values.Colors.bidcardSpecialBackgroundColors[Special.Passed];
+            contractTxt.color = FenroTor.Values.Colors.bidcardSpecialBackgroundColors[Special.PASS];
             contractTxt.gameObject.SetActive(true);
             resultTxt.gameObject.SetActive(false);
             scoreTxt.gameObject.SetActive(false);

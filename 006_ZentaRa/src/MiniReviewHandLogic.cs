@@ -3,11 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
-using ZentaRa.Unity;
 using ZentaRa.Utilities;
 using ZentaRa.Model;
 using DG.Tweening;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using TMPro;
 using FenroTor.Sound;
@@ -378,12 +378,12 @@ public class MiniReviewHandLogic : MonoBehaviour, IConnectionCallback
 				// Activates claim/surrender row over the bidding of the selected row
 				string _value = string.Empty;
 				switch (deal.getStatusClaim ()) {
-				case Claim.SURRENDER:
+				case Claim.surrender:
 					_value = LocalizationManager.instance.GetTextValue ("play.Surrender").ToUpper ();
 					break;
 				
-				case Claim.CLAIMFAILED:
-				case Claim.CLAIMSUCCESS:
+				case Claim.refused:
+				case Claim.accepted:
 				default:
 					_value = LocalizationManager.instance.GetTextValue ("play.Claim").ToUpper ();
 					break;
@@ -400,16 +400,16 @@ public class MiniReviewHandLogic : MonoBehaviour, IConnectionCallback
 				// Each card moves toward the table centre: a quarter of the card width for east
 				// and west, 40% of the height for north and south.
 				switch (_playerPos) {
-				case Position.EAST:
+				case Position.E:
 					offset.x -= cardSizeSmallPx.x * 0.25f;
 					break;
-				case Position.NORTH:
+				case Position.N:
 					offset.y -= cardSizeSmallPx.y * 0.40f;
 					break;
-				case Position.SOUTH:
+				case Position.S:
 					offset.y += cardSizeSmallPx.y * 0.40f;
 					break;
-				case Position.WEST:
+				case Position.W:
 					offset.x += cardSizeSmallPx.x * 0.25f;
 					break;
 				}
@@ -492,7 +492,7 @@ public class MiniReviewHandLogic : MonoBehaviour, IConnectionCallback
 		int i = 0;
 		// The suit-played marker sits on the last card for east and west and on the first for the
 		// others.
-		if(_position == Position.EAST || _position == Position.WEST)
+		if(_position == Position.E || _position == Position.W)
 		{
 			i = Players[_position].Suits[_suit].NumCards() - 1;
 		}

@@ -2,13 +2,11 @@ using System;
 using System.Collections.Generic;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Client;
-using ZentaRa.Unity;
 using ZentaRa.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using FenroTor.Sound;
-using ZentaRa.Monetization;
 
 public class MiniStatsLogic : MonoBehaviour {
 	public GameObject sectionStats;

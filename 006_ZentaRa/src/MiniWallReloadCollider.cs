@@ -1,6 +1,5 @@
 using ZentaRa.ConnectionManager;
 using ZentaRa.Client;
-using ZentaRa.Persistence;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;

@@ -6,9 +6,6 @@ using ZentaRa;
 using FenroTor.Localization;
 using FenroTor.Functions;
 using DG.Tweening;
-using PlayfabManager;
-using Model;	
-using Bidding;
 using System;
 
 public class MinigameManager : MonoBehaviour {

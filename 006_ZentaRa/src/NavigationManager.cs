@@ -3,22 +3,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using ZentaRa;
 using TouchScript.Gestures;
-using BridgeGUI;
 using FenroTor;
 using FenroTor.Scenes;
-using FenroTor.Scenes.Modals;
 using FenroTor.Functions;
-using FenroTor.QualityAssurance;
-using FenroTor.Effects;
-using FenroTor.Sound.Common;
-using FenroTor.Actions.GPM;
 using FenroTor.Definitions;
 using System.Linq;
 using System.Diagnostics;
-using BBConstants;
 using UnityEngine.SceneManagement;
-using FenroTor.Views.Components;
-using BUGS;
 
 public class NavigationManager : MonoBehaviour {
 	

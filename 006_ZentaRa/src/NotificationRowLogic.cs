@@ -1,4 +1,5 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using TMPro;
 using ZentaRa.ConnectionManager;
@@ -8,13 +9,13 @@ using FenroTor;
 using FenroTor.Scenes;
 using System.Linq;
 using FenroTor.Functions;
-using Stores;
 using FenroTor.Values;
 using ZentaRa.Model;
 using System.Collections.Generic;
 using ZentaRa.Client;
 using FenroTor.Localization;
 using System;
+using Definitions = FenroTor.Definitions;
 
 public class NotificationRowLogic : MonoBehaviour, ILocalization {
 

@@ -1,4 +1,3 @@
-using FenroTor.Actions;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
@@ -9,10 +8,13 @@ using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using FenroTor.Localization;
 using FenroTor.Definitions;
 using BridgeDebug = ZentaRa.Debug;
+using Values = FenroTor.Values;
+using FenroTor;
 
 public class NotificationsFullScreenManager : MonoBehaviour, ILocalization
 {
@@ -87,44 +89,44 @@ public class NotificationsFullScreenManager : MonoBehaviour, ILocalization
     {
         try
         {
-            textTitle[NotificationType.Blitz] = LocalizationManager.GetText("infoscreen.10Blitz.Title");
-            textTitle[NotificationType.TopBlitz] = LocalizationManager.GetText("infoscreen.TopBlitz.Title");
-            textTitle[NotificationType.PackBought] = LocalizationManager.GetText("infoscreen.EarnBP.Title");
-            textTitle[NotificationType.ScoreNew] = LocalizationManager.GetText("infoscreen.1League.Title");
-            textTitle[NotificationType.ScoreWeekly] = LocalizationManager.GetText("infoscreen.5League.Title");
-            textTitle[NotificationType.RelDem] = LocalizationManager.GetText("infoscreen.LowLeague.Title");
-            textTitle[NotificationType.RelMain] = LocalizationManager.GetText("infoscreen.CurrLeague.Title");
-            textTitle[NotificationType.RelProm] = LocalizationManager.GetText("infoscreen.PromLeague.Title");
-            textTitle[NotificationType.TopScore] = LocalizationManager.GetText("infoscreen.TopLeague.Title");
-            textTitle[NotificationType.AvatarUnlock] = LocalizationManager.GetText("infoscreen.UnlockBadge.Title");
+            textTitle[NotificationType.Blitz10] = LocalizationManager.GetText("infoscreen.10Blitz.Title");
+            textTitle[NotificationType.BlitzTop] = LocalizationManager.GetText("infoscreen.TopBlitz.Title");
+            textTitle[NotificationType.BPx1000] = LocalizationManager.GetText("infoscreen.EarnBP.Title");
+            textTitle[NotificationType.League1] = LocalizationManager.GetText("infoscreen.1League.Title");
+            textTitle[NotificationType.League5] = LocalizationManager.GetText("infoscreen.5League.Title");
+            textTitle[NotificationType.LeagueDemotion] = LocalizationManager.GetText("infoscreen.LowLeague.Title");
+            textTitle[NotificationType.LeagueMaintain] = LocalizationManager.GetText("infoscreen.CurrLeague.Title");
+            textTitle[NotificationType.LeaguePromotion] = LocalizationManager.GetText("infoscreen.PromLeague.Title");
+            textTitle[NotificationType.LeagueTop] = LocalizationManager.GetText("infoscreen.TopLeague.Title");
+            textTitle[NotificationType.NewBandit] = LocalizationManager.GetText("infoscreen.UnlockBadge.Title");
             textTitle[NotificationType.Novelties] = LocalizationManager.GetText("infoscreen.Novelties.Title");
-            textTitle[NotificationType.PromMaster] = LocalizationManager.GetText("infoscreen.PromMaster.Title");
+            textTitle[NotificationType.MasterPromotion] = LocalizationManager.GetText("infoscreen.PromMaster.Title");
 
-            textBody[NotificationType.Blitz] = LocalizationManager.GetText("infoscreen.10Blitz.Body");
-            textBody[NotificationType.TopBlitz] = LocalizationManager.GetText("infoscreen.TopBlitz.Body");
-            textBody[NotificationType.PackBought] = LocalizationManager.GetText("infoscreen.EarnBP.Body");
-            textBody[NotificationType.ScoreNew] = LocalizationManager.GetText("infoscreen.1League.Body");
-            textBody[NotificationType.ScoreWeekly] = LocalizationManager.GetText("infoscreen.5League.Body");
-            textBody[NotificationType.RelDem] = LocalizationManager.GetText("infoscreen.LowLeague.Body");
-            textBody[NotificationType.RelMain] = LocalizationManager.GetText("infoscreen.CurrLeague.Body");
-            textBody[NotificationType.RelProm] = LocalizationManager.GetText("infoscreen.PromLeague.Body");
-            textBody[NotificationType.TopScore] = LocalizationManager.GetText("infoscreen.TopLeague.Body");
-            textBody[NotificationType.AvatarUnlock] = LocalizationManager.GetText("infoscreen.UnlockBadge.Body");
+            textBody[NotificationType.Blitz10] = LocalizationManager.GetText("infoscreen.10Blitz.Body");
+            textBody[NotificationType.BlitzTop] = LocalizationManager.GetText("infoscreen.TopBlitz.Body");
+            textBody[NotificationType.BPx1000] = LocalizationManager.GetText("infoscreen.EarnBP.Body");
+            textBody[NotificationType.League1] = LocalizationManager.GetText("infoscreen.1League.Body");
+            textBody[NotificationType.League5] = LocalizationManager.GetText("infoscreen.5League.Body");
+            textBody[NotificationType.LeagueDemotion] = LocalizationManager.GetText("infoscreen.LowLeague.Body");
+            textBody[NotificationType.LeagueMaintain] = LocalizationManager.GetText("infoscreen.CurrLeague.Body");
+            textBody[NotificationType.LeaguePromotion] = LocalizationManager.GetText("infoscreen.PromLeague.Body");
+            textBody[NotificationType.LeagueTop] = LocalizationManager.GetText("infoscreen.TopLeague.Body");
+            textBody[NotificationType.NewBandit] = LocalizationManager.GetText("infoscreen.UnlockBadge.Body");
             textBody[NotificationType.Novelties] = LocalizationManager.GetText("infoscreen.Novelties.Body");
-            textBody[NotificationType.PromMaster] = LocalizationManager.GetText("infoscreen.PromMaster.Body");
+            textBody[NotificationType.MasterPromotion] = LocalizationManager.GetText("infoscreen.PromMaster.Body");
 
-            icontype[NotificationType.Blitz] = "notificationsBomb";
-            icontype[NotificationType.TopBlitz] = "notificationsBomb";
-            icontype[NotificationType.PackBought] = "notificationsCup";
-            icontype[NotificationType.ScoreNew] = "notificationsMedal";
-            icontype[NotificationType.ScoreWeekly] = "notificationsMedal";
-            icontype[NotificationType.RelDem] = "notificationsMedal";
-            icontype[NotificationType.RelMain] = "notificationsMedal";
-            icontype[NotificationType.RelProm] = "notificationsMedal";
-            icontype[NotificationType.TopScore] = "notificationsMedal";
-            icontype[NotificationType.AvatarUnlock] = "notificationsMedal";
+            icontype[NotificationType.Blitz10] = "notificationsBomb";
+            icontype[NotificationType.BlitzTop] = "notificationsBomb";
+            icontype[NotificationType.BPx1000] = "notificationsCup";
+            icontype[NotificationType.League1] = "notificationsMedal";
+            icontype[NotificationType.League5] = "notificationsMedal";
+            icontype[NotificationType.LeagueDemotion] = "notificationsMedal";
+            icontype[NotificationType.LeagueMaintain] = "notificationsMedal";
+            icontype[NotificationType.LeaguePromotion] = "notificationsMedal";
+            icontype[NotificationType.LeagueTop] = "notificationsMedal";
+            icontype[NotificationType.NewBandit] = "notificationsMedal";
             icontype[NotificationType.Novelties] = "notificationsMedal";
-            icontype[NotificationType.PromMaster] = "notificationsMedal";
+            icontype[NotificationType.MasterPromotion] = "notificationsMedal";
         }
         catch (Exception e)
         {
@@ -274,12 +276,12 @@ public class NotificationsFullScreenManager : MonoBehaviour, ILocalization
         CanvasGroup group2 = null;
         switch (notif.NotificationType)
         {
-            case NotificationType.Blitz:
-            case NotificationType.TopBlitz:
-            case NotificationType.TopScore:
-            case NotificationType.ScoreNew:
-            case NotificationType.ScoreWeekly:
-            case NotificationType.PackBought:
+            case NotificationType.Blitz10:
+            case NotificationType.BlitzTop:
+            case NotificationType.LeagueTop:
+            case NotificationType.League1:
+            case NotificationType.League5:
+            case NotificationType.BPx1000:
                 // Only these types animate the points counter; transitionIn reads this flag after
                 // the scale-in finishes.
                 needFlipCounter = true;
@@ -288,7 +290,7 @@ public class NotificationsFullScreenManager : MonoBehaviour, ILocalization
                 group2 = actualNotification.transform.Find("ContentHolder").Find("GroupButton1").
                     GetComponent<CanvasGroup>();
                 break;
-            case NotificationType.RelProm:
+            case NotificationType.LeaguePromotion:
                 needFlipCounter = false;
                 group = actualNotification.transform.Find("ContentHolder").Find("LeaguePromotion").
                     GetComponent<CanvasGroup>();
@@ -301,7 +303,7 @@ public class NotificationsFullScreenManager : MonoBehaviour, ILocalization
                 group2 = actualNotification.transform.Find("ContentHolder").Find("GroupButton1").
                     GetComponent<CanvasGroup>();
                 break;
-            case NotificationType.RelDem:
+            case NotificationType.LeagueDemotion:
                 needFlipCounter = false;
                 group = actualNotification.transform.Find("ContentHolder").Find("LeagueDemotion").
                     GetComponent<CanvasGroup>();
@@ -312,7 +314,7 @@ public class NotificationsFullScreenManager : MonoBehaviour, ILocalization
                 group2 = actualNotification.transform.Find("ContentHolder").Find("GroupButton1").
                     GetComponent<CanvasGroup>();
                 break;
-            case NotificationType.AvatarUnlock:
+            case NotificationType.NewBandit:
                 needFlipCounter = false;
                 group = actualNotification.transform.Find("ContentHolder").Find("NewBadge").
                     GetComponent<CanvasGroup>();
@@ -325,7 +327,7 @@ public class NotificationsFullScreenManager : MonoBehaviour, ILocalization
                 group2 = actualNotification.transform.Find("ContentHolder").Find("GroupButton2").
                     GetComponent<CanvasGroup>();
                 break;
-            case NotificationType.RelMain:
+            case NotificationType.LeagueMaintain:
                 needFlipCounter = false;
                 group = actualNotification.transform.Find("ContentHolder").Find("LeagueMaintain").
                     GetComponent<CanvasGroup>();

@@ -1,11 +1,8 @@
 using ZentaRa;
 using System;
 using System.Collections.Generic;
-using FenroTor.Go;
 using FenroTor.Sound;
-using FenroTor.Popup;
 using FenroTor.Functions;
-using FenroTor.Network;
 using FenroTor.Scenes;
 using ZentaRa.Client;
 using UnityEngine.SceneManagement;

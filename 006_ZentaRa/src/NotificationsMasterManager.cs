@@ -1,12 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ZentaRa = global::ZentaRa;
 using DG.Tweening;
-using FenroTor.Actions;
 using FenroTor.Scenes;
 using FenroTor.Sound;
 using FenroTor.Localization;
-using FenroTor.Tools;
 using FenroTor.Functions;
 using System.Linq;
 using System;
@@ -83,7 +80,7 @@ public class NotificationsMasterManager : MonoBehaviour, ILocalization
 	void OnLevelWasLoaded(int level)
 	{
 		ShowSendMessage(false);
-		PlaceElements(level.IndexToScene());
+		PlaceElements(Scenes.IndexToScene(level));
 	}
 
 	void InitLayout()
@@ -187,7 +184,7 @@ public class NotificationsMasterManager : MonoBehaviour, ILocalization
                 default:
                     break;
             }
-            messageTxt.GetComponentInParent<RectTransform>().BtnPress(delegate
+            Animations.BtnPress(messageTxt.GetComponentInParent<RectTransform>(), delegate
             {
                 SoundManager.Instance.PlaySound(Sound.Tap);
                 notificationConnection.sendNotification(_notification);
@@ -222,7 +219,7 @@ public class NotificationsMasterManager : MonoBehaviour, ILocalization
 			Sprite[] rangeIconsSheet = Resources.LoadAll<Sprite>(ResolutionManager.Instance.AssetsPath + "General/masterRanges");
 			// The range value indexes the sprites sliced from the sheet, so the sheet order must
 			// match the range values.
-			opponentRangeIcon.sprite = rangeIconsSheet[((int)_masterPoints.MasterPointsToRange())];
+			opponentRangeIcon.sprite = rangeIconsSheet[((int)FenroTor.Tools.Master.MasterPointsToRange(_masterPoints))];
 			opponentRangeIcon.gameObject.SetActive(true);
 		} else {
 			opponentRangeIcon.gameObject.SetActive(false);
@@ -255,7 +252,7 @@ public class NotificationsMasterManager : MonoBehaviour, ILocalization
         if (masterPoints != -1)
         {
             Sprite[] rangeIconsSheet = Resources.LoadAll<Sprite>(ResolutionManager.Instance.AssetsPath + "General/masterRanges");
-            opponentRangeIcon.sprite = rangeIconsSheet[((int)masterPoints.MasterPointsToRange())];
+            opponentRangeIcon.sprite = rangeIconsSheet[((int)FenroTor.Tools.Master.MasterPointsToRange(masterPoints))];
         }
         else
         {
@@ -287,7 +284,7 @@ public class NotificationsMasterManager : MonoBehaviour, ILocalization
         if (masterPoints != -1)
         {
             Sprite[] rangeIconsSheet = Resources.LoadAll<Sprite>(ResolutionManager.Instance.AssetsPath + "General/masterRanges");
-            opponentRangeIcon.sprite = rangeIconsSheet[((int)masterPoints.MasterPointsToRange())];
+            opponentRangeIcon.sprite = rangeIconsSheet[((int)FenroTor.Tools.Master.MasterPointsToRange(masterPoints))];
         }
         else
         {

@@ -4,7 +4,6 @@ using TMPro;
 using DG.Tweening;
 using UnityEngine.SocialPlatforms;
 using FenroTor.Values;
-using Hex.Mathematics;
 using FenroTor.Localization;
 
 public class PiechartController : MonoBehaviour
@@ -122,7 +121,7 @@ public class PiechartController : MonoBehaviour
 			sliceImage.GetComponent<ColorManager>().SetColor();
 			// SetColor runs first so the lightening always starts from the base color, not from an
 			// already lightened one.
-			sliceImage.color = sliceImage.color.LightenColor(_colorPercentage);
+			sliceImage.color = Colors.LightenColor(sliceImage.color, _colorPercentage);
 		}
 
 		//Resets the picture for a new usage

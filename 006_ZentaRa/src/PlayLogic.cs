@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using UnityThreading;
 using System.Xml.Linq;
@@ -16,19 +17,14 @@ using ZentaRa.Model;
 using ZentaRa.Utilities;
 using FenroTor;
 using FenroTor.Definitions;
-using FenroTor.Database;
 using FenroTor.Scenes;
 using FenroTor.Localization;
-using FenroTor.Interfaces;
 using PathologicalGames;
-using DoozyUI;
 using FenroTor.Sound;
-using FenroTor.R2W.Core;
-using FenroTor.Delegates;
-using FenroTor.Structures;
 using GameAnalyticsSDK;
 using FenroTor.Functions;
 using DG.Tweening;
+using Values = FenroTor.Values;
 
 public partial class PlayLogic : Pause, IConnectionCallback
 {
@@ -257,7 +253,7 @@ public partial class PlayLogic : Pause, IConnectionCallback
                 {
                     StateMachine.AddAction(new PlayTask(PlayActions.Resumming,()=>{PlayTurnUnfinishedWrapper();},()=>{return null;}));
                 }
-                else if(Declarer == Position.East && ActualState == PlayStates.Initializated)
+                else if(Declarer == Position.E && ActualState == PlayStates.Initializated)
                 {
                     lastPlayer = Utils.previousPlayer(lastPlayer);
                     StateMachine.ForceActualState(PlayStates.Free);    
@@ -306,8 +302,8 @@ public partial class PlayLogic : Pause, IConnectionCallback
 				   	&& lastPlayer != ActivePlayer && !Pause._paused)
 				{
 					lastPlayer = ActivePlayer;
-					if((ActivePlayer == Position.South) || 
-						(ActivePlayer == Position.North && (Dummy == Position.South || Declarer == Position.South)))
+					if((ActivePlayer == Position.S) || 
+						(ActivePlayer == Position.N && (Dummy == Position.S || Declarer == Position.S)))
 					{
 						StateMachine.AddAction (new PlayTask (PlayActions.PlayTurnHuman, () => { AddTurnHuman(); }, () => { return null; } ));
 					}
@@ -474,7 +470,7 @@ public partial class PlayLogic : Pause, IConnectionCallback
 	{
 		// Inversion is used only when North declares and the InvertNS setting is on. DummyInverted
 		// is reset otherwise, so a leftover value is never kept.
-		if(this.DealPlayed.getDeclarer() == Position.North && DataStorage.gameSettings.InvertNS)
+		if(this.DealPlayed.getDeclarer() == Position.N && DataStorage.gameSettings.InvertNS)
 		{
 			AlterLayoutsPositions ();
 			AlterPlayersTricksPositions ();
@@ -768,7 +764,7 @@ public partial class PlayLogic : Pause, IConnectionCallback
         bool playedFromPlayer = false;
 		if(_cardPlayed == null){
 			_cardPlayed = Players[ActivePlayer].Suits[_card.Suit].GetRobotCard(_card);
-			if(ActivePlayer == Position.East || ActivePlayer == Position.West){
+			if(ActivePlayer == Position.E || ActivePlayer == Position.W){
 				if(Dummy == ActivePlayer){
 					playedFromPlayer = true;
 				}
@@ -786,16 +782,16 @@ public partial class PlayLogic : Pause, IConnectionCallback
 			// the hand.
 			Vector3 initPosition = PlayManagerRefs.tableManager._tricksPositions[(int)ActivePlayer].transform.position;
 			switch (ActivePlayer) {
-			case Position.East:
+			case Position.E:
 				initPosition.x = _cardPlayed.transform.localPosition.x * 2;
 				break;
-			case Position.West:
+			case Position.W:
 			initPosition.x = _cardPlayed.transform.localPosition.x * 2;
 				break;
-			case Position.North:
+			case Position.N:
 			initPosition.y = _cardPlayed.transform.localPosition.y * 2;
 				break;
-			case Position.South:
+			case Position.S:
 			initPosition.y = _cardPlayed.transform.localPosition.y * 2;
 				break;
 			default:
@@ -810,10 +806,10 @@ public partial class PlayLogic : Pause, IConnectionCallback
 			// been played.
 			if(Play.allPlayedTricks().Count <= 13 - signalingBlockedTricks)
 			{
-				if(_card.getFullSignals(Position.South) != null && _card.getFullSignals(Position.South).Count != 0){
+				if(_card.getFullSignals(Position.S) != null && _card.getFullSignals(Position.S).Count != 0){
 					// When a signal has more than one meaning, or it comes on a lead, it is shown
 					// with the true flag. Otherwise the flag is false.
-					if(Play.NumCardsPlayed == 1 || _card.getFullSignals(Position.South).Count > 1 || Play.allPlayedTricks().Last().NumCards == 1)
+					if(Play.NumCardsPlayed == 1 || _card.getFullSignals(Position.S).Count > 1 || Play.allPlayedTricks().Last().NumCards == 1)
                     {
 						yield return StartCoroutine(PlayManagerRefs.signalManager.DoSignal(ActivePlayer,_card,true));
 					}else{
@@ -904,7 +900,7 @@ public partial class PlayLogic : Pause, IConnectionCallback
 					ConnectionHelper<DealManager>.Instance.saveUnfinishedPlay(gameMode, Play, cardsPending);
 				}
 				
-				if(ActivePlayer == Dummy || ActivePlayer == Position.South)
+				if(ActivePlayer == Dummy || ActivePlayer == Position.S)
 				    yield return StartCoroutine(Players [ActivePlayer].PlaceCards ());
 				
 				try{
@@ -1026,12 +1022,12 @@ public partial class PlayLogic : Pause, IConnectionCallback
 		if(Play.StatusClaim == claimAsking)
 		{
 			ZentaRa.Debug.Log("AUTO ASKING");
-			if(ActivePlayer == Position.North || ActivePlayer == Position.South)
+			if(ActivePlayer == Position.N || ActivePlayer == Position.S)
 			{
 				ZentaRa.Debug.Log("AUTO HUMAN");
 				return true;
 			}
-			if(Declarer == Position.East || Declarer == Position.West)
+			if(Declarer == Position.E || Declarer == Position.W)
 			{
 				ZentaRa.Debug.Log("AUTO ROBOT");
 				return true;
@@ -1043,7 +1039,7 @@ public partial class PlayLogic : Pause, IConnectionCallback
 
 	public void addAutoClaim()
 	{
-		if(ActivePlayer == Position.North || ActivePlayer == Position.South)
+		if(ActivePlayer == Position.N || ActivePlayer == Position.S)
 		{
 			PopupManager.Instance.showPopupYesNo(PopupType.AutoClaim,
 				LocalizationManager.instance.GetTextValue("play.Claim.AskYou.Title"),
@@ -1062,9 +1058,9 @@ public partial class PlayLogic : Pause, IConnectionCallback
 					PopupManager.Instance.hidePopUp();
 				}));
 		}
-		else if(ActivePlayer == Position.West || ActivePlayer == Position.East)
+		else if(ActivePlayer == Position.W || ActivePlayer == Position.E)
 		{
-			if(Declarer == Position.East || Declarer == Position.West)
+			if(Declarer == Position.E || Declarer == Position.W)
 			{
 				PopupManager.Instance.showPopupYesNo(PopupType.AutoClaim,
 					LocalizationManager.instance.GetTextValue("play.Claim.AskDeclarer.Title"),
@@ -1182,13 +1178,13 @@ public partial class PlayLogic : Pause, IConnectionCallback
 	{
 		// A claim or surrender is allowed only on the human's own turn, before they play a card in
 		// the trick, and not while an auto-played card is in progress.
-		if((ActivePlayer == Position.South || (ActivePlayer == Position.North && (Dummy == Position.North || DummyInverted)))
+		if((ActivePlayer == Position.S || (ActivePlayer == Position.N && (Dummy == Position.N || DummyInverted)))
 			&& !HasPlayedCard(ActivePlayer) && claimReady)
 		{
 			SoundManager.Instance.PlaySound(Sound.Tap);
 			// When East or West declare, the human can only surrender, so the claim callback
 			// passed in is null.
-			if(DealPlayed.getDeclarer() == Position.East || DealPlayed.getDeclarer() == Position.West)
+			if(DealPlayed.getDeclarer() == Position.E || DealPlayed.getDeclarer() == Position.W)
 			{
 				PopupManager.Instance.ShowPopupClaim(new PopupManager.execute(DoSurrender), null, new PopupManager.execute(()=>{
 					Pause._paused = false;

@@ -6,23 +6,10 @@ using ZentaRa.Play;
 using System;
 using System.Linq;
 using GameUtils;
-using BBTask;
-using BBEvents;
 using System.Diagnostics;
-using FenroTor.Managers;
 using FenroTor.Sound;
-using FenroTor.Sound.Speech;
-using BBAlert;
-using FenroTor.Actions;
 using FenroTor.Definitions;
-using BBNetwork.SocketIOManager;
-using BBNetwork.Server.Play;
-using BBNetwork.Server.Play.MessageDatagram;
-using FenroTor.makeScreenshot;
-using Client;
 using UnityEngine.UI;
-using Stores;
-using Model;
 using ZentaRa.Model;
 using ZentaRa.Bidding.ExtendedModel;
 using FenroTor.Values;
@@ -73,8 +60,8 @@ public partial class PlayPlayer : MonoBehaviour {
         emptySuitsHolder = emptyPlayerGo.transform.Find("emptySuitsHolder");
         switch (playerPos)
         {
-            case ZentaRa.Model.Position.North:
-            case ZentaRa.Model.Position.South:
+            case ZentaRa.Model.Position.N:
+            case ZentaRa.Model.Position.S:
                 playerGo = GameObject.Find("player" + playerPos.ToString());
 
                 expandedSuit = emptyPlayerGo.transform.Find("expandedSuit").gameObject;
@@ -84,8 +71,8 @@ public partial class PlayPlayer : MonoBehaviour {
                 // as CollapseSuitBtn.
                 expandedSuitBtn.onClick.AddListener(CollapseSuitBtn);
                 break;
-            case ZentaRa.Model.Position.East:
-            case ZentaRa.Model.Position.West:
+            case ZentaRa.Model.Position.E:
+            case ZentaRa.Model.Position.W:
                 playerGo = GameObject.Find("player" + playerPos.ToString());
                 expandedSuit = null;
                 expandedSuitBtn = null;
@@ -114,7 +101,7 @@ public partial class PlayPlayer : MonoBehaviour {
         Dictionary<ZentaRa.Model.Suit, Vector2> spacingSize = new Dictionary<ZentaRa.Model.Suit, Vector2>();
         foreach (KeyValuePair<ZentaRa.Model.Suit, PlaySuit> ps in Suits)
         {
-            if (playerPos == ZentaRa.Model.Position.West || playerPos == ZentaRa.Model.Position.East)
+            if (playerPos == ZentaRa.Model.Position.W || playerPos == ZentaRa.Model.Position.E)
             {
                 cardsInRow.Add(ps.Key, ps.Value.suitGlg.constraintCount);
                 spacingSize.Add(ps.Key, ps.Value.suitGlg.spacing);
@@ -131,7 +118,7 @@ public partial class PlayPlayer : MonoBehaviour {
         }
         foreach (KeyValuePair<ZentaRa.Model.Suit, PlaySuit> ps in Suits)
         {
-            if (playerPos == ZentaRa.Model.Position.West || playerPos == ZentaRa.Model.Position.East)
+            if (playerPos == ZentaRa.Model.Position.W || playerPos == ZentaRa.Model.Position.E)
             {
                 ps.Value.suitGlg.constraintCount = cardsInRow[ps.Key];
                 ps.Value.suitGlg.spacing = spacingSize[ps.Key];
@@ -211,7 +198,7 @@ public partial class PlayPlayer : MonoBehaviour {
             if (!ps.Value.EmptySuit())
                 return ps.Key;
         }
-        return ZentaRa.Model.Suit.Spades;
+        return ZentaRa.Model.Suit.S;
     }
 
     public bool SuitExpanded(ZentaRa.Model.Suit _suit)
@@ -362,7 +349,7 @@ public partial class PlayPlayer : MonoBehaviour {
             foreach (PlayCard pc in ps.Value.Cards)
             {
                 pc.GetRealCard().GetComponent<PlayCardReal>().MoveToPosition(cardsPositions[pc.transform.GetSiblingIndex()]);
-                if (playerPos != ZentaRa.Model.Position.West && playerPos != ZentaRa.Model.Position.East)
+                if (playerPos != ZentaRa.Model.Position.W && playerPos != ZentaRa.Model.Position.E)
                 {
                     if (pc.transform.GetSiblingIndex() == 0)
                     {
@@ -375,13 +362,13 @@ public partial class PlayPlayer : MonoBehaviour {
                 }
                 else
                 {
-                    if (ps.Value.suitLayout == SuitLayout.OneRow)
+                    if (ps.Value.suitLayout == SuitLayout.Simple)
                     {
-                        if (playerPos == ZentaRa.Model.Position.East && ps.Value.Cards.IndexOf(pc) == 0)
+                        if (playerPos == ZentaRa.Model.Position.E && ps.Value.Cards.IndexOf(pc) == 0)
                         {
                             pc.GetRealCard().GetComponent<PlayCardReal>().ShowSuit(true);
                         }
-                        else if (playerPos == ZentaRa.Model.Position.West && pc.transform.GetSiblingIndex() == ps.Value.transform.childCount - 1)
+                        else if (playerPos == ZentaRa.Model.Position.W && pc.transform.GetSiblingIndex() == ps.Value.transform.childCount - 1)
                         {
                             pc.GetRealCard().GetComponent<PlayCardReal>().ShowSuit(true);
                         }
@@ -394,11 +381,11 @@ public partial class PlayPlayer : MonoBehaviour {
                     {
                         // The symbol goes on the first card of the second row. For example, with
                         // maxCardsInRowWE 4 that is index 4.
-                        if (playerPos == ZentaRa.Model.Position.East && ps.Value.Cards.IndexOf(pc) == ps.Value.maxCardsInRowWE)
+                        if (playerPos == ZentaRa.Model.Position.E && ps.Value.Cards.IndexOf(pc) == ps.Value.maxCardsInRowWE)
                         {
                             pc.GetRealCard().GetComponent<PlayCardReal>().ShowSuit(true);
                         }
-                        else if (playerPos == ZentaRa.Model.Position.West && pc.transform.GetSiblingIndex() == ps.Value.transform.childCount - 1)
+                        else if (playerPos == ZentaRa.Model.Position.W && pc.transform.GetSiblingIndex() == ps.Value.transform.childCount - 1)
                         {
                             pc.GetRealCard().GetComponent<PlayCardReal>().ShowSuit(true);
                         }
@@ -411,11 +398,11 @@ public partial class PlayPlayer : MonoBehaviour {
                     {
                         // Both seats mark index maxCardsInRowWE * 2; for example, with 4 per row
                         // that is index 8.
-                        if (playerPos == ZentaRa.Model.Position.East && ps.Value.Cards.IndexOf(pc) == (ps.Value.maxCardsInRowWE * 2))
+                        if (playerPos == ZentaRa.Model.Position.E && ps.Value.Cards.IndexOf(pc) == (ps.Value.maxCardsInRowWE * 2))
                         {
                             pc.GetRealCard().GetComponent<PlayCardReal>().ShowSuit(true);
                         }
-                        else if (playerPos == ZentaRa.Model.Position.West && ps.Value.Cards.IndexOf(pc) == (ps.Value.maxCardsInRowWE * 2))
+                        else if (playerPos == ZentaRa.Model.Position.W && ps.Value.Cards.IndexOf(pc) == (ps.Value.maxCardsInRowWE * 2))
                         {
                             pc.GetRealCard().GetComponent<PlayCardReal>().ShowSuit(true);
                         }
@@ -426,7 +413,7 @@ public partial class PlayPlayer : MonoBehaviour {
                     }
                     else if (ps.Value.suitLayout == SuitLayout.BlankCards)
                     {
-                        if (ps.Value.Cards.IndexOf(pc) == 0 && playerPos == ZentaRa.Model.Position.East)
+                        if (ps.Value.Cards.IndexOf(pc) == 0 && playerPos == ZentaRa.Model.Position.E)
                         {
                             pc.GetRealCard().GetComponent<PlayCardReal>().ShowSuit(true);
                         }
@@ -438,7 +425,7 @@ public partial class PlayPlayer : MonoBehaviour {
                         // East marks the card right after the last child named "blankCard". Child
                         // 0 is never checked, and a blankCard must not be the last child, or
                         // GetChild(i + 1) has no card. West marks its last sibling.
-                        if (playerPos == ZentaRa.Model.Position.East)
+                        if (playerPos == ZentaRa.Model.Position.E)
                         {
                             for (int i = ps.Value.transform.childCount - 1; i > 0; i--)
                             {

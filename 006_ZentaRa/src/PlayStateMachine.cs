@@ -5,26 +5,12 @@ using ZentaRa.Play;
 using System;
 using System.Linq;
 using GameUtils;
-using Core.Other;
-using BBTask;
-using BBEvents;
 using System.Threading;
 using System.Diagnostics;
-using FenroTor.Managers;
 using FenroTor.Sound;
-using FenroTor.Sound.Speech;
-using BBAlert;
-using FenroTor.Actions;
 using FenroTor.Definitions;
-using BBNetwork.SocketIOManager;
-using BBNetwork.Server.Play;
-using BBNetwork.Server.Play.MessageDatagram;
-using FenroTor.makeScreenshot;
-using FenroTor.Sound.Speech.GT;
-using Model;
 using ZentaRa.Model;
 using ZentaRa.Bidding.ExtendedModel;
-using ZentaRa.Play.DD;
 using FenroTor.Values;
 using ZentaRa;
 
@@ -86,7 +72,7 @@ public class PlayStateMachine {
     }
 
     /// <summary>
-    /// Mini flag is set for the profesional, practiseMini, learningMini and replayMini modes only.
+    /// Mini flag is set for the mini, practiseMini, learningMini and replayMini modes only.
     /// Initializated is true before Play is built.
     /// </summary>
     public PlayStateMachine(Dictionary<ZentaRa.Model.Position, List<ZentaRa.Model.Card>> hands, ZentaRa.Model.Position dealer, Vulnerability vul, Contract contract, Dictionary<ZentaRa.Model.Position, List<ZentaRa.Bidding.ExtendedModel.BidCard>> bid)
@@ -98,7 +84,7 @@ public class PlayStateMachine {
 
         Play = new ZentaRa.Play.Play(hands, dealer, vul, contract, bid, new DDSSolver(), true);
 
-        if (DataStorage.gameDataSession.getGameMode() == gamesMode.profesional || DataStorage.gameDataSession.getGameMode() == gamesMode.practiseMini
+        if (DataStorage.gameDataSession.getGameMode() == gamesMode.mini || DataStorage.gameDataSession.getGameMode() == gamesMode.practiseMini
             || DataStorage.gameDataSession.getGameMode() == gamesMode.learningMini || DataStorage.gameDataSession.getGameMode() == gamesMode.replayMini)
             Play.IsMini = true;
 

@@ -704,7 +704,7 @@ public class PlaySuit : MonoBehaviour
 
 	public void changeDirection() // Only used when suit is displayed vertically
 	{
-		if (direction == SuitDirection.VERTICAL)
+		if (direction == SuitDirection.Vertical)
 		{
 			suitGo.GetComponent<VerticalLayoutGroup>().enabled = true;
 			suitGo.GetComponent<VerticalLayoutGroup>().spacing = -(30);

@@ -1,5 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using TMPro;
 using ZentaRa.Model;

@@ -5,7 +5,6 @@ using System;
 using UnityEngine;
 using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Model;
-using ZentaRa.Manager;
 using ZentaRa;
 using TMPro;
 using FenroTor;
@@ -13,6 +12,7 @@ using FenroTor.Sound;
 using UnityEngine.UI;
 using DG.Tweening;
 using Holoville.HOTween;
+using Definitions = FenroTor.Definitions;
 
 public partial class PlayerBidGO : MonoBehaviour {
         
@@ -49,14 +49,14 @@ public partial class PlayerBidGO : MonoBehaviour {
 
             // South always gets its honour points; other seats only in the listed mini modes,
             // otherwise hp stays null and counting it throws.
-            if (player.Position == Position.South) {
+            if (player.Position == Position.S) {
                 hp = GameObject.Find("hpHolder").transform.Find(player.Position.ToString()+"HpHolder").
                     Find(player.Position.ToString() + "HpText").GetComponent<TextMeshProUGUI>();
                 intHP = player.BidKnowledge.OwnHonorPoints;
                 
             }
             else {
-                if (BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.friendlyGame || BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.practiseMini || BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.learningMini || BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.replayMini) {
+                if (BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.mini || BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.practiseMini || BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.learningMini || BidManagerRefs.bidManager.gameMode == Definitions.gamesMode.replayMini) {
                      hp = BidManagerRefs.bidTableManager.hpMiniHolder.transform.Find(player.Position.ToString()+"HpHolder").
                             Find(player.Position.ToString() + "HpText").GetComponent<TextMeshProUGUI>();
                     intHP = player.BidKnowledge.OwnHonorPoints;
@@ -93,7 +93,7 @@ public partial class PlayerBidGO : MonoBehaviour {
 		}
 
 		void InitBidcardsHolder(){
-            if(playerPos == Position.North || playerPos == Position.South){
+            if(playerPos == Position.N || playerPos == Position.S){
                 bidsHolder.GetComponent<RectTransform>().sizeDelta = new Vector2(0, BidManagerRefs.bidboxManager.PlayedBidcardSize.y);
                 bidsHolderHLG = bidsHolder.GetComponent<HorizontalLayoutGroup>();
                 bidsHolderHLG.spacing = BidManagerRefs.bidboxManager.PlayedBidcardSize.y * 0.1f;
@@ -161,7 +161,7 @@ public partial class PlayerBidGO : MonoBehaviour {
         {
             if (playedCards.Count > 1)
             {
-                if (playedCards.ElementAt(playedCards.Count - 2).Bidtype != Bidtype.Conventional)
+                if (playedCards.ElementAt(playedCards.Count - 2).Bidtype != BidType.alerted)
                 {
                     playedCards[playedCards.Count - 2].AlterReadability(false);
                 }
@@ -175,7 +175,7 @@ public partial class PlayerBidGO : MonoBehaviour {
         
         public void CompressPlayedBidcards()
         {
-            if(playerPos == Position.North || playerPos == Position.South)
+            if(playerPos == Position.N || playerPos == Position.S)
             {
                 ZentaRa.Debug.Log(bidsHolderHLG.preferredWidth.ToString() + " - " + BidManagerRefs.bidTableManager.TableSize.x.ToString() + " / " + playedCards.Count.ToString());
                 // Overlaps bids only when the row passes 95% of table width and there are at most
@@ -212,26 +212,26 @@ public partial class PlayerBidGO : MonoBehaviour {
 				} else {
 					h = i - 0.5f;
 				}
-				if (pos == Position.South || pos == Position.North) {
+				if (pos == Position.S || pos == Position.N) {
 					// North/South run left to right from the negative end; East/West run top to
 					// bottom from the positive end.
 					h = -h;
 				}
 				foreach (Transform t in bidboxGO.transform){
-                    if (pos == Position.North || pos == Position.South) {
+                    if (pos == Position.N || pos == Position.S) {
                         HOTween.To(t.transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(0 + jump * h, t.localPosition.y, t.localPosition.z)).Ease(EaseType.EaseOutBack));
 
-                        if (pos == Position.North) {
+                        if (pos == Position.N) {
                             h++;
-                        } else if (pos == Position.South) {
+                        } else if (pos == Position.S) {
                             h++;
                         }
                     } else {
                         HOTween.To(t.transform, 0.3f, new TweenParms().Prop("localPosition", new Vector3(t.localPosition.x, 0 + jump * h, t.localPosition.z)).Ease(EaseType.EaseOutSine));
 
-                        if (pos == Position.West) {
+                        if (pos == Position.W) {
                             h--;
-                        } else if (pos == Position.East) {
+                        } else if (pos == Position.E) {
                             h--;
                         }
                     }
@@ -249,7 +249,7 @@ public partial class PlayerBidGO : MonoBehaviour {
 				var suitsConstraint = new Dictionary<Suit, int>();
 				var suitsSpacing = new Dictionary<Suit, Vector2>();
 				foreach (KeyValuePair<Suit, BiddingSuit> suit in Suits){
-					if (playerPos == Position.East || playerPos == Position.West) {
+					if (playerPos == Position.E || playerPos == Position.W) {
 						suitsConstraint.Add(suit.Key, suit.Value.suitGlg.constraintCount);
 						suitsSpacing.Add(suit.Key, suit.Value.suitGlg.spacing);
 						suit.Value.suitGlg.constraintCount = 1;
@@ -262,7 +262,7 @@ public partial class PlayerBidGO : MonoBehaviour {
 				}
 #region resetea el talon a su valor original
 				foreach (KeyValuePair<Suit, BiddingSuit> suit in Suits){
-					if (playerPos == Position.East || playerPos == Position.West) {
+					if (playerPos == Position.E || playerPos == Position.W) {
 						suit.Value.suitGlg.constraintCount = suitsConstraint[suit.Key];
 						suit.Value.suitGlg.spacing = suitsSpacing[suit.Key];
 					}

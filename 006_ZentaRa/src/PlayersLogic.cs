@@ -6,14 +6,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Client;
-using ZentaRa.Commons.Client;
 using FenroTor.Sound;
 using FenroTor.Scenes;
 using FenroTor.Values;
 using FenroTor.Localization;
 using TMPro;
-using FenroTor.Keys;
-using FenroTor.Json;
 
 /// <summary>
 /// Players screen with three sections (following, followers, suggested), each holding a list

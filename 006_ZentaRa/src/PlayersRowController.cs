@@ -4,7 +4,6 @@ using FenroTor.Values;
 using ZentaRa;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
-using ZentaRa.Commons.Client;
 using FenroTor.Functions;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,12 +2,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using DG.Tweening;
-using FenroTor.Actions;
 using FenroTor.Scenes;
 using FenroTor.Sound;
 using FenroTor.Localization;
 using TMPro;
-using FenroTor.Tools;
 using ZentaRa.ConnectionManager;
 
 

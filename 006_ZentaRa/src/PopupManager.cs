@@ -1,11 +1,11 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using SmartLocalization;
 using DG.Tweening;
 using FenroTor;
 using FenroTor.Localization;
-using FenroTor.Tutorial;
 using FenroTor.Sound;
 using FenroTor.Values;
 using FenroTor.Scenes;
@@ -13,7 +13,6 @@ using ZentaRa.Bidding;
 using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Client;
 using GameUtils;
-using GameUtils.Play;
 using TMPro;
 using System;
 using ZentaRa.Model;
@@ -467,7 +466,7 @@ public class PopupManager : MonoBehaviour, ILocalization{
     }
     
     /// <summary>
-    /// Maps server error kinds to cached texts. Only Database and unknown kinds offer the error
+    /// Maps server error kinds to cached texts. Only GeneralError and unlisted kinds offer the error
     /// report.
     /// </summary>
     private void showServerPopup(ServerException se)
@@ -476,39 +475,35 @@ public class PopupManager : MonoBehaviour, ILocalization{
         {
             case ExceptionEnum.EmailUnavailable:
                 showPopupNormal(TextTag.EmailUnavailable, PopupCharacter.bandit); break;
-            case ExceptionEnum.Database:
+            case ExceptionEnum.GeneralError:
                 // showReportError acts on actualPopup, so it has to run after the popup has been
                 // created.
                 showPopupNormal(TextTag.genericerror, PopupCharacter.bandit); showReportError(); break;
-            case ExceptionEnum.NotConfigEntity:
-                showPopupNormal(TextTag.genericerror, PopupCharacter.bandit); break;
-            case ExceptionEnum.NickUnavailable:
+            case ExceptionEnum.NicknameUnavailable:
                 showPopupNormal(TextTag.NickUnavailable, PopupCharacter.bandit); break;
-            case ExceptionEnum.NickAlphanumeric:
+            case ExceptionEnum.NicknameNotAlphanumeric:
                 showPopupNormal(TextTag.NickAlphanumeric, PopupCharacter.bandit); break;
             case ExceptionEnum.PasswordTooShort:
                 showPopupNormal(TextTag.PasswordTooShort, PopupCharacter.bandit); break;
             case ExceptionEnum.PasswordTooLong:
                 showPopupNormal(TextTag.PasswordTooLong, PopupCharacter.bandit); break;
-            case ExceptionEnum.PasswordFormat:
+            case ExceptionEnum.PasswordFormatError:
                 showPopupNormal(TextTag.PasswordFormat, PopupCharacter.bandit); break;
             case ExceptionEnum.WrongPassword:
                 showPopupNormal(TextTag.WrongPassword, PopupCharacter.bandit); break;
-            case ExceptionEnum.EmailInvalid:
+            case ExceptionEnum.ValidateAccount:
                 showPopupNormal(TextTag.activatemail, PopupCharacter.bandit); break;
             case ExceptionEnum.UserNotFound:
                 showPopupNormal(TextTag.Errorlogin, PopupCharacter.bandit); break;
-            case ExceptionEnum.UserNameNotAvail:
+            case ExceptionEnum.UnauthorizedClient:
                 showPopupNormal(TextTag.Errorlogin, PopupCharacter.bandit); break;
-            case ExceptionEnum.UserBanned:
+            case ExceptionEnum.FBTokenInvalid:
                 showPopupNormal(TextTag.Errorlogin, PopupCharacter.bandit); break;
-            case ExceptionEnum.SocialUnregistered:
-                showPopupNormal(TextTag.Errorlogin, PopupCharacter.bandit); break;
-            case ExceptionEnum.ForceUpdate:
+            case ExceptionEnum.UnacceptableAppVersion:
                 // The only button opens the update page. The close button stays active, so the
                 // popup itself can still be dismissed.
                 showPopupCustomButtons(TextTag.ForceUpdate, PopupCharacter.bandit, new Dictionary<string[], execute>() { { new string[] { "Sprites/Common/Popups/imgUpdateBtn", LocalizationManager.instance.GetTextValue("popup.Body.UpdateButton").ToUpper() }, () => { Application.OpenURL("http://app-download.example/update"); } } }); break;
-            case ExceptionEnum.NotHands:
+            case ExceptionEnum.NotEnoughHands:
                 showPopupNormal(TextTag.NotHands, PopupCharacter.bandit, () => {
                     // Closing this popup loads the purchase scene.
                     Application.LoadLevel(Scenes.SceneData[SceneBridge.Purchase].Name);
@@ -688,7 +683,7 @@ public class PopupManager : MonoBehaviour, ILocalization{
         {
             declarer.GetComponent<RectTransform>().anchorMin = new Vector2(0.1f, 0.2f);
             declarer.text = "PASS";
-            declarer.color = Colors.bidcardSpecialBackgroundColors[Special.U];
+            declarer.color = Colors.bidcardSpecialBackgroundColors[Special.PASS];
             declarer.GetComponent<FontSize>().AlterFontSize(1.2f);
         }
         else

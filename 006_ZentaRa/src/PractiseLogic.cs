@@ -35,7 +35,7 @@ public class PractiseLogic : MonoBehaviour {
 			// Mini uses its own game mode; the other drills share gamesMode.practise and are told
 			// apart only by practiseMode.
 			DataStorage.gameDataSession.setGameMode(gamesMode.practiseMini);
-			DataStorage.gameDataSession.practiseMode = PractiseMode.Mini;
+			DataStorage.gameDataSession.practiseMode = PractiseMode.mini;
 			Application.LoadLevel(Scenes.SceneData[SceneBridge.Bidding].Name);
 		});
 	}
@@ -48,7 +48,7 @@ public class PractiseLogic : MonoBehaviour {
 			GameAnalytics.NewProgressionEvent (GA_Progression.GAProgressionStatus.GAProgressionStatusStart, "practise", "declarer");
 
 			DataStorage.gameDataSession.setGameMode(gamesMode.practise);
-			DataStorage.gameDataSession.practiseMode = PractiseMode.Declarer;
+			DataStorage.gameDataSession.practiseMode = PractiseMode.declarer;
 			Application.LoadLevel(Scenes.SceneData[SceneBridge.Bidding].Name);
 		});
 	}
@@ -61,7 +61,7 @@ public class PractiseLogic : MonoBehaviour {
 			GameAnalytics.NewProgressionEvent (GA_Progression.GAProgressionStatus.GAProgressionStatusStart, "practise", "defence");
 
 			DataStorage.gameDataSession.setGameMode(gamesMode.practise);
-			DataStorage.gameDataSession.practiseMode = PractiseMode.Defence;
+			DataStorage.gameDataSession.practiseMode = PractiseMode.defence;
 			Application.LoadLevel(Scenes.SceneData[SceneBridge.Bidding].Name);
 		});
 	}
@@ -75,7 +75,7 @@ public class PractiseLogic : MonoBehaviour {
 			GameAnalytics.NewProgressionEvent (GA_Progression.GAProgressionStatus.GAProgressionStatusStart, "practise", "slam");
 
 			DataStorage.gameDataSession.setGameMode(gamesMode.practise);
-			DataStorage.gameDataSession.practiseMode = PractiseMode.Slams;
+			DataStorage.gameDataSession.practiseMode = PractiseMode.slams;
 			Application.LoadLevel(Scenes.SceneData[SceneBridge.Bidding].Name);
 		});
 	}
@@ -88,7 +88,7 @@ public class PractiseLogic : MonoBehaviour {
 			GameAnalytics.NewProgressionEvent(GA_Progression.GAProgressionStatus.GAProgressionStatusStart, "practise", "unusual");
 
 			DataStorage.gameDataSession.setGameMode(gamesMode.practise);
-			DataStorage.gameDataSession.practiseMode = PractiseMode.Unusual;
+			DataStorage.gameDataSession.practiseMode = PractiseMode.unusual;
 			Application.LoadLevel(Scenes.SceneData[SceneBridge.Bidding].Name);
 		});
 	}

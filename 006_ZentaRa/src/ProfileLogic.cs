@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using ZentaRa;
 using FenroTor.Sound;
 using FenroTor.Functions;
-using FenroTor.Popup;
 using FenroTor.Scenes;
 using FenroTor.Localization;
 using ZentaRa.Client;

@@ -155,15 +155,15 @@ public class ResultsLeague : MonoBehaviour
 	{
 		switch(_type)
 		{
-		case LeagueType.LeagueTypeA:
+		case LeagueType.C:
 			return 0;
-		case LeagueType.LeagueTypeB:
+		case LeagueType.D:
 			return 1;
-		case LeagueType.LeagueTypeC:
+		case LeagueType.H:
 			return 2;
-		case LeagueType.LeagueTypeD:
+		case LeagueType.S:
 			return 3;
-		case LeagueType.LeagueTypeE:
+		case LeagueType.NT:
 			return 4;
 		}
 		return 0;

@@ -1,7 +1,6 @@
 using FenroTor.Definitions;
 using FenroTor.Functions;
 using FenroTor.Localization;
-using FenroTor.Models;
 using FenroTor.Scenes;
 using FenroTor.Values;
 using ZentaRa;

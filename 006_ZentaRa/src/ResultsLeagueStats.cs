@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using FenroTor.Definitions;
 using FenroTor.Localization;
-using FenroTor.Models;
 using ZentaRa;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;

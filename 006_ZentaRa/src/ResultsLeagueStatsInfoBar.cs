@@ -1,4 +1,4 @@
-using FenroTor.Tools;
+using static FenroTor.Tools;
 using FenroTor.Values;
 using ZentaRa.Model;
 using TMPro;

@@ -6,7 +6,6 @@ using ZentaRa.ConnectionManager;
 using ZentaRa;
 using ZentaRa.UNET;
 using TMPro;
-using FenroTor.Tools;
 using FenroTor.Values;
 using FenroTor.Functions;
 using FenroTor.Sound;
@@ -59,7 +58,7 @@ public class ResultsMaster : MonoBehaviour
         UserHelper.Instance.getUserInfo(delegate (UserInfo info)
         {
             int points = UserHelper.Instance.userInfo.MasterPoints;
-            MasterRange range = Master.MasterPointsToRange(points);
+            MasterRange range = FenroTor.Tools.Master.MasterPointsToRange(points);
             // A higher range shows the promotion notification; any change is stored so it is not
             // shown again.
             if (range != DataStorage.gameDataSession.MasterRangeActual)

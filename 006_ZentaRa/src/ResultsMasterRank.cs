@@ -6,14 +6,10 @@ using System.Linq;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 
-using FenroTor.Languages;
 using FenroTor.Localization;
-using FenroTor.Actions;
-using FenroTor.Fonts;
 using ZentaRa;
 
 using TMPro;
-using Bidding;
 using FenroTor.Values;
 using PathologicalGames;
 using Debug = ZentaRa.Debug;

@@ -6,15 +6,10 @@ using System.Linq;
 using ZentaRa;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
-using FenroTor.Values.Purchases;
-using FenroTor.Languages;
-using FenroTor.Actions;
 using FenroTor.Values;
 
 using TMPro;
-using Bidding;
 using PathologicalGames;
-using FenroTor.Fonts;
 using Debug = ZentaRa.Debug;
 
 /// <summary>

@@ -12,11 +12,8 @@ using System.Linq;
 using UnityEngine;
 using FenroTor.Values;
 using FenroTor.Sound;
-using FenroTor.Actions;
-using FenroTor.Languages;
 using FenroTor.Localization;
 using TMPro;
-using FenroTor.Fonts;
 using Debug = ZentaRa.Debug;
 
 

@@ -1,4 +1,3 @@
-using Bidding;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,11 +8,9 @@ using PathologicalGames;
 using DG.Tweening;
 
 using FenroTor.Scenes;
-using FenroTor.Audio;
 using FenroTor.Definitions;
 using FenroTor.Functions;
 using FenroTor.Values;
-using ZentaRa.Controller;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Client;
 using ZentaRa.Utilities;

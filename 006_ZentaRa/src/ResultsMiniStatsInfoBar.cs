@@ -1,4 +1,4 @@
-using FenroTor.Tools;
+using static FenroTor.Tools;
 using System;
 using UnityEngine;
 

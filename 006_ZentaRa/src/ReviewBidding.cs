@@ -1,4 +1,5 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using FenroTor.Definitions;
 using ZentaRa.Model;
@@ -195,7 +196,7 @@ public class ReviewBidding : MonoBehaviour
         {
             // Positions are cast from 0 to 3, so the labels must be in the same order as the
             // Position enum.
-            positions[i].color = GameUtils.Values.vulnerabilityColors[d.getVulnerability().isVul((Position)i)];
+            positions[i].color = GameUtils.Values.vulnerabilityColors[Utils.isVul(d.getVulnerability(), (Position)i)];
         }
     }
 

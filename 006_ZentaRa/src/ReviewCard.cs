@@ -13,7 +13,7 @@ public class ReviewCard : MonoBehaviour {
 	const string tracePrefix = "[PLAYCARD] - ";
 
 	Card _card = null;
-	Position _position = Position.North;
+	Position _position = Position.N;
 	bool _isAssociated = false;
 
 	public GameObject associatedCard;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using System.Collections;
 using TMPro;
 using ZentaRa.Model;
@@ -164,19 +165,19 @@ public class ReviewCardReal : MonoBehaviour
         GameObject marker = null;
         switch (_position)
         {
-            case Position.West:
+            case Position.W:
                 marker = openerVerticalMarker.gameObject;
                 localOffset += new Vector3(-0.75f, 0f, 0f);
                 break;
-            case Position.South:
+            case Position.S:
                 marker = openerHorizontalMarker.gameObject;
                 localOffset += new Vector3(0f, -0.9f, 0f);
                 break;
-            case Position.North:
+            case Position.N:
                 marker = openerHorizontalMarker.gameObject;
                 localOffset += new Vector3(0f, 0.9f, 0f);
                 break;
-            case Position.East:
+            case Position.E:
                 marker = openerVerticalMarker.gameObject;
                 localOffset += new Vector3(0.75f, 0f, 0f);
                 break;

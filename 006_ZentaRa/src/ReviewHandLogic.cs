@@ -10,6 +10,7 @@ using ZentaRa.Client;
 using FenroTor.Functions;
 using PathologicalGames;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.SceneManagement;
 using TMPro;
 using UnityEngine.UI;
@@ -250,7 +251,7 @@ public partial class ReviewHandLogic : MonoBehaviour, IConnectionCallback
             ActivateReview(false);
 
             if (NavigationManager.ActualScene == FenroTor.Scenes.SceneBridge.MasterLobby &&
-                mmHelper.Instance.dataConnection == ZentaRa.Definitions.DataConnection.Tables)
+                mmHelper.Instance.dataConnection == ZentaRa.DataConnection.UNET)
             {
                 GameObject chatHolder = GameObject.Find("chatHolder");
                 if (chatHolder != null)
@@ -525,7 +526,7 @@ public partial class ReviewHandLogic : MonoBehaviour, IConnectionCallback
                 string claimText = string.Empty;
                 switch (deal.getStatusClaim())
                 {
-                    case Claim.Surrender:
+                    case Claim.surrender:
                         claimText = LocalizationManager.instance.GetTextValue("play.Surrender").ToUpper();
                         break;
                     default:
@@ -563,19 +564,19 @@ public partial class ReviewHandLogic : MonoBehaviour, IConnectionCallback
                 Vector3 offset = Vector3.zero;
                 switch (_playerPos)
                 {
-                    case Position.East:
+                    case Position.E:
                         offset.x -= cardSizeSmallPx.x * 0.25f;
                         break;
 
-                    case Position.West:
+                    case Position.W:
                         offset.x += cardSizeSmallPx.x * 0.25f;
                         break;
 
-                    case Position.South:
+                    case Position.S:
                         offset.y -= cardSizeSmallPx.y * 0.40f;
                         break;
 
-                    case Position.North:
+                    case Position.N:
                         offset.y += cardSizeSmallPx.y * 0.40f;
                         break;
                 }
@@ -704,7 +705,7 @@ public partial class ReviewHandLogic : MonoBehaviour, IConnectionCallback
         }
 
         int _index = 0;
-        if (_position == Position.East || _position == Position.West)
+        if (_position == Position.E || _position == Position.W)
         {
             _index = Players[_position].Suits[_suit].NumCards() - 1;
         }

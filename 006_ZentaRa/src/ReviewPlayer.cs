@@ -46,7 +46,7 @@ public partial class ReviewPlayer : MonoBehaviour
 
         // North and South lay suits side by side in a horizontal group; East and West stack them
         // vertically. Exactly one of the two group fields is non-null after Awake.
-        if (position == Position.North || position == Position.South)
+        if (position == Position.N || position == Position.S)
         {
             emptySuitsHlg = emptySuitsHolder.GetComponent<HorizontalLayoutGroup>();
             emptySuitsVlg = null;

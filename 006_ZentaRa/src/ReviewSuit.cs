@@ -95,7 +95,7 @@ public class ReviewSuit : MonoBehaviour
     {
         suitGlg.constraint = GridLayoutGroup.Constraint.FixedColumnCount;
 
-        if (position == Model.Position.South || position == Model.Position.North)
+        if (position == Model.Position.S || position == Model.Position.N)
         {
             // One column per card puts every card of a North/South suit on a single row. With zero
             // cards the count is 0.
@@ -275,16 +275,16 @@ public class ReviewSuit : MonoBehaviour
 
         switch (_position)
         {
-            case Model.Position.North:
+            case Model.Position.N:
                 offPosition += new Vector2(0, worldAnchors.y * .1f);
                 break;
-            case Model.Position.South:
+            case Model.Position.S:
                 offPosition -= new Vector2(0, worldAnchors.y * .1f);
                 break;
-            case Model.Position.East:
+            case Model.Position.E:
                 offPosition += new Vector2(worldAnchors.x * .1f, 0);
                 break;
-            case Model.Position.West:
+            case Model.Position.W:
                 offPosition -= new Vector2(worldAnchors.x * .1f, 0);
                 break;
         }
@@ -310,7 +310,7 @@ public class ReviewSuit : MonoBehaviour
 
         foreach (ReviewCard key in cards)
         {
-            if (position == Model.Position.East || position == Model.Position.West)
+            if (position == Model.Position.E || position == Model.Position.W)
             {
                 // East/West show the suit symbol only on the last child, since the card drawn last
                 // sits on top of the vertical stack. North/South use the first child.
@@ -341,7 +341,7 @@ public class ReviewSuit : MonoBehaviour
     {
         if (!EmptySuit())
         {
-            if (position == Model.Position.South || position == Model.Position.North)
+            if (position == Model.Position.S || position == Model.Position.N)
                 suitGlg.spacing = new Vector2(-(ReviewHandLogic.OriginalCellSize.x * 0.45f), ReviewHandLogic.OriginalCellSize.y * .1f);
             else
                 suitGlg.spacing = new Vector2(-(ReviewHandLogic.OriginalCellSize.x * .45f), -(ReviewHandLogic.OriginalCellSize.y * .5f));

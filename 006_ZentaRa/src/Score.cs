@@ -15,7 +15,6 @@ using ZentaRa.Utilities;
 using Debug = ZentaRa.Debug;
 using Suit = ZentaRa.Model.Suit;
 using LocalizationManager = FenroTor.Localization.LocalizationManager;
-using FenroTor.Tools;
 using ZentaRa;
 
 public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnectionCallback
@@ -222,9 +221,9 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 	void InitResultFooter()
 	{
 		// Reads the session's mode rather than GameMode. Every mode other than league and
-		// leagueMini gets the blitz footer and total.
+		// mini gets the blitz footer and total.
 		if (DataStorage.gameDataSession.getGameMode() == gamesMode.league
-		    || DataStorage.gameDataSession.getGameMode() == gamesMode.leagueMini)
+		    || DataStorage.gameDataSession.getGameMode() == gamesMode.mini)
 		{
 			scoreFooter.transform.FindChild("scoreFooterBlitzGO").gameObject.SetActive(false);
 			total = totalLeague;
@@ -331,7 +330,7 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 		// The replay button stays only in league, practise, learning and replay modes and their
 		// mini variants. ReplayHand loads a deal only for these modes.
 		if (GameMode != gamesMode.league
-				&& GameMode != gamesMode.leagueMini
+				&& GameMode != gamesMode.mini
 				&& GameMode != gamesMode.practise
 				&& GameMode != gamesMode.practiseMini
 				&& GameMode != gamesMode.learning
@@ -448,7 +447,7 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 
 			// Mini modes skip the level and colour part of the line, so the contract line starts
 			// at the suit sprite.
-			if (GameMode != gamesMode.leagueMini
+			if (GameMode != gamesMode.mini
 			    && GameMode != gamesMode.practiseMini
 				&& GameMode != gamesMode.learningMini
 				&& GameMode != gamesMode.replayMini
@@ -489,7 +488,7 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 		try
 		{
 			//Para el caso de que no sea Minimode
-			if (GameMode != gamesMode.leagueMini
+			if (GameMode != gamesMode.mini
 			    && GameMode != gamesMode.practiseMini
 					&& GameMode != gamesMode.learningMini
 					&& GameMode != gamesMode.replayMini
@@ -499,10 +498,10 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 
 				// The declarer's colour follows the declaring side's vulnerability: NS for North
 				// or South, EW for any other position.
-				if ((Declarer == ZentaRa.Model.Position.North
-				     || Declarer == ZentaRa.Model.Position.South))
+				if ((Declarer == ZentaRa.Model.Position.N
+				     || Declarer == ZentaRa.Model.Position.S))
 				{
-					if (Deal.getVulnerability() == ZentaRa.Model.Vulnerability.Both
+					if (Deal.getVulnerability() == ZentaRa.Model.Vulnerability.All
 					    || Deal.getVulnerability() == ZentaRa.Model.Vulnerability.NS)
 					{
 						tempColor = FenroTor.Values.Colors.RgbToHex(GameUtils.Values.vulnerabilityColors32[true]);
@@ -514,7 +513,7 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 				}
 				else
 				{
-					if (Deal.getVulnerability() == ZentaRa.Model.Vulnerability.Both
+					if (Deal.getVulnerability() == ZentaRa.Model.Vulnerability.All
 					    || Deal.getVulnerability() == ZentaRa.Model.Vulnerability.EW)
 					{
 						tempColor = FenroTor.Values.Colors.RgbToHex(GameUtils.Values.vulnerabilityColors32[true]);
@@ -583,7 +582,7 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 				totalScore = kvp.Value;
 
 				//SI EL DECLARER ES EW EL VALOR DE TOTAL NEGATIVO
-				if(Utils.isTeam(Play.getDeclarer(), ZentaRa.Model.Position.West))
+				if(Utils.isTeam(Play.getDeclarer(), ZentaRa.Model.Position.W))
 				{
 					// When the declarer is on West's side, the total is negated so it is counted
 					// down from 0.
@@ -627,7 +626,7 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 				TextMeshProUGUI rowPoints = rowTemp.transform.FindChild("txtPoints").GetComponent<TextMeshProUGUI>();
 				rowPoints.text = kvp.Value.ToString();
 
-				if (Utils.isTeam(Play.getDeclarer(), ZentaRa.Model.Position.West))
+				if (Utils.isTeam(Play.getDeclarer(), ZentaRa.Model.Position.W))
 				{
 					// For an East-West declarer, each row shows the negative of the value's
 					// magnitude, whatever sign the value has.
@@ -797,7 +796,7 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 		double endPercentage = 0;
 
 		// Only league modes have an MP gauge to animate. Other modes leave it untouched.
-		if (GameMode == gamesMode.league || GameMode == gamesMode.leagueMini)
+		if (GameMode == gamesMode.league || GameMode == gamesMode.mini)
 		{
 
 			percentage = Deal.getMyMP().Percentage;
@@ -827,10 +826,10 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 	void MarkVulnerabilityBestContract(Vulnerability vul)
 	{
 		// Labels at indices 0 and 2 belong to North-South and 1 and 3 to East-West, so the array
-		// needs four entries. Values other than Both, NS and EW leave the labels unchanged.
+		// needs four entries. Values other than All, NS and EW leave the labels unchanged.
 		switch (vul)
 		{
-			case Vulnerability.Both:
+			case Vulnerability.All:
 				foreach (TextMeshProUGUI tm in maximumPositionLabels)
 				{
 					tm.color = GameUtils.Values.vulnerabilityColors[true];
@@ -973,10 +972,10 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 			//Colección de suits con contador a 0
 			Dictionary<ZentaRa.Model.Suit, int> positionCounter = new Dictionary<Suit, int>()
 			{
-				{Suit.Clubs,0},
-				{Suit.Diamonds,0},
-				{Suit.Hearts,0},
-				{Suit.Spades,0}
+				{Suit.C,0},
+				{Suit.D,0},
+				{Suit.H,0},
+				{Suit.S,0}
 			};
 
 			foreach (ZentaRa.Model.Card c in cards.Value)
@@ -986,7 +985,7 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 				tempCard.GetComponent<PlayCardReal>().Card = c;
 				tempCard.GetComponent<PlayCardReal>().ActivateCardElements(true);
 
-				if ((cards.Key == ZentaRa.Model.Position.West || cards.Key == ZentaRa.Model.Position.East))
+				if ((cards.Key == ZentaRa.Model.Position.W || cards.Key == ZentaRa.Model.Position.E))
 					//si la posición es Oeste o Este el sentido de la lectura sera el inverso
 				{
 					//las cartas se posicionan con un transform, ocultando el nombre del palo en los diferentes suits
@@ -1044,7 +1043,7 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 						delegate { }, delegate { }, tempDeal);
 			}
 			else if (GameMode == gamesMode.practiseMini
-			         || GameMode == gamesMode.leagueMini
+			         || GameMode == gamesMode.mini
 			         || GameMode == gamesMode.replayMini //aqui si que podría llegar a atenderlo
 					 || GameMode == gamesMode.learningMini
 			)

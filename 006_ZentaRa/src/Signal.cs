@@ -1,4 +1,5 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using ZentaRa.Model;
 
@@ -35,7 +36,7 @@ public class Signal : MonoBehaviour
 		signalImg.GetComponent<LayoutElement>().preferredWidth = _width;
 		// North and South stack the icon and help vertically, East and West side by side. The
 		// layout group is added here at run time, so this should run only once per object.
-		if (_position == Position.North || _position == Position.South)
+		if (_position == Position.N || _position == Position.S)
 		{ // If signal is for North and South, we add Vertical LayoutGroup, and adjust other things to keep it looking good
 			VerticalLayoutGroup vLayout = gameObject.AddComponent<VerticalLayoutGroup>();
 			vLayout.childForceExpandHeight = false;
@@ -67,7 +68,7 @@ public class Signal : MonoBehaviour
 	{
 		signalImg.sprite = Resources.Load<Sprite>("Sprites/Common/Container/imgContainerBg-center");
 		signalImg.preserveAspect = false;
-		if (_position == Position.North || _position == Position.South)
+		if (_position == Position.N || _position == Position.S)
 		{ // If signal is for North and South, we are going to make it ellongated vertically
 			// For a 40x60 icon on North or South this gives 66 high by 1.5 wide.
 			signalImg.GetComponent<LayoutElement>().preferredHeight = signalImg.GetComponent<LayoutElement>().preferredHeight * 1.1f;
@@ -107,22 +108,22 @@ public class Signal : MonoBehaviour
 			case Signalling.Dislike:
 				_help = "help.Play.Dislike";
 				break;
-			case Signalling.WantSequence:
+			case Signalling.Sequence:
 				_help = "help.Play.Sequence";
 				break;
-			case Signalling.SecondCard:
+			case Signalling.SecondBest:
 				_help = "help.Play.Second";
 				isIsAHighestCard = true;
 				break;
-			case Signalling.ThirdCard:
+			case Signalling.ThirdBest:
 				_help = "help.Play.Third";
 				isIsAHighestCard = true;
 				break;
-			case Signalling.FourthCard:
+			case Signalling.FourthBest:
 				_help = "help.Play.Fourth";
 				isIsAHighestCard = true;
 				break;
-			case Signalling.FifthCard:
+			case Signalling.FifthBest:
 				_help = "help.Play.Fifth";
 				isIsAHighestCard = true;
 				break;
@@ -131,20 +132,14 @@ public class Signal : MonoBehaviour
 				break;
 			case Signalling.Singleton:
 			// All singleton variants share one help text.
-			case Signalling.Singleton_Admitted:
-			case Signalling.Singleton_AdmittedTrump:
-			case Signalling.Singleton_Break:
-			case Signalling.Singleton_DoubletonForTrump:
+			case Signalling.SingletonC:
+			case Signalling.SingletonD:
+			case Signalling.SingletonH:
+			case Signalling.SingletonS:
 				_help = "help.Play.Singleton";
 				break;
-			case Signalling.Partner:
+			case Signalling.PartnerSuit:
 				_help = "help.Play.Partner";
-				break;
-			case Signalling.ShouldPA:
-				_help = "system.PA";
-				break;
-			case Signalling.IRelax:
-				_help = "system.PA.2";
 				break;
 		}
 		helpTxt.text = FenroTor.Localization.LocalizationManager.instance.GetTextValue(_help).ToUpper(); // We get the text from signal's help and we display it
@@ -179,22 +174,22 @@ public class Signal : MonoBehaviour
 			case Signalling.Dislike:
 				_help = "help.Play.Dislike";
 				break;
-			case Signalling.WantSequence:
+			case Signalling.Sequence:
 				_help = "help.Play.Sequence";
 				break;
-			case Signalling.SecondCard:
+			case Signalling.SecondBest:
 				_help = "help.Play.Second";
 				isIsAHighestCard = true;
 				break;
-			case Signalling.ThirdCard:
+			case Signalling.ThirdBest:
 				_help = "help.Play.Third";
 				isIsAHighestCard = true;
 				break;
-			case Signalling.FourthCard:
+			case Signalling.FourthBest:
 				_help = "help.Play.Fourth";
 				isIsAHighestCard = true;
 				break;
-			case Signalling.FifthCard:
+			case Signalling.FifthBest:
 				_help = "help.Play.Fifth";
 				isIsAHighestCard = true;
 				break;
@@ -202,20 +197,14 @@ public class Signal : MonoBehaviour
 				_help = "help.Play.Doubleton";
 				break;
 			case Signalling.Singleton:
-			case Signalling.Singleton_Admitted:
-			case Signalling.Singleton_AdmittedTrump:
-			case Signalling.Singleton_Break:
-			case Signalling.Singleton_DoubletonForTrump:
+			case Signalling.SingletonC:
+			case Signalling.SingletonD:
+			case Signalling.SingletonH:
+			case Signalling.SingletonS:
 				_help = "help.Play.Singleton";
 				break;
-			case Signalling.Partner:
+			case Signalling.PartnerSuit:
 				_help = "help.Play.Partner";
-				break;
-			case Signalling.ShouldPA:
-				_help = "system.PA";
-				break;
-			case Signalling.IRelax:
-				_help = "system.PA.2";
 				break;
 		}
 		helpTxt.text = FenroTor.Localization.LocalizationManager.instance.GetTextValue(_help).ToUpper(); // We get the text from signal's help and we display it
@@ -253,12 +242,12 @@ public class Signal : MonoBehaviour
 			SetHelpAlignment(GetSide("x")); // We set help's alignment
 			// Only East and West move the help vertically; North and South keep the anchors set in
 			// InitSignal.
-			if (position == Position.East)
+			if (position == Position.E)
 			{ // We then set help's position
 				SetHelpPosition(GetSide("y"));
 				ZentaRa.Debug.Log("help position is in heigth " + position.ToString());
 			}
-			else if (position == Position.West)
+			else if (position == Position.W)
 			{
 				SetHelpPosition(GetSide("y"));
 				ZentaRa.Debug.Log("help position is in heigth " + position.ToString());

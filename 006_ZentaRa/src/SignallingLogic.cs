@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using ZentaRa.Model;
 using DG.Tweening;
@@ -62,7 +63,7 @@ public class SignallingLogic : Pause
 		refSignal.GetComponent<LayoutElement>().preferredWidth = signalWidth;
 		refSignal.GetComponent<LayoutElement>().preferredHeight = signalHeight;
 		// Signals are always read as seen from South, whatever seat is passed.
-		List<Signalling> signalList = _card.getFullSignals(Position.South); // Signals to display
+		List<Signalling> signalList = _card.getFullSignals(Position.S); // Signals to display
 		Sequence signaling = DOTween.Sequence(); // Animation
 		for (int i = 0; i < signalList.Count; i++)
 		{
@@ -122,7 +123,7 @@ public class SignallingLogic : Pause
 				GameObject signalSeparator = Instantiate(refSignal) as GameObject;
 				signalSeparator.transform.SetParent(signalsHolder[(int)actualSignalPosition].transform, false); // We place signal separator in Holder
 				signalSeparator.GetComponent<Button>().interactable = false; // Separators are not interactable
-				if (_position == Position.North || _position == Position.South)
+				if (_position == Position.N || _position == Position.S)
 				{ // If signal belongs to North or South, we make it ellongated vertically
 					signalSeparator.GetComponent<LayoutElement>().preferredWidth = signalWidth * 0.1f;
 				}

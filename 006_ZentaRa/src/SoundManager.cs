@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using FenroTor.Sound;
-using ZentaRa.SoundManager.Definitions;
 using ZentaRa;
 using DG.Tweening;
 using FenroTor.Values;
@@ -134,7 +133,7 @@ public class SoundManager : MonoBehaviour
         }
 
         // Cargamos el audio de la música
-        musicSource.clip = AudioClip.Instantiate(Resources.Load<AudioClip>("Audio/Music/" + musicTheme.GetMusicPath()));
+        musicSource.clip = AudioClip.Instantiate(Resources.Load<AudioClip>("Audio/Music/" + SoundValues.GetMusicPath(musicTheme)));
     }
 
     /// <summary>
@@ -209,7 +208,7 @@ public class SoundManager : MonoBehaviour
         musicSource.Play();
 		
         // Comenzamos el fundido
-        musicSource.DOFade(musicTheme.GetMusicVolume(), _fadeDuration).SetEase(Ease.OutSine);
+        musicSource.DOFade(SoundValues.GetMusicVolume(musicTheme), _fadeDuration).SetEase(Ease.OutSine);
     }
 
     /// <summary>
@@ -233,7 +232,7 @@ public class SoundManager : MonoBehaviour
         try
         {
             // Sonidos de la scena
-            List<FenroTor.Sound.Sound> _sceneSounds = _scene.GetSceneSounds();
+            List<FenroTor.Sound.Sound> _sceneSounds = SoundValues.GetSceneSounds(_scene);
 
             // Lista de sonidos cargados (hacer copia por si se modifica en el proceso)
             List<FenroTor.Sound.Sound> _loadedSounds = loadedSounds.Keys.ToList();
@@ -268,7 +267,7 @@ public class SoundManager : MonoBehaviour
     /// </summary>
     public void LoadSound(FenroTor.Sound.Sound _sound)
     {
-        loadedSounds.Add(_sound, AudioClip.Instantiate(Resources.Load<AudioClip>("Audio/Fx/" + _sound.GetSoundPath())));
+        loadedSounds.Add(_sound, AudioClip.Instantiate(Resources.Load<AudioClip>("Audio/Fx/" + SoundValues.GetSoundPath(_sound))));
     }
 
     public void UnloadSound(FenroTor.Sound.Sound _sound)
@@ -301,7 +300,7 @@ public class SoundManager : MonoBehaviour
             // Si el sonido, no está bloqueado
             if (!SoundManager.SoundIsBlocked)
             {
-                PlaySoundFix(_sound, _volume == -1f ? _sound.GetSoundVolume() : _volume);
+                PlaySoundFix(_sound, _volume == -1f ? SoundValues.GetSoundVolume(_sound) : _volume);
             }
         }
         catch(Exception e) { ZentaRa.Debug.LogError(tracePrefix + "Error on PlaySound for sound [" + _sound.ToString() + "] " + e.ToString()); }

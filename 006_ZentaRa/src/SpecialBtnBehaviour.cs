@@ -1,5 +1,4 @@
 using System;
-using ZentaRa.Manager;
 using UnityEngine;
 using TouchScript.Gestures;
 

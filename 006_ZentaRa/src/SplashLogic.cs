@@ -6,7 +6,6 @@ using System.Collections;
 using System;
 using System.IO;
 
-using ZentaRa.SoundManager.Definitions;
 
 using ZentaRa;
 using ZentaRa.ConnectionManager;
@@ -14,7 +13,6 @@ using ZentaRa.Client;
 
 using FenroTor.Values;
 using FenroTor.Scenes;
-using FenroTor.Controllers;
 using FenroTor.Functions;
 using DG.Tweening;
 

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.UI;
 using FenroTor.Localization;
 using FenroTor.Values;
 using TMPro;
 using Holoville.HOTween;
-using Holoville.HOTween.Plugins;
 using FenroTor;
 using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Model;
@@ -85,7 +85,7 @@ public class SystemSettingsLogic:MonoBehaviour
 			new Preferences[] {Preferences.OTHERS_OVERCALLS_ADVANCE},
 			new Preferences[] {Preferences.PARTNERSHIP_LEVELS1_2,Preferences.PARTNERSHIP_1C_2C,Preferences.PARTNERSHIP_1Dm_2C,Preferences.PARTNERSHIP_1x_1y_CUEBID,Preferences.PARTNERSHIP_2NT_3C_CHECKBACK,Preferences.PARTNERSHIP_2NT_3C_DELAYED}
 		};
-    	}else if (BidSystemPreferences.Instance.System == SystemsBidding.ACOL) {
+    	}else if (BidSystemPreferences.Instance.System == SystemsBidding.Acol) {
 			rowsSection = new Preferences[][] {
 			new Preferences[] {Preferences.RESPONSE,Preferences.RESPONSE_1M_1NT,Preferences.RESPONSE_1M_1m,Preferences.RESPONSE_1M_1m_D,Preferences.RESPONSE_1M_1M,Preferences.RESPONSE_1M_1m_else,Preferences.RESPONSE_1M_1M_else},	
 			new Preferences[] {Preferences.RESPONSE_1x_1M,Preferences.RESPONSE_1x_1M_NEW,Preferences.RESPONSE_1x_1S_ACOL,Preferences.RESPONSE_1x_1NT},
@@ -96,7 +96,7 @@ public class SystemSettingsLogic:MonoBehaviour
 			new Preferences[] {Preferences.OTHERS_OVERCALLS_ADVANCE},
 			new Preferences[] {Preferences.PARTNERSHIP_LEVELS1_2,Preferences.PARTNERSHIP_1C_2C,Preferences.PARTNERSHIP_1Dm_2C,Preferences.PARTNERSHIP_1x_1y_CUEBID,Preferences.PARTNERSHIP_2NT_3C_CHECKBACK,Preferences.PARTNERSHIP_2NT_3C_DELAYED}
 		};
-		}else if (BidSystemPreferences.Instance.System == SystemsBidding.TWOOVERONES) {
+		}else if (BidSystemPreferences.Instance.System == SystemsBidding.TwoOverOne) {
 			rowsSection = new Preferences[][] {
 			new Preferences[] {Preferences.NONE,Preferences.RESPONSE,Preferences.RESPONSE_1M_PASS,Preferences.RESPONSE_1M_1m,Preferences.RESPONSE_1M_1m_D,Preferences.RESPONSE_1M_1M,Preferences.RESPONSE_1M_1M_1NT,Preferences.RESPONSE_1M_1m_else,Preferences.RESPONSE_1M_1M_else},	
 			new Preferences[] {Preferences.RESPONSE_1x_1M,Preferences.RESPONSE_1x_1M_NEW,Preferences.RESPONSE_1x_1S_2OVER1,Preferences.RESPONSE_1x_1S_1S,Preferences.RESPONSE_1x_1S_2S,Preferences.RESPONSE_1x_1NT},
@@ -106,7 +106,7 @@ public class SystemSettingsLogic:MonoBehaviour
 			new Preferences[] {Preferences.OTHERS_LEVELS2and3,Preferences.OTHERS_OVERCALLS1S_2C,Preferences.OTHERS_OVERCALLS2C,Preferences.OTHERS_OVERCALLS2C_DOUBLE,Preferences.OTHERS_OVERCALLS2N},
 			new Preferences[] {Preferences.OTHERS_OVERCALLS_ADVANCE},
 			new Preferences[] {Preferences.PARTNERSHIP_LEVELS1_2,Preferences.PARTNERSHIP_1C_2C,Preferences.PARTNERSHIP_1Dm_2C,Preferences.PARTNERSHIP_1x_1y_CUEBID,Preferences.PARTNERSHIP_2NT_3C_CHECKBACK,Preferences.PARTNERSHIP_2NT_3C_DELAYED}};
-		}else if (BidSystemPreferences.Instance.System == SystemsBidding.NATURAL) {
+		}else if (BidSystemPreferences.Instance.System == SystemsBidding.Natural) {
 			rowsSection = new Preferences[][] {
 			new Preferences[] {Preferences.NONE,Preferences.RESPONSE},	
 			new Preferences[] {},
@@ -117,7 +117,7 @@ public class SystemSettingsLogic:MonoBehaviour
 			new Preferences[] {Preferences.OTHERS_OVERCALLS_ADVANCE},
 			new Preferences[] {Preferences.PARTNERSHIP_LEVELS1_2,Preferences.PARTNERSHIP_1C_2C,Preferences.PARTNERSHIP_1Dm_2C,Preferences.PARTNERSHIP_1x_1y_CUEBID,Preferences.PARTNERSHIP_2NT_3C_CHECKBACK,Preferences.PARTNERSHIP_2NT_3C_DELAYED}
 		};
-		}else if (BidSystemPreferences.Instance.System == SystemsBidding.PRECISION) {
+		}else if (BidSystemPreferences.Instance.System == SystemsBidding.Precision) {
 			rowsSection = new Preferences[][] {
 			new Preferences[] {Preferences.RESPONSE_1M_1M_else},
 			new Preferences[] {},
@@ -128,7 +128,7 @@ public class SystemSettingsLogic:MonoBehaviour
 			new Preferences[] {Preferences.OTHERS_OVERCALLS_ADVANCE},
 			new Preferences[] {Preferences.PARTNERSHIP_LEVELS1_2,Preferences.PARTNERSHIP_1C_2C,Preferences.PARTNERSHIP_1Dm_2C,Preferences.PARTNERSHIP_1x_1y_CUEBID,Preferences.PARTNERSHIP_2NT_3C_CHECKBACK,Preferences.PARTNERSHIP_2NT_3C_DELAYED}
 		};
-		}else if (BidSystemPreferences.Instance.System == SystemsBidding.POLISH) {
+		}else if (BidSystemPreferences.Instance.System == SystemsBidding.Polish) {
 			rowsSection = new Preferences[][] {
 			new Preferences[] {},
 			new Preferences[] {},
@@ -194,13 +194,13 @@ public class SystemSettingsLogic:MonoBehaviour
 
 	/// <summary>
 	/// Exactly one system label gets the app color in bold and the rest are reset to white and
-	/// normal, so a previous highlight never lingers. FRENCH's entry is frenchLabel and
-	/// TWOOVERONES's entry is pcLabel.
+	/// normal, so a previous highlight never lingers. BanditSystem's entry is frenchLabel and
+	/// TwoOverOne's entry is pcLabel.
 	/// </summary>
 	private void MarkSelectedSystem(SystemsBidding systemBidding) {
 
 		switch (systemBidding) {
-		case SystemsBidding.FRENCH:
+		case SystemsBidding.BanditSystem:
 			frenchLabel.color=Colors.appColors[DataStorage.gameSettings.AppColor];
 			frenchLabel.fontStyle=FontStyles.Bold;
 
@@ -245,7 +245,7 @@ public class SystemSettingsLogic:MonoBehaviour
 			polishLabel.color=Color.white;
 			polishLabel.fontStyle=FontStyles.Normal;
 			break;
-		case SystemsBidding.TWOOVERONES:
+		case SystemsBidding.TwoOverOne:
 
 			frenchLabel.color=Color.white;
 			frenchLabel.fontStyle=FontStyles.Normal;
@@ -268,7 +268,7 @@ public class SystemSettingsLogic:MonoBehaviour
 			polishLabel.color=Color.white;
 			polishLabel.fontStyle=FontStyles.Normal;
 			break;
-		case SystemsBidding.ACOL:
+		case SystemsBidding.Acol:
 
 			frenchLabel.color=Color.white;
 			frenchLabel.fontStyle=FontStyles.Normal;
@@ -291,7 +291,7 @@ public class SystemSettingsLogic:MonoBehaviour
 			polishLabel.color=Color.white;
 			polishLabel.fontStyle=FontStyles.Normal;
 			break;
-		case SystemsBidding.NATURAL:
+		case SystemsBidding.Natural:
 
 			frenchLabel.color=Color.white;
 			frenchLabel.fontStyle=FontStyles.Normal;
@@ -314,7 +314,7 @@ public class SystemSettingsLogic:MonoBehaviour
 			polishLabel.color=Color.white;
 			polishLabel.fontStyle=FontStyles.Normal;
 			break;
-		case SystemsBidding.PRECISION:
+		case SystemsBidding.Precision:
 
 			frenchLabel.color=Color.white;
 			frenchLabel.fontStyle=FontStyles.Normal;
@@ -337,7 +337,7 @@ public class SystemSettingsLogic:MonoBehaviour
 			polishLabel.color=Color.white;
 			polishLabel.fontStyle=FontStyles.Normal;
 			break;
-		case SystemsBidding.POLISH:
+		case SystemsBidding.Polish:
 
 			frenchLabel.color=Color.white;
 			frenchLabel.fontStyle=FontStyles.Normal;
@@ -443,19 +443,19 @@ public class SystemSettingsLogic:MonoBehaviour
 			if(text.Contains("#C")) {
 				Sprite symbolSprite=Resources.Load<Sprite>(path+"CWhite");
 				graphic.sprite=symbolSprite;
-				graphic.color=Colors.suitColors32[Suit.Club];
+				graphic.color=Colors.suitColors32[Suit.C];
 			} else if(text.Contains("#D")) {
 				Sprite symbolSprite=Resources.Load<Sprite>(path+"DWhite");
 				graphic.sprite=symbolSprite;
-				graphic.color=Colors.suitColors32[Suit.Diamond];
+				graphic.color=Colors.suitColors32[Suit.D];
 			} else if(text.Contains("#H")) {
 				Sprite symbolSprite=Resources.Load<Sprite>(path+"HWhite");
 				graphic.sprite=symbolSprite;
-				graphic.color=Colors.suitColors32[Suit.Heart];
+				graphic.color=Colors.suitColors32[Suit.H];
 			} else if(text.Contains("#S")) {
 				Sprite symbolSprite=Resources.Load<Sprite>(path+"SWhite");
 				graphic.sprite=symbolSprite;
-				graphic.color=Colors.suitColors32[Suit.Spade];
+				graphic.color=Colors.suitColors32[Suit.S];
 			}else{
 				graphic.gameObject.SetActive(false);
 			}
@@ -587,7 +587,7 @@ public class SystemSettingsLogic:MonoBehaviour
 		
 		case "bandit":
 			Debug.Log("SYSTEM CHANGE: switching to "+ system.ToUpper());
-			setInitialSystem(SystemsBidding.FRENCH,true);
+			setInitialSystem(SystemsBidding.BanditSystem,true);
 			break;
 		
 		case "sayc":
@@ -597,27 +597,27 @@ public class SystemSettingsLogic:MonoBehaviour
 		
 		case "2over1":
 			Debug.Log("SYSTEM CHANGE: switching to "+ system.ToUpper());
-			setInitialSystem(SystemsBidding.TWOOVERONES,true);
+			setInitialSystem(SystemsBidding.TwoOverOne,true);
 			break;
 		
 		case "acol":
 			Debug.Log("SYSTEM CHANGE: switching to "+ system.ToUpper());
-			setInitialSystem(SystemsBidding.ACOL,true);
+			setInitialSystem(SystemsBidding.Acol,true);
 			break;
 		
 		case "natural":
 			Debug.Log("SYSTEM CHANGE: switching to "+ system.ToUpper());
-			setInitialSystem(SystemsBidding.NATURAL,true);
+			setInitialSystem(SystemsBidding.Natural,true);
 			break;
 		
 		case "precision":
 			Debug.Log("SYSTEM CHANGE: switching to "+ system.ToUpper());
-			setInitialSystem(SystemsBidding.PRECISION,true);
+			setInitialSystem(SystemsBidding.Precision,true);
 			break;
 		
 		case "polish":
 			Debug.Log("SYSTEM CHANGE: switching to "+ system.ToUpper());
-			setInitialSystem(SystemsBidding.POLISH,true);
+			setInitialSystem(SystemsBidding.Polish,true);
 			break;
 		
 		}
@@ -651,25 +651,25 @@ public class SystemSettingsLogic:MonoBehaviour
 		string nameKey=string.Empty;
 		switch(systemBidding)
 		{
-		case SystemsBidding.FRENCH:
+		case SystemsBidding.BanditSystem:
 			nameKey="system.Name.Bandit";
 			break;
 		case SystemsBidding.SAYC:
 			nameKey="system.Name.Sayc";
             break;
-		case SystemsBidding.TWOOVERONES:
+		case SystemsBidding.TwoOverOne:
 			nameKey="system.Name.2over1";
 			break;
-		case SystemsBidding.ACOL:
+		case SystemsBidding.Acol:
 			nameKey="system.Name.Acol";
 			break;
-		case SystemsBidding.NATURAL:
+		case SystemsBidding.Natural:
 			nameKey="bidinfo.Convention.Natural";
 			break;
-		case SystemsBidding.PRECISION:
+		case SystemsBidding.Precision:
 			nameKey="system.Name.Precision";
 			break;
-		case SystemsBidding.POLISH:
+		case SystemsBidding.Polish:
 			nameKey="system.Name.Polish";
 			break;
 		default:
@@ -758,27 +758,27 @@ public class SystemSettingsLogic:MonoBehaviour
 	
 	/// <summary>
 	/// Stores only the address prefix; openBidBook appends the language code and file extension.
-	/// POLISH and any unlisted system fall to the default prefix.
+	/// Polish and any unlisted system fall to the default prefix.
 	/// </summary>
 	private void UpdateBidBookUrl() {
 		
 		switch(BidSystemPreferences.Instance.System) {
-		case SystemsBidding.ACOL:
+		case SystemsBidding.Acol:
 			bidbookUrl="http://www.booklets.example/BiddingBooklet/AcolBook_";
 			break;
-		case SystemsBidding.FRENCH:
+		case SystemsBidding.BanditSystem:
 			bidbookUrl="http://www.booklets.example/BiddingBooklet/HouseBook_";
 			break;
-		case SystemsBidding.NATURAL:
+		case SystemsBidding.Natural:
 			bidbookUrl="http://www.booklets.example/BiddingBooklet/NaturalBook_";
 			break;
-		case SystemsBidding.PRECISION:
+		case SystemsBidding.Precision:
 			bidbookUrl="http://www.booklets.example/BiddingBooklet/PrecisionBook_";
 			break;
 		case SystemsBidding.SAYC:
 			bidbookUrl="http://www.booklets.example/BiddingBooklet/SaycBook_";
 			break;
-		case SystemsBidding.TWOOVERONES:
+		case SystemsBidding.TwoOverOne:
 			bidbookUrl="http://www.booklets.example/BiddingBooklet/TwoOverOneBook_";
 			break;
 		default:

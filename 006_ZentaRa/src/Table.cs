@@ -5,13 +5,13 @@ using System.Linq;
 using DG.Tweening;
 using Holoville.HOTween;
 using Holoville.HOTween.Core;
-using Holoville.HOTween.Plugins;
 using ZentaRa.Client;
 using ZentaRa.Model;
 using ZentaRa.Utilities;
 using PathologicalGames;
 
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using TMPro;
@@ -134,7 +134,7 @@ public partial class Table : Pause, IDropHandler
         PlaceTable(PlayManagerRefs.playManager.DummyInverted, PlayManagerRefs.playManager.Dummy);
         MarkVulnerability(Deal.getVulnerability());
 
-        if (PlayManagerRefs.playManager.gameMode == FenroTor.Definitions.gamesMode.bridgecom || PlayManagerRefs.playManager.gameMode == FenroTor.Definitions.gamesMode.practiseMini || PlayManagerRefs.playManager.gameMode == FenroTor.Definitions.gamesMode.replayMini || PlayManagerRefs.playManager.gameMode == FenroTor.Definitions.gamesMode.learningMini)
+        if (PlayManagerRefs.playManager.gameMode == FenroTor.Definitions.gamesMode.mini || PlayManagerRefs.playManager.gameMode == FenroTor.Definitions.gamesMode.practiseMini || PlayManagerRefs.playManager.gameMode == FenroTor.Definitions.gamesMode.replayMini || PlayManagerRefs.playManager.gameMode == FenroTor.Definitions.gamesMode.learningMini)
         {
             PlaceContractMini(Deal, Deal.getDeclarer());
         }
@@ -257,14 +257,14 @@ public partial class Table : Pause, IDropHandler
 
     /// <summary>
     /// Assumes at least four labels, with entries 0 and 2 as one partnership (NS) and entries 1 and
-    /// 3 as the other (EW). NONE only sets colours and does not touch the font style.
+    /// 3 as the other (EW). None only sets colours and does not touch the font style.
     /// </summary>
     void MarkVulnerability(Vulnerability _vulnerability)
     {
         string debugString = tracePrefix + "Marking vulnerabilities... ";
         switch (_vulnerability)
         {
-            case Vulnerability.ALL:
+            case Vulnerability.All:
                 debugString += "ALL.";
                 for (int i = 0; i < positionLabels.Length; i++)
                 {
@@ -291,7 +291,7 @@ public partial class Table : Pause, IDropHandler
                 positionLabels[3].fontStyle = FontStyles.Underline;
 
                 break;
-            case Vulnerability.NONE:
+            case Vulnerability.None:
                 debugString += "None.";
                 for (int i = 0; i < positionLabels.Length; i++)
                 {

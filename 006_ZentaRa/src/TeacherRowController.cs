@@ -3,14 +3,12 @@ using UnityEngine.UI;
 using TMPro;
 using FenroTor.Values;
 using UnityEngine.EventSystems;
-using FenroTor.Tools;
 using System.Collections.Generic;
 using FenroTor.Functions;
 using ZentaRa.Model;
 using ZentaRa.Client;
 using System.Xml.Serialization;
 using FenroTor.Scenes;
-using FenroTor.Functions.UI;
 using System.Linq;
 using FenroTor.Localization;
 using System;
@@ -107,16 +105,17 @@ public class TeacherRowController : MonoBehaviour, ILocalization
         // Falls back to English only; if neither the current language nor EN is present, the
         // indexer throws KeyNotFoundException.
         if (_name.ContainsKey(lang)) teacherName.text = _name[lang];
-        else teacherName.text = _name[Lang.EN];
+        else teacherName.text = _name[Lang.en];
     }
 
     private void SetDescription(Dictionary<Lang, string> _description)
     {
         Lang lang = FenroTor.Tools.Languages.LanguageToLang(DataStorage.gameSettings.Language);
 
-        // Description falls back to PT, not EN, and ends with a fixed message instead of throwing.
+        // Description falls back to the server's default text, not en, and ends with a fixed message
+        // instead of throwing.
         if (_description.ContainsKey(lang)) teacherDescription.text = _description[lang];
-        else if (_description.ContainsKey(Lang.PT)) teacherDescription.text = _description[Lang.PT];
+        else if (_description.ContainsKey(Lang.def)) teacherDescription.text = _description[Lang.def];
         else teacherDescription.text = "Not showing the description because server still doesn't returns the Default value";
     }
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using System.Collections.Generic;
 using ZentaRa.Model;
 using FenroTor;
@@ -100,16 +101,16 @@ public class TurnMarkerLogic : MonoBehaviour {
 			// rather than on top of it.
 			Vector3 currentPosition = transform.InverseTransformPoint(turnMarkerPositions[i].positionRT.position);
 			switch(turnMarkerPositions[i].position) {
-				case Position.East:
+				case Position.E:
 					currentPosition -= new Vector3(0, turnMarkerRT.rect.height * 0.5f, 0);
 					break;
-				case Position.North:
+				case Position.N:
 					currentPosition += new Vector3(turnMarkerRT.rect.height * 0.5f, 0, 0);
 					break;
-				case Position.South:
+				case Position.S:
 					currentPosition -= new Vector3(turnMarkerRT.rect.height * 0.5f, 0, 0);
 					break;
-				case Position.West:
+				case Position.W:
 					currentPosition += new Vector3(0, turnMarkerRT.rect.height * 0.5f, 0);
 					break;
 			}
@@ -137,7 +138,7 @@ public class TurnMarkerLogic : MonoBehaviour {
 			return BidManagerRefs.bidManager.bidding.Active.Position;
 		} else {
 			Debug.LogError(tracePrefix + "The active position returned its not real (simulating South)");
-			return Position.South;
+			return Position.S;
 		}
 	}
 	

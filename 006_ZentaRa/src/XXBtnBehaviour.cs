@@ -1,5 +1,4 @@
 using System;
-using ZentaRa.Manager;
 using UnityEngine;
 
 public class XXBtnBehaviour : SpecialBtnBehaviour {

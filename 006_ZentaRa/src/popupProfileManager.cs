@@ -6,7 +6,7 @@ using System;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 using FenroTor.Localization;
-using FenroTor.Tools;
+using static FenroTor.Tools;
 using FenroTor.Values;
 
 /// <summary>

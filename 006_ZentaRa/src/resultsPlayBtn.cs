@@ -10,7 +10,6 @@ using ZentaRa.Client;
 using GameAnalyticsSDK;
 using UnityEngine.UI;
 using System;
-using FenroTor.Game;
 using UnityEngine.EventSystems;
 using FenroTor.Functions;
 

@@ -16,8 +16,10 @@ using System;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Definitions = FenroTor.Definitions;
 
 /// <summary>
 /// Persistent top bar and slide-down menu, kept across scene loads and re-initialised for each
@@ -342,16 +344,16 @@ public class topbarLogic : MonoBehaviour {
         // Only the Natural system's label is localised. The other system names are shown as fixed
         // text, and an unlisted system leaves the previous text in place.
         switch (BidSystemPreferences.Instance.System) {
-            case SystemsBidding.Bandit:
+            case SystemsBidding.BanditSystem:
                 txtSystem.text = "BANDIT";
                 break;
-            case SystemsBidding.Sayc:
+            case SystemsBidding.SAYC:
                 txtSystem.text = "SAYC";
                 break;
             case SystemsBidding.TwoOverOne:
                 txtSystem.text = "2/1";
                 break;
-            case SystemsBidding.ACOL:
+            case SystemsBidding.Acol:
                 txtSystem.text = "ACOL";
                 break;
             case SystemsBidding.Natural:
@@ -360,7 +362,7 @@ public class topbarLogic : MonoBehaviour {
             case SystemsBidding.Precision:
                 txtSystem.text = "PRECISION";
                 break;
-            case SystemsBidding.NivelAngeles:
+            case SystemsBidding.Polish:
                 txtSystem.text = "POLISH";
                 break;
         }
@@ -678,10 +680,10 @@ public class topbarLogic : MonoBehaviour {
                 musicBtnImg.color = Colors.appColors[DataStorage.gameSettings.AppColor];
                 GameAnalytics.NewDesignEvent("guiClick:volume:on");
             }
-        } else if (DataStorage.gameSettings.Music && musicBtnImg.color.Compare(settingsBtnInactive)) {
+        } else if (DataStorage.gameSettings.Music && musicBtnImg.color == settingsBtnInactive) {
             musicSpecialBehaviour = false;
             musicBtnImg.color = Colors.appColors[DataStorage.gameSettings.AppColor];
-        } else if (!DataStorage.gameSettings.Music && musicBtnImg.color.Compare(settingsBtnInactive)) {
+        } else if (!DataStorage.gameSettings.Music && musicBtnImg.color == settingsBtnInactive) {
             musicSpecialBehaviour = false;
             DataStorage.gameSettings.Music = true;
             musicBtnImg.color = Colors.appColors[DataStorage.gameSettings.AppColor];
@@ -718,7 +720,7 @@ public class topbarLogic : MonoBehaviour {
 			LoadMenu();
 			GameObject popup = null;
 			if (SceneManager.GetActiveScene().name == Scenes.SceneData[SceneBridge.Bidding].Name) {
-				if ((DataStorage.gameDataSession.getGameMode() == Definitions.gamesMode.regularIndividual) || (DataStorage.gameDataSession.getGameMode() == Definitions.gamesMode.practiseMini)) {
+				if ((DataStorage.gameDataSession.getGameMode() == Definitions.gamesMode.mini) || (DataStorage.gameDataSession.getGameMode() == Definitions.gamesMode.practiseMini)) {
 					popup = (GameObject)Instantiate(Resources.Load("Prefabs/Help/HelpMini"));	
 				} else {
 					popup = (GameObject)Instantiate(Resources.Load("Prefabs/Help/HelpBidding"));	

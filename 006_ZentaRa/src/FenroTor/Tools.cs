@@ -61,19 +61,19 @@ namespace FenroTor
                 Language l = Language.EnglishGB;
                 switch (_language)
                 {
-                    case Lang.English_GB:
+                    case Lang.en:
                         l = Language.EnglishGB;
                         break;
-                    case Lang.Spanish:
+                    case Lang.es:
                         l = Language.Spanish;
                         break;
-                    case Lang.French:
+                    case Lang.fr:
                         l = Language.French;
                         break;
-                    case Lang.Dutch:
+                    case Lang.nl:
                         l = Language.Dutch;
                         break;
-                    case Lang.Russian:
+                    case Lang.ru:
                         l = Language.Russian;
                         break;
                 }
@@ -81,32 +81,31 @@ namespace FenroTor
             }
 
             /// <summary>
-            /// Both English variants map to English_GB; only languages not listed fall through to
-            /// English_US.
+            /// Both English variants, and languages not listed, map to en.
             /// </summary>
             public static Lang LanguageToLang(Language _language)
             {
-                Lang l = Lang.English_GB;
+                Lang l = Lang.en;
                 switch (_language)
                 {
                     case Language.EnglishGB:
                     case Language.EnglishUS:
-                        l = Lang.English_GB;
+                        l = Lang.en;
                         break;
                     case Language.Spanish:
-                        l = Lang.Spanish;
+                        l = Lang.es;
                         break;
                     case Language.French:
-                        l = Lang.French;
+                        l = Lang.fr;
                         break;
                     case Language.Dutch:
-                        l = Lang.Dutch;
+                        l = Lang.nl;
                         break;
                     case Language.Russian:
-                        l = Lang.Russian;
+                        l = Lang.ru;
                         break;
                     default:
-                        l = Lang.English_US;
+                        l = Lang.en;
                         break;
                 }
                 return l;
@@ -120,18 +119,18 @@ namespace FenroTor
         {
             public static LessonLevel LevelLessonToLessonLevel(LevelLesson _level)
             {
-                // Scratch is folded into Beginner; unlisted levels also give Beginner.
+                // low is folded into Beginner; unlisted levels also give Beginner.
                 LessonLevel l = LessonLevel.Beginner;
                 switch (_level)
                 {
-                    case LevelLesson.Beginner:
-                    case LevelLesson.Scratch:
+                    case LevelLesson.beginner:
+                    case LevelLesson.low:
                         l = LessonLevel.Beginner;
                         break;
-                    case LevelLesson.Intermediate:
+                    case LevelLesson.intermediate:
                         l = LessonLevel.Intermediate;
                         break;
-                    case LevelLesson.Advanced:
+                    case LevelLesson.advanced:
                         l = LessonLevel.Advanced;
                         break;
                     default:
@@ -157,11 +156,11 @@ namespace FenroTor
                 string _text = String.Empty;
                 switch (_system)
                 {
-                    case SystemsBidding.Bandit:
+                    case SystemsBidding.BanditSystem:
                         _text = "system.Name.Bandit";
                         break;
 
-                    case SystemsBidding.Sayc:
+                    case SystemsBidding.SAYC:
                         _text = "system.Name.Sayc";
                         break;
 
@@ -196,11 +195,11 @@ namespace FenroTor
                 {
                     switch (_system)
                     {
-                        case SystemsBidding.Bandit:
+                        case SystemsBidding.BanditSystem:
                             _text = _text.Remove(6);
                             break;
 
-                        case SystemsBidding.Sayc:
+                        case SystemsBidding.SAYC:
                             _text = _text.Remove(4);
                             break;
 
@@ -279,15 +278,15 @@ namespace FenroTor
             {
                 switch (_bidsuit)
                 {
-                    case ZentaRa.Model.BidSuit.Club:
+                    case ZentaRa.Model.BidSuit.C:
                         return 9;
-                    case ZentaRa.Model.BidSuit.Diamond:
+                    case ZentaRa.Model.BidSuit.D:
                         return 8;
-                    case ZentaRa.Model.BidSuit.Heart:
+                    case ZentaRa.Model.BidSuit.H:
                         return 10;
-                    case ZentaRa.Model.BidSuit.Spade:
+                    case ZentaRa.Model.BidSuit.S:
                         return 11;
-                    case ZentaRa.Model.BidSuit.Nt:
+                    case ZentaRa.Model.BidSuit.NT:
                         return 7;
                     default:
                         throw new Exception("Error on BidSuitToAtlasId");
@@ -299,15 +298,15 @@ namespace FenroTor
             {
                 switch (_bidsuit)
                 {
-                    case ZentaRa.Model.BidSuit.Club:
+                    case ZentaRa.Model.BidSuit.C:
                         return (_value + 6) < 9 ? 2 : 9;
-                    case ZentaRa.Model.BidSuit.Diamond:
+                    case ZentaRa.Model.BidSuit.D:
                         return (_value + 6) < 9 ? 1 : 8;
-                    case ZentaRa.Model.BidSuit.Heart:
+                    case ZentaRa.Model.BidSuit.H:
                         return (_value + 6) < 9 ? 3 : 10;
-                    case ZentaRa.Model.BidSuit.Spade:
+                    case ZentaRa.Model.BidSuit.S:
                         return (_value + 6) < 9 ? 4 : 11;
-                    case ZentaRa.Model.BidSuit.Nt:
+                    case ZentaRa.Model.BidSuit.NT:
                         return (_value + 6) < 9 ? 12 : 13;
                     default:
                         throw new Exception("Error on BidSuitToAtlasId");
@@ -319,15 +318,15 @@ namespace FenroTor
             {
                 switch (suit)
                 {
-                    case ZentaRa.Model.BidSuit.Club:
+                    case ZentaRa.Model.BidSuit.C:
                         return 7;
-                    case ZentaRa.Model.BidSuit.Diamond:
+                    case ZentaRa.Model.BidSuit.D:
                         return 6;
-                    case ZentaRa.Model.BidSuit.Heart:
+                    case ZentaRa.Model.BidSuit.H:
                         return 8;
-                    case ZentaRa.Model.BidSuit.Spade:
+                    case ZentaRa.Model.BidSuit.S:
                         return 9;
-                    case ZentaRa.Model.BidSuit.Nt:
+                    case ZentaRa.Model.BidSuit.NT:
                         return 5;
                     default:
                         throw new Exception("Error on BidSuitToAtlasId");
@@ -428,15 +427,15 @@ namespace FenroTor
             {
                 switch (_bidsuit)
                 {
-                    case ZentaRa.Model.BidSuit.Club:
+                    case ZentaRa.Model.BidSuit.C:
                         return !_white ? (_partial ? 2 : 7) : (_partial ? 12 : 17);
-                    case ZentaRa.Model.BidSuit.Diamond:
+                    case ZentaRa.Model.BidSuit.D:
                         return !_white ? (_partial ? 1 : 6) : (_partial ? 11 : 16);
-                    case ZentaRa.Model.BidSuit.Heart:
+                    case ZentaRa.Model.BidSuit.H:
                         return !_white ? (_partial ? 3 : 8) : (_partial ? 13 : 18);
-                    case ZentaRa.Model.BidSuit.Spade:
+                    case ZentaRa.Model.BidSuit.S:
                         return !_white ? (_partial ? 4 : 9) : (_partial ? 14 : 19);
-                    case ZentaRa.Model.BidSuit.Nt:
+                    case ZentaRa.Model.BidSuit.NT:
                         if (_big)
                             return !_white ? (_partial ? 20 : 21) : (_partial ? 25 : 26);
                         else
@@ -453,17 +452,17 @@ namespace FenroTor
 
             public static int PassToAtlasId(bool _big = false)
             {
-                return SpecialToAtlasId(ZentaRa.Model.Special.paso, false, _big, false);
+                return SpecialToAtlasId(ZentaRa.Model.Special.PASS, false, _big, false);
             }
 
             public static int DoubleToAtlasId(bool _disabled = false)
             {
-                return SpecialToAtlasId(ZentaRa.Model.Special.doble, false, false, _disabled);
+                return SpecialToAtlasId(ZentaRa.Model.Special.X, false, false, _disabled);
             }
 
             public static int RedoubleToAtlasId(bool _disabled = false)
             {
-                return SpecialToAtlasId(ZentaRa.Model.Special.redoble, false, false, _disabled);
+                return SpecialToAtlasId(ZentaRa.Model.Special.XX, false, false, _disabled);
             }
 
             /// <summary>
@@ -474,11 +473,11 @@ namespace FenroTor
             {
                 switch (_special)
                 {
-                    case ZentaRa.Model.Special.paso:
+                    case ZentaRa.Model.Special.PASS:
                         return !_big ? 24 : 30;
-                    case ZentaRa.Model.Special.doble:
+                    case ZentaRa.Model.Special.X:
                         return !_white && !_disabled ? 22 : (!_disabled ? 27 : 31);
-                    case ZentaRa.Model.Special.redoble:
+                    case ZentaRa.Model.Special.XX:
                         return !_white && !_disabled ? 23 : (!_disabled ? 28 : 32);
                     default:
                         throw new Exception("Error on BidSuitToAtlasId");

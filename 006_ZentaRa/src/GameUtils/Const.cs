@@ -33,17 +33,17 @@ namespace GameUtils {
 		/// byte/255. Change both together.
 		/// </summary>
 		public static Dictionary<Suit, Color> suitColors = new Dictionary<Suit, Color>() {
-			{Suit.Spade, new Color(72.0f/255, 122.0f/255, 55.0f/255, 1f)},
-			{Suit.Club, new Color(189.0f/255, 79.0f/255, 33.0f/255, 1f)},
-			{Suit.Heart, new Color(180.0f/255, 33.0f/255, 30.0f/255, 1f)},
-			{Suit.Diamond, new Color(33.0f/255, 27.0f/255, 125.0f/255, 1f)},
+			{Suit.S, new Color(72.0f/255, 122.0f/255, 55.0f/255, 1f)},
+			{Suit.C, new Color(189.0f/255, 79.0f/255, 33.0f/255, 1f)},
+			{Suit.H, new Color(180.0f/255, 33.0f/255, 30.0f/255, 1f)},
+			{Suit.D, new Color(33.0f/255, 27.0f/255, 125.0f/255, 1f)},
 		};
 		
 		public static Dictionary<Suit, Color32> suitColors32 = new Dictionary<Suit, Color32>() {
-			{Suit.Spade, new Color32(72, 122, 55, 255)},
-			{Suit.Club, new Color32(189, 79, 33, 255)},
-			{Suit.Heart, new Color32(180, 33, 30, 255)},
-			{Suit.Diamond, new Color32(33, 27, 125, 255)},
+			{Suit.S, new Color32(72, 122, 55, 255)},
+			{Suit.C, new Color32(189, 79, 33, 255)},
+			{Suit.H, new Color32(180, 33, 30, 255)},
+			{Suit.D, new Color32(33, 27, 125, 255)},
 		};
 		
 		/// <summary>
@@ -65,10 +65,10 @@ namespace GameUtils {
 		/// defaults to 1.
 		/// </summary>
 		public static Dictionary<Position, Color> positionColors = new Dictionary<Position, Color>() {
-			{Position.North, new Color(13f/255, 129f/255, 54f/255)},
-			{Position.South, new Color(13f/255, 129f/255, 54f/255)},
-			{Position.East, new Color(226f/255, 114f/255, 24f/255)},
-			{Position.West, new Color(226f/255, 14f/255, 24f/255)}
+			{Position.N, new Color(13f/255, 129f/255, 54f/255)},
+			{Position.S, new Color(13f/255, 129f/255, 54f/255)},
+			{Position.E, new Color(226f/255, 114f/255, 24f/255)},
+			{Position.W, new Color(226f/255, 14f/255, 24f/255)}
 		};
 
 
@@ -77,10 +77,10 @@ namespace GameUtils {
 		/// -1.49). West and East are roughly North rotated by 90°.
 		/// </summary>
 		public static Dictionary<Position, Vector3> markerPositions = new Dictionary<Position, Vector3> () {
-			{Position.North, new Vector3(-0.48f, 1.49f, 0f)},
-			{Position.West, new Vector3(-1.493f, -0.5f, 0f)},
-			{Position.East, new Vector3(1.482f, 0.5f, 0f)},
-			{Position.South, new Vector3(0.48f, -1.49f, 0f)},
+			{Position.N, new Vector3(-0.48f, 1.49f, 0f)},
+			{Position.W, new Vector3(-1.493f, -0.5f, 0f)},
+			{Position.E, new Vector3(1.482f, 0.5f, 0f)},
+			{Position.S, new Vector3(0.48f, -1.49f, 0f)},
 		};
 		
 		/// <summary>
@@ -88,10 +88,10 @@ namespace GameUtils {
 		/// North rotated clockwise. Keep that relation when editing.
 		/// </summary>
 		public static Dictionary<Position, Vector3> markerPositionsCardPlay = new Dictionary<Position, Vector3> () {
-			{Position.North, new Vector3(-0.457f, 1.39f, 0f)},
-			{Position.West, new Vector3(-1.39f, -0.457f, 0f)},
-			{Position.East, new Vector3(1.39f, 0.457f, 0f)},
-			{Position.South, new Vector3(0.457f, -1.39f, 0f)}
+			{Position.N, new Vector3(-0.457f, 1.39f, 0f)},
+			{Position.W, new Vector3(-1.39f, -0.457f, 0f)},
+			{Position.E, new Vector3(1.39f, 0.457f, 0f)},
+			{Position.S, new Vector3(0.457f, -1.39f, 0f)}
 		};
 
 		public static Dictionary<string, Color> tableColors = new Dictionary<string, Color>() {
@@ -117,31 +117,31 @@ namespace GameUtils {
 		
 		//Card positions
 		public static Dictionary<Position, Vector3> cardsAwakeTheDeadPositions = new Dictionary<Position, Vector3>() {
-			{Position.North, new Vector3(0f, 2f, 0f)},
-			{Position.South, new Vector3(0f, 0f, 0f)},
-			{Position.East, new Vector3(3, 0f, 0f)},
-			{Position.West, new Vector3(-3, 0f, 0f)},
+			{Position.N, new Vector3(0f, 2f, 0f)},
+			{Position.S, new Vector3(0f, 0f, 0f)},
+			{Position.E, new Vector3(3, 0f, 0f)},
+			{Position.W, new Vector3(-3, 0f, 0f)},
 		};
 		
 		public static Dictionary<Position, Vector3> cardsPlayCardInitialPosition = new Dictionary<Position, Vector3>() {
-			{Position.North, new Vector3(0f, 3.5f, 0f)},
-			{Position.South, new Vector3(0f, -3.5f, 0f)},
-			{Position.East, new Vector3(4f, 0f, 0f)},
-			{Position.West, new Vector3(-4f, 0f, 0f)},
+			{Position.N, new Vector3(0f, 3.5f, 0f)},
+			{Position.S, new Vector3(0f, -3.5f, 0f)},
+			{Position.E, new Vector3(4f, 0f, 0f)},
+			{Position.W, new Vector3(-4f, 0f, 0f)},
 		};
 		
 		public static Dictionary<Position, Vector3> cardsPlayCardEndPosition = new Dictionary<Position, Vector3>() {
-			{Position.North, new Vector3(0f, .70f, 0f)},
-			{Position.South, new Vector3(0f, .70f, 0f)},
-			{Position.East, new Vector3(.73f, 0f, 0f)},
-			{Position.West, new Vector3(-.73f, 0f, 0f)},
+			{Position.N, new Vector3(0f, .70f, 0f)},
+			{Position.S, new Vector3(0f, .70f, 0f)},
+			{Position.E, new Vector3(.73f, 0f, 0f)},
+			{Position.W, new Vector3(-.73f, 0f, 0f)},
 		};
 		
 		public static Dictionary<Position, Vector3> cardsExpandedSuitPositions = new Dictionary<Position, Vector3>() {
-			{Position.North, new Vector3(0, -1.2f, 0f)},
-			{Position.South, new Vector3(0, 1.2f, 0f)},
-			{Position.East, new Vector3(1f, 0f, 0f)},
-			{Position.West, new Vector3(-1f, 0f, 0f)},
+			{Position.N, new Vector3(0, -1.2f, 0f)},
+			{Position.S, new Vector3(0, 1.2f, 0f)},
+			{Position.E, new Vector3(1f, 0f, 0f)},
+			{Position.W, new Vector3(-1f, 0f, 0f)},
 		};
 		
 		/// <summary>

@@ -1,12 +1,11 @@
 using UnityEngine;
+using Resources = UnityEngine.Resources;
 using System;
-using TouchScript.Gestures.TransformGestures;
 using ZentaRa;
 using ZentaRa.Model;
 using ZentaRa.Client;
 using FenroTor;
 using Holoville.HOTween;
-using Holoville.HOTween.Core;
 using TMPro;
 using UnityEngine.UI;
 

@@ -2,6 +2,7 @@ using ZentaRa.UNET;
 using ZentaRa.Client;
 using System.Collections.Generic;
 using UnityEngine;
+using ZentaRa.ConnectionManager;
 
 namespace ZentaRa
 {

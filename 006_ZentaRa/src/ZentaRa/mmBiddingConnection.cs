@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Unity_RPC;
 using ZentaRa.Client;
-using ZentaRa.Util;
 using ZentaRa;
 using ZentaRa.ConnectionManager;
 using ZentaRa.UNET;

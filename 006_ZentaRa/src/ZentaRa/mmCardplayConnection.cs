@@ -3,13 +3,8 @@ using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
-using ZentaRa.Processes;
 using ZentaRa.UNET;
 using ZentaRa.Utilities;
-using Common;
-using Mappers.ZentaRa.Mappers;
-using PrefsName;
-using Services.Data;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

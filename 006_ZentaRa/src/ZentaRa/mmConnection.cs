@@ -6,13 +6,8 @@ using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
-using ZentaRa.Processes;
 using ZentaRa.UNET;
 using ZentaRa.Utilities;
-using Common;
-using Mappers.ZentaRa.Mappers;
-using PrefsName;
-using Services.Data;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Deal = ZentaRa.Client.Deal;
@@ -425,7 +420,7 @@ namespace ZentaRa
                 foreach (String card in cards)
                 {
                     Claim claim = Utils.stringToClaim(card);
-                    if (claim != Claim.ace|| card == string.Empty)
+                    if (claim != Claim.no|| card == string.Empty)
                     {
                         flag = true;
                     }

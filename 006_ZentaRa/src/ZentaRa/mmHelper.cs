@@ -7,10 +7,8 @@ using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
-using ZentaRa.Safe_API;
 using ZentaRa.UNET;
 using ZentaRa.Utilities;
-using PrefsName;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Debug = UnityEngine.Debug;
@@ -59,7 +57,7 @@ namespace ZentaRa
 
             // Must be called before any getter that uses the caches, or they are null. The 5
             // passed to both caches sets their expiry; the time unit is defined by ObjectCache.
-            rankingCache = new ObjectCache<List<MasterRank>>(5, () => Master.getRanking(RankingType.FollowersWorld, _user, DateTime.Now, false), null);
+            rankingCache = new ObjectCache<List<MasterRank>>(5, () => Master.getRanking(RankingType.all, _user, DateTime.Now, false), null);
             dealsPlayedCache = new ObjectCache<List<HistoricMasterScore>>(5, () =>
             {
                 int nullInt;

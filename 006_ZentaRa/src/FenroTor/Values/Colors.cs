@@ -36,31 +36,31 @@ namespace FenroTor.Values {
         /// The suit colors that are used for text or panel backgrounds.
         /// </summary>
         public static Dictionary<Suit, Color> suitColors = new Dictionary<Suit, Color>() {
-            { Suit.Clubs, new Color( 12 / 255f, 121 / 255f, 45 / 255f ) },
-            { Suit.Diamonds, new Color( 223 / 255f, 82 / 255f, 2 / 255f ) },
-            { Suit.Hearts, new Color( 217 / 255f, 28 / 255f, 12 / 255f ) },
-            { Suit.Spades, new Color( 0 / 255f, 32 / 255f, 130 / 255f ) }
+            { Suit.C, new Color( 12 / 255f, 121 / 255f, 45 / 255f ) },
+            { Suit.D, new Color( 223 / 255f, 82 / 255f, 2 / 255f ) },
+            { Suit.H, new Color( 217 / 255f, 28 / 255f, 12 / 255f ) },
+            { Suit.S, new Color( 0 / 255f, 32 / 255f, 130 / 255f ) }
         };
 
         /// <summary>
         /// Byte version of suitColors. Keep the two in step.
         /// </summary>
         public static Dictionary<Suit, Color32> suitColors32 = new Dictionary<Suit, Color32>() {
-            { Suit.Clubs, new Color32( 12, 121, 45, 255 ) },
-            { Suit.Diamonds, new Color32( 223, 82, 2, 255 ) },
-            { Suit.Hearts, new Color32( 217, 28, 12, 255 ) },
-            { Suit.Spades, new Color32( 0, 32, 130, 255 ) }
+            { Suit.C, new Color32( 12, 121, 45, 255 ) },
+            { Suit.D, new Color32( 223, 82, 2, 255 ) },
+            { Suit.H, new Color32( 217, 28, 12, 255 ) },
+            { Suit.S, new Color32( 0, 32, 130, 255 ) }
         };
 
         /// <summary>
         /// Byte version of bidSuitColors, with NoTrump as opaque black.
         /// </summary>
         public static Dictionary<BidSuit, Color32> bidSuitColors32 = new Dictionary<BidSuit, Color32>() {
-            { BidSuit.Clubs, new Color32( 12, 121, 45, 255 ) },
-            { BidSuit.Diamonds, new Color32( 223, 82, 2, 255 ) },
-            { BidSuit.Hearts, new Color32( 217, 28, 12, 255 ) },
-            { BidSuit.Spades, new Color32( 0, 32, 130, 255 ) },
-            { BidSuit.NoTrump, new Color32( 0, 0, 0, 255 ) }
+            { BidSuit.C, new Color32( 12, 121, 45, 255 ) },
+            { BidSuit.D, new Color32( 223, 82, 2, 255 ) },
+            { BidSuit.H, new Color32( 217, 28, 12, 255 ) },
+            { BidSuit.S, new Color32( 0, 32, 130, 255 ) },
+            { BidSuit.NT, new Color32( 0, 0, 0, 255 ) }
         };
 
         /// <summary>
@@ -78,15 +78,15 @@ namespace FenroTor.Values {
         };
 
         /// <summary>
-        /// Speciality shares NoTrump's black. The four suit entries reuse the suit colours.
+        /// BB shares NT's black. The four suit entries reuse the suit colours.
         /// </summary>
         public static Dictionary<LeagueType, Color> leagueTypeColors = new Dictionary<LeagueType, Color> {
-            { LeagueType.Clubs, new Color( 12 / 255f, 121 / 255f, 45 / 255f ) },
-            { LeagueType.Diamonds, new Color( 223 / 255f, 82 / 255f, 2 / 255f ) },
-            { LeagueType.Hearts, new Color( 217 / 255f, 28 / 255f, 12 / 255f ) },
-            { LeagueType.Spades, new Color( 0 / 255f, 32 / 255f, 130 / 255f ) },
-            { LeagueType.NoTrump, new Color( 0 / 255f, 0 / 255f, 0 / 255f ) },
-            { LeagueType.Speciality, new Color( 0 / 255f, 0 / 255f, 0 / 255f ) }
+            { LeagueType.C, new Color( 12 / 255f, 121 / 255f, 45 / 255f ) },
+            { LeagueType.D, new Color( 223 / 255f, 82 / 255f, 2 / 255f ) },
+            { LeagueType.H, new Color( 217 / 255f, 28 / 255f, 12 / 255f ) },
+            { LeagueType.S, new Color( 0 / 255f, 32 / 255f, 130 / 255f ) },
+            { LeagueType.NT, new Color( 0 / 255f, 0 / 255f, 0 / 255f ) },
+            { LeagueType.BB, new Color( 0 / 255f, 0 / 255f, 0 / 255f ) }
         };
 
         /// <summary>
@@ -114,17 +114,17 @@ namespace FenroTor.Values {
         /// Float version of bidSuitColors32, with alpha set explicitly to 1.
         /// </summary>
         public static Dictionary<BidSuit, Color> bidSuitColors = new Dictionary<BidSuit, Color>() {
-            { BidSuit.Clubs, new Color( 12 / 255f, 121 / 255f, 45 / 255f, 1 ) },
-            { BidSuit.Diamonds, new Color( 223 / 255f, 82 / 255f, 2 / 255f, 1 ) },
-            { BidSuit.Hearts, new Color( 217 / 255f, 28 / 255f, 12 / 255f, 1 ) },
-            { BidSuit.Spades, new Color( 0 / 255f, 32 / 255f, 130 / 255f, 1 ) },
-            { BidSuit.NoTrump, new Color( 0 / 255f, 0 / 255f, 0 / 255f, 1 ) }
+            { BidSuit.C, new Color( 12 / 255f, 121 / 255f, 45 / 255f, 1 ) },
+            { BidSuit.D, new Color( 223 / 255f, 82 / 255f, 2 / 255f, 1 ) },
+            { BidSuit.H, new Color( 217 / 255f, 28 / 255f, 12 / 255f, 1 ) },
+            { BidSuit.S, new Color( 0 / 255f, 32 / 255f, 130 / 255f, 1 ) },
+            { BidSuit.NT, new Color( 0 / 255f, 0 / 255f, 0 / 255f, 1 ) }
         };
 
         public static Dictionary<Special, Color> bidcardSpecialBackgroundColors = new Dictionary<Special, Color> {
-            { Special.Pass, new Color( 0.101960786f, 0.48235294f, 0.18039216f ) }, // #1A7B2E (26, 123, 46, 1)
-            { Special.Double, new Color( 0.827451f, 0.043137256f, 0.09411765f ) }, // #D30B18 (211, 11, 24, 1)
-            { Special.Redouble, new Color( 0f, 0.09803922f, 0.47058824f ) } // #001978 (0, 25, 120, 1)
+            { Special.PASS, new Color( 0.101960786f, 0.48235294f, 0.18039216f ) }, // #1A7B2E (26, 123, 46, 1)
+            { Special.X, new Color( 0.827451f, 0.043137256f, 0.09411765f ) }, // #D30B18 (211, 11, 24, 1)
+            { Special.XX, new Color( 0f, 0.09803922f, 0.47058824f ) } // #001978 (0, 25, 120, 1)
         };
 
         /// <summary>

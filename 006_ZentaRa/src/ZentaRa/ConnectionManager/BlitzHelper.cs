@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using ZentaRa.Client;
 using ZentaRa.Model;
 using UnityEngine;
-using DataStorageCommons;
 
 namespace ZentaRa.ConnectionManager
 {
@@ -55,11 +54,11 @@ namespace ZentaRa.ConnectionManager
                 List<Deal> deals = _blitz.getDeals(true);
                 return deals;
             });
-            currentDailyRanking = new ObjectCache<List<BlitzRank>>(1, () => { return Blitz.getRanking(RankingType.Daily, this._user, DateTime.UtcNow, false); });
-            currentAllRanking = new ObjectCache<List<BlitzRank>>(1, () => { return Blitz.getRanking(RankingType.Global, this._user, DateTime.UtcNow, false); });
+            currentDailyRanking = new ObjectCache<List<BlitzRank>>(1, () => { return Blitz.getRanking(RankingType.daily, this._user, DateTime.UtcNow, false); });
+            currentAllRanking = new ObjectCache<List<BlitzRank>>(1, () => { return Blitz.getRanking(RankingType.all, this._user, DateTime.UtcNow, false); });
             // Keeps daily rankings for up to three dates; each date is fetched once and then
             // served from memory with no refresh.
-            allDailyRanking = new ObjectCacheList<DateTime, List<BlitzRank>>((int)3, (d) => { return Blitz.getRanking(RankingType.Daily, this._user, d, false); });
+            allDailyRanking = new ObjectCacheList<DateTime, List<BlitzRank>>((int)3, (d) => { return Blitz.getRanking(RankingType.daily, this._user, d, false); });
 
 
 

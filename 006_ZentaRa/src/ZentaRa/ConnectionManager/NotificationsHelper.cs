@@ -1,6 +1,5 @@
 using ZentaRa.Client;
 using ZentaRa.Model;
-using BridgeDebug;
 using System;
 using System.Collections.Generic;
 using System.Linq;

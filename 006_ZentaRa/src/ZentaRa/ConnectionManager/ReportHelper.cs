@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Net.Mail;
 using System.Net;
 using System;
-using UnityThreadHelper;
 
 namespace ZentaRa.ConnectionManager
 {
@@ -24,7 +23,7 @@ public class ReportHelper {
     {
         // Sending runs on a dispatched task so the blocking SMTP call does not hold the calling
         // thread; exceptions raised there do not reach the caller.
-        TaskDistributor.Dispatch(delegate
+        UnityThreadHelper.TaskDistributor.Dispatch(delegate
             {
                 MailMessage mail = new MailMessage();
                 mail.From = new MailAddress(fromMail);
