@@ -87,7 +87,7 @@ public class Bidcard : MonoBehaviour
                         break;
                 }
                 break;
-            case Special.@double:
+            case Special.X:
                 value.text = "X";
                 SetValueColor();
                 break;

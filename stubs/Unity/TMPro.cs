@@ -30,6 +30,8 @@ namespace TMPro
         public bool enableAutoSizing { get; set; }
         public bool enableWordWrapping { get; set; } = true;
         public float paragraphSpacing { get; set; }
+        public float characterSpacing { get; set; }
+        public float lineSpacing { get; set; }
         public float alpha { get { return color.a; } set { Color c = color; c.a = value; color = c; } }
 
         // Rich-text tags are not shown, so they are not measured.

@@ -39,6 +39,7 @@ namespace UnityEngine.EventSystems
     {
         public GameObject pointerDrag { get; set; }
         public bool dragging { get; set; }
+        public Vector2 position { get; set; }
         public RaycastResult pointerCurrentRaycast { get; set; }
     }
 
@@ -56,6 +57,7 @@ namespace UnityEngine.UI
         public virtual Color color { get; set; } = Color.white;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public Rect GetPixelAdjustedRect() { return rectTransform.rect; }
+        public virtual void SetVerticesDirty() { }
     }
 
     public class MaskableGraphic : Graphic { }
