@@ -5,14 +5,13 @@ namespace ZentaRa.Client
 {
     /// <summary>
     /// One of the user's best league results, one per property of "best_league_pos": the key is
-    /// the id of that league game and the value holds "league_type" (numbered from 1 by the
-    /// server), "position", "avgpercentage" and "mini". Fields are parsed on first use.
+    /// the id of that league game (nothing reads it) and the value holds "league_type" (numbered
+    /// from 1 by the server), "position", "avgpercentage" and "mini". Fields are parsed on first use.
     /// </summary>
     public class BestLeague
     {
         #region Atributos
         private JObject json;
-        private int leagueID;
         private int leagueType;
         private LeagueType leagueTypeEnum;
         private bool isMiniLoad;
@@ -24,7 +23,6 @@ namespace ZentaRa.Client
         public BestLeague(int key, JObject json)
         {
             this.json = json;
-            this.leagueID = key;
             this.leagueType = -1;
             this.isMiniLoad = false;
             this.isMini = false;

@@ -113,14 +113,10 @@ namespace ZentaRa.Client
                 }
                 PgpObjectFactory plainFactory = new PgpObjectFactory(encrypted.GetDataStream(secretKey.ExtractPrivateKey(null)));
                 PgpObject plain = plainFactory.NextPgpObject();
-                // The literal text may be compressed or follow signature packets.
-                while (!(plain is PgpLiteralData))
+                // The literal text may come compressed.
+                if (plain is PgpCompressedData)
                 {
-                    if (plain is PgpCompressedData)
-                    {
-                        plainFactory = new PgpObjectFactory(((PgpCompressedData)plain).GetDataStream());
-                    }
-                    plain = plainFactory.NextPgpObject();
+                    plain = new PgpObjectFactory(((PgpCompressedData)plain).GetDataStream()).NextPgpObject();
                 }
                 using (StreamReader reader = new StreamReader(((PgpLiteralData)plain).GetInputStream(), Encoding.UTF8))
                 {

@@ -52,7 +52,7 @@ namespace ZentaRa.Client
         {
             this.json = json;
             this.campaignName = null;
-            // Default is both the start value and the result of any unknown code, so such codes
+            // None is both the start value and the result of any unknown code, so such codes
             // are parsed again on each access.
             this.codeType = PromoCodeType.None;
             this.codeName = null;
@@ -90,7 +90,7 @@ namespace ZentaRa.Client
                 try
                 {
                     // Only 0 (one use) and 1 (unlimited) are recognised; for example, 2 maps to
-                    // Default.
+                    // None.
                     int type = int.Parse(json["code_type"].ToString());
                     switch (type)
                     {
@@ -107,7 +107,7 @@ namespace ZentaRa.Client
                 }
                 catch
                 {
-                    // Parse failures map to Default too, so a bad code_type cannot be told apart
+                    // Parse failures map to None too, so a bad code_type cannot be told apart
                     // from an unknown one.
                     codeType = PromoCodeType.None;
                 }

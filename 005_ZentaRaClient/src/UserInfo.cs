@@ -377,7 +377,7 @@ namespace ZentaRa.Client
                 }
                 catch
                 {
-                    // Falls back to BRONZE but leaves subscriptionCheck false, so parsing is
+                    // Falls back to none but leaves subscriptionCheck false, so parsing is
                     // retried on the next access.
                     this.subscription = SubscriptionType.none;
                     this.subscriptionCheck = false;

@@ -150,14 +150,7 @@ namespace ZentaRa.Play
             if (tricks.Last().Complete)
             {
                 lastWinnerPos = tricks.Last().Winner;
-                if (Utils.isTeam(lastWinnerPos, Position.N))
-                {
-                    numWinNS++;
-                }
-                else
-                {
-                    numWinEW++;
-                }
+                addTricks(lastWinnerPos, 1);
                 dds.setLeaderDDS(TranslateBoDomain.positionToInt(lastWinnerPos));
             }
             return c;

@@ -132,17 +132,18 @@ namespace ZentaRa.Server
             return ok("password reset mail sent");
         }
 
+        /// <summary>The mail itself is not sent: mail is not rebuilt. An address already registered is refused.</summary>
         JsonNode invite(string email)
         {
-            try
-            {
-                new MailAddress(email);
-            }
-            catch (Exception)
-            {
-                throw new ApiError(400, "email format not valid");
-            }
+            checkIdentity(null, null, email);
             return ok("invitation sent");
+        }
+
+        /// <summary>A Facebook share or invitation of friends the game reports (Facebook is not rebuilt); it must name the caller.</summary>
+        static JsonNode shared(Account me, string value)
+        {
+            if (value != me.Id + "__share" && value != me.Id + "__fbfriends") throw new ApiError(400, "share not valid for this user");
+            return ok("shared");
         }
 
         JsonObject userJson(Account a, Account viewer)

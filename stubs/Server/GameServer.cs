@@ -138,7 +138,7 @@ namespace ZentaRa.Server
             {
                 case "GET /user": return q.Has("id") ? userJson(account(q.Int("id")), me) : userJson(me, me);
                 case "PUT /user": return editUser(me, parseData(q));
-                case "POST /user": return ok("shared");
+                case "POST /user": return shared(me, q["share"] ?? q["fbfriends"]);
                 case "GET ": return topPlayers(me, q.Int("limit"));
                 case "GET /avatar": return avatarPoints();
                 case "GET /settings": return new JsonObject { ["BidSystem"] = me.BidSystem, ["BidSystemPref"] = me.BidPrefs.DeepClone() };

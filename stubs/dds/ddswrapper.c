@@ -17,12 +17,13 @@
 
 static pthread_mutex_t lock = PTHREAD_MUTEX_INITIALIZER;
 
-/* Game state: trump, leader of the current trick and its cards (libdds encodings). */
+/* Game state: trump, leader of the current trick and its cards (libdds encodings).
+   After a trick's 4th card setLeader names the next leader and starts the next trick. */
 static int trump = 4;
 static int leader = 0;
 static int trickCards = 0;
-static int trickSuit[4];
-static int trickRank[4];
+static int trickSuit[3];
+static int trickRank[3];
 
 static char remainingPBN[PBN_SIZE];
 static char tablePBN[PBN_SIZE];
@@ -31,12 +32,9 @@ static char claimPBN[PBN_SIZE];
 static struct futureTricks solved;
 static struct ddTableResults table;
 
+/* Each character ends the string so far, so a shorter string replaces a longer one. */
 static void putChar(char *buffer, char card, int index)
 {
-    if (index == 0)
-    {
-        memset(buffer, 0, PBN_SIZE);
-    }
     if (index >= 0 && index + 1 < PBN_SIZE)
     {
         buffer[index] = card;
@@ -66,37 +64,18 @@ void initGame(int trumpSuit, int first)
     trump = trumpSuit;
     leader = first;
     trickCards = 0;
-    memset(&solved, 0, sizeof(solved));
     pthread_mutex_unlock(&lock);
 }
 
 void playCard(int suit, int rank)
 {
-    int i, winner = 0;
     pthread_mutex_lock(&lock);
-    trickSuit[trickCards] = 3 - suit;
-    trickRank[trickCards] = rank;
-    trickCards++;
-    if (trickCards == 4)
+    if (trickCards < 3)
     {
-        /* Highest trump wins, else the highest card of the suit led. */
-        for (i = 1; i < 4; i++)
-        {
-            if (trickSuit[i] == trickSuit[winner])
-            {
-                if (trickRank[i] > trickRank[winner])
-                {
-                    winner = i;
-                }
-            }
-            else if (trickSuit[i] == trump)
-            {
-                winner = i;
-            }
-        }
-        leader = (leader + winner) % 4;
-        trickCards = 0;
+        trickSuit[trickCards] = 3 - suit;
+        trickRank[trickCards] = rank;
     }
+    trickCards++;
     pthread_mutex_unlock(&lock);
 }
 
@@ -168,7 +147,6 @@ int setDDTable(void)
     pthread_mutex_lock(&lock);
     memset(&dl, 0, sizeof(dl));
     memcpy(dl.cards, tablePBN, PBN_SIZE);
-    memset(&table, 0xff, sizeof(table));
     rc = CalcDDtablePBN(dl, &table);
     if (rc != RETURN_NO_FAULT)
     {

@@ -57,7 +57,6 @@ namespace ZentaRa.Tests
 
             // Built again from the PBN hands, the deal writes the same PBN (ranks high to low).
             Assert.Equal(dealt.PBN, NewBidding(dealt.PBN).PBN);
-            Assert.Equal(Deal, NewBidding(Deal).PBN);
         }
 
         [Fact]

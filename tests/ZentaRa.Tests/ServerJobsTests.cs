@@ -191,6 +191,15 @@ namespace ZentaRa.Tests
         }
 
         [Fact]
+        public void FriendsInvitedAndFacebookSharesReported()
+        {
+            User ann = player("ann");
+            Assert.Equal(200, ann.inviteFriend("bob@example.com").Code);
+            Assert.Equal(200, ann.shareFacebook().Code);
+            Assert.Equal(200, ann.inviteFriendsFacebook().Code);
+        }
+
+        [Fact]
         public void CommentsPostedReadReportedAndDeleted()
         {
             User ann = player("ann"), bob = player("bob");
@@ -263,12 +272,16 @@ namespace ZentaRa.Tests
         }
 
         [Fact]
-        public void LeagueHasNoMoreDealsAfterTheLast()
+        public void LeagueDealPassedOutThenNoMoreDealsAfterTheLast()
         {
             User ann = player("ann");
             League league = new League(ann);
             league.addUserToLeague();
-            for (int i = 0; i < 8; i++)
+            Deal passedOut = league.getNewDeal();
+            Assert.Equal(200, league.sendDealPassResult(passedOut).Code);
+            Assert.True(passedOut.isPlayed());
+            Assert.Equal(0, passedOut.getScore());
+            for (int i = 1; i < 8; i++)
                 play(league, league.getNewDeal(), "1NT", 7);
             Assert.Equal(42, ann.getUserInfoByIDAsync(ann.getInfo().UserID).Hands);
             Assert.Throws<ServerException>(() => league.getNewDeal());

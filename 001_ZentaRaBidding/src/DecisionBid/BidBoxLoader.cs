@@ -128,7 +128,7 @@ namespace ZentaRa.Bidding.DecisionBid
                     // useSecondarySystem takes effect inside it.
                     BidBoxLoader securoaux = new BidBoxLoader(secondaryMap, null, defaultMap, bidSystemPreferences);
                     // The secondary loader is used only if it finds a real rules file. When the
-                    // secondary system is DEFAULT and that loader would end on forcing or default
+                    // secondary system is BanditSystem and that loader would end on forcing or default
                     // rules, rulespath stays empty. The forcing/default files of this loader's own
                     // system are then used instead.
                     if (bidSystemPreferences.SecondarySystem != SystemsBidding.BanditSystem || !securoaux.isForcingOrDefault(player)) rulespath = securoaux.getNextPath(player);
@@ -470,7 +470,7 @@ namespace ZentaRa.Bidding.DecisionBid
         }
 
         /// <summary>
-        /// Interventor and AdvancerResp share one default file. Unknown roles get "default.xml"
+        /// Interventor and Advancer share one default file. Unknown roles get "default.xml"
         /// without the Default folder.
         /// </summary>
         public String defaultPath(RolePlayer role)

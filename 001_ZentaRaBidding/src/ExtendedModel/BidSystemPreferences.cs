@@ -16,7 +16,6 @@ namespace ZentaRa.Bidding.ExtendedModel
         private static BidSystemPreferences defaultInstance = null;
 
         private SystemsBidding system;
-        private SystemsBidding secondarySystem;
         private Dictionary<Preferences, SystemPreference> preferencesSystem;
 
         private BidSystemPreferences(SystemsBidding system)
@@ -62,26 +61,24 @@ namespace ZentaRa.Bidding.ExtendedModel
         }
 
         /// <summary>
-        /// Sets the system and keeps the current options. No shipped system names a secondary
-        /// system, so the secondary is the system itself.
+        /// Sets the system and keeps the current options.
         /// </summary>
         public SystemsBidding SystemWithoutLoad
         {
-            set
-            {
-                system = value;
-                secondarySystem = value;
-            }
+            set { system = value; }
         }
 
+        /// <summary>
+        /// No shipped system names a secondary system, so the secondary is the system itself.
+        /// </summary>
         public SystemsBidding SecondarySystem
         {
-            get { return secondarySystem; }
+            get { return system; }
         }
 
         public bool HasSecondarySystem
         {
-            get { return secondarySystem != system; }
+            get { return false; }
         }
 
         public Dictionary<Preferences, SystemPreference> PreferencesSystem
@@ -90,18 +87,14 @@ namespace ZentaRa.Bidding.ExtendedModel
         }
 
         /// <summary>
-        /// Plays the secondary system until returnToPrimarySystem swaps back.
+        /// The secondary system is the system itself, so there is nothing to swap.
         /// </summary>
         public void useSecondarySystem()
         {
-            SystemsBidding primary = system;
-            system = secondarySystem;
-            secondarySystem = primary;
         }
 
         public void returnToPrimarySystem()
         {
-            useSecondarySystem();
         }
 
         public SystemPreference getPreference(Preferences preference)
@@ -155,8 +148,8 @@ namespace ZentaRa.Bidding.ExtendedModel
             }
             // 0 plain Blackwood, then the Black options.
             preferences[Preferences.CBlackwood] = new SystemPreference(0, Preferences.CBlackwood, 5);
-            // 0 and 1 count the trump king as an ace, 2 allows a fourth king, 3 does so after a
-            // five-level ask; 4 does none of these.
+            // 0 and 1 count the trump king as an ace, 2 allows one more king, 3 does so after a
+            // five-spade or five-club bid; 4 does none of these.
             preferences[Preferences.CAcesAftX] = new SystemPreference(4, Preferences.CAcesAftX, 5);
             // 0 and 1 count the trump king as a key card; 2 does not.
             preferences[Preferences.CVoidwood] = new SystemPreference(2, Preferences.CVoidwood, 3);

@@ -17,13 +17,6 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
         private int max;
 
-        public ComparablePairBetweenHP(int min, int max)
-            : this()
-        {
-            this.min = min;
-            this.max = max;
-        }
-
         public ComparablePairBetweenHP()
         {
 

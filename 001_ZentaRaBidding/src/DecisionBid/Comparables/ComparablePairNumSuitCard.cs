@@ -17,14 +17,6 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         private int minCards, maxCards;
         private List<Suit> suits;
 
-        public ComparablePairNumSuitCard(int minCards, int maxCards, List<Suit> suits)
-            : this()
-        {
-            this.minCards = minCards;
-            this.maxCards = maxCards;
-            this.suits = suits;
-        }
-
         public ComparablePairNumSuitCard() { }
 
         /// <summary>
