@@ -175,7 +175,7 @@ public partial class BidPlayer : MonoBehaviour {
     public void SetReadability()
     {
         if (playedCards.Count > 1)
-            if (!playedCards.ElementAt(playedCards.Count - 2).Card.IsSpecial || playedCards.ElementAt(playedCards.Count - 2).Card.Special != Special.PASS)
+            if (!playedCards.ElementAt(playedCards.Count - 2).Card.IsSpecialPASS)
             {
                 playedCards[playedCards.Count - 2].AlterReadability(false);
             }

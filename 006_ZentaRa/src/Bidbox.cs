@@ -104,7 +104,7 @@ public class Bidbox : MonoBehaviour
         sb = specialBtnHolder.transform.GetChild(0).GetComponent<BidboxBidcard>();    
         // The special cards are fixed children of specialBtnHolder, read by index. Moving them in
         // the hierarchy changes which card gets which role.
-        sb.Init(new BidCard(Special.@double));        
+        sb.Init(new BidCard(Special.X));        
         specialBidButtons.Add("X", sb);
         // Special PASS card obj.transform.GetChild(1)         
         sb = specialBtnHolder.transform.GetChild(1).GetComponent<BidboxBidcard>();                          
@@ -277,7 +277,7 @@ public class Bidbox : MonoBehaviour
             {   
                 pair.Value.SetSlicedBackgroundSprite();
 
-                if ( pair.Value.Card.Special == Special.@double || pair.Value.Card.Special == Special.XX ) 
+                if ( pair.Value.Card.Special == Special.X || pair.Value.Card.Special == Special.XX ) 
                     pair.Value.SetSize(new Vector2(playedBidcardSize.x * 2.5f, playedBidcardSize.y));
                 else 
                     pair.Value.SetSize(new Vector2(playedBidcardSize.x * 3, playedBidcardSize.y));

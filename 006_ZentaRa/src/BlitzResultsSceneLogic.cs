@@ -75,7 +75,7 @@ public class BlitzResultsSceneLogic : MonoBehaviour {
             SetSection(BlitzResultsSections.Stats, -1);
         }
 
-        NotificationsFullScreenManager.Manager.loadNotifications(ZentaRa.Model.NotificationScene.BLITZ);
+        NotificationsFullScreenManager.Manager.loadNotifications(ZentaRa.Model.NotificationScene.Blitz);
     }
 
     private void InitLayout()

@@ -6,6 +6,7 @@ using ZentaRa.Model;
 using ZentaRa.Utilities;
 using DG.Tweening;
 using Holoville.HOTween;
+using Holoville.HOTween.Core;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -18,11 +18,6 @@ public class SwitchBgResize : MonoBehaviour
     /// </summary>
     public void UpdateSize(bool _nextFrame = false)
     {
-        Resize(_nextFrame);
-    }
-
-    public void Resize(bool _nextFrame)
-    {
         if (_nextFrame)
             StartCoroutine(ResizeNextFrame());
         else
@@ -32,6 +27,6 @@ public class SwitchBgResize : MonoBehaviour
     private IEnumerator ResizeNextFrame()
     {
         yield return null;
-        Resize(false);
+        UpdateSize();
     }
 }

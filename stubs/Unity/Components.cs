@@ -138,7 +138,7 @@ namespace UnityEngine
         public static string loadedLevelName { get { return Host.sceneName; } }
         public static void LoadLevel(string name) { Host.LoadScene(name); }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-        public static void Quit() { Host.QuitRequested = true; }
+        public static void Quit() { }
     }
 
     public static class Screen
@@ -156,7 +156,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKeyDown(KeyCode key) { return Host.KeysDown.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static int touchCount { get { return 0; } }
         public static Touch GetTouch(int index) { return new Touch(); }

@@ -91,7 +91,6 @@ namespace UnityEngine
         [NonSerialized] internal bool keep, hidden, asset, wasActive;
         bool m_active = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -172,7 +171,7 @@ namespace UnityEngine
         public Vector3 localPosition { get { return LocalPos; } set { LocalPos = value; } }
         public Vector3 localScale { get { return m_scale; } set { m_scale = value; } }
         public Quaternion localRotation { get { return m_rot; } set { m_rot = value; } }
-        public Vector3 localEulerAngles { get { return m_rot.eulerAngles; } set { m_rot = Quaternion.Euler(value); } }
+        public Vector3 localEulerAngles { get { return m_rot.eulerAngles; } }
         public Vector3 lossyScale { get { return m_parent == null ? m_scale : Vector3.Scale(m_parent.lossyScale, m_scale); } }
         public Quaternion rotation
         {

@@ -6,29 +6,8 @@ using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using TouchScript.Gestures;
-using TouchScript.Gestures.Simple;
 using UnityEngine;
 using UnityEngine.Headless;
-
-namespace UnityEngine.Headless
-{
-    public static partial class Host
-    {
-        /// <summary>Input for hosts: a tap, a long press, or a pan by the given delta (began, changed, ended).</summary>
-        public static void Tap(TapGesture gesture) { gesture.Raise(gesture.tapped); }
-        public static void LongPress(LongPressGesture gesture) { gesture.Raise(gesture.longPressed); }
-        public static void Pan(SimplePanGesture gesture, Vector3 delta)
-        {
-            gesture.LocalDeltaPosition = Vector3.zero;
-            gesture.SetState(Gesture.GestureState.Began);
-            gesture.LocalDeltaPosition = delta;
-            gesture.SetState(Gesture.GestureState.Changed);
-            gesture.LocalDeltaPosition = Vector3.zero;
-            gesture.SetState(Gesture.GestureState.Ended);
-        }
-    }
-}
 
 namespace SmartLocalization
 {
@@ -75,7 +54,6 @@ namespace PathologicalGames
                 }
                 return p;
             }
-            set { pools[key] = value; }
         }
         internal void Clear() { pools.Clear(); }
     }
@@ -125,28 +103,23 @@ namespace TouchScript.Gestures
 {
     public class GestureStateChangeEventArgs : EventArgs
     {
-        internal GestureStateChangeEventArgs(Gesture.GestureState state) { State = state; }
-        public Gesture.GestureState State { get; private set; }
+        public Gesture.GestureState State { get; }
     }
 
     public class Gesture : MonoBehaviour
     {
         public enum GestureState { Began, Changed, Ended }
         public event EventHandler<GestureStateChangeEventArgs> StateChanged;
-        internal void SetState(GestureState state) { if (StateChanged != null) StateChanged(this, new GestureStateChangeEventArgs(state)); }
-        internal void Raise(EventHandler<EventArgs> handler) { if (handler != null) handler(this, EventArgs.Empty); }
     }
 
     public class TapGesture : Gesture
     {
-        internal EventHandler<EventArgs> tapped;
-        public event EventHandler<EventArgs> Tapped { add { tapped += value; } remove { tapped -= value; } }
+        public event EventHandler<EventArgs> Tapped;
     }
 
     public class LongPressGesture : Gesture
     {
-        internal EventHandler<EventArgs> longPressed;
-        public event EventHandler<EventArgs> LongPressed { add { longPressed += value; } remove { longPressed -= value; } }
+        public event EventHandler<EventArgs> LongPressed;
     }
 }
 
@@ -154,7 +127,7 @@ namespace TouchScript.Gestures.Simple
 {
     public class SimplePanGesture : Gesture
     {
-        public Vector3 LocalDeltaPosition { get; internal set; }
+        public Vector3 LocalDeltaPosition { get; }
     }
 }
 
@@ -204,8 +177,8 @@ namespace Facebook.Unity
 
     public class AccessToken
     {
-        public static AccessToken CurrentAccessToken { get; set; }
-        public string TokenString { get; private set; }
+        public static AccessToken CurrentAccessToken { get; }
+        public string TokenString { get; }
     }
 
     // There is no Facebook here: nobody is logged in, and every call answers with an error in the next frame.
@@ -312,9 +285,12 @@ namespace UnityThreading
     // Runs work on a worker thread.
     public class TaskDistributor
     {
-        public Task Dispatch(Action action) { return Post(new Task(), () => { action(); return null; }); }
-        public Task<T> Dispatch<T>(Func<T> function) { return Post(new Task<T>(), () => function()); }
-        static TTask Post<TTask>(TTask task, Func<object> work) where TTask : Task { System.Threading.Tasks.Task.Run(() => task.Run(work)); return task; }
+        public Task Dispatch(Action action)
+        {
+            Task task = new Task();
+            System.Threading.Tasks.Task.Run(() => task.Run(() => { action(); return null; }));
+            return task;
+        }
     }
 }
 

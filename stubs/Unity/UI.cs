@@ -32,15 +32,15 @@ namespace UnityEngine.EventSystems
 
     public struct RaycastResult
     {
-        public GameObject gameObject { get; set; }
+        public GameObject gameObject { get; }
     }
 
     public class PointerEventData
     {
-        public GameObject pointerDrag { get; set; }
-        public bool dragging { get; set; }
-        public Vector2 position { get; set; }
-        public RaycastResult pointerCurrentRaycast { get; set; }
+        public GameObject pointerDrag { get; }
+        public bool dragging { get; }
+        public Vector2 position { get; }
+        public RaycastResult pointerCurrentRaycast { get; }
     }
 
     public class UIBehaviour : MonoBehaviour
@@ -89,14 +89,14 @@ namespace UnityEngine.UI
         public bool interactable { get; set; } = true;
         public ColorBlock colors { get; set; } = new ColorBlock { normalColor = Color.white, highlightedColor = Color.white };
         // The target graphic: the Image beside it, as a scene's button has.
-        public Image image { get { return m_image ?? (m_image = GetComponent<Image>() ?? gameObject.AddComponent<Image>()); } set { m_image = value; } }
+        public Image image { get { return m_image ?? (m_image = GetComponent<Image>() ?? gameObject.AddComponent<Image>()); } }
         public virtual void Select() { }
     }
 
     public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
     }
 
     public class InputField : Selectable
@@ -161,7 +161,7 @@ namespace UnityEngine.UI
 
     public class ScrollRect : UIBehaviour
     {
-        public enum MovementType { Unrestricted, Elastic, Clamped }
+        public enum MovementType { Unrestricted, Elastic }
         public RectTransform content { get; set; }
         public RectTransform viewport { get; set; }
         public MovementType movementType { get; set; } = MovementType.Elastic;

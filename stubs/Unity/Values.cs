@@ -123,9 +123,9 @@ namespace UnityEngine
         public float yMin { get { return y; } set { height += y - value; y = value; } }
         public float xMax { get { return x + width; } set { width = value - x; } }
         public float yMax { get { return y + height; } set { height = value - y; } }
-        public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
-        public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
-        public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } set { x = value.x - width / 2; y = value.y - height / 2; } }
+        public Vector2 position { get { return new Vector2(x, y); } }
+        public Vector2 size { get { return new Vector2(width, height); } }
+        public Vector2 center { get { return new Vector2(x + width / 2, y + height / 2); } }
         public Vector2 min { get { return new Vector2(xMin, yMin); } set { xMin = value.x; yMin = value.y; } }
         public Vector2 max { get { return new Vector2(xMax, yMax); } set { xMax = value.x; yMax = value.y; } }
         public bool Contains(Vector3 point) { return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax; }
@@ -145,7 +145,7 @@ namespace UnityEngine
         public Vector3 center { get; set; }
         public Vector3 size { get; set; }
         internal Bounds(Vector3 center, Vector3 size) : this() { this.center = center; this.size = size; }
-        public Vector3 extents { get { return size * 0.5f; } set { size = value * 2; } }
+        public Vector3 extents { get { return size * 0.5f; } }
         public void Encapsulate(Bounds bounds)
         {
             Vector3 lo = center - extents, hi = center + extents, blo = bounds.center - bounds.extents, bhi = bounds.center + bounds.extents;
@@ -174,11 +174,11 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public TouchPhase phase { get; set; }
+        public TouchPhase phase { get; }
     }
 
     public enum TouchPhase { Began }
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { Escape }
     public enum TextAnchor { UpperLeft, UpperRight }
     public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, WebGLPlayer }
     public enum NetworkReachability { ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }

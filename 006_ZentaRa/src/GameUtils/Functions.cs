@@ -6,6 +6,7 @@ using ZentaRa.Model;
 using ZentaRa.Client;
 using FenroTor;
 using Holoville.HOTween;
+using Holoville.HOTween.Core;
 using TMPro;
 using UnityEngine.UI;
 

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Net.Mail;
 using System.Net;
 using System;
+using static UnityThreadHelper;
 
 namespace ZentaRa.ConnectionManager
 {
@@ -23,7 +24,7 @@ public class ReportHelper {
     {
         // Sending runs on a dispatched task so the blocking SMTP call does not hold the calling
         // thread; exceptions raised there do not reach the caller.
-        UnityThreadHelper.TaskDistributor.Dispatch(delegate
+        TaskDistributor.Dispatch(delegate
             {
                 MailMessage mail = new MailMessage();
                 mail.From = new MailAddress(fromMail);
