@@ -64,12 +64,11 @@ namespace ZentaRa.Play
 				c = esuit.findHonorHighSequence (minSequence, minHeadCard, forceTopCard);
 
 				// For a suit of four or more cards and a two-card sequence, a sequence headed by
-				// the position-1 card ends the whole search with false. This happens when the
-				// position-3 card is more than 3 below it: a head of 13 with 9 at position 3 gives
-				// 9 < 10.
+				// the position-1 card is passed over for the next suit when the position-3 card is
+				// more than 3 below it: a head of 13 with 9 at position 3 gives 9 < 10.
 				if (esuit.numCards () > 3 && minSequence == 2) {
 					if (c == esuit.getCardByPosition (1, false) && esuit.getCardByPosition(3,false).Value < c.Value - 3)
-						return false;
+						continue;
 				}
 				
 				if (c != null) {

@@ -111,24 +111,22 @@ namespace ZentaRa.Play
             {
                 card = new Card(TranslateBoDomain.intToSuit(ddsolver.getSuitCardDDS(i)), ddsolver.getRankCardDDS(i), ddsolver.getEquivalentCardsDDS(i));
                 int score = ddsolver.getScoreCardDDS(i);
+                int tricks = score + (activePlayer == Position.N || activePlayer == Position.S ? statusPlay.NumWinNS : statusPlay.NumWinEW);
+                // A defender's card is worth the declarer's score negated, the declarer taking the
+                // tricks the defenders do not.
+                int points = Utils.isTeam(activePlayer, statusPlay.Declarer) ? PointsCalculator.calculateScore(statusPlay.Contract, vul, activePlayer, tricks)
+                    : -PointsCalculator.calculateScore(statusPlay.Contract, vul, statusPlay.Declarer, 13 - tricks);
                 // Totals are keyed by the card's hash code, so a card with the same suit and rank
                 // must hash the same in every deal.
                 int keyCard = card.GetHashCode();
 
                 if (cardFrequency.ContainsKey(keyCard))
                 {
-                    cardFrequency[keyCard] += PointsCalculator.calculateScore(statusPlay.Contract, 
-                        vul,
-                        activePlayer,
-                        (score + (activePlayer == Position.N || activePlayer == Position.S ? statusPlay.NumWinNS : statusPlay.NumWinEW)));
+                    cardFrequency[keyCard] += points;
                 }
                 else
                 {
-                    cardFrequency.Add(keyCard,
-                        PointsCalculator.calculateScore(statusPlay.Contract,
-                        vul,
-                        activePlayer,
-                        (score + (activePlayer == Position.N || activePlayer == Position.S ? statusPlay.NumWinNS : statusPlay.NumWinEW))));
+                    cardFrequency.Add(keyCard, points);
                     cardStorage.Add(keyCard, card);
                 }
             }

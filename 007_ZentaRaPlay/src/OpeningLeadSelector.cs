@@ -404,8 +404,8 @@ namespace ZentaRa.Play
         }
         /// <summary>
         /// For a grand slam in no trump, the first value-14 card is led with no signals. Failing
-        /// that, a value-13 card is led. Null means neither is held, and the normal lead choice
-        /// follows.
+        /// that, a value-13 card whose suit also holds 12 is led. Null means neither is held, and
+        /// the normal lead choice follows.
         /// </summary>
         private Card level7ContractNT()    //Seen card.
         {
@@ -420,17 +420,14 @@ namespace ZentaRa.Play
             List<Card> slam2 = h.checkCardByValue(13);
             if (slam2.Count != 0)
             {
-                // The loop body returns on its first pass, so only the first value-13 card from
-                // checkCardByValue is ever led. Signals are attached only when the same suit also
-                // holds value 12.
                 foreach (Card c in slam2)
                 {
                     if (h.hasCard(new Card(c.Suit, 12)))
                     {
                         c.Signal = new List<Signalling>() { Signalling.Attitude, Signalling.Like};
                         c.SignallingLikeSuit = c.Suit;
+                        return c;
                     }
-                    return c;
                 }
             }
             return null;

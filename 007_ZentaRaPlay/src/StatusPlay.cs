@@ -103,6 +103,7 @@ namespace ZentaRa.Play
         /// <param name="c">Card</param>
         public void playCard(Position p, Card c)
         {
+            actualTrick.addCard(p, c);
             //Si s'ha acabat el trick augmentem el comptador de victories corresponent
             //i inicialitzant un nou trick
             if (actualTrick.Complete)
@@ -118,7 +119,6 @@ namespace ZentaRa.Play
                 // The new trick keeps the trump suit of the contract.
                 actualTrick = new Trick(actualTrick.Trump);
             }
-            actualTrick.addCard(p, c);
             foreach (Position pos in Enum.GetValues(typeof(Position)))
             {
                 // Every non-dummy seat sees each played card, including its own, so all views stay

@@ -11,8 +11,13 @@ using ZentaRa.Utilities;
 
 namespace ZentaRa.Tests
 {
+    // BidSystemPreferences.Instance is shared: tests that set its options run apart from the rest.
+    [CollectionDefinition("Bidding preferences", DisableParallelization = true)]
+    public class BiddingPreferencesCollection { }
+
     // Drives 003 and 001 the way 006's BiddingLogic does: maps and rule files from
     // 006_ZentaRa/StreamingAssets/rules, one Bidding per deal.
+    [Collection("Bidding preferences")]
     public class ModelBiddingTests
     {
         // N 15 HP balanced, S 10 HP: the shipped rules bid 1NT - 3NT.
@@ -152,6 +157,83 @@ namespace ZentaRa.Tests
                 + seen + "\"/></comparable></evaluator></rule>"));
 
             Assert.Equal("7NT", b.playTurnRobot().getName());
+        }
+
+        // A rule whose comparables are written "Type attributes;Type attributes", e.g. "NumAces min='0' max='0'".
+        static string Rule(string bid, string comparables, string type = "AND") => "<rule bidcard=\"" + bid + "\"><evaluator type=\"" + type + "\">"
+            + string.Concat(comparables.Split(';').Select(c => "<comparable type=\"Comparable" + c.Split(' ')[0] + "\"><parameters " + c.Substring(c.IndexOf(' ')) + "/></comparable>"))
+            + "</evaluator></rule>";
+
+        // What the dealer's bid promises, as the bid box explains it: the honour points a range of
+        // HDP leaves (HDP less at most 9 distribution points, never below 0) and the length points
+        // past eight cards of a long suit.
+        [Theory]
+        [InlineData("AND", "BetweenHDP min='0' max='2'", "HP 0-2", "HP 0+")]
+        [InlineData("AND", "BetweenHDP min='20' max='22'", "DP 20-22", "HP 11+")]
+        // 13 spades: 10 HP, 9 DP and 5 length points.
+        [InlineData("OR", "NumSuitCard min='13' max='13' suit='S';BetweenHDP min='24' max='24'", "DP 24", "HP 10+")]
+        // At most one heart, diamond and club: ten spades or more, 2 length points.
+        [InlineData("AND", "NumSuitCard min='0' max='1' suit='H';NumSuitCard min='0' max='1' suit='D';NumSuitCard min='0' max='1' suit='C';BetweenHDP min='0' max='12'", "DP 4-12", "DP 2+")]
+        public void RulePromisesPointRanges(string type, string comparables, string own, string team)
+        {
+            Bidding.Bidding b = NewBidding(Deal);
+            b.nextPath();
+            b.nextTurn(RuleFile(Rule("1C", comparables, type)));
+
+            BoxInfo info = b.infoAboutBoxCard("1C");
+
+            Assert.Equal(own, info.getElement(BoxInfoElement.ownpoints));
+            Assert.Equal(team, info.getElement(BoxInfoElement.teampoints));
+        }
+
+        // The active seat makes the call its rule file promises.
+        static void Call(Bidding.Bidding b, string bid, string promise)
+        {
+            b.nextPath();
+            b.nextTurn(RuleFile(bid == "PASS" ? "" : Rule(bid, promise)));
+            b.playTurn(b.Active.BidBox.findInBidBox(bid));
+        }
+
+        // N holds one ace and three kings, and E, S and W each show none, so the count falls short
+        // of four. Partner's "none" still leaves it 0-24 HP: only the count is bounded, not the points.
+        [Theory]
+        [InlineData("NumAces")]
+        [InlineData("NumKings")]
+        public void CountThatDoesNotAddUpKeepsPartnersPoints(string count)
+        {
+            Bidding.Bidding b = NewBidding(Deal);
+            Call(b, "PASS", null);
+            foreach (string bid in new[] { "1C", "1D", "1H" }) Call(b, bid, count + " min='0' max='0'");
+            b.nextPath();
+            b.nextTurn(RuleFile(Rule("7NT", "PartnerHonorPoints min='0' max='3'") + Rule("6NT", "PartnerHonorPoints min='0' max='24'")));
+
+            Assert.Equal("6NT", b.playTurnRobot().getName());
+        }
+
+        // Roman key-card, kings asked apart (RKC_DISTINCT): after its own five of the agreed suit N
+        // does not count that suit's king, so its three kings (spades, hearts, diamonds) answer as two.
+        [Theory]
+        [InlineData("D")]
+        [InlineData("H")]
+        public void FiveLevelBidDropsTrumpKing(string suit)
+        {
+            BidSystemPreferences.Instance.loadPrefences(new Dictionary<Preferences, int> { { Preferences.CGerber, RomanPreferences.RKC_DISTINCT } });
+            try
+            {
+                Bidding.Bidding b = NewBidding("N:AK32.KJ3.KQ84.92 QJ9.T98.J32.K864 T764.A54.A76.QJ3 85.Q762.T95.AT75");
+                Call(b, "5" + suit, "NumSuitCard min='5' max='13' suit='" + suit + "'");
+                Call(b, "PASS", null);
+                Call(b, "5NT", "NumSuitCard min='4' max='13' suit='" + suit + "'");
+                Call(b, "PASS", null);
+                b.nextPath();
+                b.nextTurn(RuleFile(Rule("7NT", "KingsBlackwood nums='2'")));
+
+                Assert.Equal("7NT", b.playTurnRobot().getName());
+            }
+            finally
+            {
+                BidSystemPreferences.Instance.loadPrefences(new Dictionary<Preferences, int> { { Preferences.CGerber, 0 } });
+            }
         }
     }
 }

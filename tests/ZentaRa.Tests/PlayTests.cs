@@ -66,16 +66,26 @@ namespace ZentaRa.Tests
             return b;
         }
 
-        [Fact]
-        public void RobotDefenderCashesTheSettingTricks()
+        [Theory]
+        // 3NT by S. After two tricks East is on lead with AKQJT98 of clubs: the clubs must go
+        // now, any other lead lets declarer run eleven tricks.
+        [InlineData("N:KQJ.KQJ.KQJT.765 54.543.A.AKQJT98 AT98.AT98.987.43 7632.762.65432.2", "3NT", Position.S,
+            "S2 SJ S4 SA D9 D2 DT DA", "CA")]
+        // 3NT by S. West, on lead after six tricks: a heart gives declarer exactly nine tricks
+        // wherever the unseen cards lie, a diamond sets 3NT in some layouts and gives
+        // overtricks in the others. For the defenders the chance to set it is worth more.
+        [InlineData("S:K982.JT.9765.T53 .AQ876.KQ4.K9872 AJT743.K3.A2.AQ6 Q65.9542.JT83.J4", "3NT", Position.S,
+            "DK DA D8 D9 SA SQ S9 C9 S4 S6 S8 C8 SK H8 S3 S5 HJ HA H3 H2 DQ D2 DJ D7", "D4")]
+        // 4NT by W. West won the third trick and leads: the heart jack makes the contract in every
+        // layout, counted with the trick just won.
+        [InlineData("S:JT4.K965.54.KJ98 K75.AJT7.6.AQ762 A962..QT9872.543 Q83.Q8432.AKJ3.T", "4NT", Position.W,
+            "D2 DJ D5 D6 S3 S4 SK SA C5 CT CJ CQ", "HJ")]
+        public void RobotPlaysForTheContract(string deal, string contract, Position declarer, string played, string card)
         {
-            // 3NT by S. After two tricks East is on lead with AKQJT98 of clubs: the clubs must go
-            // now, any other lead lets declarer run eleven tricks.
-            Play.Play play = NewPlay("N:KQJ.KQJ.KQJT.765 54.543.A.AKQJT98 AT98.AT98.987.43 7632.762.65432.2", "3NT", Position.S);
-            PlayCards(play, "S2", "SJ", "S4", "SA", "D9", "D2", "DT", "DA");
-            Assert.Equal(Position.E, play.ActivePlayer);
+            Play.Play play = NewPlay(deal, contract, declarer);
+            PlayCards(play, played.Split(' '));
 
-            Assert.Equal(C("CA"), play.playTurnRobot());
+            Assert.Equal(C(card), play.playTurnRobot());
         }
 
         [Fact]
@@ -94,6 +104,16 @@ namespace ZentaRa.Tests
             Assert.NotEmpty(lead.Signal);
             Assert.Equal(lead, play.allPlayedTricks().Single().getCard(Position.N));
             Assert.DoesNotContain(lead, play.getHand(Position.N));
+        }
+
+        [Theory]
+        // Against 7NT without an ace, the king is led only with its queen.
+        [InlineData("S:AQJ.AJ32.AKQ.AKQ K32.KQ4.8765.432 T987.T98.JT9.JT9 654.765.432.8765", "7NT", "HK")]
+        // Against 6H, KQ92 of spades is no sequence to lead from; the search goes on to QJ5 of diamonds.
+        [InlineData("S:AJT.AKQJ.AK4.AK3 KQ92.843.QJ5.762 8765.T9.T9876.QJ 43.7652.32.T9854", "6H", "DQ")]
+        public void RobotOpeningLeadAgainstASlam(string deal, string contract, string lead)
+        {
+            Assert.Equal(C(lead), NewPlay(deal, contract, Position.S).playTurnRobot());
         }
 
         [Fact]
