@@ -18,15 +18,7 @@ namespace ZentaRa.Tests
     {
         const string PBN = "N:AKQ2.K32.432.A32 JT98.QJT.AKQ.KQJ 7643.A98.JT9.T98 5.7654.8765.7654";
 
-        static string Root()
-        {
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "ZentaRa.sln")))
-                dir = Path.GetDirectoryName(dir);
-            return dir;
-        }
-
-        static string Key(string path) => File.ReadAllText(Path.Combine(Root(), path));
+        static string Key(string path) => File.ReadAllText(Path.Combine(Repository.Root, path));
 
         static string TempDir()
         {

@@ -23,14 +23,7 @@ namespace ZentaRa.Tests
         // N 15 HP balanced, S 10 HP: the shipped rules bid 1NT - 3NT.
         const string Deal = "N:AK32.KJ3.Q84.K92 QJ9.T98.KJ32.864 T764.A54.A76.QJ3 85.Q762.T95.AT75";
 
-        static readonly string Rules = Path.Combine(FindRepo(), "006_ZentaRa", "StreamingAssets") + "/rules";
-
-        static string FindRepo()
-        {
-            DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(d.FullName, "ZentaRa.sln"))) d = d.Parent;
-            return d.FullName;
-        }
+        static readonly string Rules = Repository.StreamingAssets + "/rules";
 
         // Paths from nextPath() start with a slash, as BiddingLogic.loadXML expects.
         static XElement Load(string path) => XElement.Load(Rules + path);

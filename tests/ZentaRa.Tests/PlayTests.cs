@@ -21,14 +21,7 @@ namespace ZentaRa.Tests
         // Reference deal of the gaps map (double-dummy table known).
         const string Sample = "S:AQJ987.8532.84.K T5.K4.652.A98542 K6.QJT976.QT7.Q6 432.A.AKJ93.JT73";
 
-        static readonly string Rules = Path.Combine(FindRepo(), "006_ZentaRa", "StreamingAssets") + "/rules";
-
-        static string FindRepo()
-        {
-            DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!File.Exists(Path.Combine(d.FullName, "ZentaRa.sln"))) d = d.Parent;
-            return d.FullName;
-        }
+        static readonly string Rules = Repository.StreamingAssets + "/rules";
 
         static XElement Load(string path) => XElement.Load(Rules + path);
 

@@ -35,10 +35,7 @@ namespace ZentaRa.Tests
             server = new GameServer(port);
             server.Start();
             APIZentaRa.ServerURL = "http://127.0.0.1:" + port;
-            string root = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(root, "ZentaRa.sln")))
-                root = Path.GetDirectoryName(root.TrimEnd('/'));
-            string keys = Path.Combine(root, "006_ZentaRa", "StreamingAssets", "keys");
+            string keys = Path.Combine(Repository.StreamingAssets, "keys");
             Crypto.getInstance().setPaths(File.ReadAllText(Path.Combine(keys, "private.asc")), File.ReadAllText(Path.Combine(keys, "publicServer.asc")), output);
         }
 
