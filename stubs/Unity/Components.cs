@@ -289,11 +289,41 @@ namespace UnityEngine.Analytics
 
 namespace UnityEngine.Networking
 {
-    public enum NetworkError : byte { Ok, WrongConnection = 2 }
+    public enum NetworkError : byte { Ok, WrongHost, WrongConnection }
+    public enum NetworkEventType { DataEvent, ConnectEvent, DisconnectEvent, Nothing }
+    public enum QosType { ReliableFragmented }
 
-    // There is no UNET transport here: sends fail.
+    public class ConnectionConfig
+    {
+        public byte AddChannel(QosType value) { return 0; }
+    }
+
+    public class HostTopology
+    {
+        public HostTopology(ConnectionConfig defaultConfig, int maxDefaultConnections) { }
+    }
+
+    // There is no UNET transport here: connects and sends fail, nothing is received.
     public static class NetworkTransport
     {
+        public static void Init() { }
+        public static int AddHost(HostTopology topology) { return 0; }
+        public static int Connect(int hostId, string address, int port, int exceptionConnectionId, out byte error)
+        {
+            error = (byte)NetworkError.WrongHost;
+            return 0;
+        }
+        public static bool Disconnect(int hostId, int connectionId, out byte error)
+        {
+            error = (byte)NetworkError.WrongConnection;
+            return false;
+        }
+        public static NetworkEventType Receive(out int hostId, out int connectionId, out int channelId, byte[] buffer, int bufferSize, out int receivedSize, out byte error)
+        {
+            hostId = connectionId = channelId = receivedSize = 0;
+            error = (byte)NetworkError.Ok;
+            return NetworkEventType.Nothing;
+        }
         public static bool Send(int hostId, int connectionId, int channelId, byte[] buffer, int size, out byte error)
         {
             error = (byte)NetworkError.WrongConnection;
