@@ -43,6 +43,51 @@ public class DistributionGame : MonoBehaviour {
       legendHolder.GetComponent<HorizontalLayoutGroup>().spacing = minigameManager.distributionCardSize.x * 0.1f;
    }
 
+   public void CreateGame()
+   {
+      // Reset game
+      ResetGame();
+
+      // Deal a random hand of 13 cards out of the 52 and count its cards per suit
+      suitsNumCards = new System.Collections.Generic.Dictionary<ZentaRa.Model.Suit, int>();
+      int[] cardsLeft = {13, 13, 13, 13};
+      for (int s=0; s<4; s++)
+      {
+         suitsNumCards.Add((ZentaRa.Model.Suit)s, 0);
+      }
+      for (int c=0; c<13; c++)
+      {
+         int card = Random.Range(0, 52-c);
+         int s = 0;
+         while (card >= cardsLeft[s])
+         {
+            card -= cardsLeft[s];
+            s ++;
+         }
+         cardsLeft[s] --;
+         suitsNumCards[(ZentaRa.Model.Suit)s] ++;
+      }
+
+      // The suit to guess is one the hand holds, so its right card exists
+      do
+      {
+         selectedSuit = (ZentaRa.Model.Suit)Random.Range(0, 4);
+      }
+      while (suitsNumCards[selectedSuit] == 0);
+
+      // The suit to guess goes last and shows 13 numbered cards to pick its length from; the
+      // other suits show their cards
+      suitsHolder[(int)selectedSuit].SetAsLastSibling();
+      for (int s=0; s<4; s++)
+      {
+         DrawCards((ZentaRa.Model.Suit)s, (ZentaRa.Model.Suit)s == selectedSuit ? 13 : suitsNumCards[(ZentaRa.Model.Suit)s]);
+      }
+
+      // Show minigame text
+      minigameManager.SetMinigameText(FenroTor.Localization.LocalizationManager.instance.GetTextValue("lobby.Master.Minigame.Distribution").ToUpper());
+      minigameManager.ShowMinigameText(true);
+   }
+
    public void ResetGame()
    {
       // Set suits holder index and padding. Detach childs and destroy them

@@ -197,7 +197,7 @@ public class LeagueResultRow : MonoBehaviour
 
     public void ShowReviewHand()
     {
-        ResultsLeagueManagerRefs.reviewLogic.LoadReview(userId, userName, position, rowId, isSingle: true, isBack: true);
+        ResultsLeagueManagerRefs.reviewLogic.LoadReview(userId, userName, position, rowId, true, true);
         GameAnalyticsSDK.GameAnalytics.NewDesignEvent("guiClick:reviewHand");
     }
 

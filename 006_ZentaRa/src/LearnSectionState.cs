@@ -56,11 +56,6 @@ public partial class LearnSectionState{
 
     void SaveBidding() {
         savedBidding = new List<BidCard>();
-        if (StateMachine != null) {
-            for (int i = 0; i < StateMachine.playedTricks.Count; i++) {
-                savedTricks.Add(StateMachine.playedTricks[i].copyTrick());
-            }
-        }
     }
 
     void SaveContract() {

@@ -773,7 +773,6 @@ public class LessonRowController : MonoBehaviour, FenroTor.Localization.ILocaliz
         DataStorage.gameDataSession.LessonId = lessonData.IdLesson;
         DataStorage.gameDataSession.LessonLanguage = lessonSelectedLanguage.ToString();
         DataStorage.gameDataSession.LessonBundleId = lessonSelectedBundleId.ToString();
-        DataStorage.gameDataSession.LessonId = Convert.ToInt32(lessonData.StoreCode.Substring(lessonData.StoreCode.Count() - 1));
 
         StartCounter();
         ShowDownloading(true);

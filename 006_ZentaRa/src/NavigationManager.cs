@@ -304,7 +304,7 @@ public class NavigationManager : MonoBehaviour {
 						homeSceneLogic.SetSection(Scenes.SceneData[ActualScene].GetMainSection());
 						break;
 					case SceneBridge.Lessons:
-						lessonSceneLogic.SetSection(Scenes.SceneData[ActualScene].GetMainSection());
+						lessonSceneLogic.SetSection(Scenes.SceneData[ActualScene].GetMainSection(), -1);
 						break;
 					default:
 						break;

@@ -83,8 +83,8 @@ public class NotificationRowLogic : MonoBehaviour, ILocalization {
         // Only the two hand types get an action. For any other type SetDataEnd never runs, so icon
         // and title stay unset and IsLoaded stays false.
         switch (_type) {
-            case ZentaRa.Model.NotificationType.HAND_MESSAGE:
-            case ZentaRa.Model.NotificationType.HAND_MULTIPLAYER:
+            case ZentaRa.Model.NotificationType.Mentioned:
+            case ZentaRa.Model.NotificationType.NewMessage:
                 string message = notification.Message;
                 // The deal id is whatever follows the first ':'. With no ':' the whole message is
                 // parsed, and a non-integer throws FormatException.
@@ -156,10 +156,10 @@ public class NotificationRowLogic : MonoBehaviour, ILocalization {
             path = "General/miniBtn";
         }
         switch (_type) {
-            case ZentaRa.Model.NotificationType.HAND_MESSAGE:
+            case ZentaRa.Model.NotificationType.Mentioned:
                 icon.sprite =  Resources.Load<Sprite>(ResolutionManager.Instance.AssetsPath + path);
                 break;
-            case ZentaRa.Model.NotificationType.HAND_MULTIPLAYER:
+            case ZentaRa.Model.NotificationType.NewMessage:
                 icon.sprite =  Resources.Load<Sprite>(ResolutionManager.Instance.AssetsPath + path);
                 break;
         }

@@ -217,7 +217,7 @@ public class NotificationsFullScreenManager : MonoBehaviour, ILocalization
             // not change while a screen is open.
             Notification notif = notificationsToShow.Last();
             // Bundle entries get no screen or popup; they are only deleted on the server.
-            if (notif.NotificationType == NotificationType.Bundle)
+            if (notif.NotificationType == NotificationType.DefaultNotification)
             {
                 ConnectionHelper<NotificationsHelper>.Instance.deleteNotification(notif, () =>
                 {

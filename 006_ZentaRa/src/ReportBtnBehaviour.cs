@@ -45,13 +45,10 @@ public class reportBtnBehaviour : MonoBehaviour {
 
     // Initialize.
     private void Init(){
-        // Shown only to logged-in testers or to users of one of the listed bidding systems.
+        // Shown only to logged-in testers (the test bidding systems once named here are no systems of the model).
         // Everyone else has the object deactivated in Awake.
         if ( DataStorage.IsLoggedIn && ( 
-            ConnectionHelper<ZentaRa.ConnectionManager.UserHelper>.Instance.userInfo.IsTester || 
-            BidSystemPreferences.Instance.System == SystemsBidding.TestBidding || 
-            BidSystemPreferences.Instance.System == SystemsBidding.ExpertsBidding ||
-            BidSystemPreferences.Instance.System == SystemsBidding.HumanLike
+            ConnectionHelper<ZentaRa.ConnectionManager.UserHelper>.Instance.userInfo.IsTester
         ) ) {
             this.PlaceReportBtn( Scenes.SceneNameToEnum( SceneManager.GetActiveScene().name ) );
         } else {

@@ -120,7 +120,7 @@ public class ResultsLeague : MonoBehaviour
 		// A failure while loading the end-of-game notifications is logged and swallowed, so the
 		// screen still finishes starting.
 		try {
-			NotificationsFullScreenManager.Manager.loadNotifications (NotificationScene.FinishGame);
+			NotificationsFullScreenManager.Manager.loadNotifications (NotificationScene.League);
 		}
 		catch (System.Exception e){
 			ZentaRa.Debug.Log("ERROR ON NOTIFICAtiONS:: " + e.ToString());

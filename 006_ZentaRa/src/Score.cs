@@ -860,6 +860,34 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 
 	}
 
+	/// <summary>
+	/// Fills the best-contract columns (maxTricksN/E/S/W), one text per strain named after its
+	/// BidSuit, with the level of the highest contract that makes for that declarer ("-" when none
+	/// makes), and marks the vulnerable pairs on their labels.
+	/// </summary>
+	public void fillColumnsBestContract(MaxTricks _maxTricks)
+	{
+		Dictionary<ZentaRa.Model.Position, GameObject> columns = new Dictionary<ZentaRa.Model.Position, GameObject>()
+		{
+			{ZentaRa.Model.Position.N, maxTricksN},
+			{ZentaRa.Model.Position.E, maxTricksE},
+			{ZentaRa.Model.Position.S, maxTricksS},
+			{ZentaRa.Model.Position.W, maxTricksW}
+		};
+
+		foreach (KeyValuePair<ZentaRa.Model.Position, GameObject> column in columns)
+		{
+			foreach (BidSuit suit in Enum.GetValues(typeof(BidSuit)))
+			{
+				int level = _maxTricks.MaxContract(suit, column.Key);
+				column.Value.transform.Find(suit.ToString()).GetComponent<TextMeshProUGUI>().text = (level > 0) ? level.ToString() : "-";
+			}
+		}
+
+		MarkVulnerabilityBestContract(Deal.getVulnerability());
+		isBestContractsLoaded = true;
+	}
+
 	public void calculateBestContracts()
 	{
 		MaxTricks tempMaxTricks;
@@ -954,7 +982,7 @@ public class Score : MonoBehaviour, FenroTor.Localization.ILocalization, IConnec
 		{
 			// Casts the index to Position, so Position values must run from 0 to Players.Count -
 			// 1.
-			PlayManagerRefs.playManager.Players[(ZentaRa.Model.Position)i].ShowPlayer();
+			PlayManagerRefs.playManager.Players[(ZentaRa.Model.Position)i].ShowPlayer(false);
 		}
 
 		Dictionary<ZentaRa.Model.Position, List<Card>> hand = Deal.getHand();

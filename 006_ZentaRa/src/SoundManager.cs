@@ -109,10 +109,10 @@ public class SoundManager : MonoBehaviour
     {
         switch (ZentaRa.ConnectionManager.ConnectionHelper<ZentaRa.ConnectionManager.UserHelper>.Instance.userInfo.LeagueTypeEnum)
         {
-            case ZentaRa.Model.Common.LeagueTypeEnum.PIRATE: { musicTheme = Music.Pirate; break; }
-            case ZentaRa.Model.Common.LeagueTypeEnum.GANGSTER: { musicTheme = Music.Gangster; break; }
-            case ZentaRa.Model.Common.LeagueTypeEnum.MEDIEVAL: { musicTheme = Music.Medieval; break; }
-            case ZentaRa.Model.Common.LeagueTypeEnum.WESTERN: { musicTheme = Music.Western; break; }
+            case ZentaRa.Model.LeagueType.C: { musicTheme = Music.Pirate; break; }
+            case ZentaRa.Model.LeagueType.D: { musicTheme = Music.Gangster; break; }
+            case ZentaRa.Model.LeagueType.H: { musicTheme = Music.Medieval; break; }
+            case ZentaRa.Model.LeagueType.S: { musicTheme = Music.Western; break; }
             default: { musicTheme = Music.Pirate; break; }
         }
     }

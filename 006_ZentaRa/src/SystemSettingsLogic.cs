@@ -76,79 +76,79 @@ public class SystemSettingsLogic:MonoBehaviour
 		// before this method.
 		if (BidSystemPreferences.Instance.System == SystemsBidding.SAYC) {
       		rowsSection = new Preferences[][] {
-			new Preferences[] {Preferences.RESPONSE,Preferences.RESPONSE_1M_1M_1NT,Preferences.RESPONSE_1M_1m_else,Preferences.RESPONSE_1M_1M_else},	
-			new Preferences[] {Preferences.RESPONSE_1x_1M,Preferences.RESPONSE_1x_1M_NEW,Preferences.RESPONSE_1x_1S_1S},
-			new Preferences[] {Preferences.RESPONSE_OTHERS_PASS,Preferences.RESPONSE_OTHERS_PASS_HANDRAISE,Preferences.RESPONSE_OTHERS_PASS_1S,Preferences.RESPONSE_OTHERS_FIRSTROUND,Preferences.RESPONSE_OTHERS_1NT_2C,Preferences.RESPONSE_OTHERS_1LEVEL_2S},
-			new Preferences[] {Preferences.RESPONSE_1NT_2X_SELECT,Preferences.RESPONSE_1NT_2X_PRIORITY,Preferences.RESPONSE_1NT_3X_SELECT,Preferences.RESPONSE_1NT_2NT,Preferences.RESPONSE_1NT_3NT,Preferences.RESPONSE_1NT_BERGEN},
-			new Preferences[] {Preferences.RESPONSE_2C,Preferences.RESPONSE_2C_2D,Preferences.RESPONSE_2C_2H,Preferences.RESPONSE_2C_2S,Preferences.RESPONSE_2C_2NT,Preferences.RESPONSE_2C_2NT_NOCTRLS},
-			new Preferences[] {Preferences.OTHERS_LEVELS2and3,Preferences.OTHERS_OVERCALLS1S_2C,Preferences.OTHERS_OVERCALLS2C,Preferences.OTHERS_OVERCALLS2C_DOUBLE,Preferences.OTHERS_OVERCALLS2N},
-			new Preferences[] {Preferences.OTHERS_OVERCALLS_ADVANCE},
-			new Preferences[] {Preferences.PARTNERSHIP_LEVELS1_2,Preferences.PARTNERSHIP_1C_2C,Preferences.PARTNERSHIP_1Dm_2C,Preferences.PARTNERSHIP_1x_1y_CUEBID,Preferences.PARTNERSHIP_2NT_3C_CHECKBACK,Preferences.PARTNERSHIP_2NT_3C_DELAYED}
+			new Preferences[] {Preferences.PM1LO,Preferences.C2DMulti,Preferences.CGambling,Preferences.CNamyats},	
+			new Preferences[] {Preferences.C21GF,Preferences.C1NTForce,Preferences.PJSR},
+			new Preferences[] {Preferences.CMinorTransfer,Preferences.P3NTA1H1S,Preferences.CStayman1,Preferences.CStayman2,Preferences.CGarStayman,Preferences.CInvMinors},
+			new Preferences[] {Preferences.CDrury,Preferences.CNMF,Preferences.CBlackwood,Preferences.CAcesAftInter,Preferences.CAcesAftX,Preferences.CMontreal},
+			new Preferences[] {Preferences.CSplinter,Preferences.CBergen,Preferences.CSmolen,Preferences.CTexas,Preferences.CGSF,Preferences.CM5suitquality},
+			new Preferences[] {Preferences.CTwoSuiters,Preferences.CMichaels1C,Preferences.CLeapingMichaels,Preferences.P2N1NTS,Preferences.PTA1NO},
+			new Preferences[] {Preferences.CFitShowJump},
+			new Preferences[] {Preferences.PA,Preferences.PCC,Preferences.PRPA,Preferences.PDNTC,Preferences.PDSC,Preferences.PSS}
 		};
     	}else if (BidSystemPreferences.Instance.System == SystemsBidding.Acol) {
 			rowsSection = new Preferences[][] {
-			new Preferences[] {Preferences.RESPONSE,Preferences.RESPONSE_1M_1NT,Preferences.RESPONSE_1M_1m,Preferences.RESPONSE_1M_1m_D,Preferences.RESPONSE_1M_1M,Preferences.RESPONSE_1M_1m_else,Preferences.RESPONSE_1M_1M_else},	
-			new Preferences[] {Preferences.RESPONSE_1x_1M,Preferences.RESPONSE_1x_1M_NEW,Preferences.RESPONSE_1x_1S_ACOL,Preferences.RESPONSE_1x_1NT},
-			new Preferences[] {Preferences.RESPONSE_OTHERS,Preferences.RESPONSE_OTHERS_PASS,Preferences.RESPONSE_OTHERS_PASS_HANDRAISE,Preferences.RESPONSE_OTHERS_PASS_1S,Preferences.RESPONSE_OTHERS_1NT_2C,Preferences.RESPONSE_OTHERS_1LEVEL_2S},
-			new Preferences[] {Preferences.RESPONSE_1NT_2X_PRIORITY,Preferences.RESPONSE_1NT_3X_SELECT,Preferences.RESPONSE_1NT_2NT,Preferences.RESPONSE_1NT_3NT,Preferences.RESPONSE_1NT_BERGEN},
-			new Preferences[] {Preferences.RESPONSE_2C,Preferences.RESPONSE_2C_2H,Preferences.RESPONSE_2C_2S,Preferences.RESPONSE_2C_2NT,Preferences.RESPONSE_2C_2NT_NOCTRLS,Preferences.RESPONSE_2C_2C_ARTIFICIAL,Preferences.RESPONSE_2C_3C},
-			new Preferences[] {Preferences.OTHERS_LEVELS2and3,Preferences.OTHERS_OVERCALLS1S_2C,Preferences.OTHERS_OVERCALLS2C,Preferences.OTHERS_OVERCALLS2C_DOUBLE,Preferences.OTHERS_OVERCALLS2N},
-			new Preferences[] {Preferences.OTHERS_OVERCALLS_ADVANCE},
-			new Preferences[] {Preferences.PARTNERSHIP_LEVELS1_2,Preferences.PARTNERSHIP_1C_2C,Preferences.PARTNERSHIP_1Dm_2C,Preferences.PARTNERSHIP_1x_1y_CUEBID,Preferences.PARTNERSHIP_2NT_3C_CHECKBACK,Preferences.PARTNERSHIP_2NT_3C_DELAYED}
+			new Preferences[] {Preferences.PM1LO,Preferences.ST2,Preferences.P2NT5CM,Preferences.P2NTOB,Preferences.PGFO,Preferences.CGambling,Preferences.CNamyats},	
+			new Preferences[] {Preferences.C21GF,Preferences.C1NTForce,Preferences.CStrongJump,Preferences.CTruscott},
+			new Preferences[] {Preferences.CExTruscott,Preferences.CMinorTransfer,Preferences.P3NTA1H1S,Preferences.CStayman1,Preferences.CGarStayman,Preferences.CInvMinors},
+			new Preferences[] {Preferences.CNMF,Preferences.CBlackwood,Preferences.CAcesAftInter,Preferences.CAcesAftX,Preferences.CMontreal},
+			new Preferences[] {Preferences.CSplinter,Preferences.CSmolen,Preferences.CTexas,Preferences.CGSF,Preferences.CM5suitquality,Preferences.CSupportx,Preferences.CLebOverRev},
+			new Preferences[] {Preferences.CTwoSuiters,Preferences.CMichaels1C,Preferences.CLeapingMichaels,Preferences.P2N1NTS,Preferences.PTA1NO},
+			new Preferences[] {Preferences.CFitShowJump},
+			new Preferences[] {Preferences.PA,Preferences.PCC,Preferences.PRPA,Preferences.PDNTC,Preferences.PDSC,Preferences.PSS}
 		};
 		}else if (BidSystemPreferences.Instance.System == SystemsBidding.TwoOverOne) {
 			rowsSection = new Preferences[][] {
-			new Preferences[] {Preferences.NONE,Preferences.RESPONSE,Preferences.RESPONSE_1M_PASS,Preferences.RESPONSE_1M_1m,Preferences.RESPONSE_1M_1m_D,Preferences.RESPONSE_1M_1M,Preferences.RESPONSE_1M_1M_1NT,Preferences.RESPONSE_1M_1m_else,Preferences.RESPONSE_1M_1M_else},	
-			new Preferences[] {Preferences.RESPONSE_1x_1M,Preferences.RESPONSE_1x_1M_NEW,Preferences.RESPONSE_1x_1S_2OVER1,Preferences.RESPONSE_1x_1S_1S,Preferences.RESPONSE_1x_1S_2S,Preferences.RESPONSE_1x_1NT},
-			new Preferences[] {Preferences.RESPONSE_OTHERS,Preferences.RESPONSE_OTHERS_PASS,Preferences.RESPONSE_OTHERS_PASS_HANDRAISE,Preferences.RESPONSE_OTHERS_PASS_1S,Preferences.RESPONSE_OTHERS_FIRSTROUND,Preferences.RESPONSE_OTHERS_1NT_2C,Preferences.RESPONSE_OTHERS_1LEVEL_2S},
-			new Preferences[] {Preferences.RESPONSE_1NT,Preferences.RESPONSE_1NT_GENERAL,Preferences.RESPONSE_1NT_2X_SELECT,Preferences.RESPONSE_1NT_2X_PRIORITY,Preferences.RESPONSE_1NT_3X_SELECT,Preferences.RESPONSE_1NT_3X_PRIORITY,Preferences.RESPONSE_1NT_2NT,Preferences.RESPONSE_1NT_3NT,Preferences.RESPONSE_1NT_BERGEN},
-			new Preferences[] {Preferences.RESPONSE_2C,Preferences.RESPONSE_2C_2D,Preferences.RESPONSE_2C_2H,Preferences.RESPONSE_2C_2S,Preferences.RESPONSE_2C_2NT,Preferences.RESPONSE_2C_2NT_NOCTRLS,Preferences.RESPONSE_2C_2C_ARTIFICIAL,Preferences.RESPONSE_2C_3C},
-			new Preferences[] {Preferences.OTHERS_LEVELS2and3,Preferences.OTHERS_OVERCALLS1S_2C,Preferences.OTHERS_OVERCALLS2C,Preferences.OTHERS_OVERCALLS2C_DOUBLE,Preferences.OTHERS_OVERCALLS2N},
-			new Preferences[] {Preferences.OTHERS_OVERCALLS_ADVANCE},
-			new Preferences[] {Preferences.PARTNERSHIP_LEVELS1_2,Preferences.PARTNERSHIP_1C_2C,Preferences.PARTNERSHIP_1Dm_2C,Preferences.PARTNERSHIP_1x_1y_CUEBID,Preferences.PARTNERSHIP_2NT_3C_CHECKBACK,Preferences.PARTNERSHIP_2NT_3C_DELAYED}};
+			new Preferences[] {Preferences.P1LOB,Preferences.PM1LO,Preferences.P1NTO,Preferences.P2NT5CM,Preferences.P2NTOB,Preferences.PGFO,Preferences.C2DMulti,Preferences.CGambling,Preferences.CNamyats},	
+			new Preferences[] {Preferences.C21GF,Preferences.C1NTForce,Preferences.CXYZ,Preferences.PJSR,Preferences.CJacoby,Preferences.CTruscott},
+			new Preferences[] {Preferences.CExTruscott,Preferences.CMinorTransfer,Preferences.P3NTA1H1S,Preferences.CStayman1,Preferences.CStayman2,Preferences.CGarStayman,Preferences.CInvMinors},
+			new Preferences[] {Preferences.CRoudi,Preferences.CGazzilli,Preferences.CDrury,Preferences.CNMF,Preferences.CBlackwood,Preferences.CVoidwood,Preferences.CAcesAftInter,Preferences.CAcesAftX,Preferences.CMontreal},
+			new Preferences[] {Preferences.CSplinter,Preferences.CBergen,Preferences.CSmolen,Preferences.CTexas,Preferences.CGSF,Preferences.CM5suitquality,Preferences.CSupportx,Preferences.CLebOverRev},
+			new Preferences[] {Preferences.CTwoSuiters,Preferences.CMichaels1C,Preferences.CLeapingMichaels,Preferences.P2N1NTS,Preferences.PTA1NO},
+			new Preferences[] {Preferences.CFitShowJump},
+			new Preferences[] {Preferences.PA,Preferences.PCC,Preferences.PRPA,Preferences.PDNTC,Preferences.PDSC,Preferences.PSS}};
 		}else if (BidSystemPreferences.Instance.System == SystemsBidding.Natural) {
 			rowsSection = new Preferences[][] {
-			new Preferences[] {Preferences.NONE,Preferences.RESPONSE},	
+			new Preferences[] {Preferences.P1LOB,Preferences.PM1LO},	
 			new Preferences[] {},
-			new Preferences[] {Preferences.RESPONSE_OTHERS},
-			new Preferences[] {Preferences.RESPONSE_1NT_3X_SELECT},
-			new Preferences[] {Preferences.RESPONSE_2C_2C_ARTIFICIAL},
+			new Preferences[] {Preferences.CExTruscott},
+			new Preferences[] {Preferences.CBlackwood},
+			new Preferences[] {Preferences.CSupportx},
 			new Preferences[] {},
-			new Preferences[] {Preferences.OTHERS_OVERCALLS_ADVANCE},
-			new Preferences[] {Preferences.PARTNERSHIP_LEVELS1_2,Preferences.PARTNERSHIP_1C_2C,Preferences.PARTNERSHIP_1Dm_2C,Preferences.PARTNERSHIP_1x_1y_CUEBID,Preferences.PARTNERSHIP_2NT_3C_CHECKBACK,Preferences.PARTNERSHIP_2NT_3C_DELAYED}
+			new Preferences[] {Preferences.CFitShowJump},
+			new Preferences[] {Preferences.PA,Preferences.PCC,Preferences.PRPA,Preferences.PDNTC,Preferences.PDSC,Preferences.PSS}
 		};
 		}else if (BidSystemPreferences.Instance.System == SystemsBidding.Precision) {
 			rowsSection = new Preferences[][] {
-			new Preferences[] {Preferences.RESPONSE_1M_1M_else},
+			new Preferences[] {Preferences.CNamyats},
 			new Preferences[] {},
 			new Preferences[] {},
-			new Preferences[] {Preferences.RESPONSE_1NT_3X_SELECT,Preferences.RESPONSE_1NT_3X_PRIORITY,Preferences.RESPONSE_1NT_2NT,Preferences.RESPONSE_1NT_3NT},
-			new Preferences[] {Preferences.RESPONSE_2C,Preferences.RESPONSE_2C_2D,Preferences.RESPONSE_2C_2H,Preferences.RESPONSE_2C_2S,Preferences.RESPONSE_2C_2NT,Preferences.RESPONSE_2C_2NT_NOCTRLS,Preferences.RESPONSE_2C_2C_ARTIFICIAL,Preferences.RESPONSE_2C_3C},
-			new Preferences[] {Preferences.OTHERS_LEVELS2and3,Preferences.OTHERS_OVERCALLS1S_2C,Preferences.OTHERS_OVERCALLS2C,Preferences.OTHERS_OVERCALLS2C_DOUBLE,Preferences.OTHERS_OVERCALLS2C_NT,Preferences.OTHERS_OVERCALLS1NT,Preferences.OTHERS_OVERCALLS2N},
-			new Preferences[] {Preferences.OTHERS_OVERCALLS_ADVANCE},
-			new Preferences[] {Preferences.PARTNERSHIP_LEVELS1_2,Preferences.PARTNERSHIP_1C_2C,Preferences.PARTNERSHIP_1Dm_2C,Preferences.PARTNERSHIP_1x_1y_CUEBID,Preferences.PARTNERSHIP_2NT_3C_CHECKBACK,Preferences.PARTNERSHIP_2NT_3C_DELAYED}
+			new Preferences[] {Preferences.CBlackwood,Preferences.CVoidwood,Preferences.CAcesAftInter,Preferences.CAcesAftX},
+			new Preferences[] {Preferences.CSplinter,Preferences.CBergen,Preferences.CSmolen,Preferences.CTexas,Preferences.CGSF,Preferences.CM5suitquality,Preferences.CSupportx,Preferences.CLebOverRev},
+			new Preferences[] {Preferences.CTwoSuiters,Preferences.CMichaels1C,Preferences.CLeapingMichaels,Preferences.P2N1NTS,Preferences.CI1NT,Preferences.P1NTBP,Preferences.PTA1NO},
+			new Preferences[] {Preferences.CFitShowJump},
+			new Preferences[] {Preferences.PA,Preferences.PCC,Preferences.PRPA,Preferences.PDNTC,Preferences.PDSC,Preferences.PSS}
 		};
 		}else if (BidSystemPreferences.Instance.System == SystemsBidding.Polish) {
 			rowsSection = new Preferences[][] {
 			new Preferences[] {},
 			new Preferences[] {},
-			new Preferences[] {Preferences.RESPONSE_OTHERS,Preferences.RESPONSE_OTHERS_PASS_HANDRAISE,Preferences.RESPONSE_OTHERS_PASS_1S,Preferences.RESPONSE_OTHERS_FIRSTROUND},
-			new Preferences[] {Preferences.RESPONSE_1NT_2X_SELECT,Preferences.RESPONSE_1NT_3X_SELECT,Preferences.RESPONSE_1NT_3X_PRIORITY,Preferences.RESPONSE_1NT_2NT},
-			new Preferences[] {Preferences.RESPONSE_2C_2H,Preferences.RESPONSE_2C_2S,Preferences.RESPONSE_2C_2NT,Preferences.RESPONSE_2C_2NT_NOCTRLS,Preferences.RESPONSE_2C_2C_ARTIFICIAL},
-			new Preferences[] {Preferences.OTHERS_OVERCALLS1S_1NT,Preferences.OTHERS_LEVELS2and3,Preferences.OTHERS_OVERCALLS2C,Preferences.OTHERS_OVERCALLS2C_DOUBLE,Preferences.OTHERS_OVERCALLS2N},
-			new Preferences[] {Preferences.OTHERS_OVERCALLS_ADVANCE},
-			new Preferences[] {Preferences.PARTNERSHIP_LEVELS1_2,Preferences.PARTNERSHIP_1C_2C,Preferences.PARTNERSHIP_1Dm_2C,Preferences.PARTNERSHIP_1x_1y_CUEBID,Preferences.PARTNERSHIP_2NT_3C_CHECKBACK,Preferences.PARTNERSHIP_2NT_3C_DELAYED}
+			new Preferences[] {Preferences.CExTruscott,Preferences.P3NTA1H1S,Preferences.CStayman1,Preferences.CStayman2},
+			new Preferences[] {Preferences.CDrury,Preferences.CBlackwood,Preferences.CVoidwood,Preferences.CAcesAftInter},
+			new Preferences[] {Preferences.CSmolen,Preferences.CTexas,Preferences.CGSF,Preferences.CM5suitquality,Preferences.CSupportx},
+			new Preferences[] {Preferences.CDefence1C,Preferences.CTwoSuiters,Preferences.CLeapingMichaels,Preferences.P2N1NTS,Preferences.PTA1NO},
+			new Preferences[] {Preferences.CFitShowJump},
+			new Preferences[] {Preferences.PA,Preferences.PCC,Preferences.PRPA,Preferences.PDNTC,Preferences.PDSC,Preferences.PSS}
 		};
 		}else {
 			rowsSection = new Preferences[][] {
-			new Preferences[] {Preferences.NONE,Preferences.RESPONSE,Preferences.RESPONSE_1M_PASS,Preferences.RESPONSE_1M_1m,Preferences.RESPONSE_1M_1m_D,Preferences.RESPONSE_1M_1M,Preferences.RESPONSE_1M_1M_1NT,Preferences.RESPONSE_1M_1m_else,Preferences.RESPONSE_1M_1M_else},	
-			new Preferences[] {Preferences.RESPONSE_1x_1M,Preferences.RESPONSE_1x_1M_NEW,Preferences.RESPONSE_1x_1S,Preferences.RESPONSE_1x_1S_1S,Preferences.RESPONSE_1x_1S_2S,Preferences.RESPONSE_1x_1NT},
-			new Preferences[] {Preferences.RESPONSE_OTHERS,Preferences.RESPONSE_OTHERS_PASS,Preferences.RESPONSE_OTHERS_PASS_HANDRAISE,Preferences.RESPONSE_OTHERS_PASS_1S,Preferences.RESPONSE_OTHERS_FIRSTROUND,Preferences.RESPONSE_OTHERS_1NT_2C,Preferences.RESPONSE_OTHERS_1LEVEL_2S},
-			new Preferences[] {Preferences.RESPONSE_1NT,Preferences.RESPONSE_1NT_GENERAL,Preferences.RESPONSE_1NT_2X_SELECT,Preferences.RESPONSE_1NT_2X_PRIORITY,Preferences.RESPONSE_1NT_3X_SELECT,Preferences.RESPONSE_1NT_3X_PRIORITY,Preferences.RESPONSE_1NT_2NT,Preferences.RESPONSE_1NT_3NT,Preferences.RESPONSE_1NT_BERGEN},
-			new Preferences[] {Preferences.RESPONSE_2C,Preferences.RESPONSE_2C_2D,Preferences.RESPONSE_2C_2H,Preferences.RESPONSE_2C_2S,Preferences.RESPONSE_2C_2NT,Preferences.RESPONSE_2C_2NT_NOCTRLS,Preferences.RESPONSE_2C_2C_ARTIFICIAL,Preferences.RESPONSE_2C_3C},
-			new Preferences[] {Preferences.OTHERS_LEVELS2and3,Preferences.OTHERS_OVERCALLS1S_2C,Preferences.OTHERS_OVERCALLS2C,Preferences.OTHERS_OVERCALLS2C_DOUBLE,Preferences.OTHERS_OVERCALLS2N},
-			new Preferences[] {Preferences.OTHERS_OVERCALLS_ADVANCE},
-			new Preferences[] {Preferences.PARTNERSHIP_LEVELS1_2,Preferences.PARTNERSHIP_1C_2C,Preferences.PARTNERSHIP_1Dm_2C,Preferences.PARTNERSHIP_1x_1y_CUEBID,Preferences.PARTNERSHIP_2NT_3C_CHECKBACK,Preferences.PARTNERSHIP_2NT_3C_DELAYED}
+			new Preferences[] {Preferences.P1LOB,Preferences.PM1LO,Preferences.P1NTO,Preferences.P2NT5CM,Preferences.P2NTOB,Preferences.PGFO,Preferences.C2DMulti,Preferences.CGambling,Preferences.CNamyats},	
+			new Preferences[] {Preferences.C21GF,Preferences.C1NTForce,Preferences.CWalsh,Preferences.PJSR,Preferences.CJacoby,Preferences.CTruscott},
+			new Preferences[] {Preferences.CExTruscott,Preferences.CMinorTransfer,Preferences.P3NTA1H1S,Preferences.CStayman1,Preferences.CStayman2,Preferences.CGarStayman,Preferences.CInvMinors},
+			new Preferences[] {Preferences.CRoudi,Preferences.CGazzilli,Preferences.CDrury,Preferences.CNMF,Preferences.CBlackwood,Preferences.CVoidwood,Preferences.CAcesAftInter,Preferences.CAcesAftX,Preferences.CMontreal},
+			new Preferences[] {Preferences.CSplinter,Preferences.CBergen,Preferences.CSmolen,Preferences.CTexas,Preferences.CGSF,Preferences.CM5suitquality,Preferences.CSupportx,Preferences.CLebOverRev},
+			new Preferences[] {Preferences.CTwoSuiters,Preferences.CMichaels1C,Preferences.CLeapingMichaels,Preferences.P2N1NTS,Preferences.PTA1NO},
+			new Preferences[] {Preferences.CFitShowJump},
+			new Preferences[] {Preferences.PA,Preferences.PCC,Preferences.PRPA,Preferences.PDNTC,Preferences.PDSC,Preferences.PSS}
 		};
 		}
 		
@@ -710,37 +710,37 @@ public class SystemSettingsLogic:MonoBehaviour
 		Debug.Log("KEY: "+labelString);
 		
 		// Custom options:
-		if(pre==Preferences.RESPONSE_1M_1M_1NT && labelString=="system.Yes"){
+		if(pre==Preferences.C2DMulti && labelString=="system.Yes"){
 			// Turning RESPONSE_1M_1M_1NT on forces RESPONSE_1M_1M to "system.PGFO.1"; the next
 			// branch handles the reverse direction.
-			BidSystemPreferences.Instance.getPreference(Preferences.RESPONSE_1M_1M).setActiveString("system.PGFO.1");
+			BidSystemPreferences.Instance.getPreference(Preferences.PGFO).setActiveString("system.PGFO.1");
 			reloadAllRows();
-		}else if(pre==Preferences.RESPONSE_1M_1M && labelString=="system.PGFO.0"){
-			BidSystemPreferences.Instance.getPreference(Preferences.RESPONSE_1M_1M_1NT).setActiveString("system.No");
+		}else if(pre==Preferences.PGFO && labelString=="system.PGFO.0"){
+			BidSystemPreferences.Instance.getPreference(Preferences.C2DMulti).setActiveString("system.No");
 			reloadAllRows();
-		}else if(pre==Preferences.RESPONSE_1NT_2X_PRIORITY && labelString=="system.Yes"){
+		}else if(pre==Preferences.CNMF && labelString=="system.Yes"){
 			// RESPONSE_1NT_2X_PRIORITY and RESPONSE_1NT cannot both be "system.Yes"; switching
 			// either one on turns the other off.
-			BidSystemPreferences.Instance.getPreference(Preferences.RESPONSE_1NT).setActiveString("system.No");
+			BidSystemPreferences.Instance.getPreference(Preferences.CRoudi).setActiveString("system.No");
 			reloadAllRows();
-		}else if(pre==Preferences.RESPONSE_1NT && labelString=="system.Yes"){
-			BidSystemPreferences.Instance.getPreference(Preferences.RESPONSE_1NT_2X_PRIORITY).setActiveString("system.No");
+		}else if(pre==Preferences.CRoudi && labelString=="system.Yes"){
+			BidSystemPreferences.Instance.getPreference(Preferences.CNMF).setActiveString("system.No");
 			reloadAllRows();
-		}else if(pre==Preferences.RESPONSE_OTHERS_PASS_1S && labelString=="system.Yes"){
+		}else if(pre==Preferences.CStayman1 && labelString=="system.Yes"){
 			// RESPONSE_OTHERS_PASS_1S and RESPONSE_OTHERS_FIRSTROUND exclude each other in the
 			// same way.
-			BidSystemPreferences.Instance.getPreference(Preferences.RESPONSE_OTHERS_FIRSTROUND).setActiveString("system.No");
+			BidSystemPreferences.Instance.getPreference(Preferences.CStayman2).setActiveString("system.No");
 			reloadAllRows();
-		}else if(pre==Preferences.RESPONSE_OTHERS_FIRSTROUND && labelString=="system.Yes"){
-			BidSystemPreferences.Instance.getPreference(Preferences.RESPONSE_OTHERS_PASS_1S).setActiveString("system.No");
+		}else if(pre==Preferences.CStayman2 && labelString=="system.Yes"){
+			BidSystemPreferences.Instance.getPreference(Preferences.CStayman1).setActiveString("system.No");
 			reloadAllRows();
-		}else if(pre==Preferences.RESPONSE_2C_2S && labelString=="system.CTexas.2"){
+		}else if(pre==Preferences.CTexas && labelString=="system.CTexas.2"){
 			// RESPONSE_2C_2S at "system.CTexas.2" and RESPONSE_2C_2C_ARTIFICIAL at "system.Yes"
 			// exclude each other. Each one resets the other to "system.No" or "system.CTexas.0".
-			BidSystemPreferences.Instance.getPreference(Preferences.RESPONSE_2C_2C_ARTIFICIAL).setActiveString("system.No");
+			BidSystemPreferences.Instance.getPreference(Preferences.CSupportx).setActiveString("system.No");
 			reloadAllRows();
-		}else if(pre==Preferences.RESPONSE_2C_2C_ARTIFICIAL && labelString=="system.Yes"){
-			BidSystemPreferences.Instance.getPreference(Preferences.RESPONSE_2C_2S).setActiveString("system.CTexas.0");
+		}else if(pre==Preferences.CSupportx && labelString=="system.Yes"){
+			BidSystemPreferences.Instance.getPreference(Preferences.CTexas).setActiveString("system.CTexas.0");
 			reloadAllRows();
 		}else{
 

@@ -278,7 +278,7 @@ public class blitzTopScores : MonoBehaviour
             }
 
             itemMe.transform.Find("ScoreTxt").GetComponent<TMPro.TextMeshProUGUI>().text = previousScore.ToString();
-            itemMe.transform.Find("SwitchBg").GetComponent<SwitchBgResize>().Resize(false);
+            itemMe.transform.Find("SwitchBg").GetComponent<SwitchBgResize>().UpdateSize(false);
             int avID = (ConnectionHelper<UserHelper>.Instance.userInfo.AvatarID == -1 ||
                    ConnectionHelper<UserHelper>.Instance.userInfo.AvatarID == 0)
                       ? 1 : ConnectionHelper<UserHelper>.Instance.userInfo.AvatarID;

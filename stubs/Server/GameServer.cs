@@ -1,7 +1,8 @@
 // Stand-in for the game's server (not rebuilt): the HTTP side. It answers the calls of
-// 005_ZentaRaClient/src/APIZentaRa.cs on 127.0.0.1, always with HTTP 200 and a JSON body; a
-// refused call answers {"error": {"code": n, "description": text}}, whose text the client
-// classifies (ServerException). All state is kept in memory.
+// 005_ZentaRaClient/src/APIZentaRa.cs on 127.0.0.1, always with HTTP 200 and a JSON body (a
+// lesson's asset bundle, fetched without a token, with its file); a refused call answers
+// {"error": {"code": n, "description": text}}, whose text the client classifies
+// (ServerException). All state is kept in memory.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -94,11 +95,17 @@ namespace ZentaRa.Server
 
         void answer(HttpListenerContext context)
         {
-            string body;
+            string body, type = "application/json; charset=utf-8";
             try
             {
                 Request request = new Request(context.Request);
-                lock (gate) body = route(request).ToJsonString();
+                if (request.Method == "GET" && request.Path.StartsWith("/assetbundles/"))
+                {
+                    body = lessonBundle(request.Path);
+                    type = "text/plain; charset=utf-8";
+                }
+                else
+                    lock (gate) body = route(request).ToJsonString();
             }
             catch (ApiError e)
             {
@@ -114,7 +121,7 @@ namespace ZentaRa.Server
             byte[] bytes = Encoding.UTF8.GetBytes(body);
             try
             {
-                context.Response.ContentType = "application/json; charset=utf-8";
+                context.Response.ContentType = type;
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();
@@ -161,7 +168,7 @@ namespace ZentaRa.Server
                 case "POST /codes": return redeem(me, q["code"]);
                 case "POST /hands": return buyHands(me, q["token"]);
                 case "GET /lessons": return catalogue(me, q["lang"], q["os"]);
-                case "POST /lessons": return buyLesson(me, q["token"]);
+                case "POST /lessons": return buyLesson(me, q["token"], q["product"]);
                 case "GET /assetbundles": return assetBundles();
             }
             throw new ApiError(404, "unknown call " + call);

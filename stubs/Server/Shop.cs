@@ -1,6 +1,6 @@
 // Stand-in for the game's server (not rebuilt): promo codes, purchases of hands and lessons, and
-// the lessons catalogue with its asset bundles. The stores' billing services are not rebuilt
-// either: a purchase is unpaid unless a test has confirmed its token (ConfirmPayment).
+// the lessons catalogue with its asset bundles and their files. The stores' billing services are
+// not rebuilt either: a purchase is unpaid unless a test has confirmed its token (ConfirmPayment).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -92,10 +92,11 @@ namespace ZentaRa.Server
             return ok("purchase done");
         }
 
-        JsonNode buyLesson(Account me, string token)
+        /// <summary>A paid lesson by its paid token; a free one (no store code) needs no payment.</summary>
+        JsonNode buyLesson(Account me, string token, string product)
         {
-            string product = paidProduct(token);
-            LessonRecord lesson = Lessons.FirstOrDefault(l => l.StoreCode == product && product != "");
+            product = token == null && product == "" ? product : paidProduct(token);
+            LessonRecord lesson = Lessons.FirstOrDefault(l => l.StoreCode == product);
             if (lesson == null) throw new ApiError(404, "unknown product " + product);
             me.Lessons.Add(lesson.Id);
             return ok("lesson bought");
@@ -108,6 +109,16 @@ namespace ZentaRa.Server
                 ["id_assetbundle"] = l.Asset, ["name"] = "lesson" + l.Id, ["version"] = 1, ["language"] = l.Langs[0], ["os"] = l.Os[0],
                 ["path"] = "assetbundles/lesson" + l.Id, ["description"] = "Lesson " + l.Id + " scenes"
             };
+        }
+
+        /// <summary>
+        /// The file of a lesson's asset bundle, at the bundle's path: the lesson file shipped in
+        /// 006_ZentaRa/StreamingAssets/lessons, the free lesson's for every lesson.
+        /// </summary>
+        static string lessonBundle(string path)
+        {
+            if (!Lessons.Any(l => "/assetbundles/lesson" + l.Id == path)) throw new ApiError(404, "unknown asset bundle " + path);
+            return System.IO.File.ReadAllText(System.IO.Path.Combine(AppContext.BaseDirectory, "lessons", "lesson10.txt"));
         }
 
         static JsonNode assetBundles() { return new JsonArray(Lessons.Select(l => (JsonNode)assetJson(l)).ToArray()); }

@@ -3,7 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using FenroTor.Definitions;
 using Xunit;
+using ZentaRa.Client;
 using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Model;
 using ZentaRa.Play;
@@ -128,6 +130,19 @@ namespace ZentaRa.Tests
             Assert.Equal(2, best.getMaxContract(BidSuit.S, Position.S));
             Assert.Equal(0, best.getMaxTricks(BidSuit.NT, Position.N));
             Assert.Equal(4, best.getMaxContract(BidSuit.C, Position.W));
+        }
+
+        // The client's cached table (006) keeps each seat and strain apart.
+        [Fact]
+        public void MaxTricksKeepsTheTableOfTheDeal()
+        {
+            MaxTricks table = new MaxTricks(new BestContract(Sample, new DDSSolver()), new Deal(Sample, Vulnerability.None, Position.S), gamesMode.practise);
+
+            Assert.Equal(8, table.Tricks(BidSuit.H, Position.N));
+            Assert.Equal(10, table.Tricks(BidSuit.C, Position.W));
+            Assert.Equal(7, table.Tricks(BidSuit.NT, Position.E));
+            Assert.Equal(4, table.MaxContract(BidSuit.C, Position.E));
+            Assert.Equal(0, table.MaxContract(BidSuit.NT, Position.S));
         }
 
         [Theory]

@@ -28,15 +28,22 @@ namespace ZentaRa.Tests
 
         public ServerJobsTests()
         {
+            server = StartServer(output);
+        }
+
+        /// <summary>The stand-in on a free port, the client pointed at it, the game's keys loaded.</summary>
+        internal static GameServer StartServer(string output)
+        {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            server = new GameServer(port);
+            GameServer server = new GameServer(port);
             server.Start();
             APIZentaRa.ServerURL = "http://127.0.0.1:" + port;
             string keys = Path.Combine(Repository.StreamingAssets, "keys");
             Crypto.getInstance().setPaths(File.ReadAllText(Path.Combine(keys, "private.asc")), File.ReadAllText(Path.Combine(keys, "publicServer.asc")), output);
+            return server;
         }
 
         public void Dispose()

@@ -91,7 +91,7 @@ namespace ZentaRa
         private List<DealMM> getDealsMMFromGame(Master master)
         {
             List<DealMM> newDeals = new List<DealMM>();
-            Deal[] deals = master.getDeals();
+            Deal[] deals = master.getDeals().ToArray();
             foreach (Deal d in deals)
             {
                 DealMM newDeal = new DealMM();

@@ -7,7 +7,6 @@ using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
-using ZentaRa.UNET;
 using ZentaRa.Utilities;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -166,27 +166,27 @@ namespace ZentaRa.ConnectionManager
 		{
 			switch (_type) 
 			{
-				case NotificationType.MatchWithoutResult:
-				case NotificationType.TournamentBanned:
-				case NotificationType.ScoreMatchVictory:
-				case NotificationType.Help:
+				case NotificationType.HandsPurchase:
+				case NotificationType.Mentioned:
+				case NotificationType.NewMessage:
+				case NotificationType.Hands30:
 					return NotificationMode.NotAuto;
-				case NotificationType.Application:
-				case NotificationType.Contact:
-				case NotificationType.Partnership:
-				case NotificationType.LoseTournament:
-				case NotificationType.Persistence:
-				case NotificationType.Promotion:
-				case NotificationType.MatchResult:
-				case NotificationType.SimpleMessage:
-				case NotificationType.TournamentAlert:
-				case NotificationType.TournamentResult:
-				case NotificationType.RankingAlert:
-				case NotificationType.CloseMatch:
-				case NotificationType.MatchEndPenalty:
-				case NotificationType.ReportTournament:
-				case NotificationType.ReportWorldMatch:
-				case NotificationType.TournamentReport:
+				case NotificationType.Novelties:
+				case NotificationType.SpecialOffer:
+				case NotificationType.BirthdayPresent:
+				case NotificationType.LeagueDemotion:
+				case NotificationType.LeagueMaintain:
+				case NotificationType.LeaguePromotion:
+				case NotificationType.MasterPromotion:
+				case NotificationType.DefaultNotification:
+				case NotificationType.BlitzCurrentHigh:
+				case NotificationType.LeagueTop:
+				case NotificationType.LeagueCurrentLeader:
+				case NotificationType.Blitz10:
+				case NotificationType.BlitzTop:
+				case NotificationType.League1:
+				case NotificationType.League5:
+				case NotificationType.BPx1000:
 					return NotificationMode.Auto;
 				default:
 					// New notification types must be added to one of the lists above or filtering
@@ -223,15 +223,15 @@ namespace ZentaRa.ConnectionManager
 			notifications.GetObject (noti => {
 				if (noti != null) {
 					//Clear duplicated notifications
-					ClearDuplicatedNotificationsLeague(noti.FindAll(x => x.NotificationType == Model.NotificationType.Promotion || x.NotificationType == Model.NotificationType.Persistence || x.NotificationType == Model.NotificationType.LoseTournament));
+					ClearDuplicatedNotificationsLeague(noti.FindAll(x => x.NotificationType == Model.NotificationType.LeaguePromotion || x.NotificationType == Model.NotificationType.LeagueMaintain || x.NotificationType == Model.NotificationType.LeagueDemotion));
 
 					if (ns == NotificationScene.Profile) {
 						// Scenes are picked by numeric type id ranges: Profile below 3, Messages 3
 						// to 9, Better below 15, which overlaps both.
 						onSuccess (noti.Where (n => n.idNotificationType < 3).ToList ());
-					} else if (ns == NotificationScene.Messages) {
+					} else if (ns == NotificationScene.Main) {
 						onSuccess (noti.Where (n => n.idNotificationType >= 3 && n.idNotificationType < 10).ToList ());
-					} else if (ns == NotificationScene.Better) {
+					} else if (ns == NotificationScene.League) {
 						onSuccess (noti.Where (n => n.idNotificationType < 15).ToList ());
 					} else {
 						onError (new System.Exception ("Called with wrong scene"));
@@ -263,9 +263,9 @@ namespace ZentaRa.ConnectionManager
 			{
 				// Only ids 16 and 17 map; every other id throws.
 				case 16:
-					return NotificationType.TournamentBanned;
+					return NotificationType.Mentioned;
 				case 17:
-					return NotificationType.ScoreMatchVictory;
+					return NotificationType.NewMessage;
 				default:
 					throw new Exception("Error converting intId to NotificationType");
 			}

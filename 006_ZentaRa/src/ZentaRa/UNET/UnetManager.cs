@@ -34,7 +34,7 @@ namespace ZentaRa.UNET
         {
             get
             {
-                return _client.isConnected;
+                return _client != null && _client.isConnected;
             }
         }
 

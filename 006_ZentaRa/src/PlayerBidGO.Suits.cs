@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using ZentaRa.Model;
+
+// The half of PlayerBidGO that builds the hand's suits.
+public partial class PlayerBidGO
+{
+    /// <summary>
+    /// The i-th child of emptySuitsHolder becomes the suit (Suit)i: its cells are cut to the
+    /// cards of that suit in _hand, overlapped, and bound to real cards.
+    /// </summary>
+    private void InitSuits(List<Card> _hand)
+    {
+        Suits = new Dictionary<Suit, BiddingSuit>();
+
+        for (int i = 0; i < 4; i++)
+        {
+            BiddingSuit suit = emptySuitsHolder.GetChild(i).GetComponent<BiddingSuit>();
+
+            suit.InitSuit((Suit)i, SuitDirection.Horizontal, playerPos);
+            suit.SetEmptyCards(_hand, playerPos);
+            suit.CompactSuit(true);
+            suit.LoadRealCards(_hand, playerPos);
+
+            Suits.Add((Suit)i, suit);
+        }
+    }
+}
