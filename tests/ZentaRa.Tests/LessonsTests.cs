@@ -1,0 +1,160 @@
+using System;
+using System.IO;
+using System.Linq;
+using FenroTor.Localization;
+using UnityEngine;
+using UnityEngine.Headless;
+using UnityEngine.UI;
+using TMPro;
+using Xunit;
+using ZentaRa.Client;
+using ZentaRa.ConnectionManager;
+using ZentaRa.Model;
+using ZentaRa.Server;
+
+namespace ZentaRa.Tests
+{
+    /// <summary>
+    /// A lesson as the game takes it: its bundle downloaded from the stand-in game server by
+    /// AssetBundleLoadManager, then read by LearningLogic.LoadLesson and run by LearnStateMachine in
+    /// the Unity stand-in's frames.
+    /// </summary>
+    [Collection("Game server")]
+    public class LessonsTests : IDisposable
+    {
+        readonly string output = Directory.CreateTempSubdirectory("zentara").FullName;
+        readonly GameServer server;
+
+        public LessonsTests()
+        {
+            server = ServerJobsTests.StartServer(output);
+            Host.Reset();
+            Host.PersistentDataPath = output;
+            new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
+            new GameObject("DataStorage").AddComponent<DataStorage>();
+            new GameObject("ConnectionManagerServer").AddComponent<ConnectionManagerServer>();
+            Host.Frame();
+            Assert.Equal(200, User.createUser("les@example.com", "secret1", "les", "Name", "Surname").Code);
+            bool done = false;
+            ConnectionHelper<UserHelper>.Instance.LogIn("les", "secret1", false, () => done = true, e => done = true);
+            Assert.True(Host.RunUntil(() => done) && DataStorage.IsLoggedIn);
+        }
+
+        public void Dispose()
+        {
+            ConnectionHelper<UserHelper>.Instance.LogOut();
+            server.Stop();
+            Host.Reset();
+            Directory.Delete(output, true);
+        }
+
+        static void download(string bundleId)
+        {
+            AssetBundleLoadManager.Instance.StartCoroutine(AssetBundleLoadManager.Instance.DownloadAssetBundle(bundleId, 1));
+            Assert.True(Host.RunUntil(() => AssetBundleLoadManager.ExistsLocalAssetBundle(bundleId)));
+        }
+
+        // The free lesson's bundle comes from the server with its version, and is deleted.
+        [Fact]
+        public void FreeLessonIsDownloadedAndDeleted()
+        {
+            download("1001");
+            Assert.Equal(File.ReadAllText(Path.Combine(Repository.StreamingAssets, "lessons", "lesson10.txt")),
+                File.ReadAllText(AssetBundleLoadManager.RootLocalURL + "1001"));
+            Assert.Equal(1, AssetBundleLoadManager.Instance.BundleVersionManager.GetBundleVersion("1001"));
+
+            AssetBundleLoadManager.DeleteLocalAssetBundle("1001");
+            Assert.False(AssetBundleLoadManager.ExistsLocalAssetBundle("1001"));
+        }
+
+        // The shipped lesson runs through its sections to the conclusion; its quiz refuses a
+        // wrong answer and goes on after the right one.
+        [Fact]
+        public void ShippedLessonRunsToItsConclusion()
+        {
+            download("1001");
+            DataStorage.gameDataSession.LessonId = 10;
+            DataStorage.gameDataSession.LessonBundleId = "1001";
+            LearningLogic logic = learningScene();
+            Assert.True(Host.RunUntil(() => logic.Players != null));
+            Assert.Equal("Leading from a sequence", logic.lessonTitleText.text);
+
+            logic.StartLessonWrapper(logic.mainCanvas);
+            for (int section = 0; section < 2; section++)
+            {
+                Host.Run(30f);
+                Assert.Equal(LearnState.Pending, logic.SectionState);
+                logic.NextLessonSection();
+            }
+            Assert.Equal(1, logic.StateMachine.numTricksNS);
+
+            Host.Run(5f);
+            Button wrong = quizButton("Singleton"), right = quizButton("Top of a sequence");
+            wrong.onClick.Invoke();
+            Host.Run(5f);
+            Assert.Equal(LearnState.Executing, logic.TaskState);
+            Assert.Equal(1f, LearningManagerRefs.quizManager.quizHolder.GetComponent<CanvasGroup>().alpha);
+
+            right.onClick.Invoke();
+            Host.Run(15f);
+            Assert.True(LearningManagerRefs.conclusionManager.gameObject.activeSelf);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        static GameObject blank(string name, Transform parent = null)
+        {
+            return UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>(name), parent);
+        }
+
+        /// <summary>
+        /// The lesson screen: its managers on the scene's placeholders, the app's singletons, and
+        /// the four hands, each four suit rows of thirteen cells.
+        /// </summary>
+        static LearningLogic learningScene()
+        {
+            new GameObject("PopupManager").AddComponent<PopupManager>();
+            new GameObject("SoundManager").AddComponent<SoundManager>();
+            new GameObject("ResolutionManager").AddComponent<ResolutionManager>();
+            // The reference card is measured by its background, which a sized card needs.
+            PlayCardReal card = UnityEngine.Resources.Load<GameObject>(FenroTor.Paths.prefabsFolder + "Play/PlayCard").GetComponent<PlayCardReal>();
+            card.cardBg = card.transform.Find("cardBg").GetComponent<SpriteRenderer>();
+            card.cardBg.sprite = UnityEngine.Resources.Load<Sprite>("Sprites/cardBg");
+            new GameObject("LearningManagerRefs").AddComponent<LearningManagerRefs>();
+            // The table's seat labels, masks, trick places and contract cards, by seat.
+            LearningTable table = LearningManagerRefs.tableManager;
+            table.bidPositionLabels = seats<TextMeshProUGUI>(table.bidTableHolder.transform, "label");
+            table.playPositionLabels = seats<TextMeshProUGUI>(table.playTableHolder.transform, "label");
+            table.trickPositionsReferences = seats<Transform>(table.transform, "trick").Select(t => t.gameObject).ToArray();
+            table.tableMaskHolder = new[] { "WN", "NE", "ES", "SW" }.Select(n => (RectTransform)table.playTableHolder.transform.Find("mask/" + n)).ToArray();
+            seats<Transform>(table.bidHolder.transform, "bid");
+            LearningManagerRefs.bidAbstractManager.positionLabels = seats<TextMeshProUGUI>(LearningManagerRefs.bidAbstractManager.transform, "label");
+            LearningQuiz quiz = LearningManagerRefs.quizManager;
+            quiz.textBtnReference.transform.SetParent(quiz.textBtnsHolder.transform);
+            LearningLogic logic = LearningManagerRefs.learningManager;
+            logic.playersLayoutGo = Enumerable.Range(0, 4).Select(p =>
+            {
+                GameObject player = blank("player");
+                for (int s = 0; s < 4; s++)
+                {
+                    GameObject suit = blank("suit", player.transform.Find("emptySuitsHolder"));
+                    for (int c = 0; c < 13; c++) blank("cell", suit.transform);
+                }
+                return player;
+            }).ToArray();
+            // The table's Awake read its labels before they were given: the engine would have
+            // loaded them with the scene.
+            Host.Exceptions.Clear();
+            return logic;
+        }
+
+        static T[] seats<T>(Transform holder, string prefix)
+        {
+            return Enum.GetValues(typeof(Position)).Cast<Position>().Select(p => holder.Find(prefix + p).GetComponent<T>()).ToArray();
+        }
+
+        static Button quizButton(string option)
+        {
+            return LearningManagerRefs.quizManager.textBtnsHolder.transform.Find(option + "Btn").GetComponent<Button>();
+        }
+    }
+}
