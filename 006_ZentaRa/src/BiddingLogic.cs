@@ -365,7 +365,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 
                         if (!deadAwaken) {
 							
-							StartCoroutine(bidPlayers[Position.N.ToString()].AwakePlayer());
+							StartCoroutine(bidPlayers[Position.S.ToString()].AwakePlayer());
 							
 						    deadAwaken = true;
                         }
@@ -386,7 +386,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 						Debug.Log("TABLE EXCEPTION ::\n"+ex +"\n"+ex.InnerException);
 					}
 
-                    if (bidding.Active.Position != Position.N) { //Comprobamos que es el turno del computador
+                    if (bidding.Active.Position != Position.S) { //Comprobamos que es el turno del computador
                         isHumanTurn = false; //El bool para controlar el turno de humano o ordenador lo ponemos a "false"
 						
 						
@@ -394,7 +394,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 
                         if (!deadAwaken) {
 							
-							StartCoroutine(bidPlayers[Position.N.ToString()].AwakePlayer());
+							StartCoroutine(bidPlayers[Position.S.ToString()].AwakePlayer());
 							
 						    deadAwaken = true;
 							
@@ -418,7 +418,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 						
 						if (!deadAwaken) {
 							
-							StartCoroutine(bidPlayers[Position.N.ToString()].AwakePlayer());
+							StartCoroutine(bidPlayers[Position.S.ToString()].AwakePlayer());
 							
 						    deadAwaken = true;
 							

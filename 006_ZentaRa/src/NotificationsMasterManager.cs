@@ -219,7 +219,7 @@ public class NotificationsMasterManager : MonoBehaviour, ILocalization
 			Sprite[] rangeIconsSheet = Resources.LoadAll<Sprite>(ResolutionManager.Instance.AssetsPath + "General/masterRanges");
 			// The range value indexes the sprites sliced from the sheet, so the sheet order must
 			// match the range values.
-			opponentRangeIcon.sprite = rangeIconsSheet[((int)FenroTor.Tools.Master.MasterPointsToRange(_masterPoints))];
+			opponentRangeIcon.sprite = FenroTor.Tools.Atlas.MasterPointsToSprite(_masterPoints);
 			opponentRangeIcon.gameObject.SetActive(true);
 		} else {
 			opponentRangeIcon.gameObject.SetActive(false);

@@ -31,6 +31,8 @@ namespace ZentaRa.Server
     {
         /// <summary>Lifetime in seconds of the access tokens issued from now on.</summary>
         public int TokenLifetime = 3600;
+        /// <summary>Nicknames of the testers' accounts (their profile says "tester").</summary>
+        public readonly HashSet<string> Testers = new HashSet<string>();
         readonly List<Account> accounts = new List<Account>();
         readonly List<Token> tokens = new List<Token>();
 
@@ -172,7 +174,7 @@ namespace ZentaRa.Server
                 ["followings"] = a.Following.Count, ["followers"] = accounts.Count(x => x.Following.Contains(a.Id)),
                 ["playedHands"] = deals.Count(d => d.Results.ContainsKey(a.Id)),
                 ["subscription"] = SubscriptionType.none.ToString(), ["days_left"] = 0,
-                ["following"] = viewer.Following.Contains(a.Id), ["tester"] = false
+                ["following"] = viewer.Following.Contains(a.Id), ["tester"] = Testers.Contains(a.Nickname)
             };
         }
 

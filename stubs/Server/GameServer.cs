@@ -89,7 +89,7 @@ namespace ZentaRa.Server
             }) { IsBackground = true }.Start();
         }
 
-        public void Stop() { listener.Close(); }
+        public void Stop() { listener.Close(); stopMatches(); }
 
         int newId() { return ++lastId; }
 

@@ -48,7 +48,7 @@ namespace ZentaRa.Server
     public partial class GameServer
     {
         static readonly Dictionary<GameType, int> DealsPerGame = new Dictionary<GameType, int>
-            { { GameType.League, 8 }, { GameType.Mini, 8 }, { GameType.Blitz, 4 }, { GameType.Master, 4 }, { GameType.None, 0 } };
+            { { GameType.League, 8 }, { GameType.Mini, 8 }, { GameType.Blitz, 4 }, { GameType.Master, 3 }, { GameType.None, 0 } };
         // Board vulnerability in the usual 16-board cycle.
         static readonly Vulnerability[] BoardVul = { Vulnerability.EW, Vulnerability.None, Vulnerability.NS, Vulnerability.EW, Vulnerability.All, Vulnerability.NS,
             Vulnerability.EW, Vulnerability.All, Vulnerability.None, Vulnerability.EW, Vulnerability.All, Vulnerability.None, Vulnerability.NS, Vulnerability.All,

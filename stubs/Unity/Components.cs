@@ -289,7 +289,7 @@ namespace UnityEngine.Analytics
 
 namespace UnityEngine.Networking
 {
-    public enum NetworkError : byte { Ok, WrongHost, WrongConnection }
+    public enum NetworkError : byte { Ok, WrongHost, WrongConnection, Timeout }
     public enum NetworkEventType { DataEvent, ConnectEvent, DisconnectEvent, Nothing }
     public enum QosType { ReliableFragmented }
 
@@ -303,31 +303,152 @@ namespace UnityEngine.Networking
         public HostTopology(ConnectionConfig defaultConfig, int maxDefaultConnections) { }
     }
 
-    // There is no UNET transport here: connects and sends fail, nothing is received.
+    // Not Unity's UDP protocol: each connection is a TCP socket and each message one frame, its length
+    // (4 bytes, little-endian) then its bytes. Connect opens the socket on a worker thread; the
+    // connection, each message received and a lost connection (error Timeout) wait as events for
+    // Receive. Init starts afresh: connections left from before are closed and their events dropped.
     public static class NetworkTransport
     {
-        public static void Init() { }
+        class Connection
+        {
+            public System.Net.Sockets.TcpClient Tcp = new System.Net.Sockets.TcpClient();
+            public Stream Stream;
+            public bool Closed;
+        }
+
+        class Event
+        {
+            public NetworkEventType Type;
+            public int ConnectionId;
+            public byte[] Data;
+            public NetworkError Error;
+        }
+
+        static readonly System.Collections.Generic.Dictionary<int, Connection> connections = new System.Collections.Generic.Dictionary<int, Connection>();
+        static readonly System.Collections.Generic.Queue<Event> events = new System.Collections.Generic.Queue<Event>();
+        static int lastConnectionId;
+
+        public static void Init()
+        {
+            lock (events)
+            {
+                foreach (Connection c in connections.Values)
+                {
+                    c.Closed = true;
+                    c.Tcp.Close();
+                }
+                connections.Clear();
+                events.Clear();
+            }
+        }
+
         public static int AddHost(HostTopology topology) { return 0; }
+
         public static int Connect(int hostId, string address, int port, int exceptionConnectionId, out byte error)
         {
-            error = (byte)NetworkError.WrongHost;
-            return 0;
+            Connection c = new Connection();
+            int connectionId;
+            lock (events)
+            {
+                connectionId = ++lastConnectionId;
+                connections[connectionId] = c;
+            }
+            new System.Threading.Thread(() => run(c, connectionId, address, port)) { IsBackground = true }.Start();
+            error = (byte)NetworkError.Ok;
+            return connectionId;
         }
+
+        static void run(Connection c, int connectionId, string address, int port)
+        {
+            try
+            {
+                c.Tcp.Connect(address, port);
+                c.Stream = c.Tcp.GetStream();
+                queue(c, NetworkEventType.ConnectEvent, connectionId, null, NetworkError.Ok);
+                BinaryReader reader = new BinaryReader(c.Stream);
+                while (true)
+                {
+                    int size = reader.ReadInt32();
+                    byte[] data = reader.ReadBytes(size);
+                    if (data.Length < size) break;
+                    queue(c, NetworkEventType.DataEvent, connectionId, data, NetworkError.Ok);
+                }
+            }
+            catch (Exception) { }
+            queue(c, NetworkEventType.DisconnectEvent, connectionId, null, NetworkError.Timeout);
+        }
+
+        static void queue(Connection c, NetworkEventType type, int connectionId, byte[] data, NetworkError error)
+        {
+            lock (events)
+                if (!c.Closed)
+                {
+                    events.Enqueue(new Event { Type = type, ConnectionId = connectionId, Data = data, Error = error });
+                    c.Closed = type == NetworkEventType.DisconnectEvent;
+                }
+        }
+
         public static bool Disconnect(int hostId, int connectionId, out byte error)
         {
-            error = (byte)NetworkError.WrongConnection;
-            return false;
+            Connection c;
+            lock (events)
+            {
+                if (connections.TryGetValue(connectionId, out c))
+                {
+                    connections.Remove(connectionId);
+                    c.Closed = true;
+                }
+            }
+            error = (byte)(c == null ? NetworkError.WrongConnection : NetworkError.Ok);
+            if (c == null)
+                return false;
+            c.Tcp.Close();
+            return true;
         }
+
         public static NetworkEventType Receive(out int hostId, out int connectionId, out int channelId, byte[] buffer, int bufferSize, out int receivedSize, out byte error)
         {
             hostId = connectionId = channelId = receivedSize = 0;
             error = (byte)NetworkError.Ok;
-            return NetworkEventType.Nothing;
+            Event e;
+            lock (events)
+            {
+                if (events.Count == 0)
+                    return NetworkEventType.Nothing;
+                e = events.Dequeue();
+            }
+            connectionId = e.ConnectionId;
+            error = (byte)e.Error;
+            if (e.Data != null)
+            {
+                receivedSize = Math.Min(e.Data.Length, bufferSize);
+                Array.Copy(e.Data, buffer, receivedSize);
+            }
+            return e.Type;
         }
+
         public static bool Send(int hostId, int connectionId, int channelId, byte[] buffer, int size, out byte error)
         {
+            Connection c;
+            lock (events)
+                connections.TryGetValue(connectionId, out c);
             error = (byte)NetworkError.WrongConnection;
-            return false;
+            if (c == null || c.Stream == null)
+                return false;
+            try
+            {
+                lock (c)
+                {
+                    c.Stream.Write(BitConverter.GetBytes(size), 0, 4);
+                    c.Stream.Write(buffer, 0, size);
+                }
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+            error = (byte)NetworkError.Ok;
+            return true;
         }
     }
 }

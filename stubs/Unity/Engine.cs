@@ -88,7 +88,9 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> comps = new List<Component>();
-        [NonSerialized] internal bool keep, hidden, asset, wasActive;
+        [NonSerialized] internal bool keep, hidden, asset, wasActive, blank, top, link;
+        // Placeholders made for this object's links: they go when it goes.
+        [NonSerialized] internal readonly List<GameObject> owned = new List<GameObject>();
         bool m_active = true;
 
         public GameObject(string name)
@@ -111,15 +113,17 @@ namespace UnityEngine
             Host.Refresh(this);
         }
 
+        // A blank placeholder carries whatever component it is asked for.
         public T GetComponent<T>()
         {
             foreach (Component c in comps) if (c is T) return (T)(object)c;
-            return default(T);
+            return blank && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract ? (T)(object)Host.AddComponent(this, typeof(T)) : default(T);
         }
         public Component GetComponent(string type) { return comps.FirstOrDefault(c => c.GetType().Name == type); }
         public T AddComponent<T>() where T : Component { return (T)Host.AddComponent(this, typeof(T)); }
+        public Component AddComponent(Type componentType) { return Host.AddComponent(this, componentType); }
 
-        public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
+        public T GetComponentInChildren<T>() { T found = GetComponentsInChildren<T>(false).FirstOrDefault(); return found != null ? found : blank ? GetComponent<T>() : found; }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -155,7 +159,7 @@ namespace UnityEngine
                 while (i > 0 && t.m_parent != null && t.m_parent.name == path[i - 1]) { t = t.m_parent; i--; }
                 if (i == 0 && (!name.StartsWith("/") || t.m_parent == null)) return g;
             }
-            return null;
+            return Host.FoundByName.Contains(name) ? new GameObject(name) { blank = true } : null;
         }
     }
 
@@ -188,7 +192,8 @@ namespace UnityEngine
         public void Rotate(Vector3 eulers) { m_rot = Quaternion.Mul(m_rot, Quaternion.Euler(eulers)); }
 
         internal Transform Root { get { return m_parent == null ? this : m_parent.Root; } }
-        public Transform parent { get { return m_parent; } set { SetParent(value); } }
+        // A blank placeholder at the top has a blank parent when asked for one.
+        public Transform parent { get { return m_parent == null && gameObject.blank && !gameObject.asset && !gameObject.top ? Host.BlankParent(this) : m_parent; } set { SetParent(value); } }
         public int childCount { get { return kids.Count; } }
         public Transform GetChild(int index) { return kids[index]; }
         public bool IsChildOf(Transform parent) { return this == parent || (m_parent != null && m_parent.IsChildOf(parent)); }
@@ -231,7 +236,8 @@ namespace UnityEngine
             Transform t = this;
             foreach (string part in n.Split('/'))
             {
-                t = t.kids.FirstOrDefault(k => k.name == part);
+                // A blank placeholder has every child asked for by name, blank too.
+                t = t.kids.FirstOrDefault(k => k.name == part) ?? (t.gameObject.blank ? Host.BlankChild(t, part) : null);
                 if (t == null) return null;
             }
             return t;

@@ -23,7 +23,8 @@ namespace TMPro
 
     public class TMP_Text : MaskableGraphic
     {
-        public virtual string text { get; set; } = "";
+        string m_text = "";
+        public virtual string text { get { return m_text; } set { m_text = value; if (UnityEngine.Headless.Host.TextSet != null) UnityEngine.Headless.Host.TextSet(this, value); } }
         public FontStyles fontStyle { get; set; }
         public float fontSize { get; set; } = 36;
         public TextAlignmentOptions alignment { get; set; }

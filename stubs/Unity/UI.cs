@@ -74,7 +74,8 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        public virtual string text { get; set; } = "";
+        string m_text = "";
+        public virtual string text { get { return m_text; } set { m_text = value; if (Headless.Host.TextSet != null) Headless.Host.TextSet(this, value); } }
     }
 
     public struct ColorBlock
@@ -162,7 +163,9 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour
     {
         public enum MovementType { Unrestricted, Elastic }
-        public RectTransform content { get; set; }
+        // The scene links a scroll view's content: a blank placeholder stands in for it.
+        RectTransform m_content;
+        public RectTransform content { get { return m_content ?? (m_content = (RectTransform)Headless.Host.Placeholder(this, typeof(RectTransform), "content")); } set { m_content = value; } }
         public RectTransform viewport { get; set; }
         public MovementType movementType { get; set; } = MovementType.Elastic;
         protected virtual void LateUpdate() { }

@@ -9,7 +9,10 @@
  * reverse of libdds, so they are turned round with 3 - suit. Ranks are 2..14.
  * Strings arrive one character at a time with their index.
  */
+#include <stdio.h>
+#include <stdlib.h>
 #include <string.h>
+#include <unistd.h>
 #include <pthread.h>
 #include <dds/dll.h>
 
@@ -31,6 +34,24 @@ static char claimPBN[PBN_SIZE];
 
 static struct futureTricks solved;
 static struct ddTableResults table;
+
+/* libdds 2.9.0 frees its thread memory (FreeMemory) in its own clean-up at exit, which, once the library has been
+   loaded with dlopen (as .NET does), runs after its static objects are destroyed: SIGSEGV (exit 139). This runs first
+   of the exit handlers: after any solve under way, it frees that memory while the objects still exist and ends the
+   process with its status. */
+static void endProcess(int status, void *unused)
+{
+    (void)unused;
+    pthread_mutex_lock(&lock);
+    FreeMemory();
+    fflush(NULL);
+    _exit(status);
+}
+
+__attribute__((constructor)) static void registerEnd(void)
+{
+    on_exit(endProcess, NULL);
+}
 
 /* Each character ends the string so far, so a shorter string replaces a longer one. */
 static void putChar(char *buffer, char card, int index)

@@ -31,7 +31,7 @@ namespace ZentaRa.Tests
             server = StartServer(output);
         }
 
-        /// <summary>The stand-in on a free port, the client pointed at it, the game's keys loaded.</summary>
+        /// <summary>The stand-in and its match server on free ports, the client pointed at them, the game's keys loaded.</summary>
         internal static GameServer StartServer(string output)
         {
             TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
@@ -41,6 +41,7 @@ namespace ZentaRa.Tests
             GameServer server = new GameServer(port);
             server.Start();
             APIZentaRa.ServerURL = "http://127.0.0.1:" + port;
+            ZentaRa.UNET.UnetClient.MatchServer = "127.0.0.1:" + server.StartMatches(0);
             string keys = Path.Combine(Repository.StreamingAssets, "keys");
             Crypto.getInstance().setPaths(File.ReadAllText(Path.Combine(keys, "private.asc")), File.ReadAllText(Path.Combine(keys, "publicServer.asc")), output);
             return server;

@@ -72,15 +72,15 @@ namespace ZentaRa
                          _callback.setDataGame(user.getInfo().MasterPoints, idEnemy, nameEnemy, idAvatarEnemy, enemyMasterPoints, 0, matchPoints, dealsUserGame, dealsEnemyGame);
                      }, (e) =>
                       {
-                          throw e;
+                          _callback.onErrorLookingMM(e);
                       });
                  }, (e) =>
                   {
-                      throw e;
+                      _callback.onErrorLookingMM(e);
                   });
              }, (e) =>
               {
-                  throw e;
+                  _callback.onErrorLookingMM(e);
               });
         }
 

@@ -55,7 +55,7 @@ namespace ZentaRa.ConnectionManager
 			historicScoresCache = new ObjectCache<List<HistoricScore>>(1, () => 
                                                                 {
                                                                     List<HistoricScore> ls = League.getListHistoricScore(this.user);
-                                                                    if (ls.Last().IdGame != this._league.GameID)
+                                                                    if (ls.Count == 0 || ls.Last().IdGame != this._league.GameID)
                                                                     {
                                                                         ls.Add(new HistoricScore(this._league.GameID, 0, DateTime.Now, DateTime.Now, CountDownManager.currentLeagueEndDate(), this.user));
                                                                     }

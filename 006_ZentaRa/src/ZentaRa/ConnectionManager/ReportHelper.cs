@@ -15,6 +15,13 @@ public class ReportHelper {
     private static string emailFrom = "report@mailer.example";
     private static string emailsTo = "report@mailer.example";
 
+    /// <summary>
+    /// The mail server. ZENTARA_SMTP_HOST and ZENTARA_SMTP_PORT, or setting these before a report, point the reports
+    /// at another server, e.g. one on this machine.
+    /// </summary>
+    public static string SmtpHost { get; set; } = Environment.GetEnvironmentVariable("ZENTARA_SMTP_HOST") ?? "smtp.mailer.example";
+    public static int SmtpPort { get; set; } = int.Parse(Environment.GetEnvironmentVariable("ZENTARA_SMTP_PORT") ?? "25");
+
     public static void SendErrorReport(Exception e)
     {
         SendEmail("Automatic report", e.ToString(), emailFrom, emailsTo);
@@ -46,8 +53,8 @@ public class ReportHelper {
                     }
                 }
 
-                SmtpClient smtpServer = new SmtpClient("smtp.mailer.example");
-                smtpServer.Port = 25;
+                SmtpClient smtpServer = new SmtpClient(SmtpHost);
+                smtpServer.Port = SmtpPort;
                 smtpServer.Credentials = new NetworkCredential("report@mailer.example", "SMTP_PASSWORD_PLACEHOLDER");
 
                 smtpServer.Send(mail);

@@ -65,6 +65,7 @@ namespace ZentaRa.ConnectionManager
             }, () =>
             {
                 Singleton<mmHelper>.Instance.setUpMaster(User);
+                ZentaRa.UNET.UnetManager.Instance.Connect();
                 DataStorage.loadGameSettings();
                 DataStorage.loadSystemSettings();
                 onSuccess();

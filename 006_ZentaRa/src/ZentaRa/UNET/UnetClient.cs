@@ -19,7 +19,13 @@ namespace ZentaRa.UNET
 
         private bool _blocked;
         private bool _hotReconnection = true;
-        public UnetClient(IRPCParser parser, IRPCListener listener) : base(parser, "203.0.113.10", 7777)
+        /// <summary>
+        /// Address (host:port) of the match server, read by each new client (UnetManager.Connect).
+        /// The environment variable ZENTARA_MATCH_SERVER, or setting this before the log-in, points
+        /// the client at another server, e.g. one on this machine.
+        /// </summary>
+        public static string MatchServer { get; set; } = Environment.GetEnvironmentVariable("ZENTARA_MATCH_SERVER") ?? "203.0.113.10:7777";
+        public UnetClient(IRPCParser parser, IRPCListener listener) : base(parser, MatchServer.Split(':')[0], int.Parse(MatchServer.Split(':')[1]))
         {
 
         }

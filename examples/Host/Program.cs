@@ -1,0 +1,20 @@
+using System;
+using System.IO;
+
+namespace ZentaRa.Start
+{
+    /// <summary>
+    /// dotnet run --project examples/Host [-- commands.txt]: the client from 00_splash, taking commands from the
+    /// file or from standard input. The game server's address comes from ZENTARA_SERVER_URL.
+    /// </summary>
+    static class Program
+    {
+        static void Main(string[] args)
+        {
+            Start start = new Start(Console.Out);
+            start.Begin();
+            using (TextReader commands = args.Length > 0 ? File.OpenText(args[0]) : Console.In)
+                start.Run(commands);
+        }
+    }
+}

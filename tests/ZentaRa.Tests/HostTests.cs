@@ -1,0 +1,240 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine.Headless;
+using UnityEngine.SceneManagement;
+using Xunit;
+using ZentaRa.ConnectionManager;
+using ZentaRa.Server;
+using ZentaRa.Start;
+
+namespace ZentaRa.Tests
+{
+    /// <summary>The start (examples/Host) from 00_splash, once for the class, against the stand-in game server.</summary>
+    public class HostStart : IDisposable
+    {
+        public readonly string Output = Directory.CreateTempSubdirectory("zentara").FullName;
+        public readonly GameServer Server;
+        public readonly StringWriter Printed = new StringWriter();
+        public Start.Start Start;
+
+        public HostStart()
+        {
+            Server = ServerJobsTests.StartServer(Output);
+            Begin();
+        }
+
+        /// <summary>A fresh start of the client on the same local files.</summary>
+        public void Begin()
+        {
+            Host.Reset();
+            Host.PersistentDataPath = Output;
+            Start = new Start.Start(Printed);
+            Start.Begin();
+        }
+
+        public void Dispose()
+        {
+            if (DataStorage.IsLoggedIn) ConnectionHelper<UserHelper>.Instance.LogOut();
+            // The league helpers keep the league they first read, of this server; nothing resets them after a log-out.
+            foreach (object helper in new object[] { LeagueHelper.Instance, MiniHelper.Instance })
+                helper.GetType().BaseType.GetMethod("resetLeague", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(helper, null);
+            Server.Stop();
+            Host.Reset();
+            Host.SceneLoaded = null;
+            Host.TextSet = null;
+            Directory.Delete(Output, true);
+            ZentaRa.Bidding.ExtendedModel.BidSystemPreferences.Instance.System = ZentaRa.Model.SystemsBidding.BanditSystem;
+        }
+    }
+
+    /// <summary>
+    /// The jobs of the client's screens, run from the start as the player would: commands of the host for touches and
+    /// typing, frames until the screen answers.
+    /// </summary>
+    [Collection("Game server")]
+    public class HostTests : IClassFixture<HostStart>
+    {
+        readonly HostStart host;
+
+        public HostTests(HostStart host)
+        {
+            this.host = host;
+        }
+
+        static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+        int mark;
+
+        /// <summary>Runs the commands; Shown then looks at what the host prints from here on.</summary>
+        void Do(params string[] commands)
+        {
+            mark = host.Printed.ToString().Length;
+            foreach (string c in commands) host.Start.Execute(c);
+        }
+
+        bool Shown(string printed) { return host.Printed.ToString().Substring(mark).Contains(printed); }
+
+        void Until(Func<bool> done) { Assert.True(Host.RunUntil(() => { host.Start.ShowPopups(); return done(); }, 15)); }
+        void At(string scene) { Until(() => Scene == scene); }
+
+        /// <summary>Logged out at 01_main, after registering the player if new.</summary>
+        void AtMain()
+        {
+            Until(() => Scene != "00_splash");
+            if (Scene != "01_main") Do("call topbarLogic.LogoutBtnBehaviour");
+            At("01_main");
+            Host.Run(1);
+        }
+
+        void Register(string nick)
+        {
+            Do("call MainLogic.RegisterButton", "set RegisterLogic.inputs[0].text " + nick, "set RegisterLogic.inputs[1].text Ann",
+                "set RegisterLogic.inputs[2].text Smith", "set RegisterLogic.inputs[3].text " + nick + "@example.com",
+                "set RegisterLogic.inputs[4].text " + nick + "@example.com", "set RegisterLogic.inputs[5].text secret1",
+                "set RegisterLogic.inputs[6].text secret1", "call RegisterLogic.CheckTerms", "call RegisterLogic.DoRegisterButton");
+            Until(() => Shown("popup popup.Title.ActivateMail"));
+            Do("call PopupLogic.closeBtn.onClick.Invoke");
+        }
+
+        void LogIn(string nick, string password)
+        {
+            Do("call MainLogic.LoginButton", "set LoginLogic.inputUserId.text " + nick, "set LoginLogic.inputUserPass.text " + password, "call LoginLogic.SignInButton");
+        }
+
+        /// <summary>At 02_home as a player of that name.</summary>
+        void AtHome(string nick)
+        {
+            if (Scene == "02_home" && DataStorage.IsLoggedIn && ConnectionHelper<UserHelper>.Instance.userInfo.Nickname == nick) return;
+            AtMain();
+            Register(nick);
+            LogIn(nick, "secret1");
+            At("02_home");
+            Host.Run(1);
+        }
+
+        // 1. The splash loads the keys and opens 01_main; once the log-in is remembered, the next start goes
+        // straight to 02_home.
+        [Fact]
+        public void StartUpOpensMainThenHomeWithAStoredLogIn()
+        {
+            Until(() => Scene != "00_splash");
+            Assert.NotNull(ZentaRa.Client.Crypto.getInstance());
+            AtMain();
+            Register("ann");
+            Do("call LoginLogic.RememberPassButton");
+            LogIn("ann", "secret1");
+            At("02_home");
+
+            host.Begin();
+            At("00_splash");
+            At("02_home");
+            Assert.Equal("ann", ConnectionHelper<UserHelper>.Instance.userInfo.Nickname);
+        }
+
+        // 2. 01_main: register, a wrong password and an empty field refused as LoginLogic checks, the forgotten
+        // password's popup, Facebook and Google refused by their stand-ins; then the log-in opens 02_home.
+        [Fact]
+        public void MainRegistersAndLogsIn()
+        {
+            AtMain();
+            Register("bob");
+            LogIn("bob", "wrong1");
+            Until(() => Shown("text errorUserPassText: LOGIN.ERROR.WRONGPASS"));
+            Do("set LoginLogic.inputUserId.text ", "call LoginLogic.SignInButton");
+            // The empty field is marked (its message is picked by the scene object's name, which a placeholder lacks).
+            Until(() => ((LoginLogic)Start.Start.Script("LoginLogic")).inputUserId.transform.Find("errorBg").gameObject.activeSelf);
+            Assert.Equal("01_main", Scene);
+
+            Do("call LoginLogic.ForgotPassButton", "wait 1");
+            Assert.True(Shown("popup popup.Title.ForgotPass"));
+            Do("call PopupLogic.closeBtn.onClick.Invoke", "call MainLogic.FaceLoginButton", "wait 1");
+            Assert.True(Shown("popup popup.Title.GenericError"));
+            Do("call PopupLogic.closeBtn.onClick.Invoke", "call MainLogic.btnGoogleLoginClick", "wait 1");
+            Assert.True(Shown("popup popup.Title.Errorlogin"));
+            Do("call PopupLogic.closeBtn.onClick.Invoke");
+
+            LogIn("bob", "secret1");
+            At("02_home");
+            Assert.Equal("bob", ConnectionHelper<UserHelper>.Instance.userInfo.Nickname);
+        }
+
+        // 3. 02_home shows the user's data; its sections open; the top bar opens a screen and goes back; log out
+        // returns to 01_main and clears the stored log-in.
+        [Fact]
+        public void HomeShowsTheUserAndLogsOut()
+        {
+            AtHome("cid");
+            Assert.Contains("text labelLogout: TOPBAR.LOGOUT | CID", host.Printed.ToString());
+            Assert.Contains("text txtHands: " + Math.Max(0, ConnectionHelper<UserHelper>.Instance.userInfo.DaysLeft), host.Printed.ToString());
+            Do("call HomeLogic.PlayButton", "wait 0.5");
+            Assert.Equal(FenroTor.Scenes.SceneSection.Play, ((HomeLogic)Start.Start.Script("HomeLogic")).CurrentSection);
+            Do("call topbarLogic.BackBtnBehaviour", "wait 0.5");
+            Assert.Equal(FenroTor.Scenes.SceneSection.Home, ((HomeLogic)Start.Start.Script("HomeLogic")).CurrentSection);
+            Do("call topbarLogic.HandsBtnBehaviour");
+            At("17_purchase");
+            Do("call topbarLogic.BackBtnBehaviour");
+            At("02_home");
+
+            Do("call topbarLogic.LogoutBtnBehaviour");
+            At("01_main");
+            Assert.False(DataStorage.IsLoggedIn);
+            Assert.False(DataStorage.appInit.AutoLogIn);
+        }
+
+        // 4. The screens below home: notifications, profile (avatar and name saved), system settings (saved),
+        // social and players (follow, unfollow), purchase, top bandits and credits.
+        [Fact]
+        public void ScreensBelowHomeDoTheirJobs()
+        {
+            AtHome("dan");
+            int dan = ConnectionHelper<UserHelper>.Instance.userInfo.UserID;
+
+            // The screen opens and asks the server for the notices; it lists only notices of ids 16 and 17
+            // (NotificationsHelper.IntIdToNotificationType), which the stand-in server doesn't send as it expects.
+            Do("call topbarLogic.NotificationsBtn button", "wait 2");
+            Assert.Equal("12_notifications", Scene);
+            Assert.True(Shown("text topbarTitle: NOTIFICATIONS.TOPBAR.TITLE"));
+            Do("call topbarLogic.BackBtnBehaviour");
+            At("02_home");
+
+            Do("call topbarLogic.ProfileBtn");
+            At("13_profile");
+            Do("wait 1", "call ProfileLogic.btnNextBadge button", "wait 0.5", "call ProfileLogic.btnPreviousBadge button", "wait 0.5",
+                "set ProfileLogic.inputs[1].text Jones", "call ProfileLogic.btnSaveProfile button");
+            At("02_home");
+            Assert.Equal("Jones", ConnectionHelper<UserHelper>.Instance.User.getUserInfoByIDAsync(dan).Surname);
+
+            Do("call topbarLogic.SystemBtnBehaviour");
+            At("14_systemSettings");
+            Do("call SystemSettingsLogic.setSystem acol", "wait 0.5");
+            var preferences = ZentaRa.Bidding.ExtendedModel.BidSystemPreferences.Instance;
+            Assert.Equal(ZentaRa.Model.SystemsBidding.Acol, preferences.System);
+            string jacoby = preferences.getPreference(ZentaRa.Model.Preferences.CJacoby).getOptionName();
+            Do("call SystemSettingsLogic.btnChangeOption row CJacoby", "wait 0.5");
+            Assert.NotEqual(jacoby, preferences.getPreference(ZentaRa.Model.Preferences.CJacoby).getOptionName());
+            Do("call topbarLogic.BackBtnBehaviour", "wait 0.5", "call PopupLogic.closeBtn.onClick.Invoke");
+
+            Do("call topbarLogic.SocialBtnBehaviour");
+            At("15_social");
+            Do("call SocialLogic.gotoPlayers button");
+            At("16_players");
+            Do("wait 1", "call PlayersLogic.FindPlayers button", "wait 2", "call PlayersRowController.followBtn", "wait 2");
+            Assert.Single(ConnectionHelper<UserHelper>.Instance.User.getListFollowing());
+            Do("call PlayersRowController.followBtn", "wait 0.5", "call PopupLogic.acceptBtn.onClick.Invoke", "wait 2");
+            Assert.Empty(ConnectionHelper<UserHelper>.Instance.User.getListFollowing());
+
+            Do("call topbarLogic.HomeBtnBehaviour");
+            At("02_home");
+            Do("call HomeLogic.TopBanditsButton", "wait 3");
+            Assert.Equal("04_topBandits", Scene);
+            Assert.True(Shown("text nameText: "));
+            Do("call topbarLogic.BackBtnBehaviour");
+            At("02_home");
+            Do("call HomeLogic.CreditsButton");
+            At("03_credits");
+            Do("call topbarLogic.BackBtnBehaviour");
+            At("02_home");
+        }
+    }
+}
