@@ -28,13 +28,20 @@ namespace ZentaRa.Tests
 
         public ClientHelpersTests()
         {
-            server = ServerJobsTests.StartServer(output);
+            server = StartClient(output);
+        }
+
+        /// <summary>The stand-in server, and the objects of 00_splash that the server jobs need.</summary>
+        internal static GameServer StartClient(string output)
+        {
+            GameServer server = ServerJobsTests.StartServer(output);
             Host.Reset();
             Host.PersistentDataPath = output;
             new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
             new GameObject("DataStorage").AddComponent<DataStorage>();
             new GameObject("ConnectionManagerServer").AddComponent<ConnectionManagerServer>();
             Host.Frame();
+            return server;
         }
 
         public void Dispose()

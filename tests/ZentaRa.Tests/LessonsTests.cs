@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using FenroTor.Localization;
 using UnityEngine;
 using UnityEngine.Headless;
 using UnityEngine.UI;
@@ -27,13 +26,7 @@ namespace ZentaRa.Tests
 
         public LessonsTests()
         {
-            server = ServerJobsTests.StartServer(output);
-            Host.Reset();
-            Host.PersistentDataPath = output;
-            new GameObject("LocalizationManager").AddComponent<LocalizationManager>();
-            new GameObject("DataStorage").AddComponent<DataStorage>();
-            new GameObject("ConnectionManagerServer").AddComponent<ConnectionManagerServer>();
-            Host.Frame();
+            server = ClientHelpersTests.StartClient(output);
             Assert.Equal(200, User.createUser("les@example.com", "secret1", "les", "Name", "Surname").Code);
             bool done = false;
             ConnectionHelper<UserHelper>.Instance.LogIn("les", "secret1", false, () => done = true, e => done = true);
