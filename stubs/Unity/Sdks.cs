@@ -252,7 +252,7 @@ namespace AssetBundles
 {
     public static class Utility
     {
-        public static string GetPlatformName() { return "Linux"; }
+        public static string GetPlatformName() { return "Android"; }
     }
 }
 

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Headless;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using TMPro;
 using Xunit;
@@ -10,6 +11,8 @@ using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
 using ZentaRa.Server;
+using ZentaRa.Start;
+using FenroTor.Localization;
 
 namespace ZentaRa.Tests
 {
@@ -38,6 +41,7 @@ namespace ZentaRa.Tests
             ConnectionHelper<UserHelper>.Instance.LogOut();
             server.Stop();
             Host.Reset();
+            Host.SceneLoaded = null;
             Directory.Delete(output, true);
         }
 
@@ -45,6 +49,40 @@ namespace ZentaRa.Tests
         {
             AssetBundleLoadManager.Instance.StartCoroutine(AssetBundleLoadManager.Instance.DownloadAssetBundle(bundleId, 1));
             Assert.True(Host.RunUntil(() => AssetBundleLoadManager.ExistsLocalAssetBundle(bundleId)));
+        }
+
+        // 02_home opens 05_lessons, built as the host builds its scenes: the rows show the free lesson bought
+        // and the paid lesson's store price; a touch on the paid one answers unpaid from the store, so the
+        // server registers nothing and the row keeps its price.
+        [Fact]
+        public void CatalogueShowsPricesAndAPaidLessonAnswersUnpaid()
+        {
+            // The managers of 00_splash, kept across scenes as the splash keeps them.
+            foreach (Type t in SceneRoots.Managers.Skip(3)) new GameObject(t.Name).AddComponent(t);
+            foreach (MonoBehaviour m in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()) UnityEngine.Object.DontDestroyOnLoad(m);
+            UnityEngine.Resources.Load<GameObject>("Prefabs/Common/TopBar").AddComponent<topbarLogic>();
+            Host.SceneLoaded = SceneRoots.Build;
+            SceneManager.LoadScene("02_home");
+            Host.Run(1);
+            ((HomeLogic)ZentaRa.Start.Start.Script("HomeLogic")).LessonButton();
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "05_lessons"));
+            LessonsLogic lessons = LessonsManagerRefs.lessonsLogic;
+            Assert.True(Host.RunUntil(() => row(lessons.teachersVerticalList, "TeacherRow_2") != null));
+            // The catalogue comes in Spanish: the first teacher's free lesson, the second's paid one.
+            row(lessons.teachersVerticalList, "TeacherRow_1").GetComponent<TeacherRowController>().LoadTeacherLessons();
+            Assert.True(Host.RunUntil(() => row(lessons.lessonsVerticalList, "LessonRow_10") != null));
+            Assert.Equal(LocalizationManager.GetText("lessons.Purchased").ToUpper(),
+                row(lessons.lessonsVerticalList, "LessonRow_10").GetComponent<LessonRowController>().lessonPrice.text);
+            row(lessons.teachersVerticalList, "TeacherRow_2").GetComponent<TeacherRowController>().LoadTeacherLessons();
+            Assert.True(Host.RunUntil(() => row(lessons.lessonsVerticalList, "LessonRow_20") != null));
+            LessonRowController paid = row(lessons.lessonsVerticalList, "LessonRow_20").GetComponent<LessonRowController>();
+            Assert.Equal("0.99 USD", paid.lessonPrice.text);
+
+            paid.rowHolder.GetComponent<Button>().onClick.Invoke();
+            Host.Run(2);
+            Assert.Equal("0.99 USD", paid.lessonPrice.text);
+            Assert.False(ConnectionHelper<UserHelper>.Instance.User.getProfessorsLessons(Lang.es, Store.android)
+                .SelectMany(p => p.Lessons).Single(l => l.IdLesson == 20).Buyed);
         }
 
         // The free lesson's bundle comes from the server with its version, and is deleted.
@@ -92,6 +130,12 @@ namespace ZentaRa.Tests
             Host.Run(15f);
             Assert.True(LearningManagerRefs.conclusionManager.gameObject.activeSelf);
             Assert.Empty(Host.Exceptions);
+        }
+
+        // A row the list holds (Find on a placeholder list would make one).
+        static Transform row(Transform list, string name)
+        {
+            return list.Cast<Transform>().FirstOrDefault(t => t.name == name);
         }
 
         static GameObject blank(string name, Transform parent = null)
