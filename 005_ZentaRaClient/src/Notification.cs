@@ -368,13 +368,13 @@ namespace ZentaRa.Client
             // The numeric type is used only once no title keyword has matched.
             if (this.idNotificationType == 16)
             {
-                return NotificationType.DefaultNotification;
+                return NotificationType.Mentioned;
 
             }
 
             if (this.idNotificationType == 17)
             {
-                return NotificationType.DefaultNotification;
+                return NotificationType.NewMessage;
             }
 
             return NotificationType.DefaultNotification;

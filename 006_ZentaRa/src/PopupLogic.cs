@@ -7,8 +7,8 @@ using ZentaRa.ConnectionManager;
 
 /// <summary>
 /// The popup of the PopupCanvas prefab. InitPopup fills its texts and character and shows the
-/// buttons of its type: accept and cancel for a question, one button per entry for custom
-/// buttons, else one close button. The send-report button mails the last error shown.
+/// buttons of its type: accept and cancel for a question or for saving the system settings, one
+/// button per entry for custom buttons, the forgotten password's own content, else one close button. The send-report button mails the last error shown.
 /// </summary>
 public class PopupLogic : MonoBehaviour {
 
@@ -59,6 +59,22 @@ public class PopupLogic : MonoBehaviour {
 					PopupManager.execute code = entry.Value;
 					btn.onClick.AddListener(() => { code(); });
 				}
+				break;
+			case PopupType.SaveSystem:
+				// Accept sends the bidding system and its conventions to the player's account; either button leaves the screen.
+				acceptBtn.gameObject.SetActive(true);
+				cancelBtn.gameObject.SetActive(true);
+				acceptBtn.onClick.AddListener(() => {
+					PopupManager.Instance.hidePopUp();
+					ConnectionManagerServer.Manager.addConnection("save system", () => {
+						if (DataStorage.IsLoggedIn) ConnectionHelper<UserHelper>.Instance.User.sendSystemPref();
+					}, NavigationManager.GoBack, e => PopupManager.Instance.showPopupNormal(e));
+				});
+				cancelBtn.onClick.AddListener(() => { PopupManager.Instance.hidePopUp(); NavigationManager.GoBack(); });
+				break;
+			case PopupType.ForgotPass:
+				// The forgotten password's own content (PopupForgotLogic) asks for the email and sends the reminder.
+				Instantiate(Resources.Load<GameObject>(FenroTor.Paths.prefabsFolder + "Popup/PopupForgot"), transform, false);
 				break;
 			default:
 				closeBtn.gameObject.SetActive(true);

@@ -103,7 +103,6 @@ namespace ZentaRa.Server
             checkIdentity(a, a.Nickname, a.Email);
             a.Id = newId();
             accounts.Add(a);
-            notify(a, Welcome, "Welcome to ZentaRa", "Hello " + a.Nickname + ", your first " + a.Hands + " hands are waiting.");
             return ok("user created");
         }
 
@@ -130,7 +129,7 @@ namespace ZentaRa.Server
         /// <summary>The reset mail itself is not sent: mail is not rebuilt.</summary>
         JsonNode remember(Request q)
         {
-            if (!accounts.Exists(x => string.Equals(x.Email, q["remember"], StringComparison.OrdinalIgnoreCase))) throw new ApiError(404, "email not found");
+            if (!accounts.Exists(x => string.Equals(x.Email, q["remember"], StringComparison.OrdinalIgnoreCase))) throw new ApiError(404, "user not found");
             return ok("password reset mail sent");
         }
 

@@ -74,21 +74,15 @@ namespace ZentaRa.Server
             if (code == null) throw new ApiError(404, "unknown code");
             if (redeemed.Exists(r => r.code == code && (r.user == me || code.Type == 0))) throw new ApiError(409, "code already redeemed");
             redeemed.Add((code, me, DateTime.Now));
-            addHands(me, int.Parse(code.Action.Substring("hands:".Length)), "code " + code.Code);
+            me.Hands += int.Parse(code.Action.Substring("hands:".Length));
             return ok("code redeemed");
-        }
-
-        void addHands(Account me, int count, string from)
-        {
-            me.Hands += count;
-            notify(me, HandsAdded, "Hands added", count + " hands from " + from);
         }
 
         JsonNode buyHands(Account me, string token)
         {
             string product = paidProduct(token);
             if (!HandPacks.ContainsKey(product)) throw new ApiError(404, "unknown product " + product);
-            addHands(me, HandPacks[product], "purchase " + product);
+            me.Hands += HandPacks[product];
             return ok("purchase done");
         }
 

@@ -29,8 +29,9 @@ namespace ZentaRa.Server
 
     public partial class GameServer
     {
-        // Notification type numbers the client knows: 16 welcome (Notification.checkNotificationType).
-        const int Welcome = 16, Mention = 18, HandsAdded = 15;
+        // The client lists only the notices of a deal, type 16 (mentioned) and 17 (new message), whose message ends in
+        // ":" and the deal's id (NotificationsHelper.IntIdToNotificationType, NotificationRowLogic.SetAction).
+        const int Mention = 16;
         readonly List<CommentRecord> comments = new List<CommentRecord>();
         readonly List<NotificationRecord> notifications = new List<NotificationRecord>();
 
@@ -56,7 +57,7 @@ namespace ZentaRa.Server
             List<Account> mentions = accounts.Where(a => text.Split(' ', ',', '.', '!', '?').Contains("@" + a.Nickname)).ToList();
             comments.Add(new CommentRecord { Id = newId(), Deal = deal, Author = me, Text = text, Date = DateTime.Now, Mentions = mentions });
             foreach (Account a in mentions)
-                notify(a, Mention, "Mentioned", me.Nickname + " mentioned you on deal " + deal.Id);
+                notify(a, Mention, "Mentioned", me.Nickname + " mentioned you on deal:" + deal.Id);
             return ok("comment published");
         }
 

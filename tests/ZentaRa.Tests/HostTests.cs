@@ -146,8 +146,16 @@ namespace ZentaRa.Tests
             Until(() => ((LoginLogic)Start.Start.Script("LoginLogic")).inputUserId.transform.Find("errorBg").gameObject.activeSelf);
             Assert.Equal("01_main", Scene);
 
+            // The forgotten password's popup sends the reminder to the typed email, or says it is unknown.
             Do("call LoginLogic.ForgotPassButton", "wait 1");
             Assert.True(Shown("popup popup.Title.ForgotPass"));
+            UnityEngine.UI.Text email = ((PopupForgotLogic)Start.Start.Script("PopupForgotLogic")).input.Find("Text").GetComponent<UnityEngine.UI.Text>();
+            email.text = "nobody@example.com";
+            Do("call PopupForgotLogic.SendPassRecover", "wait 1");
+            Assert.True(Shown("text bodyTxt: Email not found in our database."));
+            email.text = "bob@example.com";
+            Do("call PopupForgotLogic.SendPassRecover", "wait 1");
+            Assert.True(Shown("popup popup.Title.ForgotPassEnd"));
             Do("call PopupLogic.closeBtn.onClick.Invoke", "call MainLogic.FaceLoginButton", "wait 1");
             Assert.True(Shown("popup popup.Title.GenericError"));
             Do("call PopupLogic.closeBtn.onClick.Invoke", "call MainLogic.btnGoogleLoginClick", "wait 1");
@@ -190,11 +198,16 @@ namespace ZentaRa.Tests
             AtHome("dan");
             int dan = ConnectionHelper<UserHelper>.Instance.userInfo.UserID;
 
-            // The screen opens and asks the server for the notices; it lists only notices of ids 16 and 17
-            // (NotificationsHelper.IntIdToNotificationType), which the stand-in server doesn't send as it expects.
+            // Another player mentions dan on a deal: the notice is listed, then read (deleted from the list).
+            ZentaRa.Client.League eve = new ZentaRa.Client.League(ServerJobsTests.player("eve"));
+            eve.addUserToLeague();
+            eve.getNewDeal().publishComment("Well bid @dan");
             Do("call topbarLogic.NotificationsBtn button", "wait 2");
             Assert.Equal("12_notifications", Scene);
             Assert.True(Shown("text topbarTitle: NOTIFICATIONS.TOPBAR.TITLE"));
+            Assert.True(Shown("text idText: 1"));
+            Do("call NotificationRowLogic.DeleteNotification", "wait 2");
+            Assert.Empty(ConnectionHelper<UserHelper>.Instance.User.getAllNotifications());
             Do("call topbarLogic.BackBtnBehaviour");
             At("02_home");
 
@@ -213,7 +226,12 @@ namespace ZentaRa.Tests
             string jacoby = preferences.getPreference(ZentaRa.Model.Preferences.CJacoby).getOptionName();
             Do("call SystemSettingsLogic.btnChangeOption row CJacoby", "wait 0.5");
             Assert.NotEqual(jacoby, preferences.getPreference(ZentaRa.Model.Preferences.CJacoby).getOptionName());
-            Do("call topbarLogic.BackBtnBehaviour", "wait 0.5", "call PopupLogic.closeBtn.onClick.Invoke");
+            // Saved on leaving: the next log-in reads the system from the player's account.
+            Do("call topbarLogic.BackBtnBehaviour", "wait 0.5", "call PopupLogic.acceptBtn.onClick.Invoke");
+            At("02_home");
+            preferences.System = ZentaRa.Model.SystemsBidding.BanditSystem;
+            new ZentaRa.Client.User().LoginAsync("dan", "secret1", "test");
+            Assert.Equal(ZentaRa.Model.SystemsBidding.Acol, preferences.System);
 
             Do("call topbarLogic.SocialBtnBehaviour");
             At("15_social");

@@ -54,7 +54,7 @@ namespace ZentaRa.Tests
             BidSystemPreferences.Instance.System = SystemsBidding.BanditSystem;
         }
 
-        static User player(string nickname)
+        internal static User player(string nickname)
         {
             Assert.Equal(200, User.createUser(nickname + "@example.com", "secret1", nickname, "Name", "Surname").Code);
             User user = new User();
@@ -232,10 +232,16 @@ namespace ZentaRa.Tests
         [Fact]
         public void NotificationsListedAndRead()
         {
-            User ann = player("ann");
-            Notification welcome = Assert.Single(ann.getAllNotifications());
-            Assert.Equal(16, welcome.idNotificationType);
-            Assert.Equal(200, welcome.readNotification().Code);
+            User ann = player("ann"), bob = player("bob");
+            League bobLeague = new League(bob);
+            bobLeague.addUserToLeague();
+            Deal deal = bobLeague.getNewDeal();
+            Assert.Empty(ann.getAllNotifications());
+            Assert.Equal(200, deal.publishComment("Well played @ann").Code);
+            Notification mention = Assert.Single(ann.getAllNotifications());
+            Assert.Equal(16, mention.idNotificationType);
+            Assert.EndsWith(":" + deal.getId(), mention.Message);
+            Assert.Equal(200, mention.readNotification().Code);
             Assert.Empty(ann.getAllNotifications());
         }
 
