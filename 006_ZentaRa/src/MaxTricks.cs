@@ -21,7 +21,7 @@ public class MaxTricks
 
     public MaxTricks(BestContract best, Deal deal, gamesMode mode)
     {
-        this.idDeal = deal.getId();
+        this.idDeal = deal != null ? deal.getId() : -1;
         this.mode = mode;
         foreach (BidSuit suit in Enum.GetValues(typeof(BidSuit)))
         {

@@ -8,7 +8,8 @@ using ZentaRa.ConnectionManager;
 /// <summary>
 /// The popup of the PopupCanvas prefab. InitPopup fills its texts and character and shows the
 /// buttons of its type: accept and cancel for a question or for saving the system settings, one
-/// button per entry for custom buttons, the forgotten password's own content, else one close button. The send-report button mails the last error shown.
+/// button per entry for custom buttons, the own content of the forgotten password and of the error
+/// report, else one close button. The send-report button mails the last error shown.
 /// </summary>
 public class PopupLogic : MonoBehaviour {
 
@@ -71,6 +72,11 @@ public class PopupLogic : MonoBehaviour {
 					}, NavigationManager.GoBack, e => PopupManager.Instance.showPopupNormal(e));
 				});
 				cancelBtn.onClick.AddListener(() => { PopupManager.Instance.hidePopUp(); NavigationManager.GoBack(); });
+				break;
+			case PopupType.ErrorReport:
+				// The report's own content (PopupErrorReportLogic) takes the tester's comment and mails it.
+				Instantiate(Resources.Load<GameObject>(FenroTor.Paths.prefabsFolder + "Popup/PopupErrorReport"), transform, false).GetComponent<PopupErrorReportLogic>()
+					.InitPopup(Icontoppopup.warning, _character, _title, _text, PopupManager.Instance.hidePopUp);
 				break;
 			case PopupType.ForgotPass:
 				// The forgotten password's own content (PopupForgotLogic) asks for the email and sends the reminder.

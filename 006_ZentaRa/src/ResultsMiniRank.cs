@@ -93,8 +93,8 @@ public class ResultsMiniRank : MonoBehaviour {
         PopupManager.Instance.ShowLoading(LoadingSize.Small, LoadingColor.Black, false);
         errorRank.SetActive(false);
 
-        // Only the All filter sends soloOfi = true; Followed sends false.
-        bool soloOfi = (this.filter == MiniRankFilter.All);
+        // Only the Followed filter sends soloOfi = true (RankedGame's filterFollowers); All sends false.
+        bool soloOfi = (this.filter == MiniRankFilter.Followed);
         // A negative index fetches the current ranking and then the history, setting the index to
         // the newest week; the history must be loaded before browsing back.
         if (_actualRank < 0) {

@@ -14,7 +14,8 @@ namespace ZentaRa.Start
     /// Unity's part of a run: loads 00_splash, builds each scene's roots as it loads, drives frames on this thread
     /// and takes the player's touches and typing as commands, one a line:
     ///   call Script[.member].Method [args]   the public method a button calls on the live script (or on a member)
-    ///   set Script[.member].field text       what the player types into a field (member[n]: the n-th of an array)
+    ///   set Script[.member].field text       what the player types into a field (member[n]: the n-th of an array, list or
+    ///                                        children; a component's class name: that component of the member's object)
     ///   wait seconds                         frames for that long (wall clock)
     ///   quit
     /// It prints scene loads, popups and the texts the scripts set as they happen.
@@ -24,6 +25,10 @@ namespace ZentaRa.Start
         readonly TextWriter output;
         readonly Dictionary<UnityEngine.Object, string> texts = new Dictionary<UnityEngine.Object, string>();
         readonly HashSet<MonoBehaviour> popups = new HashSet<MonoBehaviour>();
+        // Per text object, the texts set in the last frame that set it and in the one before: a text redrawn each frame
+        // in steps (the Master clock) prints when it changes, not each step.
+        readonly Dictionary<UnityEngine.Object, Redraw> redraws = new Dictionary<UnityEngine.Object, Redraw>();
+        class Redraw { public float Time = -1; public HashSet<string> Now = new HashSet<string>(), Before = new HashSet<string>(); }
 
         public Start(TextWriter output)
         {
@@ -37,7 +42,11 @@ namespace ZentaRa.Start
             Host.TextSet = (o, text) =>
             {
                 string last;
-                if (texts.TryGetValue(o, out last) && last == text) return;
+                Redraw r;
+                if (!redraws.TryGetValue(o, out r)) redraws[o] = r = new Redraw();
+                if (r.Time != Time.time) { r.Before = r.Now; r.Now = new HashSet<string>(); r.Time = Time.time; }
+                r.Now.Add(text ?? "");
+                if (texts.TryGetValue(o, out last) && last == text || r.Before.Contains(text ?? "")) return;
                 texts[o] = text;
                 output.WriteLine("text " + o.name + ": " + (text ?? "").Replace("\n", " / "));
             };
@@ -128,9 +137,12 @@ namespace ZentaRa.Start
                 const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
                 FieldInfo f = o.GetType().GetField(part[0], any);
                 PropertyInfo p = f == null ? o.GetType().GetProperty(part[0], any) : null;
-                if (f == null && p == null) throw new ArgumentException(o.GetType().Name + " has no " + part[0]);
-                o = f != null ? f.GetValue(o) : p.GetValue(o);
-                if (part.Length > 1) o = ((Array)o).GetValue(int.Parse(part[1]));
+                // Script.member.Button: the component of that class on the member's object (a button added in code).
+                Component c = f == null && p == null && o is Component ? ((Component)o).gameObject.GetComponent(part[0]) : null;
+                if (f == null && p == null && c == null) throw new ArgumentException(o.GetType().Name + " has no " + part[0]);
+                o = c ?? (f != null ? f.GetValue(o) : p.GetValue(o));
+                // name[n]: the n-th of an array or list, or a transform's n-th child; name[key]: a dictionary's entry.
+                if (part.Length > 1) o = o is System.Collections.IDictionary ? ((System.Collections.IDictionary)o)[Convert(part[1], o.GetType().GetGenericArguments()[0])] : ((System.Collections.IEnumerable)o).Cast<object>().ElementAt(int.Parse(part[1]));
             }
             return o;
         }

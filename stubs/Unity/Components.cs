@@ -21,7 +21,8 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        internal override Vector3 Size { get { return sprite != null ? sprite.bounds.size : Vector3.zero; } }
+        // A placeholder's renderer shows a placeholder sprite.
+        internal override Vector3 Size { get { return sprite != null || gameObject.blank ? new Vector3(1, 1, 0) : Vector3.zero; } }
     }
 
     public class Collider : Component

@@ -88,7 +88,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> comps = new List<Component>();
-        [NonSerialized] internal bool keep, hidden, asset, wasActive, blank, top, link;
+        [NonSerialized] internal bool keep, hidden, asset, wasActive, blank, top, link, carrier, holder, many;
         // Placeholders made for this object's links: they go when it goes.
         [NonSerialized] internal readonly List<GameObject> owned = new List<GameObject>();
         bool m_active = true;
@@ -113,11 +113,14 @@ namespace UnityEngine
             Host.Refresh(this);
         }
 
-        // A blank placeholder carries whatever component it is asked for.
+        // A blank placeholder carries whatever component it is asked for; a link's, a script the scene's own objects hold is that one.
+        // (or the placeholder carrying a script another script links by its type: the scene's one object); only a GameObject link (a scene's holder) wakes it late; an array's links are each their own.
         public T GetComponent<T>()
         {
             foreach (Component c in comps) if (c is T) return (T)(object)c;
-            return blank && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract ? (T)(object)Host.AddComponent(this, typeof(T)) : default(T);
+            Component held = link && !many && typeof(T).Assembly != typeof(Object).Assembly ? Host.objects.Where(g => (!g.blank || g.carrier && !g.many) && !g.destroyed).SelectMany(g => g.comps).FirstOrDefault(c => c is T) : null;
+            if (held != null) return (T)(object)held;
+            return blank && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract ? (T)(object)Host.AddComponent(this, typeof(T), holder) : default(T);
         }
         public Component GetComponent(string type) { return comps.FirstOrDefault(c => c.GetType().Name == type); }
         public T AddComponent<T>() where T : Component { return (T)Host.AddComponent(this, typeof(T)); }
@@ -195,7 +198,8 @@ namespace UnityEngine
         // A blank placeholder at the top has a blank parent when asked for one.
         public Transform parent { get { return m_parent == null && gameObject.blank && !gameObject.asset && !gameObject.top ? Host.BlankParent(this) : m_parent; } set { SetParent(value); } }
         public int childCount { get { return kids.Count; } }
-        public Transform GetChild(int index) { return kids[index]; }
+        // A blank placeholder has any child asked of it by index, blank too.
+        public Transform GetChild(int index) { while (index >= kids.Count && gameObject.blank) Host.BlankChild(this, name + kids.Count); return kids[index]; }
         public bool IsChildOf(Transform parent) { return this == parent || (m_parent != null && m_parent.IsChildOf(parent)); }
 
         public void SetParent(Transform parent) { SetParent(parent, true); }

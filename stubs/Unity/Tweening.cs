@@ -153,7 +153,8 @@ namespace DG.Tweening
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion) where T : Tween { return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops; t.yoyo = true; return t; }
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = new Action(action); return t; }
+        // As DOTween, a null tween (a move of no duration) takes no callback.
+        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = new Action(action); return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = new Action(action); return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = new Action(action); return t; }
         public static Tweener From(this Tweener t) { t.apply = t.from(); return t; }

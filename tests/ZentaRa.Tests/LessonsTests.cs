@@ -39,6 +39,9 @@ namespace ZentaRa.Tests
         public void Dispose()
         {
             ConnectionHelper<UserHelper>.Instance.LogOut();
+            // The league helpers keep the league they first read (02_home reads it), of this server.
+            foreach (object helper in new object[] { LeagueHelper.Instance, MiniHelper.Instance })
+                helper.GetType().BaseType.GetMethod("resetLeague", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(helper, null);
             server.Stop();
             Host.Reset();
             Host.SceneLoaded = null;
@@ -57,11 +60,7 @@ namespace ZentaRa.Tests
         [Fact]
         public void CatalogueShowsPricesAndAPaidLessonAnswersUnpaid()
         {
-            // The managers of 00_splash, kept across scenes as the splash keeps them.
-            foreach (Type t in SceneRoots.Managers.Skip(3)) new GameObject(t.Name).AddComponent(t);
-            foreach (MonoBehaviour m in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()) UnityEngine.Object.DontDestroyOnLoad(m);
-            UnityEngine.Resources.Load<GameObject>("Prefabs/Common/TopBar").AddComponent<topbarLogic>();
-            Host.SceneLoaded = SceneRoots.Build;
+            hostScenes();
             SceneManager.LoadScene("02_home");
             Host.Run(1);
             ((HomeLogic)ZentaRa.Start.Start.Script("HomeLogic")).LessonButton();
@@ -130,6 +129,40 @@ namespace ZentaRa.Tests
             Host.Run(15f);
             Assert.True(LearningManagerRefs.conclusionManager.gameObject.activeSelf);
             Assert.Empty(Host.Exceptions);
+        }
+
+        // The conclusion's "play the hand", in 06_learning as the host builds it: the lesson's deal goes to the data
+        // session as a game of the learning mode, and the bidding scene opens.
+        [Fact]
+        public void ConclusionPlaysTheLessonsHand()
+        {
+            download("1001");
+            DataStorage.gameDataSession.LessonBundleId = "1001";
+            hostScenes();
+            // Only the bidding scene's load is looked at: it opens empty.
+            Host.SceneLoaded = scene => { if (scene == "06_learning") SceneRoots.Build(scene); };
+            SceneManager.LoadScene("06_learning");
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "06_learning" && LearningManagerRefs.learningManager.Players != null));
+            ZentaRa.Client.Deal deal = LearningManagerRefs.learningManager.DealPlayed;
+
+            LearningManagerRefs.conclusionManager.PlayLessonHand(blank("button").GetComponent<RectTransform>());
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "bidding"));
+            Assert.Equal(FenroTor.Definitions.gamesMode.learning, DataStorage.gameDataSession.getGameMode());
+            Assert.Same(deal, DataStorage.gameDataSession.DealToPlay);
+            Assert.StartsWith("N:KQ2.KJ3.A32.KJ32", deal.getPBN());
+        }
+
+        /// <summary>
+        /// The managers of 00_splash, kept across scenes as the splash keeps them, and the scenes built as the host
+        /// builds them.
+        /// </summary>
+        static void hostScenes()
+        {
+            foreach (Type t in SceneRoots.Managers.Skip(3)) new GameObject(t.Name).AddComponent(t);
+            foreach (MonoBehaviour m in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>()) UnityEngine.Object.DontDestroyOnLoad(m);
+            UnityEngine.Resources.Load<GameObject>("Prefabs/Common/TopBar").AddComponent<topbarLogic>();
+            foreach (var link in SceneRoots.ArrayLinks) Host.ArrayLengths[link.Key] = link.Value;
+            Host.SceneLoaded = SceneRoots.Build;
         }
 
         // A row the list holds (Find on a placeholder list would make one).

@@ -256,6 +256,17 @@ namespace ZentaRa.Tests
             Assert.True(Host.RunUntil(() => lobby.Looking));
         }
 
+        // A lost connection to the match server (here it stops): the client tries once more by itself, then
+        // shows its reconnect popup.
+        [Fact]
+        public void LostConnectionShowsTheReconnectPopup()
+        {
+            new GameObject("PopupManager").AddComponent<PopupManager>();
+            server.Stop();
+            Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<PopupLogic>().Any(p => p.titleTxt.text == "popup.Title.NotConnectMaster")));
+            Assert.False(UnetManager.Instance.isConnected);
+        }
+
         // Once both have played the three hands the match is over: the client turns to the REST
         // results, which give the IMPs won as the match's master points and rank Ann first.
         [Fact]

@@ -1,0 +1,223 @@
+using System;
+using System.Linq;
+using System.Xml.Linq;
+using UnityEngine.Headless;
+using UnityEngine.SceneManagement;
+using Xunit;
+using ZentaRa.Bidding.ExtendedModel;
+using ZentaRa.Client;
+using ZentaRa.ConnectionManager;
+using ZentaRa.Model;
+using ZentaRa.Utilities;
+using FenroTor.Definitions;
+
+namespace ZentaRa.Tests
+{
+    /// <summary>
+    /// The results screens from the start (examples/Host), after a deal played through the code the game plays it with
+    /// (GamePlayTests): rank, results and stats, the hand's review, the comment wall, a tester's bug report.
+    /// </summary>
+    [Collection("Game server")]
+    public class HostResultsTests : IClassFixture<HostStart>
+    {
+        readonly HostStart host;
+
+        public HostResultsTests(HostStart host)
+        {
+            this.host = host;
+        }
+
+        static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+        int mark;
+
+        void Do(params string[] commands)
+        {
+            mark = host.Printed.ToString().Length;
+            foreach (string c in commands) host.Start.Execute(c);
+        }
+
+        bool Shown(string printed) { return host.Printed.ToString().Substring(mark).Contains(printed); }
+
+        void Until(Func<bool> done, float seconds = 15) { Assert.True(Host.RunUntil(() => { host.Start.ShowPopups(); return done(); }, seconds)); }
+        void At(string scene) { Until(() => Scene == scene); }
+
+        /// <summary>At 02_home as a new player of that name (from a deal's scene through a fresh start).</summary>
+        void AtHome(string nick)
+        {
+            if (Scene == "bidding") host.Begin();
+            else if (Scene != "01_main" && Scene != "02_home") Do("call topbarLogic.HomeBtnBehaviour");
+            Until(() => Scene == "01_main" || Scene == "02_home");
+            if (Scene != "01_main") Do("call topbarLogic.LogoutBtnBehaviour");
+            At("01_main");
+            Host.Run(1);
+            // The league helpers keep the league they first read; nothing resets them after a log-out (as in HostStart.Dispose).
+            foreach (object helper in new object[] { LeagueHelper.Instance, MiniHelper.Instance })
+                helper.GetType().BaseType.GetMethod("resetLeague", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(helper, null);
+            Do("call MainLogic.RegisterButton", "set RegisterLogic.inputs[0].text " + nick, "set RegisterLogic.inputs[1].text Ann",
+                "set RegisterLogic.inputs[2].text Smith", "set RegisterLogic.inputs[3].text " + nick + "@example.com",
+                "set RegisterLogic.inputs[4].text " + nick + "@example.com", "set RegisterLogic.inputs[5].text secret1",
+                "set RegisterLogic.inputs[6].text secret1", "call RegisterLogic.CheckTerms", "call RegisterLogic.DoRegisterButton");
+            Until(() => Shown("popup popup.Title.ActivateMail"));
+            Do("call PopupLogic.closeBtn.onClick.Invoke", "call MainLogic.LoginButton", "set LoginLogic.inputUserId.text " + nick,
+                "set LoginLogic.inputUserPass.text secret1", "call LoginLogic.SignInButton");
+            At("02_home");
+            Host.Run(1);
+        }
+
+        /// <summary>A deal of that mode loaded, bid by the robots of the rule files, played by 007 and uploaded (GamePlayTests).</summary>
+        Deal PlayDeal(gamesMode mode)
+        {
+            Exception error = null;
+            bool loaded = false;
+            ConnectionHelper<DealManager>.Instance.loadDeal(mode, () => loaded = true, e => error = e);
+            Until(() => loaded || error != null);
+            Assert.Null(error);
+            Deal deal = ConnectionHelper<DealManager>.Instance.getCurrentDeal(mode);
+            BidSystemPreferences bsp = BidSystemPreferences.Instance;
+            XElement map = XElement.Load(Repository.StreamingAssets + "/rules/" + bsp.System + "/map.xml");
+            ZentaRa.Bidding.Bidding b = new ZentaRa.Bidding.Bidding(deal.getHand(), map, null, map, deal.getVulnerability(), deal.getDealer(), bsp);
+            Assert.True(b.playAllBid(Repository.StreamingAssets + "/rules"));
+            deal.setAuction(b.AllPlayedBidCard);
+            bool uploaded = false;
+            if (b.getContract() == null)
+                ConnectionHelper<DealManager>.Instance.uploadCurrentDeal(mode, () => uploaded = true, e => error = e);
+            else
+            {
+                deal.setContract(b.getContract());
+                deal.setDeclarer(b.getDeclarer());
+                ZentaRa.Play.Play play = new ZentaRa.Play.Play(deal.getHand(), Utils.nextPlayer(b.getDeclarer()), deal.getVulnerability(),
+                    b.getContract(), b.allPlayedBidCardPosition(), new ZentaRa.Play.DDSSolver(), true);
+                while (!play.isPlayEnd())
+                {
+                    play.playTurnRobot();
+                    play.nextTurn();
+                }
+                ConnectionHelper<DealManager>.Instance.uploadCurrentDeal(mode, play, () => uploaded = true, e => error = e);
+            }
+            Until(() => uploaded || error != null, 30);
+            Assert.Null(error);
+            return deal;
+        }
+
+        /// <summary>At 10_leagueResults' results of a league deal the new player has played (one bid to a contract).</summary>
+        Deal AtLeagueResults(string nick)
+        {
+            AtHome(nick);
+            Deal deal;
+            do deal = PlayDeal(gamesMode.league);
+            while (deal.getAuction().All(c => c.getName() == "PASS"));
+            Do("call HomeLogic.LeagueButton");
+            At("10_leagueResults");
+            Do("wait 1", "call ResultsLeague.SetSectionResults");
+            Until(() => Shown("text scoreTxt: "));
+            Assert.Equal(deal.getId(), ResultsLeagueManagerRefs.resultsLogic.IdDealSelected);
+            return deal;
+        }
+
+        static bool StatsBar(int idDeal) { return UnityEngine.Object.FindObjectsOfType<ScaleScript>().Any(b => b.idDeal == idDeal); }
+
+        // (a) 10_leagueResults, 07_miniResults and 11_blitzResults show the played deal's rank, result and stats.
+        [Fact]
+        public void ResultsShowThePlayedDeal()
+        {
+            AtHome("rita");
+            Deal deal = PlayDeal(gamesMode.league);
+            Do("call HomeLogic.LeagueButton");
+            At("10_leagueResults");
+            Until(() => Shown("text nameTxt: Rita"));
+            Do("call ResultsLeague.SetSectionResults");
+            Until(() => Shown("text scoreTxt: "));
+            Assert.Equal(deal.getId(), ResultsLeagueManagerRefs.resultsLogic.IdDealSelected);
+            Do("call ResultsLeague.SetSectionStats");
+            Until(() => StatsBar(deal.getId()));
+            Do("call topbarLogic.BackBtnBehaviour");
+            At("02_home");
+
+            deal = PlayDeal(gamesMode.mini);
+            Do("call HomeLogic.MiniButton");
+            At("07_miniResults");
+            Until(() => Shown("text nameTxt: Rita"));
+            Do("call ResultsMini.SetSectionResults");
+            Until(() => Shown("text scoreTxt: "));
+            Assert.Equal(deal.getId(), ResultsMiniManagerRefs.resultsLogic.IdDealSelected);
+            Do("call ResultsMini.SetSectionStats");
+            Until(() => StatsBar(deal.getId()));
+            Do("call topbarLogic.BackBtnBehaviour");
+            At("02_home");
+
+            // A blitz is ranked once all its deals are played (the server stand-in deals four).
+            for (int i = 0; i < 4; i++) PlayDeal(gamesMode.blitz);
+            Do("call HomeLogic.BlitzButton");
+            At("11_blitzResults");
+            Until(() => Shown("text nameTxt: Rita"));
+            Do("call BlitzResultsSceneLogic.SetSectionResults");
+            Until(() => Shown("text totalScore: "));
+            Do("call BlitzResultsSceneLogic.SetSectionStats");
+            Until(() => Shown("text numGamesAverageScoreTxt: 1 results.Blitz.BlitzsPlayed"));
+        }
+
+        // (b) Review hand: a result's row opens the deal's review, its auction and its first trick; the next trick follows.
+        [Fact]
+        public void ReviewHandReplaysAuctionAndPlay()
+        {
+            Deal deal = AtLeagueResults("rob");
+            Do("call LeagueResultRow.ShowReviewHand");
+            Until(() => Shown("text playerName: ") && Shown("text trickCounter: 1 | 13"));
+            // The auction's calls, as bid cards of the review's rows in order.
+            ReviewBidding bidding = ResultsLeagueManagerRefs.ReviewBiddingLogic;
+            string[] calls = bidding.BiddingVL.transform.Cast<UnityEngine.Transform>().Where(r => r.name.Contains("BiddingRow"))
+                .SelectMany(r => Enumerable.Range(0, 4).Select(i => r.GetChild(0).GetChild(i).GetComponent<UnityEngine.UI.Image>().sprite))
+                .Where(s => s != null).Select(s => s.name.Replace("BiddingBidBidCard", "")).ToArray();
+            Assert.Equal(deal.getAuction().Select(c => c.getName()), calls);
+
+            Host.Run(2);
+            Do("call ReviewHandLogic.NextTrickWrapper");
+            Until(() => Shown("text trickCounter: 2 | 13") && UnityEngine.Object.FindObjectsOfType<ReviewCardReal>().Count(c => c.IsPlayed) == 4);
+            Do("call ReviewHandLogic.CloseReview");
+        }
+
+        // (c) The comment wall of the deal: a comment posted, read back from the server, deleted.
+        [Fact]
+        public void CommentWallPostsReadsAndDeletes()
+        {
+            Deal deal = AtLeagueResults("cora");
+            Do("call FilterResults.FilterWall");
+            Until(() => Shown("text wallError: results.League.Wall.NoComments"));
+            Do("set WallLogic.auxiliarIF.text Well played", "call WallLogic.AddComment");
+            Until(() => Shown("text messageText: Well played"));
+            Assert.Equal("Well played", Assert.Single(deal.getListComments()).Message);
+            Do("call LeagueWallRowLogic.DeleteComment");
+            Until(() => Shown("popup popup.Title.CommentDeleteOk"));
+            Assert.Empty(deal.getListComments());
+            Do("call PopupLogic.closeBtn.onClick.Invoke");
+        }
+
+        // (d) A tester's bug report from the bidding of a league deal is mailed by ReportHelper to the SMTP server set
+        // (netDumbster on a free port).
+        [Fact]
+        public void TesterReportIsMailed()
+        {
+            host.Server.Testers.Add("tess");
+            using (netDumbster.smtp.SimpleSmtpServer smtp = netDumbster.smtp.SimpleSmtpServer.Start())
+            {
+                ReportHelper.SmtpHost = "127.0.0.1";
+                ReportHelper.SmtpPort = smtp.Configuration.Port;
+                AtHome("tess");
+                Do("call HomeLogic.LeagueButton");
+                At("10_leagueResults");
+                Do("wait 1", "call resultsPlayBtn.pressBtn");
+                At("bidding");
+                Do("wait 1", "call reportBtnBehaviour.launchReportPopup", "wait 1", "set PopupErrorReportLogic.comment.text Wrong_bid",
+                    "call PopupErrorReportLogic.acceptBtn.onClick.Invoke");
+                Until(() => smtp.ReceivedEmailCount == 1);
+                Deal deal = ConnectionHelper<DealManager>.Instance.getCurrentDeal(gamesMode.league);
+                Assert.StartsWith("Ann Smith - ", smtp.ReceivedEmail[0].Headers["Subject"]);
+                string report = smtp.ReceivedEmail[0].MessageParts[0].BodyData;
+                Assert.Contains("<strong>Nickname:</strong> tess", report);
+                Assert.Contains("<strong> DealID:</strong> " + deal.getId(), report);
+                Assert.Contains("<em>Wrong_bid</em>", report);
+            }
+        }
+    }
+}
