@@ -64,7 +64,7 @@ namespace ZentaRa.Start
             { "TurnMarkerLogic.turnMarkerPositions", 4 },
             // Card play: the four hands' layouts, the signal rows (S, W, N, E).
             { "PlayLogic.playersLayoutGo", 4 }, { "SignallingLogic.signalsHolder", 4 }, { "Table.positionLabels", 4 }, { "Table._tricksPositions", 4 },
-            { "PopupSurrenderClaimLogic.claimButtons", 4 },
+            { "PopupSurrenderClaimLogic.claimButtons", 4 }, { "Score.maximumPositionLabels", 4 },
             // The lesson table's seats (labels, trick places, masks) and the four hands.
             { "LearningTable.bidPositionLabels", 4 }, { "LearningTable.playPositionLabels", 4 }, { "LearningTable.trickPositionsReferences", 4 },
             { "LearningTable.tableMaskHolder", 4 }, { "LearningBidAbstract.positionLabels", 4 }, { "LearningLogic.playersLayoutGo", 4 },
