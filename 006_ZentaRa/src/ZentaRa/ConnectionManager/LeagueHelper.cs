@@ -55,9 +55,9 @@ namespace ZentaRa.ConnectionManager
 			historicScoresCache = new ObjectCache<List<HistoricScore>>(1, () => 
                                                                 {
                                                                     List<HistoricScore> ls = League.getListHistoricScore(this.user);
-                                                                    if (ls.Count == 0 || ls.Last().IdGame != this._league.GameID)
+                                                                    if (ls.Count == 0 || ls.Last().IdGame != this.leagueSync.GameID)
                                                                     {
-                                                                        ls.Add(new HistoricScore(this._league.GameID, 0, DateTime.Now, DateTime.Now, CountDownManager.currentLeagueEndDate(), this.user));
+                                                                        ls.Add(new HistoricScore(this.leagueSync.GameID, 0, DateTime.Now, DateTime.Now, CountDownManager.currentLeagueEndDate(), this.user));
                                                                     }
                                                                     return ls;
                                                                 });

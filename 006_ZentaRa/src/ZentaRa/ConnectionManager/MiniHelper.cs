@@ -56,9 +56,9 @@ namespace ZentaRa.ConnectionManager
                 List<HistoricScore> ls = Mini.getListHistoricScore(this.user);
                 // If the history does not yet include the current mini, a zero-score entry is
                 // appended so it shows up.
-                if (ls.Count == 0 || ls.Last().IdGame != this._league.GameID)
+                if (ls.Count == 0 || ls.Last().IdGame != this.leagueSync.GameID)
                 {
-                    ls.Add(new HistoricScore(this._league.GameID, 0, DateTime.Now, DateTime.Now, CountDownManager.currentLeagueEndDate(), this.user));
+                    ls.Add(new HistoricScore(this.leagueSync.GameID, 0, DateTime.Now, DateTime.Now, CountDownManager.currentLeagueEndDate(), this.user));
                 }
                 return ls;
             });
