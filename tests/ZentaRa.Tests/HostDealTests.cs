@@ -169,8 +169,14 @@ namespace ZentaRa.Tests
             }
             Assert.True(followed);
 
-            Until(PlayerTurn);
-            Do("call PlayLogic.SurrenderClaim", "wait 0.5", "call PopupSurrenderClaimLogic.acceptBtn.onClick.Invoke", "wait 1");
+            // The deals are random: where the declarer does hold every trick left, the claim is granted; a new deal then.
+            for (int deals = 1; ; deals++)
+            {
+                Until(PlayerTurn);
+                Do("call PlayLogic.SurrenderClaim", "wait 0.5", "call PopupSurrenderClaimLogic.acceptBtn.onClick.Invoke", "wait 1");
+                if (Pl.Play.StatusClaim == Claim.refused || deals == 4) break;
+                PractiseToCardPlay();
+            }
             Assert.Equal(Claim.refused, Pl.Play.StatusClaim);
             Assert.True(Shown("popup play.Claim: play.Claim.Rejected"));
             Do("call PopupLogic.closeBtn.onClick.Invoke");

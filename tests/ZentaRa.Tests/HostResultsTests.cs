@@ -51,9 +51,7 @@ namespace ZentaRa.Tests
             if (Scene != "01_main") Do("call topbarLogic.LogoutBtnBehaviour");
             At("01_main");
             Host.Run(1);
-            // The league helpers keep the league they first read; nothing resets them after a log-out (as in HostStart.Dispose).
-            foreach (object helper in new object[] { LeagueHelper.Instance, MiniHelper.Instance })
-                helper.GetType().BaseType.GetMethod("resetLeague", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(helper, null);
+            ServerJobsTests.ResetLeagues();
             Do("call MainLogic.RegisterButton", "set RegisterLogic.inputs[0].text " + nick, "set RegisterLogic.inputs[1].text Ann",
                 "set RegisterLogic.inputs[2].text Smith", "set RegisterLogic.inputs[3].text " + nick + "@example.com",
                 "set RegisterLogic.inputs[4].text " + nick + "@example.com", "set RegisterLogic.inputs[5].text secret1",

@@ -36,9 +36,6 @@ namespace ZentaRa.Tests
         public void Dispose()
         {
             if (DataStorage.IsLoggedIn) ConnectionHelper<UserHelper>.Instance.LogOut();
-            // The league helpers keep the league they first read, of this server; nothing resets them after a log-out.
-            foreach (object helper in new object[] { LeagueHelper.Instance, MiniHelper.Instance })
-                helper.GetType().BaseType.GetMethod("resetLeague", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(helper, null);
             Server.Stop();
             Host.Reset();
             Host.SceneLoaded = null;

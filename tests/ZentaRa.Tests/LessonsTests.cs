@@ -39,9 +39,6 @@ namespace ZentaRa.Tests
         public void Dispose()
         {
             ConnectionHelper<UserHelper>.Instance.LogOut();
-            // The league helpers keep the league they first read (02_home reads it), of this server.
-            foreach (object helper in new object[] { LeagueHelper.Instance, MiniHelper.Instance })
-                helper.GetType().BaseType.GetMethod("resetLeague", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(helper, null);
             server.Stop();
             Host.Reset();
             Host.SceneLoaded = null;

@@ -44,7 +44,15 @@ namespace ZentaRa.Tests
             ZentaRa.UNET.UnetClient.MatchServer = "127.0.0.1:" + server.StartMatches(0);
             string keys = Path.Combine(Repository.StreamingAssets, "keys");
             Crypto.getInstance().setPaths(File.ReadAllText(Path.Combine(keys, "private.asc")), File.ReadAllText(Path.Combine(keys, "publicServer.asc")), output);
+            ResetLeagues();
             return server;
+        }
+
+        /// <summary>The client's league helpers keep the league they first read, of the server before; nothing resets them after a log-out.</summary>
+        internal static void ResetLeagues()
+        {
+            foreach (object helper in new object[] { ZentaRa.ConnectionManager.LeagueHelper.Instance, ZentaRa.ConnectionManager.MiniHelper.Instance })
+                helper.GetType().BaseType.GetMethod("resetLeague", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(helper, null);
         }
 
         public void Dispose()
