@@ -94,6 +94,28 @@ namespace ZentaRa.Tests
             Assert.False(AssetBundleLoadManager.ExistsLocalAssetBundle("1001"));
         }
 
+        // A downloaded copy older than the server's bundle shows the update on its row, whose download brings
+        // the server's version.
+        [Fact]
+        public void OlderLessonCopyIsUpdatedFromItsRow()
+        {
+            AssetBundleLoadManager.Instance.StartCoroutine(AssetBundleLoadManager.Instance.DownloadAssetBundle("1001", 0));
+            Assert.True(Host.RunUntil(() => AssetBundleLoadManager.ExistsLocalAssetBundle("1001")));
+            hostScenes();
+            SceneManager.LoadScene("02_home");
+            Host.Run(1);
+            ((HomeLogic)ZentaRa.Start.Start.Script("HomeLogic")).LessonButton();
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "05_lessons"));
+            LessonsLogic lessons = LessonsManagerRefs.lessonsLogic;
+            Assert.True(Host.RunUntil(() => row(lessons.teachersVerticalList, "TeacherRow_1") != null));
+            row(lessons.teachersVerticalList, "TeacherRow_1").GetComponent<TeacherRowController>().LoadTeacherLessons();
+            Assert.True(Host.RunUntil(() => row(lessons.lessonsVerticalList, "LessonRow_10") != null));
+            LessonRowController free = row(lessons.lessonsVerticalList, "LessonRow_10").GetComponent<LessonRowController>();
+            Assert.True(Host.RunUntil(() => free.lessonPrice.text.StartsWith(LocalizationManager.GetText("popup.Body.UpdateButton").ToUpper())));
+            free.DownloadLesson();
+            Assert.True(Host.RunUntil(() => AssetBundleLoadManager.Instance.BundleVersionManager.GetBundleVersion("1001") == 1));
+        }
+
         // The shipped lesson runs through its sections to the conclusion; its quiz refuses a
         // wrong answer and goes on after the right one.
         [Fact]
