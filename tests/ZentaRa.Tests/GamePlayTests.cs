@@ -46,10 +46,7 @@ namespace ZentaRa.Tests
             if (Scene != "01_main") Do("call topbarLogic.LogoutBtnBehaviour");
             At("01_main");
             Host.Run(1);
-            Do("call MainLogic.RegisterButton", "set RegisterLogic.inputs[0].text " + nick, "set RegisterLogic.inputs[1].text Ann",
-                "set RegisterLogic.inputs[2].text Smith", "set RegisterLogic.inputs[3].text " + nick + "@example.com",
-                "set RegisterLogic.inputs[4].text " + nick + "@example.com", "set RegisterLogic.inputs[5].text secret1",
-                "set RegisterLogic.inputs[6].text secret1", "call RegisterLogic.CheckTerms", "call RegisterLogic.DoRegisterButton");
+            Do(HostStart.Register(nick));
             Until(() => host.Printed.ToString().Contains("popup popup.Title.ActivateMail"));
             Do("call PopupLogic.closeBtn.onClick.Invoke", "call MainLogic.LoginButton", "set LoginLogic.inputUserId.text " + nick,
                 "set LoginLogic.inputUserPass.text secret1", "call LoginLogic.SignInButton");
@@ -72,13 +69,28 @@ namespace ZentaRa.Tests
             Assert.Null(error);
             Assert.Equal(0, Assert.Single(history).Score);
 
-            bool loaded = false;
-            ConnectionHelper<DealManager>.Instance.loadDeal(gamesMode.league, () => loaded = true, e => error = e);
-            Until(() => loaded || error != null);
-            Assert.Null(error);
-            Deal deal = ConnectionHelper<DealManager>.Instance.getCurrentDeal(gamesMode.league);
+            Deal deal = PlayDeal(gamesMode.league);
             Assert.Equal(host.Server.DealtPbn(deal.getId()), ZentaRa.Client.Crypto.getInstance().DecryptPgpData(deal.getPBN()));
 
+            List<LeagueRank> rank = null;
+            RankedGame<LeagueHelper>.Instance.refreshRankings(false);
+            RankedGame<LeagueHelper>.Instance.getRankAsync(false, r => rank = r, e => error = e);
+            Until(() => rank != null || error != null);
+            Assert.Null(error);
+            Assert.Equal(1, Assert.Single(rank).Deals);
+        }
+
+        static readonly string Rules = Repository.StreamingAssets + "/rules";
+
+        /// <summary>A deal of that mode loaded, bid by the robots of the rule files, played by 007 and uploaded (a passed-out deal as it is, as AlertContractLogic does).</summary>
+        internal static Deal PlayDeal(gamesMode mode)
+        {
+            Exception error = null;
+            bool loaded = false;
+            ConnectionHelper<DealManager>.Instance.loadDeal(mode, () => loaded = true, e => error = e);
+            Assert.True(Host.RunUntil(() => loaded || error != null, 15));
+            Assert.Null(error);
+            Deal deal = ConnectionHelper<DealManager>.Instance.getCurrentDeal(mode);
             BidSystemPreferences bsp = BidSystemPreferences.Instance;
             XElement map = XElement.Load(Rules + "/" + bsp.System + "/map.xml");
             ZentaRa.Bidding.Bidding b = new ZentaRa.Bidding.Bidding(deal.getHand(), map, null, map, deal.getVulnerability(), deal.getDealer(), bsp);
@@ -86,8 +98,7 @@ namespace ZentaRa.Tests
             deal.setAuction(b.AllPlayedBidCard);
             bool uploaded = false;
             if (b.getContract() == null)
-                // A passed-out deal is uploaded as it is (AlertContractLogic).
-                ConnectionHelper<DealManager>.Instance.uploadCurrentDeal(gamesMode.league, () => uploaded = true, e => error = e);
+                ConnectionHelper<DealManager>.Instance.uploadCurrentDeal(mode, () => uploaded = true, e => error = e);
             else
             {
                 deal.setContract(b.getContract());
@@ -99,20 +110,12 @@ namespace ZentaRa.Tests
                     play.playTurnRobot();
                     play.nextTurn();
                 }
-                ConnectionHelper<DealManager>.Instance.uploadCurrentDeal(gamesMode.league, play, () => uploaded = true, e => error = e);
+                ConnectionHelper<DealManager>.Instance.uploadCurrentDeal(mode, play, () => uploaded = true, e => error = e);
             }
-            Until(() => uploaded || error != null, 30);
+            Assert.True(Host.RunUntil(() => uploaded || error != null, 30));
             Assert.Null(error);
-
-            List<LeagueRank> rank = null;
-            RankedGame<LeagueHelper>.Instance.refreshRankings(false);
-            RankedGame<LeagueHelper>.Instance.getRankAsync(false, r => rank = r, e => error = e);
-            Until(() => rank != null || error != null);
-            Assert.Null(error);
-            Assert.Equal(1, Assert.Single(rank).Deals);
+            return deal;
         }
-
-        static readonly string Rules = Repository.StreamingAssets + "/rules";
 
         // The shipped rules: a hand of 22 points or more opens the strong 2C, the responder waits with 2D and the
         // opener's rebid shows its hand, up to game.

@@ -103,11 +103,8 @@ namespace ZentaRa.Tests
         public void LeagueDealIsResumedPlayedAndScoredByTheServer()
         {
             AtMain();
-            Do("call MainLogic.RegisterButton", "set RegisterLogic.inputs[0].text lia", "set RegisterLogic.inputs[1].text Lia",
-                "set RegisterLogic.inputs[2].text Smith", "set RegisterLogic.inputs[3].text lia@example.com",
-                "set RegisterLogic.inputs[4].text lia@example.com", "set RegisterLogic.inputs[5].text secret1",
-                "set RegisterLogic.inputs[6].text secret1", "call RegisterLogic.CheckTerms", "call RegisterLogic.DoRegisterButton", "wait 2",
-                "call PopupLogic.closeBtn.onClick.Invoke", "call MainLogic.LoginButton", "set LoginLogic.inputUserId.text lia",
+            Do(HostStart.Register("lia", "Lia"));
+            Do("wait 2", "call PopupLogic.closeBtn.onClick.Invoke", "call MainLogic.LoginButton", "set LoginLogic.inputUserId.text lia",
                 "set LoginLogic.inputUserPass.text secret1", "call LoginLogic.RememberPassButton", "call LoginLogic.SignInButton");
             At("02_home");
             Do("call HomeLogic.LeagueButton");

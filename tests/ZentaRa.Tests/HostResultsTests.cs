@@ -1,14 +1,11 @@
 using System;
 using System.Linq;
-using System.Xml.Linq;
 using UnityEngine.Headless;
 using UnityEngine.SceneManagement;
 using Xunit;
-using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
-using ZentaRa.Utilities;
 using FenroTor.Definitions;
 
 namespace ZentaRa.Tests
@@ -52,10 +49,7 @@ namespace ZentaRa.Tests
             At("01_main");
             Host.Run(1);
             ServerJobsTests.ResetLeagues();
-            Do("call MainLogic.RegisterButton", "set RegisterLogic.inputs[0].text " + nick, "set RegisterLogic.inputs[1].text Ann",
-                "set RegisterLogic.inputs[2].text Smith", "set RegisterLogic.inputs[3].text " + nick + "@example.com",
-                "set RegisterLogic.inputs[4].text " + nick + "@example.com", "set RegisterLogic.inputs[5].text secret1",
-                "set RegisterLogic.inputs[6].text secret1", "call RegisterLogic.CheckTerms", "call RegisterLogic.DoRegisterButton");
+            Do(HostStart.Register(nick));
             Until(() => Shown("popup popup.Title.ActivateMail"));
             Do("call PopupLogic.closeBtn.onClick.Invoke", "call MainLogic.LoginButton", "set LoginLogic.inputUserId.text " + nick,
                 "set LoginLogic.inputUserPass.text secret1", "call LoginLogic.SignInButton");
@@ -63,47 +57,12 @@ namespace ZentaRa.Tests
             Host.Run(1);
         }
 
-        /// <summary>A deal of that mode loaded, bid by the robots of the rule files, played by 007 and uploaded (GamePlayTests).</summary>
-        Deal PlayDeal(gamesMode mode)
-        {
-            Exception error = null;
-            bool loaded = false;
-            ConnectionHelper<DealManager>.Instance.loadDeal(mode, () => loaded = true, e => error = e);
-            Until(() => loaded || error != null);
-            Assert.Null(error);
-            Deal deal = ConnectionHelper<DealManager>.Instance.getCurrentDeal(mode);
-            BidSystemPreferences bsp = BidSystemPreferences.Instance;
-            XElement map = XElement.Load(Repository.StreamingAssets + "/rules/" + bsp.System + "/map.xml");
-            ZentaRa.Bidding.Bidding b = new ZentaRa.Bidding.Bidding(deal.getHand(), map, null, map, deal.getVulnerability(), deal.getDealer(), bsp);
-            Assert.True(b.playAllBid(Repository.StreamingAssets + "/rules"));
-            deal.setAuction(b.AllPlayedBidCard);
-            bool uploaded = false;
-            if (b.getContract() == null)
-                ConnectionHelper<DealManager>.Instance.uploadCurrentDeal(mode, () => uploaded = true, e => error = e);
-            else
-            {
-                deal.setContract(b.getContract());
-                deal.setDeclarer(b.getDeclarer());
-                ZentaRa.Play.Play play = new ZentaRa.Play.Play(deal.getHand(), Utils.nextPlayer(b.getDeclarer()), deal.getVulnerability(),
-                    b.getContract(), b.allPlayedBidCardPosition(), new ZentaRa.Play.DDSSolver(), true);
-                while (!play.isPlayEnd())
-                {
-                    play.playTurnRobot();
-                    play.nextTurn();
-                }
-                ConnectionHelper<DealManager>.Instance.uploadCurrentDeal(mode, play, () => uploaded = true, e => error = e);
-            }
-            Until(() => uploaded || error != null, 30);
-            Assert.Null(error);
-            return deal;
-        }
-
         /// <summary>At 10_leagueResults' results of a league deal the new player has played (one bid to a contract).</summary>
         Deal AtLeagueResults(string nick)
         {
             AtHome(nick);
             Deal deal;
-            do deal = PlayDeal(gamesMode.league);
+            do deal = GamePlayTests.PlayDeal(gamesMode.league);
             while (deal.getAuction().All(c => c.getName() == "PASS"));
             Do("call HomeLogic.LeagueButton");
             At("10_leagueResults");
@@ -120,7 +79,7 @@ namespace ZentaRa.Tests
         public void ResultsShowThePlayedDeal()
         {
             AtHome("rita");
-            Deal deal = PlayDeal(gamesMode.league);
+            Deal deal = GamePlayTests.PlayDeal(gamesMode.league);
             Do("call HomeLogic.LeagueButton");
             At("10_leagueResults");
             Until(() => Shown("text nameTxt: Rita"));
@@ -132,7 +91,7 @@ namespace ZentaRa.Tests
             Do("call topbarLogic.BackBtnBehaviour");
             At("02_home");
 
-            deal = PlayDeal(gamesMode.mini);
+            deal = GamePlayTests.PlayDeal(gamesMode.mini);
             Do("call HomeLogic.MiniButton");
             At("07_miniResults");
             Until(() => Shown("text nameTxt: Rita"));
@@ -145,7 +104,7 @@ namespace ZentaRa.Tests
             At("02_home");
 
             // A blitz is ranked once all its deals are played (the server stand-in deals four).
-            for (int i = 0; i < 4; i++) PlayDeal(gamesMode.blitz);
+            for (int i = 0; i < 4; i++) GamePlayTests.PlayDeal(gamesMode.blitz);
             Do("call HomeLogic.BlitzButton");
             At("11_blitzResults");
             Until(() => Shown("text nameTxt: Rita"));

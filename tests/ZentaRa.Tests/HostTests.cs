@@ -24,6 +24,15 @@ namespace ZentaRa.Tests
             Begin();
         }
 
+        /// <summary>The touches and typing that register a new player of that nickname (password secret1).</summary>
+        public static string[] Register(string nick, string name = "Ann")
+        {
+            return new[] { "call MainLogic.RegisterButton", "set RegisterLogic.inputs[0].text " + nick, "set RegisterLogic.inputs[1].text " + name,
+                "set RegisterLogic.inputs[2].text Smith", "set RegisterLogic.inputs[3].text " + nick + "@example.com",
+                "set RegisterLogic.inputs[4].text " + nick + "@example.com", "set RegisterLogic.inputs[5].text secret1",
+                "set RegisterLogic.inputs[6].text secret1", "call RegisterLogic.CheckTerms", "call RegisterLogic.DoRegisterButton" };
+        }
+
         /// <summary>A fresh start of the client on the same local files.</summary>
         public void Begin()
         {
@@ -86,10 +95,7 @@ namespace ZentaRa.Tests
 
         void Register(string nick)
         {
-            Do("call MainLogic.RegisterButton", "set RegisterLogic.inputs[0].text " + nick, "set RegisterLogic.inputs[1].text Ann",
-                "set RegisterLogic.inputs[2].text Smith", "set RegisterLogic.inputs[3].text " + nick + "@example.com",
-                "set RegisterLogic.inputs[4].text " + nick + "@example.com", "set RegisterLogic.inputs[5].text secret1",
-                "set RegisterLogic.inputs[6].text secret1", "call RegisterLogic.CheckTerms", "call RegisterLogic.DoRegisterButton");
+            Do(HostStart.Register(nick));
             Until(() => Shown("popup popup.Title.ActivateMail"));
             Do("call PopupLogic.closeBtn.onClick.Invoke");
         }
