@@ -57,21 +57,10 @@ namespace ZentaRa.Tests
         [Fact]
         public void CatalogueShowsPricesAndAPaidLessonAnswersUnpaid()
         {
-            hostScenes();
-            SceneManager.LoadScene("02_home");
-            Host.Run(1);
-            ((HomeLogic)ZentaRa.Start.Start.Script("HomeLogic")).LessonButton();
-            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "05_lessons"));
-            LessonsLogic lessons = LessonsManagerRefs.lessonsLogic;
-            Assert.True(Host.RunUntil(() => row(lessons.teachersVerticalList, "TeacherRow_2") != null));
+            LessonsLogic lessons = catalogue();
             // The catalogue comes in Spanish: the first teacher's free lesson, the second's paid one.
-            row(lessons.teachersVerticalList, "TeacherRow_1").GetComponent<TeacherRowController>().LoadTeacherLessons();
-            Assert.True(Host.RunUntil(() => row(lessons.lessonsVerticalList, "LessonRow_10") != null));
-            Assert.Equal(LocalizationManager.GetText("lessons.Purchased").ToUpper(),
-                row(lessons.lessonsVerticalList, "LessonRow_10").GetComponent<LessonRowController>().lessonPrice.text);
-            row(lessons.teachersVerticalList, "TeacherRow_2").GetComponent<TeacherRowController>().LoadTeacherLessons();
-            Assert.True(Host.RunUntil(() => row(lessons.lessonsVerticalList, "LessonRow_20") != null));
-            LessonRowController paid = row(lessons.lessonsVerticalList, "LessonRow_20").GetComponent<LessonRowController>();
+            Assert.Equal(LocalizationManager.GetText("lessons.Purchased").ToUpper(), lessonRow(lessons, 1, 10).lessonPrice.text);
+            LessonRowController paid = lessonRow(lessons, 2, 20);
             Assert.Equal("0.99 USD", paid.lessonPrice.text);
 
             paid.rowHolder.GetComponent<Button>().onClick.Invoke();
@@ -101,16 +90,7 @@ namespace ZentaRa.Tests
         {
             AssetBundleLoadManager.Instance.StartCoroutine(AssetBundleLoadManager.Instance.DownloadAssetBundle("1001", 0));
             Assert.True(Host.RunUntil(() => AssetBundleLoadManager.ExistsLocalAssetBundle("1001")));
-            hostScenes();
-            SceneManager.LoadScene("02_home");
-            Host.Run(1);
-            ((HomeLogic)ZentaRa.Start.Start.Script("HomeLogic")).LessonButton();
-            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "05_lessons"));
-            LessonsLogic lessons = LessonsManagerRefs.lessonsLogic;
-            Assert.True(Host.RunUntil(() => row(lessons.teachersVerticalList, "TeacherRow_1") != null));
-            row(lessons.teachersVerticalList, "TeacherRow_1").GetComponent<TeacherRowController>().LoadTeacherLessons();
-            Assert.True(Host.RunUntil(() => row(lessons.lessonsVerticalList, "LessonRow_10") != null));
-            LessonRowController free = row(lessons.lessonsVerticalList, "LessonRow_10").GetComponent<LessonRowController>();
+            LessonRowController free = lessonRow(catalogue(), 1, 10);
             Assert.True(Host.RunUntil(() => free.lessonPrice.text.StartsWith(LocalizationManager.GetText("popup.Body.UpdateButton").ToUpper())));
             free.DownloadLesson();
             Assert.True(Host.RunUntil(() => AssetBundleLoadManager.Instance.BundleVersionManager.GetBundleVersion("1001") == 1));
@@ -182,6 +162,27 @@ namespace ZentaRa.Tests
             UnityEngine.Resources.Load<GameObject>("Prefabs/Common/TopBar").AddComponent<topbarLogic>();
             foreach (var link in SceneRoots.ArrayLinks) Host.ArrayLengths[link.Key] = link.Value;
             Host.SceneLoaded = SceneRoots.Build;
+        }
+
+        /// <summary>02_home's lessons button: 05_lessons with both teachers listed.</summary>
+        static LessonsLogic catalogue()
+        {
+            hostScenes();
+            SceneManager.LoadScene("02_home");
+            Host.Run(1);
+            ((HomeLogic)ZentaRa.Start.Start.Script("HomeLogic")).LessonButton();
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "05_lessons"));
+            LessonsLogic lessons = LessonsManagerRefs.lessonsLogic;
+            Assert.True(Host.RunUntil(() => row(lessons.teachersVerticalList, "TeacherRow_2") != null));
+            return lessons;
+        }
+
+        /// <summary>The teacher's row touched: the row of that lesson.</summary>
+        static LessonRowController lessonRow(LessonsLogic lessons, int teacher, int lesson)
+        {
+            row(lessons.teachersVerticalList, "TeacherRow_" + teacher).GetComponent<TeacherRowController>().LoadTeacherLessons();
+            Assert.True(Host.RunUntil(() => row(lessons.lessonsVerticalList, "LessonRow_" + lesson) != null));
+            return row(lessons.lessonsVerticalList, "LessonRow_" + lesson).GetComponent<LessonRowController>();
         }
 
         // A row the list holds (Find on a placeholder list would make one).
