@@ -113,8 +113,9 @@ namespace UnityEngine
             Host.Refresh(this);
         }
 
-        // A blank placeholder carries whatever component it is asked for; a link's, a script the scene's own objects hold is that one.
-        // (or the placeholder carrying a script another script links by its type: the scene's one object); only a GameObject link (a scene's holder) wakes it late; an array's links are each their own.
+        // A blank placeholder carries whatever component it is asked for. A link's placeholder (not one of an array's) asked for a
+        // script gets the one the scene's own objects hold, or the placeholder carrying it for another script's link of its
+        // type (the scene's one object); only a GameObject link's (a scene's holder) wakes it late.
         public T GetComponent<T>()
         {
             foreach (Component c in comps) if (c is T) return (T)(object)c;
