@@ -65,8 +65,11 @@ namespace ZentaRa.Tests
             do deal = GamePlayTests.PlayDeal(gamesMode.league);
             while (deal.getAuction().All(c => c.getName() == "PASS"));
             Do("call HomeLogic.LeagueButton");
+            int opened = mark;
             At("10_leagueResults");
             Do("wait 1", "call ResultsLeague.SetSectionResults");
+            // The row's texts may come before the touch: what the screen printed since it opened.
+            mark = opened;
             Until(() => Shown("text scoreTxt: "));
             Assert.Equal(deal.getId(), ResultsLeagueManagerRefs.resultsLogic.IdDealSelected);
             return deal;
@@ -78,14 +81,8 @@ namespace ZentaRa.Tests
         [Fact]
         public void ResultsShowThePlayedDeal()
         {
-            AtHome("rita");
-            Deal deal = GamePlayTests.PlayDeal(gamesMode.league);
-            Do("call HomeLogic.LeagueButton");
-            At("10_leagueResults");
+            Deal deal = AtLeagueResults("rita");
             Until(() => Shown("text nameTxt: Rita"));
-            Do("call ResultsLeague.SetSectionResults");
-            Until(() => Shown("text scoreTxt: "));
-            Assert.Equal(deal.getId(), ResultsLeagueManagerRefs.resultsLogic.IdDealSelected);
             Do("call ResultsLeague.SetSectionStats");
             Until(() => StatsBar(deal.getId()));
             Do("call topbarLogic.BackBtnBehaviour");
@@ -93,9 +90,11 @@ namespace ZentaRa.Tests
 
             deal = GamePlayTests.PlayDeal(gamesMode.mini);
             Do("call HomeLogic.MiniButton");
+            int opened = mark;
             At("07_miniResults");
             Until(() => Shown("text nameTxt: Rita"));
             Do("call ResultsMini.SetSectionResults");
+            mark = opened;
             Until(() => Shown("text scoreTxt: "));
             Assert.Equal(deal.getId(), ResultsMiniManagerRefs.resultsLogic.IdDealSelected);
             Do("call ResultsMini.SetSectionStats");
