@@ -60,6 +60,9 @@ namespace ZentaRa.Server
         /// <summary>The deal as dealt (PBN), for a test to compare with what the client decrypts.</summary>
         public string DealtPbn(int idDeal) { lock (gate) return deal(idDeal).Pbn; }
 
+        /// <summary>The hands (PBN) a test has dealt next, in place of the shuffled deck's.</summary>
+        public string NextDeal;
+
         Game game(int id)
         {
             Game g = games.Find(x => x.Id == id);
@@ -86,7 +89,8 @@ namespace ZentaRa.Server
 
         DealRecord newDeal(Game g, int order)
         {
-            Dictionary<Position, List<Card>> hands = (g.Type == GameType.Mini ? new Deck(PractiseMode.mini) : new Deck()).dealCards();
+            Dictionary<Position, List<Card>> hands = NextDeal != null ? Utils.PBNtoDictionary(NextDeal) : (g.Type == GameType.Mini ? new Deck(PractiseMode.mini) : new Deck()).dealCards();
+            NextDeal = null;
             foreach (List<Card> hand in hands.Values)
                 hand.Sort((a, b) => a.Value.CompareTo(b.Value));
             DealRecord d = new DealRecord { Id = newId(), Order = order, Game = g, Dealer = BoardDealer[order % 4], Vul = BoardVul[order % 16] };

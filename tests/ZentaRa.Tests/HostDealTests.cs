@@ -3,6 +3,7 @@ using System.Linq;
 using UnityEngine.Headless;
 using UnityEngine.SceneManagement;
 using Xunit;
+using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
 using ZentaRa.Start;
 
@@ -37,6 +38,16 @@ namespace ZentaRa.Tests
             if (Scene != "01_main") Do("call topbarLogic.LogoutBtnBehaviour");
             At("01_main");
             Host.Run(1);
+        }
+
+        /// <summary>At 02_home as a new player (its password remembered, for a fresh start).</summary>
+        void AtHome(string nick, string name)
+        {
+            AtMain();
+            Do(HostStart.Register(nick, name));
+            Do("wait 2", "call PopupLogic.closeBtn.onClick.Invoke", "call MainLogic.LoginButton", "set LoginLogic.inputUserId.text " + nick,
+                "set LoginLogic.inputUserPass.text secret1", "call LoginLogic.RememberPassButton", "call LoginLogic.SignInButton");
+            At("02_home");
         }
 
         // South's turn, after the calls made so far (isHumanTurn stays set until the next robot's turn).
@@ -102,11 +113,7 @@ namespace ZentaRa.Tests
         [Fact]
         public void LeagueDealIsResumedPlayedAndScoredByTheServer()
         {
-            AtMain();
-            Do(HostStart.Register("lia", "Lia"));
-            Do("wait 2", "call PopupLogic.closeBtn.onClick.Invoke", "call MainLogic.LoginButton", "set LoginLogic.inputUserId.text lia",
-                "set LoginLogic.inputUserPass.text secret1", "call LoginLogic.RememberPassButton", "call LoginLogic.SignInButton");
-            At("02_home");
+            AtHome("lia", "Lia");
             Do("call HomeLogic.LeagueButton");
             At("10_leagueResults");
             Do("wait 1", "call resultsPlayBtn.pressBtn");
@@ -138,7 +145,68 @@ namespace ZentaRa.Tests
             Until(() => Shown("text nameTxt: Lia") && Shown("text percentageTxt: "));
         }
 
-        // 3. The rules the deal rests on: a call below the last one is refused (its card is blocked: a touch on it calls
+        /// <summary>
+        /// The play button of a results screen: the server's deal bid (7NT; in mini the player's one call names the
+        /// contract) and played to the Score screen, which uploads it; its continue opens the screen with the result.
+        /// </summary>
+        void PlayFrom(string screen, string result)
+        {
+            Do("wait 1", "call resultsPlayBtn.pressBtn");
+            At("bidding");
+            mark = host.Printed.ToString().Length;
+            if (screen == "07_miniResults")
+            {
+                Until(() => Bid != null && Bid.bidding != null && Bid.isHumanTurn);
+                Do("call Bidbox.bidButtons[7NT].SelectOrPlay", "call Bidbox.bidButtons[7NT].SelectOrPlay");
+            }
+            else Auction("7NT");
+            Until(() => Shown("text contractText: "));
+            Do("call PopupManager.actualPopup.transform.Button.onClick.Invoke");
+            At("cardPlay");
+            Until(PlayerTurn);
+            Do("call PlayLogic.SurrenderClaim", "wait 0.5", "call PopupSurrenderClaimLogic.acceptBtn.onClick.Invoke", "wait 1", "call PopupLogic.closeBtn.onClick.Invoke");
+            Until(() => Shown("text txtPoints: ") && ConnectionHelper<DealManager>.Instance.getCurrentDeal(DataStorage.gameDataSession.getGameMode()).isPlayed());
+            Do("call PlayLogic.endPlay");
+            At(screen);
+            Until(() => Shown(result));
+        }
+
+        // 2. A mini deal from its screen: 07_miniResults' play button gets it from the server; the player names the
+        // contract, the robots play, the result is uploaded and scored, and the screen lists it.
+        [Fact]
+        public void MiniDealIsPlayedFromItsScreen()
+        {
+            AtHome("mia", "Mia");
+            Do("call HomeLogic.MiniButton");
+            At("07_miniResults");
+            PlayFrom("07_miniResults", "text nameTxt: Mia");
+            Assert.True(Shown("text scoreTxt: "));
+        }
+
+        // 2 and 3. Blitz from its screen, its first deal passed out (every hand flat, 10 points): uploaded as it is (the
+        // pass result), the screen opens again and its play button deals the next deal, played to the blitz total.
+        [Fact]
+        public void BlitzPassOutIsUploadedAndTheNextDealPlayed()
+        {
+            host.Server.NextDeal = "N:AJ32.K43.Q32.876 K54.A652.J54.Q32 Q76.QJ7.AT76.J54 T98.T98.K98.AKT9";
+            AtHome("pat", "Pat");
+            Do("call HomeLogic.BlitzButton");
+            At("11_blitzResults");
+            Do("wait 1", "call resultsPlayBtn.pressBtn");
+            At("bidding");
+            mark = host.Printed.ToString().Length;
+            Auction();
+            Assert.True(Bid.bidding.getContract().isPass());
+            var passedOut = DataStorage.gameDataSession.DealToPlay;
+            Until(() => Shown("text contractText: "));
+            Do("call PopupManager.actualPopup.transform.Button.onClick.Invoke");
+            At("11_blitzResults");
+            Assert.True(passedOut.isPlayed());
+            PlayFrom("11_blitzResults", "text totalScore: ");
+            Assert.NotEqual(passedOut.getId(), DataStorage.gameDataSession.DealToPlay.getId());
+        }
+
+        // 4. The rules the deal rests on: a call below the last one is refused (its card is blocked: a touch on it calls
         // nothing); a card of another suit than the one to follow is refused (that suit can't be opened); a claim of
         // more tricks than the solver gives is refused (and scored as the solver plays it out).
         [Fact]
