@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml.Linq;
 using UnityEngine;
 using UnityEngine.Headless;
-using UnityEngine.SceneManagement;
 using Xunit;
 using ZentaRa.Bidding.ExtendedModel;
 using ZentaRa.Client;
@@ -20,24 +19,15 @@ namespace ZentaRa.Tests
     /// rule files, card play with 007's robots and solver, the score, ranked deals and their results.
     /// </summary>
     [Collection("Game server")]
-    public class GamePlayTests : IClassFixture<HostStart>
+    public class GamePlayTests : HostStartTests, IClassFixture<HostStart>
     {
-        readonly HostStart host;
-
-        public GamePlayTests(HostStart host)
-        {
-            this.host = host;
-        }
-
-        static string Scene { get { return SceneManager.GetActiveScene().name; } }
+        public GamePlayTests(HostStart host) : base(host) { }
 
         void Do(params string[] commands)
         {
             foreach (string c in commands) host.Start.Execute(c);
         }
 
-        void Until(Func<bool> done, float seconds = 15) { Assert.True(Host.RunUntil(() => { host.Start.ShowPopups(); return done(); }, seconds)); }
-        void At(string scene) { Until(() => Scene == scene); }
 
         /// <summary>At 02_home as a new player of that name.</summary>
         void AtHome(string nick)

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine.Headless;
-using UnityEngine.SceneManagement;
 using Xunit;
 using ZentaRa.ConnectionManager;
 using ZentaRa.Model;
@@ -15,31 +14,13 @@ namespace ZentaRa.Tests
     /// 007's Play, and the Score screen scores the deal.
     /// </summary>
     [Collection("Game server")]
-    public class HostDealTests : IClassFixture<HostStart>
+    public class HostDealTests : HostStartTests, IClassFixture<HostStart>
     {
-        readonly HostStart host;
+        public HostDealTests(HostStart host) : base(host, 30) { }
 
-        public HostDealTests(HostStart host)
-        {
-            this.host = host;
-        }
-
-        static string Scene { get { return SceneManager.GetActiveScene().name; } }
         static BiddingLogic Bid { get { return BidManagerRefs.bidManager; } }
 
         void Do(params string[] commands) { foreach (string c in commands) host.Start.Execute(c); }
-        void Until(Func<bool> done, float timeout = 30) { Assert.True(Host.RunUntil(() => { host.Start.ShowPopups(); return done(); }, timeout)); }
-        void At(string scene) { Until(() => Scene == scene); }
-
-        /// <summary>Logged out at 01_main.</summary>
-        void AtMain()
-        {
-            Until(() => Scene != "00_splash");
-            if (Scene != "01_main") Do("call topbarLogic.LogoutBtnBehaviour");
-            At("01_main");
-            Host.Run(1);
-        }
-
         /// <summary>At 02_home as a new player (its password remembered, for a fresh start).</summary>
         void AtHome(string nick, string name)
         {
@@ -284,9 +265,5 @@ namespace ZentaRa.Tests
             turnOpen = false;
             Until(() => !Pl.Play.getHand(who).Contains(card));
         }
-
-        int mark;
-
-        bool Shown(string printed) { return host.Printed.ToString().Substring(mark).Contains(printed); }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using UnityEngine.Headless;
-using UnityEngine.SceneManagement;
 using Xunit;
 using ZentaRa.Client;
 using ZentaRa.ConnectionManager;
@@ -15,29 +14,15 @@ namespace ZentaRa.Tests
     /// (GamePlayTests): rank, results and stats, the hand's review, the comment wall, a tester's bug report.
     /// </summary>
     [Collection("Game server")]
-    public class HostResultsTests : IClassFixture<HostStart>
+    public class HostResultsTests : HostStartTests, IClassFixture<HostStart>
     {
-        readonly HostStart host;
-
-        public HostResultsTests(HostStart host)
-        {
-            this.host = host;
-        }
-
-        static string Scene { get { return SceneManager.GetActiveScene().name; } }
-
-        int mark;
+        public HostResultsTests(HostStart host) : base(host) { }
 
         void Do(params string[] commands)
         {
             mark = host.Printed.ToString().Length;
             foreach (string c in commands) host.Start.Execute(c);
         }
-
-        bool Shown(string printed) { return host.Printed.ToString().Substring(mark).Contains(printed); }
-
-        void Until(Func<bool> done, float seconds = 15) { Assert.True(Host.RunUntil(() => { host.Start.ShowPopups(); return done(); }, seconds)); }
-        void At(string scene) { Until(() => Scene == scene); }
 
         /// <summary>At 02_home as a new player of that name (from a deal's scene through a fresh start).</summary>
         void AtHome(string nick)

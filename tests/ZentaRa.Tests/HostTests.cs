@@ -54,43 +54,52 @@ namespace ZentaRa.Tests
         }
     }
 
+    /// <summary>What the tests of the start share: the fixture's client, waiting on its frames, and what it printed.</summary>
+    public abstract class HostStartTests
+    {
+        protected readonly HostStart host;
+        readonly float timeout;
+        /// <summary>Where Shown starts to look in what the host printed.</summary>
+        protected int mark;
+
+        protected HostStartTests(HostStart host, float timeout = 15)
+        {
+            this.host = host;
+            this.timeout = timeout;
+        }
+
+        protected static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+        protected bool Shown(string printed) { return host.Printed.ToString().Substring(mark).Contains(printed); }
+
+        /// <summary>Frames (popups printed) until done, within the class's time.</summary>
+        protected void Until(Func<bool> done) { Assert.True(Host.RunUntil(() => { host.Start.ShowPopups(); return done(); }, timeout)); }
+        protected void At(string scene) { Until(() => Scene == scene); }
+
+        /// <summary>Logged out at 01_main.</summary>
+        protected void AtMain()
+        {
+            Until(() => Scene != "00_splash");
+            if (Scene != "01_main") host.Start.Execute("call topbarLogic.LogoutBtnBehaviour");
+            At("01_main");
+            Host.Run(1);
+        }
+    }
+
     /// <summary>
     /// The jobs of the client's screens, run from the start as the player would: commands of the host for touches and
     /// typing, frames until the screen answers.
     /// </summary>
     [Collection("Game server")]
-    public class HostTests : IClassFixture<HostStart>
+    public class HostTests : HostStartTests, IClassFixture<HostStart>
     {
-        readonly HostStart host;
-
-        public HostTests(HostStart host)
-        {
-            this.host = host;
-        }
-
-        static string Scene { get { return SceneManager.GetActiveScene().name; } }
-
-        int mark;
+        public HostTests(HostStart host) : base(host) { }
 
         /// <summary>Runs the commands; Shown then looks at what the host prints from here on.</summary>
         void Do(params string[] commands)
         {
             mark = host.Printed.ToString().Length;
             foreach (string c in commands) host.Start.Execute(c);
-        }
-
-        bool Shown(string printed) { return host.Printed.ToString().Substring(mark).Contains(printed); }
-
-        void Until(Func<bool> done) { Assert.True(Host.RunUntil(() => { host.Start.ShowPopups(); return done(); }, 15)); }
-        void At(string scene) { Until(() => Scene == scene); }
-
-        /// <summary>Logged out at 01_main, after registering the player if new.</summary>
-        void AtMain()
-        {
-            Until(() => Scene != "00_splash");
-            if (Scene != "01_main") Do("call topbarLogic.LogoutBtnBehaviour");
-            At("01_main");
-            Host.Run(1);
         }
 
         void Register(string nick)
