@@ -88,11 +88,13 @@ namespace ZentaRa.Client
         }
 
         /// <summary>
-        /// Sends the result of a deal of this game
+        /// Sends the result of a deal of this game (a passed-out one as its pass result)
         /// </summary>
         /// <param name="deal">Deal played</param>
         public ServerResponse sendDealResult(Deal deal)
         {
+            if (deal.getContract() != null && deal.getContract().isPass())
+                return sendDealPassResult(deal);
             return deal.sendResult();
         }
 

@@ -193,10 +193,9 @@ namespace ZentaRa.ConnectionManager
         public void sendDeal(Deal deal, SuccessConnection onSuccess, ErrorConnection onError)
         {
             // The challenge is rebuilt from the session id before sending, so the result goes to
-            // the stored challenge even after a reset (a passed-out deal as the pass result); on
-            // success every cache is marked stale.
+            // the stored challenge even after a reset; on success every cache is marked stale.
             ConnectionManagerServer.Manager.addConnection("send deal",
-                () => { createBlitzSync(); if (deal.getContract().isPass()) _blitz.sendDealPassResult(deal); else _blitz.sendDealResult(deal); },
+                () => { createBlitzSync(); _blitz.sendDealResult(deal); },
                 () => { DataStorage.saveDataSession(); this.refreshData(); onSuccess(); },
                 onError);
         }

@@ -145,7 +145,7 @@ namespace ZentaRa.ConnectionManager
 
         public void sendDeal(Deal deal, SuccessConnection onSuccess, ErrorConnection onError)
         {
-            ConnectionManagerServer.Manager.addConnection("send deal", () => { if (deal.getContract().isPass()) leagueSync.sendDealPassResult(deal); else leagueSync.sendDealResult(deal); }, () =>
+            ConnectionManagerServer.Manager.addConnection("send deal", () => { leagueSync.sendDealResult(deal); }, () =>
             {
                 refreshRankings(false);
                 refreshDealsPlayed();
