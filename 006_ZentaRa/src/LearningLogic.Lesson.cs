@@ -20,6 +20,8 @@ public partial class LearningLogic
     private IEnumerator LoadLesson()
     {
         List<List<LearnTask>> sections = new List<List<LearnTask>>();
+        List<string> conclusions = new List<string>();
+        string summary = null;
 
         foreach (string line in File.ReadAllLines(AssetBundleLoadManager.RootLocalURL + DataStorage.gameDataSession.LessonBundleId))
         {
@@ -36,6 +38,8 @@ public partial class LearningLogic
                 case "dealer": lessonDefinition.Dealer = Utils.stringToPosition(rest); break;
                 case "vulnerability": lessonDefinition.Vulnerability = (Vulnerability)Enum.Parse(typeof(Vulnerability), rest); break;
                 case "pbn": lessonDefinition.Pbn = rest; break;
+                case "summary": summary = rest; break;
+                case "conclusion": conclusions.Add(rest); break;
                 case "section": sections.Add(new List<LearnTask>()); break;
                 case "text": sections.Last().Add(new LearnText(rest)); break;
                 case "wait": sections.Last().Add(new LearnWait(float.Parse(rest, CultureInfo.InvariantCulture))); break;
@@ -53,6 +57,7 @@ public partial class LearningLogic
         lessonDefinition.Tasks = sections.Select(x => x.ToArray()).ToArray();
         lessonDefinition.SavedStates = new List<LearnSectionState>();
         totalSections = sections.Count;
+        LearningManagerRefs.conclusionManager.SetLessonConclusion(conclusions.ToArray(), summary);
         yield break;
     }
 

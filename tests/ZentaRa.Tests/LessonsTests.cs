@@ -96,8 +96,8 @@ namespace ZentaRa.Tests
             Assert.True(Host.RunUntil(() => AssetBundleLoadManager.Instance.BundleVersionManager.GetBundleVersion("1001") == 1));
         }
 
-        // The shipped lesson runs through its sections to the conclusion; its quiz refuses a
-        // wrong answer and goes on after the right one.
+        // The shipped lesson runs through its sections to the conclusion, which shows the lesson's summary and
+        // conclusions; its quiz refuses a wrong answer and goes on after the right one.
         [Fact]
         public void ShippedLessonRunsToItsConclusion()
         {
@@ -127,6 +127,9 @@ namespace ZentaRa.Tests
             right.onClick.Invoke();
             Host.Run(15f);
             Assert.True(LearningManagerRefs.conclusionManager.gameObject.activeSelf);
+            // The file's summary, then its two conclusions.
+            Assert.Matches("^Against 3NT .*\n.*From a sequence .*\n.*The lead gives ",
+                LearningManagerRefs.conclusionManager.lessonConclusionText.text);
             Assert.Empty(Host.Exceptions);
         }
 
