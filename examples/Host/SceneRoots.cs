@@ -39,8 +39,7 @@ namespace ZentaRa.Start
             { "14_systemSettings", new[] { typeof(SystemSettingsLogic), typeof(SystemLanguageManager), typeof(SettingsLanguageManager) } },
             { "15_social", new[] { typeof(SocialLogic), typeof(SocialLanguageManager) } },
             { "16_players", new[] { typeof(PlayersLogic), typeof(PlayersManagerRefs), typeof(PlayersLanguageManager) } },
-            // The purchase screen has no Logic script: its texts and layout.
-            { "17_purchase", new[] { typeof(PurchaseLanguageManager), typeof(PurchaseResolutionManager) } },
+            { "17_purchase", new[] { typeof(PurchaseLogic), typeof(PurchaseLanguageManager), typeof(PurchaseResolutionManager) } },
             { "bidding", new[] { typeof(BiddingLogic), typeof(BidManagerRefs), typeof(BiddingLanguageManager), typeof(reportBtnBehaviour) } },
             { "cardPlay", new[] { typeof(PlayLogic), typeof(PlayManagerRefs), typeof(PlayLanguageManager), typeof(reportBtnBehaviour) } },
         };

@@ -179,8 +179,8 @@ namespace ZentaRa.Tests
             Assert.Equal("bob", ConnectionHelper<UserHelper>.Instance.userInfo.Nickname);
         }
 
-        // 3. 02_home shows the user's data; its sections open; the top bar opens a screen and goes back; log out
-        // returns to 01_main and clears the stored log-in.
+        // 3. 02_home shows the user's data; its sections open; the top bar opens the purchase screen (codes redeemed or
+        // refused, a subscription unpaid) and goes back; log out returns to 01_main and clears the stored log-in.
         [Fact]
         public void HomeShowsTheUserAndLogsOut()
         {
@@ -193,6 +193,23 @@ namespace ZentaRa.Tests
             Assert.Equal(FenroTor.Scenes.SceneSection.Home, ((HomeLogic)Start.Start.Script("HomeLogic")).CurrentSection);
             Do("call topbarLogic.HandsBtnBehaviour");
             At("17_purchase");
+            // A promotional code adds its hands; again, it was redeemed by this player; a one-use code another player
+            // redeemed and an unknown code are refused; a subscription answers unpaid and adds nothing.
+            ZentaRa.Client.User user = ConnectionHelper<UserHelper>.Instance.User;
+            int hands = user.getUserInfoByIDAsync(user.getInfo().UserID).Hands;
+            ServerJobsTests.player("cal").redeemCode("LAUNCH100");
+            foreach (string[] code in new[] { new[] { "WELCOME30", "popup.Title.CodeSuccess: " }, new[] { "welcome30", "popup.Body.CodeUsedYou " + DateTime.Today.ToString("d") },
+                new[] { "LAUNCH100", "popup.Body.CodeUsed" }, new[] { "SPRING", "popup.Body.CodeInvalid" } })
+            {
+                Do("set PurchaseLogic.promotionalCodeInput.text " + code[0], "call PurchaseLogic.RedeemButton");
+                Until(() => Shown(code[1]));
+                Do("call PopupLogic.closeBtn.onClick.Invoke", "wait 0.5");
+            }
+            Assert.Equal(hands + 30, ConnectionHelper<UserHelper>.Instance.userInfo.Hands);
+            Do("call PurchaseLogic.BuyOneYearButton");
+            Until(() => Shown("popup popup.Title.GenericError"));
+            Do("call PopupLogic.closeBtn.onClick.Invoke", "wait 0.5");
+            Assert.Equal(hands + 30, user.getUserInfoByIDAsync(user.getInfo().UserID).Hands);
             Do("call topbarLogic.BackBtnBehaviour");
             At("02_home");
 
