@@ -48,7 +48,7 @@ namespace ZentaRa.Start
         /// <summary>Prefab (Resources path) → the scripts at its top, where no code asks for them before they must run.</summary>
         public static readonly Dictionary<string, Type[]> Prefabs = new Dictionary<string, Type[]>
         {
-            { "Prefabs/Common/TopBar", new[] { typeof(topbarLogic) } },
+            { "Prefabs/Common/TopBar", new[] { typeof(topbarLogic), typeof(TopbarLanguageManager) } },
             { "Prefabs/Popup/PopupForgot", new[] { typeof(PopupForgotLogic) } },
             { "Prefabs/Popup/PopupErrorReport", new[] { typeof(PopupErrorReportLogic) } },
             { "Prefabs/Master/CanvasMasterNotifications", new[] { typeof(NotificationsMasterManager) } },
@@ -73,12 +73,15 @@ namespace ZentaRa.Start
             { "FilterResults.wallBg", 3 }, { "MiniFilterRank.followedBg", 3 }, { "MiniFilterRank.allBg", 3 },
             { "MiniFilterResults.nameBg", 3 }, { "MiniFilterResults.contractBg", 3 }, { "MiniFilterResults.wallBg", 3 },
             { "MasterFilterRank.followedBg", 3 }, { "MasterFilterRank.allBg", 3 }, { "MasterFilterStats.last50Bg", 3 }, { "MasterFilterStats.allBg", 3 },
+            { "FilterPlayers.followingBg", 3 }, { "FilterPlayers.followersBg", 3 },
             // The Master lobby's three hands a player, and their IMPs.
             { "MasterLobbyLogic.handsUser", 3 }, { "MasterLobbyLogic.handsOpponent", 3 }, { "MasterLobbyLogic.handsPoints", 3 },
             // The lobby's waiting game of distributions: a row a suit.
             { "DistributionGame.suitsHolder", 4 },
             // The league stats' categories, one a LeagueType.
             { "ResultsLeagueStats.categories", 6 },
+            // The blitz results' rows, one a deal (the server stand-in deals four).
+            { "BlitzResultsLogic.rowsResults", 4 },
             // The review: the four seats' layouts (a seat's ReviewPlayer reads it from the name's end: 0-3 parse as S, W, N, E)
             // and the auction's four seat labels.
             { "ReviewHandLogic.playersLayout", 4 }, { "ReviewBidding.positions", 4 },
@@ -109,6 +112,13 @@ namespace ZentaRa.Start
                     ((PlayLogic)logic).playersLayoutGo[p].name = "playerLayout" + (ZentaRa.Model.Position)p;
                     for (int s = 0; s < 4; s++) GameObject.Find("playerLayout" + (ZentaRa.Model.Position)p).transform.Find("emptySuitsHolder").GetChild(s).GetChild(12);
                 }
+            // The log-in and registration fields, named as the scene's: the scripts pick their error messages by these names.
+            if (logic is MainLogic)
+            {
+                string[] names = { "Nickname", "Name", "Surname", "Email", "EmailConfirm", "Password", "PasswordConfirm" };
+                for (int i = 0; i < names.Length; i++) GameObject.Find("RegisterLogic").GetComponent<RegisterLogic>().inputs[i].name = names[i];
+                GameObject.Find("LoginLogic").GetComponent<LoginLogic>().inputUserId.name = "inputUserID";
+            }
             // The lesson table: four hands of four suit rows of thirteen cells (in "emptySuitsHolder"), and the seats' labels,
             // corner masks and contract cards, whose names the code reads for their seats.
             if (logic is LearningLogic)

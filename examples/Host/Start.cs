@@ -52,6 +52,9 @@ namespace ZentaRa.Start
             };
             foreach (KeyValuePair<string, Type[]> prefab in SceneRoots.Prefabs)
                 foreach (Type t in prefab.Value) Resources.Load<GameObject>(prefab.Key).AddComponent(t);
+            // The top bar's two scripts link its one log-out label: the label's text, then the player's nickname after it.
+            GameObject topBar = Resources.Load<GameObject>("Prefabs/Common/TopBar");
+            topBar.GetComponent<TopbarLanguageManager>().labelLogout = topBar.GetComponent<topbarLogic>().labelLogout = topBar.transform.Find("labelLogout").GetComponent<TMPro.TextMeshProUGUI>();
             Host.FoundByName.UnionWith(SceneRoots.FoundByName);
             foreach (KeyValuePair<string, int> link in SceneRoots.ArrayLinks) Host.ArrayLengths[link.Key] = link.Value;
             SceneManager.LoadScene(Host.BuildScenes[0]);

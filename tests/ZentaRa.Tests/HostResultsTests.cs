@@ -93,7 +93,7 @@ namespace ZentaRa.Tests
             At("11_blitzResults");
             Until(() => Shown("text nameTxt: Rita"));
             Do("call BlitzResultsSceneLogic.SetSectionResults");
-            Until(() => Shown("text totalScore: "));
+            Until(() => Shown("text totalScore: ") && Shown("text scoreTxt: "));
             Do("call BlitzResultsSceneLogic.SetSectionStats");
             Until(() => Shown("text numGamesAverageScoreTxt: 1 results.Blitz.BlitzsPlayed"));
         }

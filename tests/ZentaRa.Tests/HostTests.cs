@@ -138,24 +138,29 @@ namespace ZentaRa.Tests
             LogIn("ann", "secret1");
             At("02_home");
 
+            mark = host.Printed.ToString().Length;
             host.Begin();
             At("00_splash");
             At("02_home");
             Assert.Equal("ann", ConnectionHelper<UserHelper>.Instance.userInfo.Nickname);
+            // The top bar's log-out label: its text, then the nickname.
+            Until(() => Shown("text labelLogout: TOPBAR.LOGOUT | ANN"));
         }
 
-        // 2. 01_main: register, a wrong password and an empty field refused as LoginLogic checks, the forgotten
-        // password's popup, Facebook and Google refused by their stand-ins; then the log-in opens 02_home.
+        // 2. 01_main: register (an empty nickname refused), a wrong password and an empty field refused as LoginLogic
+        // checks, each with its field's message, the forgotten password's popup, Facebook and Google refused by their
+        // stand-ins; then the log-in opens 02_home.
         [Fact]
         public void MainRegistersAndLogsIn()
         {
             AtMain();
+            Do("call MainLogic.RegisterButton", "call RegisterLogic.DoRegisterButton");
+            Until(() => Shown("text errorText: LOGIN.ERROR.EMPTYUSER"));
             Register("bob");
             LogIn("bob", "wrong1");
             Until(() => Shown("text errorUserPassText: LOGIN.ERROR.WRONGPASS"));
             Do("set LoginLogic.inputUserId.text ", "call LoginLogic.SignInButton");
-            // The empty field is marked (its message is picked by the scene object's name, which a placeholder lacks).
-            Until(() => ((LoginLogic)Start.Start.Script("LoginLogic")).inputUserId.transform.Find("errorBg").gameObject.activeSelf);
+            Until(() => Shown("text errorUserIdText: LOGIN.ERROR.EMPTYUSER"));
             Assert.Equal("01_main", Scene);
 
             // The forgotten password's popup sends the reminder to the typed email, or says it is unknown.
@@ -203,7 +208,7 @@ namespace ZentaRa.Tests
         }
 
         // 4. The screens below home: notifications, profile (avatar and name saved), system settings (saved),
-        // social and players (follow, unfollow), purchase, top bandits and credits.
+        // social and players (follow, listed when the screen opens again, unfollow), purchase, top bandits and credits.
         [Fact]
         public void ScreensBelowHomeDoTheirJobs()
         {
@@ -251,6 +256,12 @@ namespace ZentaRa.Tests
             At("16_players");
             Do("wait 1", "call PlayersLogic.FindPlayers button", "wait 2", "call PlayersRowController.followBtn", "wait 2");
             Assert.Single(ConnectionHelper<UserHelper>.Instance.User.getListFollowing());
+            // Opened again, the screen lists the player followed.
+            Do("call topbarLogic.BackBtnBehaviour");
+            At("15_social");
+            Do("call SocialLogic.gotoPlayers button");
+            At("16_players");
+            Until(() => Shown("text nameText: "));
             Do("call PlayersRowController.followBtn", "wait 0.5", "call PopupLogic.acceptBtn.onClick.Invoke", "wait 2");
             Assert.Empty(ConnectionHelper<UserHelper>.Instance.User.getListFollowing());
 
