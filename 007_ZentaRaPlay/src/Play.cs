@@ -206,7 +206,8 @@ namespace ZentaRa.Play
         /// <summary>
         /// The active player claims every trick left but losers. The solver judges it with the real
         /// cards: when the claimer's side can take that many the claim is accepted, otherwise it is
-        /// refused and the claimer's side gets what the solver gives it. Either way play ends.
+        /// refused and the claimer's side gets what the solver gives it. Either way play ends, with
+        /// the claim card in the tricks.
         /// </summary>
         public void claim(int losers)
         {
@@ -216,10 +217,12 @@ namespace ZentaRa.Play
             {
                 statusClaim = Claim.accepted;
                 tricksClaimer = remaining - losers;
+                addClaimCard("ACCEPTED_" + losers);
             }
             else
             {
                 statusClaim = Claim.refused;
+                addClaimCard("REFUSED");
             }
             addTricks(activePlayer, tricksClaimer);
             addTricks(Utils.nextPlayer(activePlayer), remaining - tricksClaimer);
@@ -240,6 +243,7 @@ namespace ZentaRa.Play
             {
                 statusClaim = isNS ? Claim.autoH : Claim.autoR;
                 addTricks(activePlayer, remainingTricks());
+                addClaimCard(isNS ? "ACLAIM_NS" : "ACLAIM_EW");
             }
             else
             {
@@ -256,6 +260,22 @@ namespace ZentaRa.Play
         {
             addTricks(Utils.nextPlayer(activePlayer), remainingTricks());
             statusClaim = Claim.surrender;
+            addClaimCard("SURRENDER");
+        }
+
+        /// <summary>
+        /// The end of play goes into the tricks as the server's play holds it (PlayLogic.claimedCard
+        /// sends the same card in master): the claim token, a card of value 0 or below, at the
+        /// active player's seat, in a new trick after a complete one. The tricks won and the cards
+        /// played do not count it.
+        /// </summary>
+        private void addClaimCard(string token)
+        {
+            if (tricks.Last().Complete)
+            {
+                tricks.Add(new Trick(contract.getSuit()));
+            }
+            tricks.Last().addCard(activePlayer, Utils.PBNCard(token));
         }
 
         /// <summary>

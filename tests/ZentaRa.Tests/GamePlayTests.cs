@@ -72,8 +72,9 @@ namespace ZentaRa.Tests
 
         static readonly string Rules = Repository.StreamingAssets + "/rules";
 
-        /// <summary>A deal of that mode loaded, bid by the robots of the rule files, played by 007 and uploaded (a passed-out deal as it is, as AlertContractLogic does).</summary>
-        internal static Deal PlayDeal(gamesMode mode)
+        /// <summary>A deal of that mode loaded, bid by the robots of the rule files, played by 007 (claimed by the player on turn
+        /// after claimAt cards) and uploaded (a passed-out deal as it is, as AlertContractLogic does).</summary>
+        internal static Deal PlayDeal(gamesMode mode, int claimAt = -1)
         {
             Exception error = null;
             bool loaded = false;
@@ -95,11 +96,12 @@ namespace ZentaRa.Tests
                 deal.setDeclarer(b.getDeclarer());
                 ZentaRa.Play.Play play = new ZentaRa.Play.Play(deal.getHand(), Utils.nextPlayer(b.getDeclarer()), deal.getVulnerability(),
                     b.getContract(), b.allPlayedBidCardPosition(), new ZentaRa.Play.DDSSolver(), true);
-                while (!play.isPlayEnd())
+                while (!play.isPlayEnd() && play.NumCardsPlayed != claimAt)
                 {
                     play.playTurnRobot();
                     play.nextTurn();
                 }
+                if (!play.isPlayEnd()) play.claim(0);
                 ConnectionHelper<DealManager>.Instance.uploadCurrentDeal(mode, play, () => uploaded = true, e => error = e);
             }
             Assert.True(Host.RunUntil(() => uploaded || error != null, 30));

@@ -42,12 +42,13 @@ namespace ZentaRa.Tests
             Host.Run(1);
         }
 
-        /// <summary>At 10_leagueResults' results of a league deal the new player has played (one bid to a contract).</summary>
-        Deal AtLeagueResults(string nick)
+        /// <summary>At 10_leagueResults' results of a league deal the new player has played (one bid to a contract; claimed
+        /// after claimAt cards, if given).</summary>
+        Deal AtLeagueResults(string nick, int claimAt = -1)
         {
             AtHome(nick);
             Deal deal;
-            do deal = GamePlayTests.PlayDeal(gamesMode.league);
+            do deal = GamePlayTests.PlayDeal(gamesMode.league, claimAt);
             while (deal.getAuction().All(c => c.getName() == "PASS"));
             Do("call HomeLogic.LeagueButton");
             int opened = mark;
@@ -98,12 +99,15 @@ namespace ZentaRa.Tests
             Until(() => Shown("text numGamesAverageScoreTxt: 1 results.Blitz.BlitzsPlayed"));
         }
 
-        // (b) Review hand: a result's row opens the deal's review, its auction and its first trick; the next trick follows.
+        // (b) Review hand: a result's row opens the deal's review, its auction and its first trick; the next trick follows,
+        // up to the claim (made after the third trick's lead), whose note shows where play stopped.
         [Fact]
         public void ReviewHandReplaysAuctionAndPlay()
         {
-            Deal deal = AtLeagueResults("rob");
-            Do("call LeagueResultRow.ShowReviewHand");
+            Deal deal = AtLeagueResults("rob", 9);
+            // The player's own row (the league's other players of the class's tests may have played the deal too).
+            mark = host.Printed.ToString().Length;
+            UnityEngine.Object.FindObjectsOfType<LeagueResultRow>().First(r => r.IdUser == ConnectionHelper<UserHelper>.Instance.userInfo.UserID).ShowReviewHand();
             Until(() => Shown("text playerName: ") && Shown("text trickCounter: 1 | 13"));
             // The auction's calls, as bid cards of the review's rows in order.
             ReviewBidding bidding = ResultsLeagueManagerRefs.ReviewBiddingLogic;
@@ -115,6 +119,8 @@ namespace ZentaRa.Tests
             Host.Run(2);
             Do("call ReviewHandLogic.NextTrickWrapper");
             Until(() => Shown("text trickCounter: 2 | 13") && UnityEngine.Object.FindObjectsOfType<ReviewCardReal>().Count(c => c.IsPlayed) == 4);
+            Do("call ReviewHandLogic.NextTrickWrapper");
+            Until(() => Shown("text trickCounter: 3 | 13") && bidding.surrenderClaimRow.activeSelf && Shown(": PLAY.CLAIM"));
             Do("call ReviewHandLogic.CloseReview");
         }
 
