@@ -35,6 +35,14 @@ public class PurchaseLogic : MonoBehaviour {
     }
 
     /// <summary>
+    /// The user's data read again from the server (the hands a code or a purchase added), then shown.
+    /// </summary>
+    void ReloadUserInfo() {
+        ConnectionHelper<UserHelper>.Instance.forceUpdateUserInfo();
+        ConnectionHelper<UserHelper>.Instance.getUserInfo(ShowSubscription, delegate { });
+    }
+
+    /// <summary>
     /// An empty field sends nothing. A code already redeemed was redeemed by this player when the
     /// player's codes hold it, else used up by another.
     /// </summary>
@@ -56,9 +64,8 @@ public class PurchaseLogic : MonoBehaviour {
                 }
                 throw;
             }
-            ConnectionHelper<UserHelper>.Instance.forceUpdateUserInfo();
         }, delegate {
-            ConnectionHelper<UserHelper>.Instance.getUserInfo(ShowSubscription, delegate { });
+            ReloadUserInfo();
             PopupManager.Instance.showPopupCodeSuccess(response.Description, null);
         }, delegate (Exception e) {
             int error = e is ServerException ? ((ServerException)e).Code : 0;
@@ -84,10 +91,7 @@ public class PurchaseLogic : MonoBehaviour {
 
     void Buy(string productId) {
         SoundManager.Instance.PlaySound(Sound.Tap);
-        StoreManager.Manager.BuyProductID(productId, delegate {
-            ConnectionHelper<UserHelper>.Instance.forceUpdateUserInfo();
-            ConnectionHelper<UserHelper>.Instance.getUserInfo(ShowSubscription, delegate { });
-        }, delegate (Exception e) {
+        StoreManager.Manager.BuyProductID(productId, ReloadUserInfo, delegate (Exception e) {
             ZentaRa.Debug.Log("Error while buying " + productId + ": " + e.ToString());
             PopupManager.Instance.showPopupNormal(TextTag.genericerror, PopupCharacter.scientist);
         });

@@ -115,7 +115,8 @@ namespace ZentaRa.Start
             if (logic is MainLogic)
             {
                 string[] names = { "Nickname", "Name", "Surname", "Email", "EmailConfirm", "Password", "PasswordConfirm" };
-                for (int i = 0; i < names.Length; i++) GameObject.Find("RegisterLogic").GetComponent<RegisterLogic>().inputs[i].name = names[i];
+                RegisterLogic register = GameObject.Find("RegisterLogic").GetComponent<RegisterLogic>();
+                for (int i = 0; i < names.Length; i++) register.inputs[i].name = names[i];
                 GameObject.Find("LoginLogic").GetComponent<LoginLogic>().inputUserId.name = "inputUserID";
             }
             // The lesson table: four hands of four suit rows of thirteen cells (in "emptySuitsHolder"), and the seats' labels,
