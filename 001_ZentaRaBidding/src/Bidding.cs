@@ -114,7 +114,7 @@ namespace ZentaRa.Bidding
             vulnerability = randomVulnerability();
             this.dealer = dealer;
             turn = (int)dealer;
-            DM = new DecisionManager(map, secondaryMap, defaultMap);
+            DM = new DecisionManager(bsp, map, secondaryMap, defaultMap);
             allPlayedBidCard = new List<BidCard>();
             createPlayers();
             Dictionary<Position, List<global::ZentaRa.Model.Card>> dict = new Dictionary<Position, List<Card>>();
@@ -132,7 +132,7 @@ namespace ZentaRa.Bidding
             this.vulnerability = v;
             dealer = randomDealer();
             turn = (int)dealer;
-            DM = new DecisionManager(map, secondaryMap, defaultMap);
+            DM = new DecisionManager(bsp, map, secondaryMap, defaultMap);
             allPlayedBidCard = new List<BidCard>();
             createPlayers();
             Dictionary<Position, List<global::ZentaRa.Model.Card>> dict = new Dictionary<Position, List<Card>>();
@@ -150,7 +150,7 @@ namespace ZentaRa.Bidding
             vulnerability = randomVulnerability();
             dealer = randomDealer();
             turn = (int)dealer;
-            DM = new DecisionManager(map, secondaryMap, defaultMap);
+            DM = new DecisionManager(bsp, map, secondaryMap, defaultMap);
             allPlayedBidCard = new List<BidCard>();
             createPlayers();
             Dictionary<Position, List<global::ZentaRa.Model.Card>> dict = new Dictionary<Position, List<Card>>();
