@@ -200,8 +200,9 @@ namespace ZentaRa.Bidding
             foreach (Suit s in maxSuits)
             {
                 max = Utils.CARDS_FOR_SUITS - bc.NumSuitCardsPromised.Where(x => x.Key != s).Select(x => x.Value.Min).Sum() - bc.NumSuitCardsPromised[s].Max;
-                // Note typesuit is never reset, so a value set for one suit carries into the later
-                // suits.
+                // typesuit is reset for each suit, so a value set for one suit does not carry into
+                // the later suits.
+                typesuit = 0;
                 if (bc.NumSuitCardsPromised[s].Min == 0)
                 {
                     // A suit that may be void and is either fully bounded or may be long gets no
