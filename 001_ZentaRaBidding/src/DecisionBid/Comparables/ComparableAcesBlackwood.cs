@@ -47,7 +47,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // With five-ace counting the first answer can be the trump king alone, worth 3, and
             // each further one is taken as an ace worth 4: min 3 gives 3 + 2 * 4 = 11.
             int minHonor = (min == 0 ? 0 : 3 + Math.Max(0, min - 1) * 4);
-            int maxHonor = Math.Min(37, 40 - (19 - (max == 0 ? 0 : 3 + Math.Min(0, max - 1) * 4)));
+            int maxHonor = Math.Min(37, 40 - (19 - (max == 0 ? 0 : 3 + Math.Max(0, max - 1) * 4)));
             // Without five-ace counting an ace is worth 4, so min 2 gives at least 8; the upper
             // bound is 40 minus the 16 ace points not held, capped at 37, so max 2 gives 32.
             return new Range(isFiveAces() ? minHonor : min * 4, isFiveAces() ? maxHonor : Math.Min(37, 40 - (16 - max * 4)));
