@@ -59,7 +59,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 case 7: hps.Max = 37 - (avgMinimumHonorPoints - 17); break;
                 case 8: hps.Max = 37 - (avgMinimumHonorPoints - 20); break;
                 case 9: hps.Max = 37 - (avgMinimumHonorPoints - 21); break;
-                case 10: hps.Max = 37 - (avgMinimumHonorPoints - 22); break;
+                case 10: hps.Max = 37 - (avgMinimumHonorPoints - 24); break;
                 case 11: hps.Max = 37 - (avgMinimumHonorPoints - 25); break;
              }
 
@@ -225,9 +225,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 aceCountRange.Min = 1;
             }
 
-            // The check for maxKP 4 comes before the range checks, so it yields a cap of 2 where
+            // The check for maxKP 4 or 5 comes before the range checks, so it yields a cap of 2 where
             // the range checks alone would give 1.
-            if (maxKP == 4)
+            if (maxKP == 4 || maxKP == 5)
             {
                 aceCountRange.Max = 2;
             }
