@@ -160,9 +160,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
                 r.Max = 4;
 
                 for (int i = 8; i <= max; i++) {
-                    // The step uses max's parity, not i, so each value of max from 8 upward adds 1
-                    // or 2 cards; for example max 9 gives 8.
-                    r.Max = r.Max + ((max % 2) + 1);
+                    // The step uses i's parity, so each value from 8 up to max adds 1 or 2 cards;
+                    // for example max 9 gives 7.
+                    r.Max = r.Max + ((i % 2) + 1);
                 }
             }
 
