@@ -187,8 +187,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             Range aceRange;
 
             // Without the ace a suit holds at most K+Q+J = 6, so a floor of 7 or more forces the
-            // ace. An exact 4 is also read as the ace alone.
-            if (this.minHP >= 7 || (this.minHP == 4 && this.maxHP == 4))
+            // ace. An exact 4 may be K+J, so it does not.
+            if (this.minHP >= 7)
             {
                 aceRange = new Range(1, 4);
             }
@@ -239,7 +239,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 if (this.minHP == 8)
                 {
                     arr.Add(new Card(sas, 13));
-                    arr.Add(new Card(sas, 11));
+                    if (this.maxHP == 8)
+                        arr.Add(new Card(sas, 11));
                 }
                 else if (this.minHP > 8)
                     arr.Add(new Card(sas, 13));
@@ -247,12 +248,10 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                     arr.Add(new Card(sas, 12));
                 if (this.minHP == 10)
                     arr.Add(new Card(sas, 11));
-                // Exact values are read as fixed holdings: 6 as A+Q, 4 as the ace, 2 as the queen,
-                // 1 as the jack.
+                // Exact values name the card every holding of that value has: 6 (A+Q or K+Q+J)
+                // the queen, 2 the queen, 1 the jack. An exact 4 may be the ace or K+J.
                 if (this.minHP == 6 && this.maxHP == 6)
                     arr.Add(new Card(sas, 12));
-                if (this.minHP == 4 && this.maxHP == 4)
-                    arr.Add(new Card(sas, 14));
                 if (this.minHP == 2 && this.maxHP == 2)
                     arr.Add(new Card(sas, 12));
                 if (this.minHP == 1 && this.maxHP == 1)
@@ -273,12 +272,10 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                     arr.Add(new Card(sas, 11));
                 if (this.minHP == 8 && this.maxHP == 8)
                     arr.Add(new Card(sas, 12));
-                // An exact 4, read as the bare ace, excludes K, Q and J.
+                // An exact 4, the ace or K+J, excludes only the queen.
                 if (this.minHP == 4 && this.maxHP == 4)
                 {
-                    arr.Add(new Card(sas, 13));
                     arr.Add(new Card(sas, 12));
-                    arr.Add(new Card(sas, 11));
                 }
                 // Caps below 4 exclude the ace, and caps below 3 exclude the king. A jack or queen
                 // can be added again when the exact value fixes the other honour, and maxHP 0
@@ -351,7 +348,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 Suit sas = this.suits.First();
                 // First-round control uses the same conditions that force the ace in
                 // deduceHasCards.
-                if ((this.minHP >= 7) || (this.minHP == 4 && this.maxHP == 4))
+                if (this.minHP >= 7)
                     status[sas] = KnowStatus.yes;
             }
             return status;
