@@ -187,6 +187,19 @@ namespace ZentaRa.Tests
             b.playTurn(b.Active.BidBox.findInBidBox(bid));
         }
 
+        // After W's pass N passes when its rule does not hold: no bid yet for LevelBid.
+        [Theory]
+        [InlineData("AND", "LevelBid min='1' max='7'")]
+        public void RuleThatDoesNotHoldPasses(string type, string comparables)
+        {
+            Bidding.Bidding b = NewBidding("W:85.Q762.T95.AT75 AK32.KJ3.Q84.K92 QJ9.T98.KJ32.864 T764.A54.A76.QJ3");
+            Call(b, "PASS", null);
+            b.nextPath();
+            b.nextTurn(RuleFile(Rule("7NT", comparables, type)));
+
+            Assert.Equal("PASS", b.playTurnRobot().getName());
+        }
+
         // N holds one ace and three kings, and E, S and W each show none, so the count falls short
         // of four. Partner's "none" still leaves it 0-24 HP: only the count is bounded, not the points.
         [Theory]

@@ -33,10 +33,10 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         /// <returns>true or false when the funxion comparable suceds</returns>
         public bool evaluate(BidKnowledge bidKnowledge)
         {
-            // Skips special bids such as pass; if none exists, FindLast returns null and reading
-            // Value throws.
+            // Skips special bids such as pass; if none exists, FindLast returns null and the
+            // comparable does not succeed.
             BidCard bidcard = bidKnowledge.AllPlayedBidCards.FindLast(x => !x.IsSpecial);
-            if (bidcard.Value >= min && bidcard.Value <= max)
+            if (bidcard != null && bidcard.Value >= min && bidcard.Value <= max)
             {
                 return true;
             }
