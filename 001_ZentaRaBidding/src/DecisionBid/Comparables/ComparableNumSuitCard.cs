@@ -302,9 +302,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             Dictionary<Suit, Range> auxdic = deduceNumSuitCards(bk);
             foreach(Suit s in Enum.GetValues(typeof(Suit))){
-                // The first suit that no other suit can outgrow wins; NONE is returned when there
-                // is none, including when the dictionary is empty.
-                if (!auxdic.Keys.ToList().FindAll(
+                // The first suit that no other suit can outgrow wins; unknown is returned when
+                // there is none, including when the dictionary is empty.
+                if (auxdic.ContainsKey(s) && !auxdic.Keys.ToList().FindAll(
                     x => x!=s).Select(
                     x => auxdic[x]).ToList().Exists(
                     x => x.Max > auxdic[s].Min))
