@@ -37,8 +37,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 
         public override Range deduceHonorPoints(BidKnowledge bk) {
             // Honour points in that suit are at least minHP overall; the upper bound is capped at
-            // 37 and at 40 - maxHP.
-            return new Range(minHP, Math.Min(37, 40 - maxHP));
+            // 37 and at 30 + maxHP, as the other three suits hold at most 30.
+            return new Range(minHP, Math.Min(37, 30 + maxHP));
         }
 
         public override Range deduceHonorPointsPair(BidKnowledge bk) {
@@ -158,11 +158,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
                 if (minHP >= 7) {
                     result.Add(new Card(oS, 14));// Ace
                 }
-                // Exactly 8 adds king and jack, so with the ace above the list is A, K, J; above 8
-                // adds the king without the jack.
+                // A floor of 8 adds the king, and the jack only at exactly 8 (A+K+J), as 9 is
+                // A+K+Q; above 8 adds the king without the jack.
                 if (minHP == 8) {
                     result.Add(new Card(oS, 13));// King
-                    result.Add(new Card(oS, 11));// Jack
+                    if (maxHP == 8) {
+                        result.Add(new Card(oS, 11));// Jack
+                    }
                 } else if (minHP > 8) {
                     result.Add(new Card(oS, 13));// King
                 }
@@ -172,12 +174,10 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
                 if (minHP == 10) {
                     result.Add(new Card(oS, 11));// Jack
                 }
-                // Exact totals of 6, 4, 2 and 1 each add one named card: queen, ace, queen, jack.
+                // Exact totals of 6, 2 and 1 each add the card every holding of that total has:
+                // queen (A+Q or K+Q+J), queen, jack. An exact 4 may be the ace or K+J.
                 if (minHP == 6 && maxHP == 6) {
                     result.Add(new Card(oS, 12));// Queen
-                }
-                if (minHP == 4 && maxHP == 4) {
-                    result.Add(new Card(oS, 14));// Aces
                 }
                 if (minHP == 2 && maxHP == 2) {
                     result.Add(new Card(oS, 12));// Queen
@@ -204,9 +204,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
                     result.Add(new Card(oS, 12));// Queen
                 }
                 if (minHP == 4 && maxHP == 4) {
-                    result.Add(new Card(oS, 13));// Kings
                     result.Add(new Card(oS, 12));// Queen
-                    result.Add(new Card(oS, 11));// Jack
                 }
                 // Under 4 points the ace is excluded, and under 3 the king is too.
                 if (maxHP < 4) {
@@ -275,9 +273,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
             }
             if (bk.LastBidCardOponent != null && bk.LastBidCardOponent.BidSuit != BidSuit.NT) {
                 Suit oS = Utils.bidSuitToSuit(bk.LastBidCardOponent.BidSuit);
-                // First-round control is marked True at 7 or more or at exactly 4, the bands in
-                // which deduceHasCards lists the ace.
-                if (minHP >= 7 || (minHP == 4 && maxHP == 4)) {
+                // First-round control is marked True at 7 or more, the band in which
+                // deduceHasCards lists the ace.
+                if (minHP >= 7) {
                     ret[oS] = KnowStatus.yes;
                 }
             }

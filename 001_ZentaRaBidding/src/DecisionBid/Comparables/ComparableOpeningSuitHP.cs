@@ -47,9 +47,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
         public override Range deduceHonorPoints(BidKnowledge bk)
         {
-            // Honours held in the opening suit cap the rest of the hand, e.g. maxHP 10 allows 30,
+            // Honours missing from the opening suit cap the hand, e.g. maxHP 0 allows 30,
             // and 37 is never exceeded.
-            return new Range(minHP, Math.Min(37,40-maxHP));
+            return new Range(minHP, Math.Min(37,30+maxHP));
         }
 
         public override Range deduceHonorPointsPair(BidKnowledge bk)
@@ -214,7 +214,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 // Exactly 8 needs A+K+J, as A+Q+J makes only 7.
                 if(minHP==8){
                     res.Add(new Card(openingSuit,13));
-                    res.Add(new Card(openingSuit,11)); //jack
+                    if(maxHP==8){
+                        res.Add(new Card(openingSuit,11)); //jack
+                    }
                 }else if(minHP>8){
                     res.Add(new Card(openingSuit,13)); //king
                 }
@@ -224,13 +226,10 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                 if(minHP==10){
                     res.Add(new Card(openingSuit,11)); //jack                        
                 }
-                // An exact count that only one honour mix can give names those cards, e.g. 6 can
-                // only be K+Q.
+                // An exact count names the cards every honour mix giving it holds, e.g. 6 is A+Q
+                // or K+Q+J, both with the queen.
                 if(minHP==6 && maxHP==6){
                     res.Add(new Card(openingSuit, 12)); //queen
-                }
-                if(minHP==4 && maxHP==4){
-                    res.Add(new Card(openingSuit, 14)); //ace
                 }
                 if(minHP==2 && maxHP==2){
                     res.Add(new Card(openingSuit, 12)); //queen
@@ -256,9 +255,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                     res.Add(new Card(openingSuit, 12)); //Queen                
                 }
                 if(minHP==4 && maxHP==4){
-                    res.Add(new Card(openingSuit, 13)); //King
                     res.Add(new Card(openingSuit, 12)); //Queen
-                    res.Add(new Card(openingSuit, 11));//Jack                
                 }
                 // Below 4 points the ace is impossible, and below 3 the king.
                 if(maxHP<4){
@@ -331,8 +328,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             if (bk.getOpenBidCard() != null && bk.getOpenBidCard().BidSuit != BidSuit.NT)
             {
                 Suit suit = Utils.bidSuitToSuit(bk.getOpenBidCard().BidSuit);
-                // First control needs the ace, guaranteed at 7 or more or at exactly 4.
-                if(minHP>=7 || (minHP==4 && maxHP==4)){
+                // First control needs the ace, guaranteed at 7 or more.
+                if(minHP>=7){
                     res[suit] = KnowStatus.yes;
                 }
             }
