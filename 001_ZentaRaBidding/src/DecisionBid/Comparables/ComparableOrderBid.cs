@@ -44,8 +44,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             else
             {
                 // Matches the opening by name, so the first bid with that name counts; e.g. 5 bids
-                // with the opening at index 1 gives 5.
-                order = bidKnowledge.AllPlayedBidCards.Count - bidKnowledge.AllPlayedBidCards.FindIndex(x => x.getName().Equals(openBC.getName())) + 1;
+                // with the opening at index 1 gives 4.
+                order = bidKnowledge.AllPlayedBidCards.Count - bidKnowledge.AllPlayedBidCards.FindIndex(x => x.getName().Equals(openBC.getName()));
             }
             if (order >= min && order <= max)
             {
