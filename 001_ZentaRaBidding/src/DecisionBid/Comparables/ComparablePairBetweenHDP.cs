@@ -240,9 +240,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             {
                 foreach (Suit suit in Enum.GetValues(typeof(Suit)))
                 {
-                    // Uses the pair max, not this player's r.Max, so the cap can exceed 13 when
-                    // max is large.
-                    dict[suit].Max = max + 4;
+                    // Uses this player's r.Max, so the cap stays within 13.
+                    dict[suit].Max = r.Max + 4;
                 }
             }
 
@@ -284,9 +283,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             }
             else if (r.Max <= 9)
             {
-                // Same pair-max cap as in deduceNumSuitCards; with max 9 the long suit may hold up
+                // Same cap as in deduceNumSuitCards; with a maximum of 9 the long suit may hold up
                 // to 13 cards.
-                long_suit.Max = max + 4;
+                long_suit.Max = r.Max + 4;
             }
             return long_suit;
         }
