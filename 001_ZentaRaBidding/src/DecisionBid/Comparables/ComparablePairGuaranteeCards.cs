@@ -64,7 +64,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
         public override String ToString()
         {
-            return numSuit.ToString();
+            return "team " + suit + (guarantee ? " >= " : " < ") + minCards;
         }
 
     }
