@@ -146,7 +146,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             Range pHP = new Range(0, 4);
 
-            // Above 34 partner points we are left no ace; at lower thresholds a minimum number of
+            // Above 34 partner points we are left no ace; at lower thresholds a maximum number of
             // aces is set instead.
             if (this.minHP > 34)
             {
@@ -154,15 +154,15 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             }
             else if (this.minHP > 31)
             {
-                pHP.Min = 1;
+                pHP.Max = 1;
             }
             else if (this.minHP > 28)
             {
-                pHP.Min = 2;
+                pHP.Max = 2;
             }
             else if (this.minHP > 24)
             {
-                pHP.Min = 3;
+                pHP.Max = 3;
             }
 
             return pHP;
@@ -176,19 +176,19 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             // Same stepped thresholds for kings, starting one point higher than for aces.
             if (this.minHP > 35)
             {
-                pHP.Min = 0;
+                pHP.Max = 0;
             }
             else if (this.minHP > 33)
             {
-                pHP.Min = 1;
+                pHP.Max = 1;
             }
             else if (this.minHP > 31)
             {
-                pHP.Min = 2;
+                pHP.Max = 2;
             }
             else if (this.minHP > 28)
             {
-                pHP.Min = 3;
+                pHP.Max = 3;
             }
 
             return pHP;
