@@ -57,6 +57,7 @@ namespace ZentaRa.Bidding.DecisionBid
         /// </summary>
         public BidCard chooseBidCard(BidBox bidox, BidKnowledge bidKnowledge)
         {
+            hasBetterSuit = false;
             //Primeiro encontra a primeira carta na boxploy que verifica as condições
             foreach (BidCard bidCard in bidox.BoxCards)
             {
