@@ -187,9 +187,11 @@ namespace ZentaRa.Tests
             b.playTurn(b.Active.BidBox.findInBidBox(bid));
         }
 
-        // After W's pass N passes when its rule does not hold: no bid yet for LevelBid.
+        // After W's pass N, with the spade and heart kings but not the spade queen, passes: no bid
+        // yet for LevelBid, and no OR alternative holds.
         [Theory]
         [InlineData("AND", "LevelBid min='1' max='7'")]
+        [InlineData("OR", "NotHasCards cards='12S,13H';NotHasCards cards='12S,13S'")]
         public void RuleThatDoesNotHoldPasses(string type, string comparables)
         {
             Bidding.Bidding b = NewBidding("W:85.Q762.T95.AT75 AK32.KJ3.Q84.K92 QJ9.T98.KJ32.864 T764.A54.A76.QJ3");

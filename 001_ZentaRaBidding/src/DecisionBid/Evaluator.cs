@@ -799,14 +799,7 @@ namespace ZentaRa.Bidding.DecisionBid
                 a.Clear();
                 return a;
             }
-            foreach (Card c in b)
-            {
-                if (!a.Exists(x => c.getName() == x.getName()))
-                {
-                    a.RemoveAll(x => x.getName() == c.getName());
-                }
-            }
-            return a;
+            return a.FindAll(c => b.Exists(x => c.getName() == x.getName()));
         }
 
         private List<int> reduceRestrictive(List<int> a, List<int> b)

@@ -132,7 +132,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         
         public override List<Card> deduceNotHasCards(BidKnowledge bk)
         {
-            return cards;
+            return new List<Card>(cards);
         }
         
         public override Dictionary<Suit, KnowStatus> deduceStopperInSuit(BidKnowledge bk)
