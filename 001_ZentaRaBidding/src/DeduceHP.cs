@@ -15,7 +15,7 @@ namespace ZentaRa.Bidding
   {
     public void deduceIndividual(BidKnowledge bk, BidCard infoPlayer, KnowledgeAboutPlayer kap, Position kapp)
     {
-      if (infoPlayer.HonorPointsPromised.Min <= kap.HonorPoints.Max)
+      if (infoPlayer.HonorPointsPromised.Min <= kap.HonorPoints.Max && infoPlayer.HonorPointsPromised.Max >= kap.HonorPoints.Min)
       {
         // Each bound is held inside the current known range, so the range never widens and Min
         // stays at or below Max.
