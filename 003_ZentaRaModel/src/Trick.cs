@@ -30,10 +30,10 @@ namespace ZentaRa.Model
         {
             Trick newTrick = (Trick)this.MemberwiseClone();
             // winRank is null until a complete trick is scored, and stays null when the trick
-            // mixes suits, so this copy throws in those cases.
-            newTrick.winRank = winRank.nullShallowCopy();
-            // MemberwiseClone shares the trick array, so these assignments also replace the cards
-            // seen through the original trick.
+            // mixes suits, so the copy keeps null in those cases.
+            newTrick.winRank = winRank == null ? null : winRank.nullShallowCopy();
+            // MemberwiseClone shares the trick array, so the copy gets its own array first.
+            newTrick.trick = new Card[CardPlayConstants.CARDS_PER_TRICK];
             for (int i = 0; i < CardPlayConstants.CARDS_PER_TRICK; i++)
             {
                 if (trick[i] != null)
