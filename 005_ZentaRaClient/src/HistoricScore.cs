@@ -21,6 +21,7 @@ namespace ZentaRa.Client
         double mpDown;
 
         List<LeagueRank> listLeagueRank;
+        bool listFilterFollowers;
         #endregion
 
         #region Constructores
@@ -90,12 +91,13 @@ namespace ZentaRa.Client
                 // One call returns the list and both master-point thresholds, so they always come
                 // from the same response.
                 this.listLeagueRank = APIZentaRa.getRankingLeague(this.idGame, this.user, filterFollowers, out this.mpUp, out this.mpDown, string.Empty);
+                this.listFilterFollowers = filterFollowers;
             }
         }
 
         public List<LeagueRank> getListLeagueRank(bool refresh, bool filterFollowers)
         {
-            this.loadListLeagueRank(refresh, filterFollowers);
+            this.loadListLeagueRank(refresh || this.listFilterFollowers != filterFollowers, filterFollowers);
             return this.listLeagueRank;
         }
 

@@ -929,6 +929,7 @@ namespace ZentaRa.Client {
 	public class League : Game{
 
 		protected bool isJoined;
+		protected bool rankingFilterFollowers;
 		protected double mpUp;
 		protected double mpDown;
 
@@ -1022,6 +1023,7 @@ namespace ZentaRa.Client {
 		/// <param name="filterFollowers">Filter by follower</param>
 		protected void loadGlobalScore(bool filterFollowers){
 			this.listLeagueRank = APIZentaRa.getRankingLeague (this.gameID, user, filterFollowers, out mpUp, out mpDown);
+			this.rankingFilterFollowers = filterFollowers;
 		}
 
 		/// <summary>
@@ -1031,9 +1033,9 @@ namespace ZentaRa.Client {
 		/// <param name="refresh">If set to <c>true</c> refresh.</param>
 		/// <param name="filterFollowers">Filter by follower</param>
 		public List<LeagueRank> getRanking(bool refresh, bool filterFollowers){
-			// Cached rankings are reused unless refresh is asked for, even when filterFollowers
-			// differs from the last load.
-			if (refresh || this.listLeagueRank.Count == 0) {
+			// Cached rankings are reused unless refresh is asked for or filterFollowers differs
+			// from the last load.
+			if (refresh || this.listLeagueRank.Count == 0 || this.rankingFilterFollowers != filterFollowers) {
 				loadGlobalScore (filterFollowers);
 			}
 			return this.listLeagueRank;
