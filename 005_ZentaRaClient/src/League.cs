@@ -189,9 +189,10 @@ namespace ZentaRa.Client {
 			this.id = int.Parse (json ["id"].ToString ());
 			this.idGame = int.Parse (json ["id_game"].ToString ());
 			this.result = -1;
+			this.score = -1;
+			this.json = json;
 
-			// loadResults runs before json is replaced, so it reads the previous JSON; the new
-			// values come in through later lazy loads only while result or score is still -1.
+			// loadResults reads the result and score from the new JSON.
 			loadResults ();
 			this.hands = new Dictionary<Position, List<Card>> ();
 			this.PBN = null;
@@ -697,7 +698,7 @@ namespace ZentaRa.Client {
 			// Removes the trailing " -> ". With an empty auction, the last four characters of
 			// "Auction: " are cut instead.
 			ret = ret.Substring (0, ret.Length - 4);
-			ret += "\nContract: " + this.getContract ().ToString ();
+			ret += "\nContract: " + this.getContract ();
 			ret += "\nDeclarer: " + this.getDeclarer ().ToString ();
 			ret += "\nPlay: ";
 			foreach (Trick t in this.getPlay ()) {
