@@ -969,8 +969,8 @@ namespace ZentaRa.Client
             }
             try
             {
-                mpUp = double.Parse(json["mp_up"].ToString());
-                mpDown = double.Parse(json["mp_down"].ToString());
+                mpUp = (double)json["mp_up"];
+                mpDown = (double)json["mp_down"];
             }
             catch
             {

@@ -793,7 +793,7 @@ namespace ZentaRa.Client {
 		private void loadPercentage(){
 			// -1 means not loaded, so a real percentage of -1 is re-parsed on every call.
 			if (this.percentage == -1) {
-				this.percentage = double.Parse (json ["percentage"].ToString ());
+				this.percentage = (double)json ["percentage"];
 			}
 		}
 

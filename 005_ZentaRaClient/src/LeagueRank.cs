@@ -34,9 +34,8 @@ namespace ZentaRa.Client
             // again each time.
             if (this.avgpercentage == -1)
             {
-                // double.Parse uses the current culture, so the decimal separator in the JSON text
-                // must match it.
-                this.avgpercentage = double.Parse(this.json["avgpercentage"].ToString());
+                // The JSON value is converted independently of the current culture.
+                this.avgpercentage = (double)this.json["avgpercentage"];
             }
         }
 
