@@ -60,7 +60,7 @@ namespace ZentaRa.Client
                     // the description.
                     default:
                         this.code = 200;
-                        this.description += prop.Key + ": " + (string)prop.Value + "\n";
+                        this.description += prop.Key + ": " + (prop.Value is JValue ? (string)prop.Value : prop.Value.ToString()) + "\n";
                         break;
                 }
             }
