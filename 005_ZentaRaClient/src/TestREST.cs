@@ -71,10 +71,9 @@ namespace ZentaRa.Client
             // dic must not be null. Only header is checked for null.
             foreach (KeyValuePair<string, object> kp in dic)
             {
-                // Keys and values go into the query string without URL encoding, so a value
-                // holding "&", "=" or "#" splits or cuts off the parameter. A null value throws
-                // here.
-                sb.Append(kp.Key + "=" + kp.Value.ToString());
+                // Keys and values are URL-encoded before they go into the query string. A null
+                // value throws here.
+                sb.Append(Uri.EscapeDataString(kp.Key) + "=" + Uri.EscapeDataString(kp.Value.ToString()));
                 sb.Append("&");
             }
             // Drops the trailing "&". When dic is empty only "?" was appended, so that character
