@@ -59,7 +59,7 @@ public class AverageLogic : MonoBehaviour {
             average = 0;
             try
             {
-                average = (float)_leagueR.AvgPercentage + 6f;
+                average = (float)_leagueR.AvgPercentage;
             }
             catch
             {
@@ -227,12 +227,13 @@ public class AverageLogic : MonoBehaviour {
 
     private void animateBar(float timeAnimation)
     {
+        float target = average;
         reset();
 
 
 
         TweenParms par = new TweenParms();
-        par.Prop("localPosition", new Vector3(transform.localPosition.x, positionForPercentage(average), transform.localPosition.z));
+        par.Prop("localPosition", new Vector3(transform.localPosition.x, positionForPercentage(target), transform.localPosition.z));
         par.OnUpdate(countBar);
         par.OnComplete(setRealAVG);
 
