@@ -57,6 +57,7 @@ public class BidcardLogic : MonoBehaviour
 			Alerted = false;
 		}
 	    bidcardSR = GetComponent<SpriteRenderer>();
+		alertGO.SetActive(false);
 
 		switch (Bidtype)
 		{
