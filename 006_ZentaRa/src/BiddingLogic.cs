@@ -316,7 +316,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
                 LayoutElement layoutElement = null;
                 foreach (Transform go in holder)
                 {
-                    layoutElement = base.GetComponent<LayoutElement>();
+                    layoutElement = go.GetComponent<LayoutElement>();
                     if (layoutElement)
                     {
                         layoutElement.preferredWidth = this.originalCellSize.x;
@@ -727,7 +727,7 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
     {
         PlayedBidcard pbc = PoolManager.Pools["bidcards"].Spawn("playedBidcard").GetComponent<PlayedBidcard>();
         pbc.Init(bidPlayers[pos.ToString()].bidsHolder, cardNumber, alert ? BidType.alerted : BidType.normal, bid, pos, false);
-        bidPlayers[Utils.partner(pos).ToString()].playedCards.Add(pbc);
+        bidPlayers[pos.ToString()].playedCards.Add(pbc);
     }
 
     #endregion
