@@ -77,7 +77,7 @@ public class BlitzRankLogic : MonoBehaviour {
         errorRank.SetActive(false);
 
         // The day after today (UTC) requests the all-time ranking instead of a dated one.
-        if (_date.DayOfYear == DateTime.UtcNow.DayOfYear + 1 && _date.Year == DateTime.UtcNow.Year)
+        if (_date.Date == DateTime.UtcNow.Date.AddDays(1))
         {
             ConnectionHelper<BlitzHelper>.Instance.getBlitzAllRanking(showRanking, errorConnection);
         }
@@ -160,7 +160,7 @@ public class BlitzRankLogic : MonoBehaviour {
 
             actualRankDate.text = formatDate(selectedDate);
         }
-        else if (selectedDate.DayOfYear == DateTime.UtcNow.DayOfYear + 1 && selectedDate.Year == DateTime.UtcNow.Year)
+        else if (selectedDate.Date == DateTime.UtcNow.Date.AddDays(1))
         {
             // In the all-time view there is no next day, so the button is hidden and "Best"
             // becomes the title.
