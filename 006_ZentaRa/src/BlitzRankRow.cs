@@ -35,6 +35,8 @@ public class BlitzRankRow : RankRow {
     {
         // Placeholder row: the name is the row number, avatar 1, master points 1000, and the
         // position equals the row index.
+        score = 0;
+
         SetData(_idRow, _idUser, _idRow.ToString(), 1, 1000, _idRow);
 
         Draw();
