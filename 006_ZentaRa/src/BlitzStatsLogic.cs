@@ -198,7 +198,7 @@ public class BlitzStatsLogic : MonoBehaviour , ILocalization {
 			if (score >= 0){
 				// Example: score 15 with max 30 gives 0.5, so the filled "bottom" part and the
 				// "top" spacer share the height equally.
-				percentageSize = score == 0 ? 1.0f : (score)/maxScore;
+				percentageSize = score == 0 ? 0.0f : (score)/maxScore;
 				barTop.transform.FindChild ("top").GetComponent<LayoutElement> ().flexibleHeight = 1f-percentageSize;
 				barTop.transform.FindChild ("bottom").GetComponent<LayoutElement> ().flexibleHeight = percentageSize;
 				barBot.transform.FindChild ("top").GetComponent<LayoutElement> ().flexibleHeight = 1;
