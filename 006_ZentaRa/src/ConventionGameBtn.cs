@@ -48,6 +48,11 @@ public class ConventionGameBtn : MonoBehaviour {
       SoundManager.Instance.PlaySound(FenroTor.Sound.Sound.Tap);
       // Mark as selected
       MarkAsSelected(true);
+      // Block further taps on the answers while the press animation runs
+      foreach (Transform btn in transform.parent)
+      {
+         btn.GetComponent<ConventionGameBtn>().EnableButton(false);
+      }
       // Press
       FenroTor.Functions.Animations.BtnPress(buttonRt, () => 
       {

@@ -104,6 +104,8 @@ public class DistributionGameCard : MonoBehaviour {
          {
             card.GetComponent<DistributionGameCard>().MarkAsSelected(true);
          }
+         // Block further taps in this row while the press animation runs
+         card.GetComponent<DistributionGameCard>().EnableButton(false);
       }
 
       FenroTor.Functions.Animations.BtnPress(cardRt, () => 

@@ -53,6 +53,12 @@ public class PointsGameBtn : MonoBehaviour {
       // Mark as selected
       MarkAsSelected(true);
 
+      // Block further taps on the answers while the press animation runs
+      foreach (Transform btn in transform.parent)
+      {
+         btn.GetComponent<PointsGameBtn>().EnableButton(false);
+      }
+
       // Press
       FenroTor.Functions.Animations.BtnPress(buttonRt, () => 
       {
