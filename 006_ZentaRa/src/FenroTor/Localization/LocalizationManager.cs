@@ -195,7 +195,7 @@ public class LocalizationManager : MonoBehaviour {
 				return "Français";
 			case "nl-NL":
 				return "Nederlands";
-			case "ru_RU":
+			case "ru-RU":
 				return "ру́сский язы́к";
 			default:
 				return string.Empty;
@@ -217,7 +217,7 @@ public class LocalizationManager : MonoBehaviour {
 				return Language.French;
 			case "nl-NL":
 				return Language.Dutch;
-			case "ru_RU":
+			case "ru-RU":
 				return Language.Russian;
 			default:
 				return Language.EnglishUS;
