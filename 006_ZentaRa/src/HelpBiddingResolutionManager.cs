@@ -343,6 +343,9 @@ public class HelpBiddingResolutionManager : BaseResolutionManager
         {
             Debug.Log(tracePrefix + "UnloadSprites().");
 
+            this.atlas01 = null;
+            this.atlas02 = null;
+
             // The loop starts at 0, because the current-page marker must be cleared too.
             for (var i = 0; i < pageMarkers.Length; i++)
             {

@@ -293,6 +293,9 @@ public class HelpGeneralResolutionManager : BaseResolutionManager
         {
             Debug.Log(tracePrefix + "UnloadSprites().");
 
+            this.atlas01 = null;
+            this.atlas02 = null;
+
             //pageMarkers
             for (var i = 0; i < pageMarkers.Length; i++)
             {

@@ -293,9 +293,13 @@ public class HelpMiniResolutionManager : BaseResolutionManager
     protected override void UnloadSprites()
     {
         // Sets sprite references to null so these Images no longer hold the loaded sprites. The
-        // arrays atlas01 to atlas03 still reference the last loaded sprites.
+        // arrays atlas01 to atlas03 are dropped as well.
         try
         {
+            atlas01 = null;
+            atlas02 = null;
+            atlas03 = null;
+
             //inside backgr panel
             for (int i = 0; i < pageMarkers.Length; i++)
             {

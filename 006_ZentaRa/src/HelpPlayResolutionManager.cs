@@ -428,10 +428,14 @@ public class HelpPlayResolutionManager : BaseResolutionManager
     /// </summary>
     protected override void UnloadSprites()
     {
-        // Clears the sprite references only. The atlas arrays keep the last loaded sprites until
-        // the next load replaces them.
+        // Clears the sprite references and the atlas arrays, so nothing keeps the loaded sprites.
         try
         {
+            atlas01 = null;
+            atlas02 = null;
+            atlasSignals01 = null;
+            atlasSignals02 = null;
+
             //inside backgr panel
             for (int i = 0; i < pageMarkers.Length; i++)
             {
