@@ -36,15 +36,15 @@ public class HelpLogic : MonoBehaviour
         for(int i = 0; i < pages.Count(); i++)
         {
             RectTransform page = pages[i];
-            // Page i moves right by i * 1.1 * screen height. For example, with a height of 1000,
+            // Page i moves right by i * 1.1 * screen width. For example, with a width of 1000,
             // page 2 moves by 2200.
-            page.anchoredPosition += new Vector2(i*ResolutionManager.Instance.ScreenSizePx.y + i*ResolutionManager.Instance.ScreenSizePx.y*0.1f, pages[i].anchoredPosition.y);
+            page.anchoredPosition += new Vector2(i*ResolutionManager.Instance.ScreenSizePx.y + i*ResolutionManager.Instance.ScreenSizePx.y*0.1f, 0);
         }
     }
 
     void MoveOffScreen()
     {
-        // The holder starts one screen height to the right, and MoveToFirst tweens it back to
+        // The holder starts one screen width to the right, and MoveToFirst tweens it back to
         // zero.
         float offscreenX = ResolutionManager.Instance.ScreenSizePx.y;
         pagesHolder.anchoredPosition = new Vector2(offscreenX, 0);
@@ -77,7 +77,7 @@ public class HelpLogic : MonoBehaviour
 
     void SetPage(bool _forward)
     {
-        // Page offset minus half a screen height. For example, page 1 with a height of 1000 gives
+        // Page offset minus half a screen width. For example, page 1 with a width of 1000 gives
         // 1100 - 500 = 600.
         float toX = actualPage * ResolutionManager.Instance.ScreenSizePx.y + actualPage * ResolutionManager.Instance.ScreenSizePx.y * 0.1f - ResolutionManager.Instance.ScreenSizePx.y / 2;
         pagesHolder.DOMoveX(-toX, 0.25f).SetEase(Ease.OutBounce);
