@@ -131,8 +131,11 @@ public class HistogramLogic : MonoBehaviour
                 }
             }
             // After the loop barPrefab is the last instance, which marks the final bar; if no deal
-            // was played it is the loaded resource itself.
-            barPrefab.GetComponent<ScaleScript>().lastBar = true;
+            // was played it is still the loaded resource, which must not be marked.
+            if (idBar > 0)
+            {
+                barPrefab.GetComponent<ScaleScript>().lastBar = true;
+            }
             float xInitial = ((totalWidth / 2) * -1) + (basePanelWidth / 2);
 
             scaleCollider(idBar);

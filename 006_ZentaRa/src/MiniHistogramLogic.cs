@@ -128,9 +128,12 @@ public class MiniHistogramLogic : MonoBehaviour
                     }
 
                 }
-                // bar now holds the last placed bar; if no deal is played it is still the loaded
-                // prefab, and the flag is set on that asset.
-                bar.GetComponent<ScaleScript>().lastBar = true;
+                // bar now holds the last placed bar, which marks the final bar; if no deal was
+                // played it is still the loaded prefab, which must not be marked.
+                if (idBar > 0)
+                {
+                    bar.GetComponent<ScaleScript>().lastBar = true;
+                }
                 // Ends with the strip's left edge at minus the extra width, which brings the first
                 // bar to the parent's left edge.
                 float initXDist = (widthOfCol / -2f) + (parentWidth / 2);
