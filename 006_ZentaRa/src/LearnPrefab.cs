@@ -33,6 +33,9 @@ public class LearnPrefab : LearnTask
 
     public override void Stop()
     {
-        prefabLogic.ClosePrefab();
+        if (instancedPrefab != null)
+            (instancedPrefab.GetComponent(type) as LearnPrefabLogic).ClosePrefab();
+        else
+            prefabLogic.ClosePrefab();
     }
 }
