@@ -26,11 +26,10 @@ public class LearnText : LearnTask
     {
         LearningManagerRefs.lessonTextManager.SetLessonText(text);
 
-        // A waiting text is always shown for a fixed 5 seconds. Only an overlapping text uses its
-        // own duration.
+        // A waiting text and an overlapping text are both shown for their own duration.
         if (!overlap)
         {
-            LearningManagerRefs.lessonTextManager.ShowLessonText(5f, false);
+            LearningManagerRefs.lessonTextManager.ShowLessonText(duration, false);
         }
         else
         {
