@@ -219,7 +219,7 @@ public class LearningDataBar : MonoBehaviour
         Image contractImg = toAnim.transform.FindChild("contract").GetComponent<Image>();
         // The sprite path is built from the contract's string form. If no such resource exists,
         // Load returns null and the image shows no sprite.
-        contractImg.sprite = Resources.Load<Sprite>("/Sprites/Common/BidCards/" + LearningManagerRefs.learningManager.Contract.ToString() + "BiddingBidBidCard");
+        contractImg.sprite = Resources.Load<Sprite>("Sprites/Common/BidCards/" + LearningManagerRefs.learningManager.Contract.ToString() + "BiddingBidBidCard");
         Color colorTemp = contractImg.color;
         colorTemp.a = 0f;
         contractImg.color = colorTemp;
