@@ -230,9 +230,8 @@ public partial class LearningLogic : Pause, ZentaRa.ConnectionManager.IConnectio
         temp = Vector2.zero;
         Vector3[] corners = new Vector3[4];
         normalCardRT.GetWorldCorners(corners);
-        // corners[0] and corners[2] are opposite corners, so this is the diagonal and not the
-        // width; corners[0] to corners[1] is the height.
-        temp.x = Vector3.Distance(corners[0], corners[2]);
+        // corners[0] to corners[3] is the width and corners[0] to corners[1] is the height.
+        temp.x = Vector3.Distance(corners[0], corners[3]);
         temp.y = Vector3.Distance(corners[0], corners[1]);
         cardSizeSmall = refPlayCard.GetComponent<PlayCardReal>().CalculateSize(temp);
 
@@ -240,7 +239,7 @@ public partial class LearningLogic : Pause, ZentaRa.ConnectionManager.IConnectio
         temp = Vector2.zero;
         corners = new Vector3[4];
         expandedCardRT.GetWorldCorners(corners);
-        temp.x = Vector3.Distance(corners[0], corners[2]);
+        temp.x = Vector3.Distance(corners[0], corners[3]);
         temp.y = Vector3.Distance(corners[0], corners[1]);
         cardSizeBig = refPlayCard.GetComponent<PlayCardReal>().CalculateSize(temp);
 
@@ -731,7 +730,7 @@ public partial class LearningLogic : Pause, ZentaRa.ConnectionManager.IConnectio
         // actualPlayer is set to the player before the opener, so the next play, which advances
         // with nextPlayer, starts again from the opener.
         StateMachine.actualPlayer = Utils.previousPlayer(StateMachine.playedTricks[StateMachine.actualTrick].Opener);
-        LearningManagerRefs.dataBarManager.UpdateTrickWinLose(true, true);
+        StartCoroutine(LearningManagerRefs.dataBarManager.UpdateTrickWinLose(true, true));
 
         // This must take the point away from the same side that EndTrick credited, so it uses the
         // stored Winner and not actualPlayer, which was just overwritten.
