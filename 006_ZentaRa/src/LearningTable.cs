@@ -677,8 +677,8 @@ public partial class LearningTable : Pause
         bidAbstractHideBtn.gameObject.SetActive(false);
         bidAbstractHolder.transform.localScale = new Vector3(0f, 1f, 1f);
 
-        LearningManagerRefs.lessonTextManager.lessonText.gameObject.SetActive(true);
-        LearningManagerRefs.lessonTextManager.lessonText.transform.localScale = new Vector3(1f, 1f, 1f);
+        LearningManagerRefs.lessonTextManager.lessonTextHolder.gameObject.SetActive(true);
+        LearningManagerRefs.lessonTextManager.lessonTextHolder.transform.localScale = new Vector3(1f, 1f, 1f);
 
         ChangeBidAbstractBtnListener("showBidding");
     }
