@@ -35,6 +35,7 @@ public class LearningText : MonoBehaviour {
 	public void ShowLessonText(float _duration = 5f, bool _immediately = false) {
 		// With the default 5 s, the fade-in runs 0–0.25 s and the fade-out runs 4.5–4.75 s. With
 		// _immediately, every fade takes 0 s.
+		if (lessonTextSequence != null && lessonTextSequence.IsActive()) lessonTextSequence.Kill();
 		lessonTextSequence = DOTween.Sequence();
 		lessonTextSequence.Insert(0f, lessonText.DOFade(1f, _immediately ? 0f : 0.25f));
 		lessonTextSequence.Insert(0f, lessonTextHolder.GetComponent<CanvasGroup>().DOFade(1f, _immediately ? 0f : 0.25f));

@@ -133,6 +133,7 @@ namespace DG.Tweening
         public static YieldInstruction WaitForCompletion(this Tween t) { return new Host.Until { done = () => t.complete || t.killed }; }
         public static bool IsPlaying(this Tween t) { return !t.complete && !t.killed && !t.paused; }
         public static bool IsComplete(this Tween t) { return t.complete; }
+        public static bool IsActive(this Tween t) { return !t.killed; }
         public static void Complete(this Tween t) { t.paused = false; t.Finish(); }
         public static void Kill(this Tween t, bool complete = false) { if (complete) t.Complete(); t.killed = true; }
         public static T Play<T>(this T t) where T : Tween { if (t.paused) { t.paused = false; t.Queue(); } return t; }
