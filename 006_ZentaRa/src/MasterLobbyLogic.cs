@@ -348,16 +348,17 @@ public class MasterLobbyLogic : MonoBehaviour, ImmConnectionCallback
         double _scoreAngle = 0;
 
         // Only the upper bound is clamped, so negative values keep their full size.
-        if (_points > maxPoints)
-            _points = maxPoints;
+        int _anglePoints = _points;
+        if (_anglePoints > maxPoints)
+            _anglePoints = maxPoints;
 
 
         // powerBase^0 is 1, which would leave the marker at 89 degrees, so a full 50 is pinned to
         // exactly 90. For example, 25 points gives 90 − 9.49 ≈ 80.5 degrees.
-        if (_points == maxPoints)
+        if (_anglePoints == maxPoints)
             _scoreAngle = 90;
         else
-            _scoreAngle = 90 - Math.Pow (powerBase, (maxPoints - Math.Abs (_points)));
+            _scoreAngle = 90 - Math.Pow (powerBase, (maxPoints - Math.Abs (_anglePoints)));
 
         // The marker rests at 270 degrees. Positive results turn it down towards 180 and negative
         // results up towards 360.
