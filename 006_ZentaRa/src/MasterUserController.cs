@@ -56,10 +56,10 @@ public class MasterUserController : MonoBehaviour
 
         userId = _userId;
 
-        // The name must contain a space. A single word makes spNames[1] throw.
+        // The name is split on spaces. A single word leaves the surname empty.
         string[] spNames = _name.Split(' ');
         nameTxt.text = spNames[0];
-        surnameTxt.text = spNames[1];
+        surnameTxt.text = spNames.Length > 1 ? spNames[1] : string.Empty;
 
         masterPoints.LoadMasterPoints(_points);
 
@@ -104,12 +104,12 @@ public class MasterUserController : MonoBehaviour
         TMP_TextInfo nameInfo = nameTxt.GetTextInfo(nameTxt.text);
         TMP_TextInfo surnameInfo = surnameTxt.GetTextInfo(surnameTxt.text);
         // Character 8230 is the ellipsis that TextMeshPro adds when text is truncated. Truncated
-        // text is left-aligned so that its start stays visible. Empty text would index -1.
+        // text is left-aligned so that its start stays visible. Empty name text would index -1.
         if(nameTxt.textInfo != null && nameTxt.textInfo.characterInfo[nameTxt.textInfo.characterCount-1].character == 8230)
             nameTxt.alignment = TextAlignmentOptions.Left;
         else
             nameTxt.alignment = TextAlignmentOptions.Center;
-        if(surnameTxt.textInfo != null && surnameTxt.textInfo.characterInfo[surnameTxt.textInfo.characterCount-1].character == 8230)
+        if(surnameTxt.textInfo != null && surnameTxt.textInfo.characterCount > 0 && surnameTxt.textInfo.characterInfo[surnameTxt.textInfo.characterCount-1].character == 8230)
             surnameTxt.alignment = TextAlignmentOptions.Left;
         else 
             surnameTxt.alignment = TextAlignmentOptions.Center;
