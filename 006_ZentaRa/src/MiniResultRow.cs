@@ -140,7 +140,8 @@ public class MiniResultRow : MonoBehaviour
                 nameTxt.gameObject.SetActive(false);
                 percentageTxt.gameObject.SetActive(false);
                 contractTxt.gameObject.SetActive(true);
-                resultTxt.gameObject.SetActive(true);
+                // A passed-out deal has no result, so its result stays hidden.
+                resultTxt.gameObject.SetActive(!contract.isPass());
                 scoreTxt.gameObject.SetActive(true);
                 break;
             case ResultsFilter.Wall:
