@@ -111,9 +111,9 @@ public class MiniReviewHandLogic : MonoBehaviour, IConnectionCallback
 		Vector3[] corners = new Vector3[4];
 		normalRefCardRt.GetWorldCorners(corners);
 
-		// Corners run bottom-left, top-left, top-right, bottom-right, so 0 to 2 is the diagonal
+		// Corners run bottom-left, top-left, top-right, bottom-right, so 0 to 3 is the width
 		// and 0 to 1 is the height.
-		cardAux.x = Vector3.Distance(corners[0], corners[2]);
+		cardAux.x = Vector3.Distance(corners[0], corners[3]);
 		cardAux.y = Vector3.Distance(corners[0], corners[1]);
 
 		cardSizeSmallPx = new Vector2(cardAux.x, cardAux.y);
@@ -146,9 +146,8 @@ public class MiniReviewHandLogic : MonoBehaviour, IConnectionCallback
 				LayoutElement param = null;
 				foreach(Transform subchild in child)
 				{
-					// This reads the LayoutElement from this component's own transform, not from
-					// subchild.
-					param = transform.GetComponent<LayoutElement>();
+					// This reads the LayoutElement from subchild.
+					param = subchild.GetComponent<LayoutElement>();
 					if(param)
 					{
 						param.preferredWidth = originalCellSize.x;
@@ -453,7 +452,7 @@ public class MiniReviewHandLogic : MonoBehaviour, IConnectionCallback
 			Card _playedCard = tricks[_numTrick].getCard(_playerPos);
 			if (_playedCard.Value <= 0) {
 				ResultsMiniManagerRefs.ReviewBiddingLogic.ActivateSurrenderClaimRow (false, string.Empty);
-				ActivateNextTrick (false);
+				CheckTrickButtons ();
 			} else {
 				ReviewCard _layoutCard = Players[_playerPos].Suits[_playedCard.Suit].Cards.Find(x => x.Card.Suit == _playedCard.Suit && x.Card.Value == _playedCard.Value);
 				if(tricks[_numTrick].Opener == _playerPos) {
@@ -634,7 +633,12 @@ public class MiniReviewHandLogic : MonoBehaviour, IConnectionCallback
 	}
 	void IConnectionCallback.onConnectionError(string functionName, Exception e)
 	{
-
+		ZentaRa.Debug.Log(tracePrefix + "onConnectionError(" + functionName + "): " + e);
+		PopupManager.Instance.showPopupNormal(e);
+		if (isReviewVisible) {
+			ShowReviewWhileLoading (true);
+		}
+		ActivateRowBtns(true);
 	}
 	void IConnectionCallback.showLoading(string functionName)
 	{
