@@ -62,6 +62,7 @@ public class NotificationsLogic : MonoBehaviour {
 		// Destroy only takes effect at the end of the frame, so the children are detached now to
 		// keep childCount and GetChild from seeing the dying rows.
 		notificationsVerticalList.DetachChildren();
+		this.notificationsRows.Clear ();
 
 		//Reseting labels
 		errorLabel.gameObject.SetActive (false);
