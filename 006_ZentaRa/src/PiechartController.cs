@@ -44,9 +44,8 @@ public class PiechartController : MonoBehaviour
 		{
 			percentageSum += _percentages[i];
 		}
-		// An exact float comparison; values such as 33.3 + 33.3 + 33.4 may not sum to exactly 100
-		// and will throw.
-		if (percentageSum != 100f)
+		// An approximate float comparison, so values such as 33.3 + 33.3 + 33.4 are accepted.
+		if (!Mathf.Approximately(percentageSum, 100f))
 		{
 			throw new System.Exception("The total percentage is not 100%");
 		}
@@ -96,6 +95,7 @@ public class PiechartController : MonoBehaviour
 			//If theres 0% on the chart, we dont bother updating the label and hide it instead.
 			if (_fillAmount != 0)
 			{
+				sliceLabel.labelHolder.gameObject.SetActive(true);
 				//Setting texts and rotations
 				sliceLabel.SetText((_fillAmount * 100f).ToString() + "%");
 				// Past 180 degrees the label switches to its right pivot, so its text stays
@@ -108,8 +108,7 @@ public class PiechartController : MonoBehaviour
 			}
 			else
 			{
-				// A slice of 0% is hidden and is not shown again until the holder is turned back
-				// on elsewhere.
+				// A slice of 0% is hidden until a later non-zero value shows it again.
 				sliceLabel.labelHolder.gameObject.SetActive(false);
 			}
 		}

@@ -198,6 +198,7 @@ namespace UnityEngine
         public static float Atan(float f) { return (float)Math.Atan(f); }
         public static int Max(int a, int b) { return Math.Max(a, b); }
         public static int Min(int a, int b) { return Math.Min(a, b); }
+        public static bool Approximately(float a, float b) { return Math.Abs(a - b) <= 1e-6f * Math.Max(1f, Math.Max(Math.Abs(a), Math.Abs(b))); }
     }
 
     public static class Random
