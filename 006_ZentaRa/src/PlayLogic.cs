@@ -443,6 +443,7 @@ public partial class PlayLogic : Pause, IConnectionCallback
 			StateMachine = new PlayStateMachine (this.DealPlayed.getHand (), Utils.nextPlayer (DealPlayed.getDeclarer ()), this.DealPlayed.getVulnerability (), this.DealPlayed.getContract (), cards);
 		} catch (Exception ex) {
 			ZentaRa.Debug.Log ("Error creating stateMachine. " + ex.ToString ());
+			throw;
 		}
 	}
 
