@@ -92,8 +92,8 @@ public class PlayStateMachine {
     }
 
     /// <summary>
-    /// Duplicates of unique actions are dropped here, on the caller's thread. The add itself runs
-    /// on a new thread, so the task may not be queued yet when this returns.
+    /// Duplicates of unique actions are dropped here and again under the add lock. The add itself
+    /// runs on a new thread, which is joined before this returns.
     /// </summary>
     public void AddAction(PlayTask task)
     {
@@ -102,6 +102,7 @@ public class PlayStateMachine {
             ThreadStart startTs = () => { AddActionThreaded(task); };
             addActionThread = new Thread(startTs);
             addActionThread.Start();
+            addActionThread.Join();
         }
     }
 
@@ -111,7 +112,8 @@ public class PlayStateMachine {
         try
         {
             var task = _task;
-            StoredActions.Add(task);
+            if (!checkAddedAction(task))
+                StoredActions.Add(task);
             
         }
         catch (Exception)
@@ -152,8 +154,8 @@ public class PlayStateMachine {
 
     /// <summary>
     /// TryEnter makes an overlapping call return at once without running a task. A priority task
-    /// runs before the oldest ordinary one. PreviousState is updated only when a priority task is
-    /// taken.
+    /// runs before the oldest ordinary one. PreviousState is updated when a priority task is taken
+    /// outside the last-trick states, and by RefreshActualState on entering LastTrick.
     /// </summary>
     public void ExecuteAction()
     {
@@ -169,7 +171,8 @@ public class PlayStateMachine {
                 if (priorityActionPosition >= 0)
                 {
                     takenAction =  StoredActions.ElementAt(priorityActionPosition);
-                    PreviousState = previousState;
+                    if (previousState != PlayStates.LastTrick && previousState != PlayStates.ShowingLastTrick)
+                        PreviousState = previousState;
                 }
                 else if (StoredActions.Count > 0)
                 {
@@ -191,7 +194,10 @@ public class PlayStateMachine {
                     } while (!takenAction.Update());
                     // If DoTask or Update throws, this is skipped and the task stays queued for
                     // the next call.
-                    StoredActions.Remove(takenAction);
+                    lock (theAddLock)
+                    {
+                        StoredActions.Remove(takenAction);
+                    }
                 }
             }
             catch (Exception)
@@ -288,6 +294,8 @@ public class PlayStateMachine {
             }
             else if (StoredActions.Any(x => x.Action == PlayActions.ShowLastTrick||x.Action == PlayActions.HideLastTrick))
             {
+                if (ActualState != PlayStates.LastTrick)
+                    PreviousState = ActualState;
                 ActualState = PlayStates.LastTrick;
             }
             else if (StoredActions.Count >= 1)
