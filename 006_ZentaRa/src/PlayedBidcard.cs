@@ -45,6 +45,7 @@ public class PlayedBidcard : Bidcard
         card = _bidcard;
         playedAtPosition = _playedAtPosition;
         readabilityAltered = false;
+        alerted = false;
         
         switch (bidtype)
         {
