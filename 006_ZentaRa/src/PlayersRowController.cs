@@ -103,7 +103,8 @@ public class PlayersRowController : MonoBehaviour {
             ConnectionHelper<UserHelper>.Instance.followUser(
                 userID,
                 delegate {
-                    isMutual = !isMutual;
+                    if (isMutual) return;
+                    isMutual = true;
                     setFollowMutual(isMutual);
                     ZentaRa.Debug.Log("Seguido OK");
 
