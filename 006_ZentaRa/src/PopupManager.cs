@@ -116,7 +116,7 @@ public class PopupManager : MonoBehaviour, ILocalization{
     /// Keeps this object alive across scene loads and makes it the instance returned by Instance.
     /// </summary>
     void Awake () {
-        if (!dataInitiated) {
+        if (instance == null) {
             DontDestroyOnLoad (this);
             // Unsubscribed in OnDestroy, so the localization manager never calls back into a
             // destroyed component.
