@@ -77,7 +77,11 @@ public class PopupSurrenderClaimLogic : MonoBehaviour {
 			cg.interactable = !active;
 
 		// Resets the claim number to 0 whenever the section is switched.
-		setYesBehaviour (active, 0);
+		if (active) {
+			setActiveBtnClaim (0);
+		} else {
+			setYesBehaviour (false, 0);
+		}
 	}
 
 	/// <summary>
