@@ -157,8 +157,8 @@ public class ResolutionManager : MonoBehaviour
 
 	private void GetScreenSizeDp()
 	{
-		// Multiplies pixels by dpi/160, e.g. 1080 px at 480 dpi gives 1080 * 3 = 3240, not 360 dp.
-		this.screenSizeDp = new Vector2((float)Math.Round(Screen.width * this.screenDp, 2), (float)Math.Round(Screen.height * this.screenDp, 2));
+		// Divides pixels by dpi/160, e.g. 1080 px at 480 dpi gives 1080 / 3 = 360 dp.
+		this.screenSizeDp = new Vector2((float)Math.Round(Screen.width / this.screenDp, 2), (float)Math.Round(Screen.height / this.screenDp, 2));
 
 		// Thresholds on width: above 720 xlarge, above 480 large, above 470 normal, otherwise
 		// small.
