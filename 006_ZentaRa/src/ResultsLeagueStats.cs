@@ -42,6 +42,7 @@ public class ResultsLeagueStats : MonoBehaviour
         // The first category's colour is taken as the base, assuming all categories share one
         // tint.
         Color colorAlfaFull = categories[0].color;
+        colorAlfaFull.a = 1f;
         Color colorAlfaNormal = categories[0].color;
         colorAlfaNormal.a = .5f;
 
