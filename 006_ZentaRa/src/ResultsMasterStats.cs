@@ -138,7 +138,7 @@ public class ResultsMasterStats : MonoBehaviour, FenroTor.Localization.ILocaliza
         // 0, 0.25, 0.5, 0.75 and 1.
         for (int i = 0; i < masterPoints.Count; i++)
         {
-            points[i] = new Vector2(masterPoints[i], ((float)i / (float)(masterPoints.Count - 1)));
+            points[i] = new Vector2(masterPoints[i], ((float)i / (float)Mathf.Max(1, masterPoints.Count - 1)));
         }
 
         //Send the array to be graphed
@@ -157,9 +157,14 @@ public class ResultsMasterStats : MonoBehaviour, FenroTor.Localization.ILocaliza
         float tiedPerc = countToPerc(tied, totalCount);
         // Lost is taken as the remainder so the three shares add up to 100 after rounding.
         // Example: won 33 and tied 33 give lost 34.
-        float lostPerc = 100f - (wonPerc + tiedPerc);
+        float lostPerc = (totalCount > 0) ? 100f - (wonPerc + tiedPerc) : 0f;
 
-        statsPercentage.SetValues(new float[] { wonPerc, tiedPerc, lostPerc });
+        // With no deal played the pie keeps its reset state from Init, as SetValues needs a 100%
+        // total.
+        if (totalCount > 0)
+        {
+            statsPercentage.SetValues(new float[] { wonPerc, tiedPerc, lostPerc });
+        }
 
 
     }
@@ -167,7 +172,7 @@ public class ResultsMasterStats : MonoBehaviour, FenroTor.Localization.ILocaliza
     private float countToPerc(int count, int total)
     {
         // Rounded to a whole percent. Example: 2 of 3 gives 67.
-        return Mathf.Round((((float)count / (float)total) * 100));
+        return (total > 0) ? Mathf.Round((((float)count / (float)total) * 100)) : 0f;
     }
 
     private void ShowStats(bool _show = true)

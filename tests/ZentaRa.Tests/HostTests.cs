@@ -225,7 +225,8 @@ namespace ZentaRa.Tests
         }
 
         // 4. The screens below home: notifications, profile (avatar and name saved), system settings (saved),
-        // social and players (follow, listed when the screen opens again, unfollow), purchase, top bandits and credits.
+        // social and players (follow, listed when the screen opens again, unfollow), purchase, top bandits, credits and
+        // Master's stats of a new player.
         [Fact]
         public void ScreensBelowHomeDoTheirJobs()
         {
@@ -293,6 +294,21 @@ namespace ZentaRa.Tests
             At("03_credits");
             Do("call topbarLogic.BackBtnBehaviour");
             At("02_home");
+
+            // Master's stats with no match played yet: the pie (its three slices, won, tied and lost, blank placeholders)
+            // stays empty, with no error.
+            Host.Exceptions.Clear();
+            Do("call HomeLogic.MasterButton");
+            At("08_masterResults");
+            Func<UnityEngine.GameObject> blank = () => UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<UnityEngine.GameObject>("slice"));
+            ResultsMasterManagerRefs.statsLogic.statsPercentage.piechartSlices = Enumerable.Range(0, 3).Select(i => new PiechartController.PiechartSlice
+            {
+                sliceImage = blank().GetComponent<UnityEngine.UI.Image>(),
+                sliceLabel = new PiechartController.PiechartLabel { labelHolder = blank().GetComponent<UnityEngine.RectTransform>(), labelText = blank().GetComponent<TMPro.TextMeshProUGUI>() }
+            }).ToArray();
+            Do("wait 1", "call ResultsMaster.SetSectionStats", "wait 2");
+            Assert.False(Shown("failed: "));
+            Assert.Empty(Host.Exceptions);
         }
     }
 }
