@@ -395,8 +395,6 @@ public class ResultsMiniResults : MonoBehaviour
 				PopupManager.Instance.HideLoading();
 				listLoadedServer = local;
                 changeStatusDeal();
-				if (filter != ResultsFilter.Wall) PrintStatus();
-				BlockWallFilter();
 			}, delegate(Exception e){
 				PopupManager.Instance.HideLoading();
 				// A failure with no deals loaded reads as not joined; otherwise the retry message
@@ -671,8 +669,12 @@ public class ResultsMiniResults : MonoBehaviour
 				else
 					this.status = StatusHands.notfinished;
 			}
+			if (filter != ResultsFilter.Wall) PrintStatus();
+			BlockWallFilter();
 		}, delegate (Exception e)
 		{
+			if (filter != ResultsFilter.Wall) PrintStatus();
+			BlockWallFilter();
 		});
     }
     #endregion
