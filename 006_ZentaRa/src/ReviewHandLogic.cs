@@ -143,9 +143,9 @@ public partial class ReviewHandLogic : MonoBehaviour, IConnectionCallback
         Vector3[] corners = new Vector3[4];
 
         normalRefCardRt.GetWorldCorners(corners);
-        // The width comes from the diagonal between corners 0 and 2, so it is larger than the true
-        // edge width. Corners 0 and 1 give the left edge, which is the height.
-        rtSize.x = Vector3.Distance(corners[0], corners[2]);
+        // The width comes from the top edge between corners 1 and 2. Corners 0 and 1 give the
+        // left edge, which is the height.
+        rtSize.x = Vector3.Distance(corners[1], corners[2]);
         rtSize.y = Vector3.Distance(corners[0], corners[1]);
 
         cardSizeSmallPx = new Vector2(rtSize.x, rtSize.y);
@@ -651,7 +651,7 @@ public partial class ReviewHandLogic : MonoBehaviour, IConnectionCallback
                     reviewBidding.ActivateSurrenderClaimRow(false, string.Empty);
                 }
 
-                ActivateNextTrick(false);
+                CheckTrickButtons();
             }
 
             else

@@ -121,6 +121,10 @@ namespace ZentaRa.Tests
             Until(() => Shown("text trickCounter: 2 | 13") && UnityEngine.Object.FindObjectsOfType<ReviewCardReal>().Count(c => c.IsPlayed) == 4);
             Do("call ReviewHandLogic.NextTrickWrapper");
             Until(() => Shown("text trickCounter: 3 | 13") && bidding.surrenderClaimRow.activeSelf && Shown(": PLAY.CLAIM"));
+            // Back from the claim, Next takes the player to it again.
+            Do("call ReviewHandLogic.PrevTrickWrapper");
+            Until(() => Shown("text trickCounter: 2 | 13"));
+            Assert.True(ResultsLeagueManagerRefs.reviewLogic.nextTrick.activeSelf);
             Do("call ReviewHandLogic.CloseReview");
         }
 
