@@ -241,7 +241,7 @@ public class ReviewSuit : MonoBehaviour
         }
         else if (SceneManager.GetActiveScene().name == Scenes.SceneEnumToName(SceneBridge.MasterLobby))
         {
-            g.GetComponent<PlayCard>().SetLeValues(ResultsMiniManagerRefs.reviewLogic.normalRefCardRt.GetComponent<LayoutElement>().preferredWidth, GameObject.Find("ReviewHand").GetComponent<ReviewHandLogic>().normalRefCardRt.GetComponent<LayoutElement>().preferredHeight);
+            g.GetComponent<PlayCard>().SetLeValues(GameObject.Find("ReviewHand").GetComponent<ReviewHandLogic>().normalRefCardRt.GetComponent<LayoutElement>().preferredWidth, GameObject.Find("ReviewHand").GetComponent<ReviewHandLogic>().normalRefCardRt.GetComponent<LayoutElement>().preferredHeight);
         }
 
         cards.Add(g.GetComponent<ReviewCard>());
