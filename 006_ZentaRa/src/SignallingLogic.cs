@@ -135,6 +135,7 @@ public class SignallingLogic : Pause
 				signaling.Insert(0f, signalSeparator.GetComponent<Signal>().GetSignalImg().DOFade(1f, (_pausesGame) ? 0.45f : 0.15f).SetEase(Ease.OutCirc)); // We insert animation at the start of the sequence
 			}
 		}
+		Destroy(refSignal); // Reference signal is no longer needed
 
 		// Everything starts after a 0.45 second delay.
 		signaling.PrependInterval(0.45f); // We start animation in 0.45
@@ -146,7 +147,7 @@ public class SignallingLogic : Pause
 			yield return signaling.WaitForCompletion();
 		}
 		else
-		{ // If it's not pausing game, we just append an interval and at this point on sequence completion, CloseSignal is called
+		{ // If it's not pausing game, we just append an interval and at this point on sequence completion, the signals are closed
 			// Short signals stay shown for 0.75 seconds after the fades end and then close
 			// themselves.
 			signaling.AppendInterval(0.75f);
@@ -154,7 +155,10 @@ public class SignallingLogic : Pause
 			{
 				// This passes true, so the fade-out lasts 0.45 seconds even though these signals
 				// faded in in 0.15.
-				CloseSignal(true);
+				Position current = actualSignalPosition;
+				actualSignalPosition = _position;
+				StartCoroutine(CloseSignalWaiting(true));
+				actualSignalPosition = current;
 			});
 			// The caller waits only 0.25 seconds before continuing, while the sequence runs on.
 			yield return new WaitForSeconds(0.25f);
@@ -194,8 +198,11 @@ public class SignallingLogic : Pause
 			Destroy(toDestroy[i]);
 		}
 		toDestroy = null;
-		// This unpauses even for signals that did not pause.
-		Pause._paused = false;
+		// This unpauses even for signals that did not pause, unless a pausing signal is still shown.
+		if (!closeSignal.activeSelf)
+		{
+			Pause._paused = false;
+		}
 	}
 
 	public void MoveSignalPositions(Position _dummy)
