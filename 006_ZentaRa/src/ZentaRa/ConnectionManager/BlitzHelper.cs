@@ -38,7 +38,8 @@ namespace ZentaRa.ConnectionManager
             try
             {
                 // A failure to create the challenge is only logged, so the caches are still built
-                // and _blitz may stay null, which breaks the deals loader and isValidDeal.
+                // and _blitz may stay null until the deals loader creates it again; isValidDeal
+                // then reads the stored id.
                 createBlitzSync();
             }
             catch (Exception e)
@@ -50,6 +51,7 @@ namespace ZentaRa.ConnectionManager
             historicBlitz = new ObjectCache<List<HistoricScore>>(1, () => { return Blitz.getListHistoricScore(this._user, 25, out this.blitzPlayedTotal); });
             currentDeals = new ObjectCache<List<Deal>>(10, () =>
             {
+                if (this._blitz == null) createBlitzSync();
                 Debug.Log("idgame from currentdeals: " + (this._blitz).GameID);
                 List<Deal> deals = _blitz.getDeals(true);
                 return deals;
@@ -176,11 +178,12 @@ namespace ZentaRa.ConnectionManager
 
         /// <summary>
         /// This runs synchronously with no server call; a deal counts as valid only if it belongs
-        /// to the challenge now held in memory.
+        /// to the challenge now held in memory, or to the stored challenge while none is held.
         /// </summary>
         public void isValidDeal(Deal deal, Action<bool> onSuccess, ErrorConnection onError)
         {
-            if (deal.getIdGame() == this._blitz.GameID)
+            int gameId = (this._blitz != null) ? this._blitz.GameID : DataStorage.gameDataSession.CurrentBlitzId;
+            if (deal.getIdGame() == gameId)
             {
                 onSuccess.Invoke(true);
             }
