@@ -16,10 +16,11 @@ namespace ZentaRa.ConnectionManager
 		private const string tracePrefix = "<b><color=#D5FF40FF>[CONNECTION JOB]</color></b> - ";
 
 		/// <summary>
-		/// Taken by the worker for the whole call and by abortJob, so an abort waits until the
-		/// worker's call returns.
+		/// Taken by the worker for the whole call.
 		/// </summary>
 		private object doingJob = new object();
+		// Set on the main thread by whichever of success, error or abort ends the job first.
+		private bool finished;
 		private int levelLoaded;
 		private float elapseTime;
 		private float timeoutTime;
@@ -44,6 +45,7 @@ namespace ZentaRa.ConnectionManager
 		private void doJob(float timeout, string functionName, executeCode code, int currentLevel, bool checkScene, IConnectionCallback callbackClass, SuccessConnection onSuccess, ErrorConnection onError)
 		{
 			this.elapseTime = 0f;
+			this.finished = false;
 			this.timeoutTime = timeout;
 			this.functionName = functionName;
 			this.callback = callbackClass;
@@ -69,6 +71,9 @@ namespace ZentaRa.ConnectionManager
 							// The scene is read again on the main thread; with the check on, a
 							// callback is run only if the scene is the one in which the job
 							// started.
+							if (finished)
+								return;
+							finished = true;
 							currentLevel = SceneManager.GetActiveScene().buildIndex;
 							Debug.Log("[ConnectionJob] Seccion critica");
 							if (!_checkScene || currentLevel == this.levelLoaded)
@@ -100,6 +105,9 @@ namespace ZentaRa.ConnectionManager
 					{
 						UnityThreadHelper.Dispatcher.Dispatch(() =>
 						{
+							if (finished)
+								return;
+							finished = true;
 							currentLevel = SceneManager.GetActiveScene().buildIndex;
 							if (!_checkScene || currentLevel == this.levelLoaded)
 							{
@@ -138,8 +146,9 @@ namespace ZentaRa.ConnectionManager
 
 		private void abortJob(int currentLevel)
 		{
-			lock (doingJob)
+			if (!finished)
 			{
+				finished = true;
 				// An abort error is reported only when the manager's level matches; that level is
 				// set only by OnLevelWasLoaded, so it can differ from the build index.
 				if (global::UnityThreadHelper.Dispatcher != null && currentLevel == levelLoaded)
