@@ -83,7 +83,7 @@ namespace ZentaRa.ConnectionManager
                 {
                     ConnectionManagerServer.Manager.addConnection("loadDeal",
                         () => { sendPendingDeal(mode);},
-                        () => { DataStorage.saveDataSession(); loadDealInternal(mode, onSuccess, onError);},
+                        () => { deleteDealToUpload(mode); DataStorage.saveDataSession(); loadDealInternal(mode, onSuccess, onError);},
                         (e) => {
                             // A rejected upload is dropped and loading goes ahead; any other
                             // failure stops the load and is passed to the caller.
