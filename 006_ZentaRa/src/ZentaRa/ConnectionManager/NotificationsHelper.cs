@@ -201,8 +201,8 @@ namespace ZentaRa.ConnectionManager
 			notifications.GetObject (
 				notificationsList => {
 					if (_notificationMode != NotificationMode.All) {
-						// This filters the cached list in place, so later reads from the cache
-						// also see the filtered list until it is refreshed.
+						// This filters a copy, so the cached list keeps notices of every mode.
+						notificationsList = new List<Notification> (notificationsList);
 						FilterNotifications (_notificationMode, ref notificationsList);
 					}
 
