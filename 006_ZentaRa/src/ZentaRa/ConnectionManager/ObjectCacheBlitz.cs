@@ -170,7 +170,7 @@ namespace ZentaRa.ConnectionManager
                          forceRefresh = true;
                          // An interrupted thread reports no error to anyone, and waiting calls
                          // stay in the queue.
-                         if (!e.GetType().IsAssignableFrom(typeof(ThreadInterruptedException)))
+                         if (!typeof(ThreadInterruptedException).IsAssignableFrom(e.GetType()))
                          {
                              int currentSceneError = SceneManager.GetActiveScene().buildIndex;
                              if (currentSceneError == currentScene)
