@@ -125,8 +125,7 @@ namespace ZentaRa.UNET
         protected override void sendToServer(string json)
         {
             byte error;
-            // A fixed 1024-byte buffer is always sent in full. A serialized message larger than
-            // this makes the MemoryStream throw.
+            // The buffer is replaced by the serialized bytes, and only their length is sent.
             byte[] buffer = new byte[1024];
             int len = 1024;
             // The user id is wrapped together with the JSON, then binary-serialized.
@@ -134,10 +133,12 @@ namespace ZentaRa.UNET
             json_uiserId.userId = ConnectionHelper<UserHelper>.Instance.userInfo.UserID;
             json_uiserId.json = json;
 
-            Stream stream = new MemoryStream(buffer);
+            MemoryStream stream = new MemoryStream();
             System.Runtime.Serialization.Formatters.Binary.BinaryFormatter formatter =
                 new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
             formatter.Serialize(stream, json_uiserId);
+            buffer = stream.ToArray();
+            len = buffer.Length;
 
             NetworkTransport.Send(_hostId, _connectionId, 0, buffer, len, out error);
             NetworkError netError = (NetworkError)error;
