@@ -399,8 +399,7 @@ namespace ZentaRa
 
             List<Trick> tricks = new List<Trick>();
             Position currentPosition = opener;
-            // Once set, flag stays true for all later rows, so no later trick winner moves the
-            // lead.
+            // Set for the current row only; when set, that trick's winner does not move the lead.
             bool flag = false;
 
             foreach (String row in array)
@@ -409,6 +408,7 @@ namespace ZentaRa
                 // Seats in a row are counted from the opener, while cards are added to the trick
                 // in play order starting at currentPosition.
                 Position currentPositionChild = opener;
+                flag = false;
 
                 String[] cards = row.ToString().Split(',');
 
