@@ -47,6 +47,10 @@ public class blitzRowResults : MonoBehaviour
                     // Only the deal whose id matches the stored unfinished one is marked ongoing.
                     dealStatusTxt.text = LocalizationManager.instance.GetTextValue("results.Blitz.OnGoing");
                 }
+                else
+                {
+                    dealStatusTxt.text = LocalizationManager.instance.GetTextValue("results.NotPlayed");
+                }
             }
             else //no deal pending, not played
             {
