@@ -107,15 +107,15 @@ public class topbarLogic : MonoBehaviour {
         set { _isMenuOpened = value; }
     }
 
-    bool topbarInitiated = false;
+    static topbarLogic instance;
     bool topbarValuesInitiated = false;
     SceneBridge actualScene;
 
     void Awake() {
-        if (!topbarInitiated)
+        if (instance == null)
         {
             DontDestroyOnLoad(this);
-            topbarInitiated = true;
+            instance = this;
         }
         else
         {
@@ -328,13 +328,13 @@ public class topbarLogic : MonoBehaviour {
     }
 
     /// <summary>
-    /// On login the nickname is appended to the current label text, so calling this again would
-    /// repeat it. The isUserSet flag guards against that.
+    /// On login the label is rebuilt from the localised logout text and the nickname, so calling
+    /// this again relabels it in the current language.
     /// </summary>
     void SetLogoutUser() {
         if (DataStorage.IsLoggedIn) {
             isUserSet = true;
-            labelLogout.text += " | " + ConnectionHelper<UserHelper>.Instance.userInfo.Nickname.ToUpper();
+            labelLogout.text = LocalizationManager.instance.GetTextValue("topbar.Logout").ToUpper() + " | " + ConnectionHelper<UserHelper>.Instance.userInfo.Nickname.ToUpper();
         } else {
             labelLogout.text = LocalizationManager.instance.GetTextValue("topbar.Logout").ToUpper();
         }
