@@ -1326,7 +1326,7 @@ namespace ZentaRa.Play
             }
             foreach (Suit s in suit)
             {
-                if (InfoHand.Instance.numCards(s) == maximo)
+                if (InfoBidding.Instance.partnerNumCards(s) + InfoHand.Instance.numCards(s) == maximo)
                 {
                     l.Add(s);
                 }
@@ -1371,7 +1371,7 @@ namespace ZentaRa.Play
             {
                 if(partnerSuit(suit).Count > 1)
                 {
-                    return partnershipSuit(suit);
+                    return partnershipSuit(partnerSuit(suit));
                 }
                 else
                 {
