@@ -330,6 +330,10 @@ namespace ZentaRa.Play
                         }
                     }
                 }
+                if (c.Value == expectedValue)
+                {
+                    return true;
+                }
             }
             else
             {
@@ -349,6 +353,10 @@ namespace ZentaRa.Play
                     {
                         return false;
                     }
+                }
+                if (c.Value == expectedValue)
+                {
+                    return true;
                 }
             }
             return false;
