@@ -167,8 +167,8 @@ namespace ZentaRa.Model {
         {
             Suit symbol = Utils.stringToSuit(cards.Last().ToString()).First();
             List<Card> generatedCards = new List<Card>();
-            // The last two characters are taken as the suit marker, with the final one read as the
-            // suit, so "AK3 S" gives the cards A, K and 3.
+            // The last two characters are the separator and the suit letter, so "AK3.S" gives the
+            // cards A, K and 3.
             foreach (char c in cards.Substring(0, cards.Length - 2).AsEnumerable())
             {
                 generatedCards.Add(new Card(symbol, this.charToValueCard(c)));

@@ -564,8 +564,7 @@ public class ResultsLeagueResults : MonoBehaviour
                 indexUser = i;
             }
         }
-        // The handler is added with += on every call, so older handlers stay attached and run on
-        // later inits.
+        // ChangeDeal's resultsScroll.Reset() clears onInit, so only this handler runs.
         resultsScroll.onInit += delegate (List<GameObject> _usableElements)
         {
             int auxCount = 0;
