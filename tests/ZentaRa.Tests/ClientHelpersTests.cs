@@ -154,5 +154,20 @@ namespace ZentaRa.Tests
             Lesson finesse = ConnectionHelper<UserHelper>.Instance.User.getProfessorsLessons().SelectMany(p => p.Lessons).Single(l => l.StoreCode == "lesson_finesse");
             Assert.True(finesse.Buyed);
         }
+
+        // A job past its timeout is aborted at once, while its call still runs, and ends with the abort error alone.
+        [Fact]
+        public void SlowJobIsAbortedOnceWithoutWaitingForTheCall()
+        {
+            int successes = 0, errors = 0;
+            ConnectionManagerServer.Manager.addConnection(0.2f, "slow", () => System.Threading.Thread.Sleep(3000), () => successes++, e => errors++);
+            System.Threading.Thread.Sleep(200);
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            Host.Run(1);
+            Assert.True(clock.Elapsed.TotalSeconds < 2);
+            Assert.Equal(1, errors);
+            Host.RunUntil(() => false, 4);
+            Assert.Equal((0, 1), (successes, errors));
+        }
     }
 }
