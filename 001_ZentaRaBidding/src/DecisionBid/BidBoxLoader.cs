@@ -126,12 +126,12 @@ namespace ZentaRa.Bidding.DecisionBid
                     // A null secondary map is passed, so the secondary loader cannot chain into
                     // another secondary system. The shared preferences object is passed so that
                     // useSecondarySystem takes effect inside it.
-                    BidBoxLoader securoaux = new BidBoxLoader(secondaryMap, null, defaultMap, bidSystemPreferences);
+                    BidBoxLoader secondaryLoader = new BidBoxLoader(secondaryMap, null, defaultMap, bidSystemPreferences);
                     // The secondary loader is used only if it finds a real rules file. When the
                     // secondary system is BanditSystem and that loader would end on forcing or default
                     // rules, rulespath stays empty. The forcing/default files of this loader's own
                     // system are then used instead.
-                    if (bidSystemPreferences.SecondarySystem != SystemsBidding.BanditSystem || !securoaux.isForcingOrDefault(player)) rulespath = securoaux.getNextPath(player);
+                    if (bidSystemPreferences.SecondarySystem != SystemsBidding.BanditSystem || !secondaryLoader.isForcingOrDefault(player)) rulespath = secondaryLoader.getNextPath(player);
                     
                     // This must run after the secondary lookup so that later calls read the
                     // primary system again from the shared preferences.
