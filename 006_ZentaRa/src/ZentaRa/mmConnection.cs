@@ -400,7 +400,7 @@ namespace ZentaRa
             List<Trick> tricks = new List<Trick>();
             Position currentPosition = opener;
             // Set for the current row only; when set, that trick's winner does not move the lead.
-            bool flag = false;
+            bool claimOrEmptyEntry = false;
 
             foreach (String row in array)
             {
@@ -408,7 +408,7 @@ namespace ZentaRa
                 // Seats in a row are counted from the opener, while cards are added to the trick
                 // in play order starting at currentPosition.
                 Position currentPositionChild = opener;
-                flag = false;
+                claimOrEmptyEntry = false;
 
                 String[] cards = row.ToString().Split(',');
 
@@ -422,7 +422,7 @@ namespace ZentaRa
                     Claim claim = Utils.stringToClaim(card);
                     if (claim != Claim.no|| card == string.Empty)
                     {
-                        flag = true;
+                        claimOrEmptyEntry = true;
                     }
 
                     // An empty entry still moves to the next seat, leaving that seat without a
@@ -462,7 +462,7 @@ namespace ZentaRa
 
                 tricks.Add(trick);
                 
-                if (!flag)
+                if (!claimOrEmptyEntry)
                 {
                     // The trick winner leads the next trick.
                     currentPosition = trick.Winner;
