@@ -293,7 +293,7 @@ namespace ZentaRa.Bidding
             }
             // players is indexed by turn, so the list order must match the numeric values of
             // Position.
-            active = (Player)players.ElementAt(turn);
+            active = players.ElementAt(turn);
             updatePlayersTurn();
             // turn is stepped back once, so the first nextTurn call advances it back onto the
             // dealer before the first bid.

@@ -38,7 +38,7 @@ namespace ZentaRa.Bidding
                 // bound.
                 teamHdpRange.limitRange(0, 40);
 
-                mergedCard.HdpPairPromised.limitRange((int)teamHdpRange.Min, (int)teamHdpRange.Max);
+                mergedCard.HdpPairPromised.limitRange(teamHdpRange.Min, teamHdpRange.Max);
 
             }
         }

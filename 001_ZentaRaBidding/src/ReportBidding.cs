@@ -25,7 +25,7 @@ namespace ZentaRa.Bidding
         /// </summary>
         public string idRules(int cardposition)
         {
-            return (string)logBiddingRules.ElementAt(cardposition);
+            return logBiddingRules.ElementAt(cardposition);
 
         }
     }

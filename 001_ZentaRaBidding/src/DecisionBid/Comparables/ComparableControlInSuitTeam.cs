@@ -122,7 +122,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public Comparable generate(XElement xmlnode)
         {
             XElement decisionparameters = xmlnode.Element("parameters");
-            suits = Utils.stringToSuit((String)decisionparameters.Attribute("suit").Value);
+            suits = Utils.stringToSuit(decisionparameters.Attribute("suit").Value);
             return this;
         }
 

@@ -45,7 +45,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         {
             XElement decisionparameters = xmlnode.Element("parameters");
             // Reads the "bidsuit" attribute; a missing attribute throws.
-            suit = Utils.stringToBidSuit((string)decisionparameters.Attribute("bidsuit").Value);
+            suit = Utils.stringToBidSuit(decisionparameters.Attribute("bidsuit").Value);
             return this;
         }
 

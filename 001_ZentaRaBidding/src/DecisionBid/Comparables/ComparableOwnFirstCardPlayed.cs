@@ -49,7 +49,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         public Comparable generate(XElement xmlnode)
         {
             XElement decisionparameters = xmlnode.Element("parameters");
-            bidcard = new BidCard((String)decisionparameters.Attribute("bidcard").Value);
+            bidcard = new BidCard(decisionparameters.Attribute("bidcard").Value);
             return this;
         }
 
