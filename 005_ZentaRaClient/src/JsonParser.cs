@@ -77,7 +77,7 @@ namespace ZentaRa.Client {
         public static List<BlitzRank> composeBlitzRank(JArray jArray, bool filterFollowers) {
             List<BlitzRank> resultado = new List<BlitzRank>();
             foreach (JObject json in jArray) {
-                foreach (KeyValuePair<string, JToken> kvp in (JObject)json) {
+                foreach (KeyValuePair<string, JToken> kvp in json) {
                     // The value is re-parsed from its text, so the rank gets its own copy,
                     // detached from the source tree.
                     BlitzRank blitz = new BlitzRank(System.Int32.Parse(kvp.Key), JObject.Parse(kvp.Value.ToString()));
@@ -94,7 +94,7 @@ namespace ZentaRa.Client {
         public static List<MasterRank> composeMasterRank(JArray jArray, bool filterFollowers) {
             List<MasterRank> resultado = new List<MasterRank>();
             foreach (JObject json in jArray) {
-                foreach (KeyValuePair<string, JToken> kvp in (JObject)json) {
+                foreach (KeyValuePair<string, JToken> kvp in json) {
                     MasterRank master = new MasterRank(System.Int32.Parse(kvp.Key), JObject.Parse(kvp.Value.ToString()));
                     if (!filterFollowers || master.Following) {
                         resultado.Add(master);
@@ -107,7 +107,7 @@ namespace ZentaRa.Client {
         public static List<LeagueRank> composeLeagueRank(JArray jArray, bool filterFollowers) {
             List<LeagueRank> resultado = new List<LeagueRank>();
             foreach (JObject json in jArray) {
-                foreach (KeyValuePair<string, JToken> kvp in (JObject)json) {
+                foreach (KeyValuePair<string, JToken> kvp in json) {
                     LeagueRank master = new LeagueRank(System.Int32.Parse(kvp.Key), JObject.Parse(kvp.Value.ToString()));
                     
                     if (!filterFollowers || master.Following) {
@@ -121,7 +121,7 @@ namespace ZentaRa.Client {
         public static List<MPLocal> composeMPLocal(JArray jArray) {
             List<MPLocal> resultado = new List<MPLocal>();
             foreach (JObject json in jArray) {
-                foreach (KeyValuePair<string, JToken> kvp in (JObject)json) {
+                foreach (KeyValuePair<string, JToken> kvp in json) {
                     resultado.Add(new MPLocal(System.Int32.Parse(kvp.Key), JObject.Parse(kvp.Value.ToString())));
                 }
             }
@@ -133,7 +133,7 @@ namespace ZentaRa.Client {
         /// object returns null.
         /// </summary>
         public static MPLocal composeMyMP(JObject json) {
-            foreach (KeyValuePair<string, JToken> kvp in (JObject)json) {
+            foreach (KeyValuePair<string, JToken> kvp in json) {
                 return new MPLocal(System.Int32.Parse(kvp.Key), JObject.Parse(kvp.Value.ToString()));
             }
             return null;

@@ -402,7 +402,7 @@ namespace ZentaRa.Client {
 				}catch{
 					// When "mp" is a single object rather than an array, the only entry is the
 					// user's own MP.
-					this.mpScore.Add(JsonParser.composeMyMP (JObject.Parse (((object)json["mp"]).ToString())));
+					this.mpScore.Add(JsonParser.composeMyMP (JObject.Parse (json["mp"].ToString())));
 				}
 			}
 		}

@@ -127,7 +127,7 @@ namespace ZentaRa.Play
             {
                 // i takes 0 then 2, which are North and South in the solver seat numbering. That
                 // is why i is passed to getAllMaxTricks unconverted.
-                text+= string.Format("{0,5}:", ((Position)TranslateBoDomain.intToPosition(i)).ToString());
+                text+= string.Format("{0,5}:", TranslateBoDomain.intToPosition(i).ToString());
                 for (int j = 0; j<5; j++)
                 {
                     BidSuit suit = (BidSuit)j;
@@ -140,7 +140,7 @@ namespace ZentaRa.Play
             for (int i = 1; i <= 3; i+=2)
             {
                 // i takes 1 then 3, which are East and West in the solver seat numbering.
-                text += string.Format("{0,5}:", ((Position)TranslateBoDomain.intToPosition(i)).ToString());
+                text += string.Format("{0,5}:", TranslateBoDomain.intToPosition(i).ToString());
                 for (int j = 0; j < 5; j++)
                 {
                     BidSuit suit = (BidSuit)j;
