@@ -227,7 +227,7 @@ public partial class PlayLogic : Pause, IConnectionCallback
 		ZentaRa.Debug.Log ("help loaded or not");
 		Pause._paused = false;
 		PopupManager.Instance.ShowLoading(LoadingSize.Small, LoadingColor.White);
-		ConnectionManagerServer.Manager.addConnection (10000f, "InitPlay", (IConnectionCallback)this, new executeCode (InitPlay));
+		ConnectionManagerServer.Manager.addConnection (10000f, "InitPlay", this, new executeCode (InitPlay));
 		ZentaRa.Debug.Log ("start ended");
 	}
 
@@ -500,7 +500,7 @@ public partial class PlayLogic : Pause, IConnectionCallback
 	{
 		PlayManagerRefs.tableManager.MarkTurn (ActivePlayer);
 		robotTime = 0f;
-		ConnectionManagerServer.Manager.addConnection (100000f, "playRobot", (IConnectionCallback)this, ()=>{
+		ConnectionManagerServer.Manager.addConnection (100000f, "playRobot", this, ()=>{
 			cardToPlay = Play.playTurnRobot ();
 		});
 	}

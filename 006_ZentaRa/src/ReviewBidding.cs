@@ -304,7 +304,7 @@ public class ReviewBidding : MonoBehaviour
     
                 // Tricks over or under the contract: book of 6 plus level, e.g. 4-level making 9
                 // tricks gives -1.
-                int result = Deal.getResult() - ((int)Deal.getContract().getValueContract() + 6);
+                int result = Deal.getResult() - (Deal.getContract().getValueContract() + 6);
 
                 if (result == 0)
                 {
@@ -332,7 +332,7 @@ public class ReviewBidding : MonoBehaviour
                     mpLog = ResultsMiniManagerRefs.resultsLogic.ListMPsLoadedServer.Find(x => x.IDUser == ResultsMiniManagerRefs.reviewLogic.ActualUserId);
                 }
 
-                int result = mpLog.Result - ((int)mpLog.Contract.getValueContract() + 6);
+                int result = mpLog.Result - (mpLog.Contract.getValueContract() + 6);
 
                 if (result == 0)
                 {

@@ -849,7 +849,7 @@ public partial class ReviewHandLogic : MonoBehaviour, IConnectionCallback
 
     public void GetDeal(int idUser, int idDeal, string _funcName)
     {
-        ConnectionManagerServer.Manager.addConnection(_funcName, (IConnectionCallback)this,
+        ConnectionManagerServer.Manager.addConnection(_funcName, this,
             delegate ()
             {
                 deal = ConnectionHelper<UserHelper>.Instance.User.getDealOfUser(idDeal, idUser);

@@ -60,7 +60,7 @@ namespace ZentaRa.ConnectionManager
             currentAllRanking = new ObjectCache<List<BlitzRank>>(1, () => { return Blitz.getRanking(RankingType.all, this._user, DateTime.UtcNow, false); });
             // Keeps daily rankings for up to three dates; each date is fetched once and then
             // served from memory with no refresh.
-            allDailyRanking = new ObjectCacheList<DateTime, List<BlitzRank>>((int)3, (d) => { return Blitz.getRanking(RankingType.daily, this._user, d, false); });
+            allDailyRanking = new ObjectCacheList<DateTime, List<BlitzRank>>(3, (d) => { return Blitz.getRanking(RankingType.daily, this._user, d, false); });
 
 
 

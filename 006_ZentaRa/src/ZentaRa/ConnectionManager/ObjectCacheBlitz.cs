@@ -48,7 +48,7 @@ namespace ZentaRa.ConnectionManager
         public ObjectCache(int refreshTime, Func<T> serverFunc, T preLoad = null)
         {
             asyncFunc = serverFunc;
-            refreshTimer = new DateRefresh((int)refreshTime);
+            refreshTimer = new DateRefresh(refreshTime);
             forceRefresh = true;
             updating = false;
             obj = preLoad;
@@ -64,7 +64,7 @@ namespace ZentaRa.ConnectionManager
             int cont = 0;
             while (updating && cont < 1000)
             {
-                Thread.Sleep((int)100);
+                Thread.Sleep(100);
                 cont++;
                 if (cont == 1000)
                 {
