@@ -56,13 +56,12 @@ namespace ZentaRa.Utilities
         /// </summary>
         public static void shuffle<T>(this IList<T> list, System.Random random)
         {
-            System.Random rng = random;
             int n = list.Count;
 
             while (n > 1)
             {
                 n--;
-                int k = rng.Next(n + 1);
+                int k = random.Next(n + 1);
                 T value = list[k];
                 list[k] = list[n];
                 list[n] = value;
@@ -162,8 +161,7 @@ namespace ZentaRa.Utilities
 
             // BidSuit and Suit run in opposite order, so the mapping is 3 minus the value (0 maps
             // to 3, 3 maps to 0). NT has no matching Suit and is rejected above.
-            int num = 3;
-            return (Suit)(num - (int)bidSuit);
+            return (Suit)(3 - (int)bidSuit);
         }
 
         public static Suit bidSuitKnowToSuit(BidSuitKnow bidSuitknow)
@@ -185,18 +183,16 @@ namespace ZentaRa.Utilities
 
         public static BidSuit SuitToBidSuit(Suit suit)
         {
-            int num = 3;
-            return (BidSuit)(num - (int)suit);
+            return (BidSuit)(3 - (int)suit);
         }
 
         public static RelativePosition relativePosition(Position playerposition, Position otherplayerposition)
         {
             // The seat difference is wrapped into 0..3. For example, 1 - 3 = -2 becomes 4 - 2 = 2.
             int num = (int)playerposition - (int)otherplayerposition;
-            int num2 = 4;
             if (num < 0)
             {
-                return (RelativePosition)(num2 + num);
+                return (RelativePosition)(4 + num);
             }
 
             return (RelativePosition)num;
@@ -241,10 +237,9 @@ namespace ZentaRa.Utilities
             // Each order is reduced mod 4 first, so a counter running past one round still maps to
             // a seat.
             int num1 = positionorderA % 4 - positionorderB % 4;
-            int num2 = 4;
             if (num1 < 0)
             {
-                return (RelativePosition)(num2 + num1);
+                return (RelativePosition)(4 + num1);
             }
 
             return (RelativePosition)num1;
@@ -663,12 +658,11 @@ namespace ZentaRa.Utilities
             // separator.
             Position playerDealer = Utils.stringToPosition(PBN[0].ToString());
             PBN = PBN.Substring(2);
-            string PBN2 = PBN;
             char[] separator = new char[]
             {
                 ' '
             };
-            string[] array = PBN2.Split(separator);
+            string[] array = PBN.Split(separator);
             foreach (string text in array)
             {
                 // Hands follow clockwise from the first seat. A repeated seat would make Add
