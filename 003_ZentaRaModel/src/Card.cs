@@ -333,7 +333,7 @@ namespace ZentaRa.Model
 		{
 			// Gives each of 2 to 14 per suit a distinct slot, e.g. 2 of the suit numbered 0 hashes
 			// to 0 and 14 to 12, keeping it consistent with Equals.
-			return this._value-2+(int)suit*13;
+			return this._value-2+(int)suit*BridgeConstants.NUMSUITCARDS;
 		}
 		
 		public override string ToString ()

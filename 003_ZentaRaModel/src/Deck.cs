@@ -231,7 +231,7 @@ namespace ZentaRa.Model {
             List<Card> cards = new List<Card>();
             foreach (Suit suit in (Suit[])Enum.GetValues(typeof(Suit)))
             {
-                for (int value = 2; value <= 14; value++)
+                for (int value = Resources.MINCARDVALUE; value <= Resources.MAXCARDVALUE; value++)
                     cards.Add(new Card(suit, value));
             }
             return cards;
@@ -296,7 +296,7 @@ namespace ZentaRa.Model {
             int sum1 = 0;
             int sum2 = 0;
             // Set to 40 only as a starting value; the loop always overwrites it before the test.
-            int sum = 40;
+            int sum = Resources.MAXTEAMPOINTS;
             List<Card> gCards = null;
             do
             {

@@ -18,9 +18,9 @@ namespace ZentaRa.Model
 
         public HandHC()
         {
-            nodesHC = new NodeHC[4, 13];
-            rootsHC = new NodeHC[4];
-            lastsHC = new NodeHC[4];
+            nodesHC = new NodeHC[BridgeConstants.NUMSUITS, BridgeConstants.NUMSUITCARDS];
+            rootsHC = new NodeHC[BridgeConstants.NUMSUITS];
+            lastsHC = new NodeHC[BridgeConstants.NUMSUITS];
         }
 
         public void initHand(List<Card> cards)

@@ -875,8 +875,8 @@ namespace ZentaRa.Utilities
         public static Card hashToCard(int hashCard)
         {
             // Index 0..51 packs suit*13 + (rank-2): 27 gives suit 2 and rank 3.
-            Suit suit = (Suit)(hashCard / 13);
-            int val = hashCard % 13 + 2;
+            Suit suit = (Suit)(hashCard / CARDS_FOR_SUITS);
+            int val = hashCard % CARDS_FOR_SUITS + 2;
             Card card = new Card(suit,val);
             return card;
         }
