@@ -189,7 +189,7 @@ namespace ZentaRa.Play
 
         public bool isPlayEnd()
         {
-            return numCardsPlayed == 52 || statusClaim == Claim.accepted || statusClaim == Claim.refused
+            return numCardsPlayed == BridgeConstants.NUMCARDS || statusClaim == Claim.accepted || statusClaim == Claim.refused
                 || statusClaim == Claim.autoH || statusClaim == Claim.autoR || statusClaim == Claim.surrender;
         }
 
