@@ -55,9 +55,9 @@ public class DistributionGame : MonoBehaviour {
       {
          suitsNumCards.Add((ZentaRa.Model.Suit)s, 0);
       }
-      for (int c=0; c<13; c++)
+      for (int c=0; c<ZentaRa.Model.Resources.CARDSPERPLAYER; c++)
       {
-         int card = Random.Range(0, 52-c);
+         int card = Random.Range(0, ZentaRa.Model.BridgeConstants.NUMCARDS-c);
          int s = 0;
          while (card >= cardsLeft[s])
          {
