@@ -16,8 +16,8 @@ namespace ZentaRa.Tests
     // Drives 007 the way 006's PlayStateMachine and PlayLogic do: one Play per deal over a DDSSolver
     // (the native stand-in in stubs/dds over libdds), robots through playTurnRobot, the human's
     // cards through playTurn, nextTurn after each card. The solver and the 007 singletons are
-    // process-wide, so these tests run one at a time.
-    [Collection("Play")]
+    // process-wide, so these tests run one at a time, in the collection of the host's and GamePlayTests' robots.
+    [Collection("Game server")]
     public class PlayTests
     {
         // Reference deal of the gaps map (double-dummy table known).
