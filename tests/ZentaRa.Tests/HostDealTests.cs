@@ -67,7 +67,7 @@ namespace ZentaRa.Tests
             At("cardPlay");
         }
 
-        // 1. Practise without log-in: 01_main → the declarer drill → bidding: the robots bid from the rule files,
+        // Practise without log-in: 01_main → the declarer drill → bidding: the robots bid from the rule files,
         // South's calls through the bidbox; the contract → cardPlay: the robots play with 007's Play, the player's
         // cards by touch; a claim ends the play → the Score screen with the result, the score and the best contracts.
         [Fact]
@@ -88,7 +88,7 @@ namespace ZentaRa.Tests
             Assert.True(DataStorage.gameDataSession.maxTricks[FenroTor.Definitions.gamesMode.practise] != null);
         }
 
-        // 2. Logged in, from 02_home: the league's play button (10_leagueResults) gets the next deal from the server; the
+        // Logged in, from 02_home: the league's play button (10_leagueResults) gets the next deal from the server; the
         // client stopped after South's first call, the deal's auction is resumed when the screen opens again; the deal
         // played, its result is uploaded and scored by the server, and 10_leagueResults lists it.
         [Fact]
@@ -152,7 +152,7 @@ namespace ZentaRa.Tests
             Until(() => Shown(result));
         }
 
-        // 2. A mini deal from its screen: 07_miniResults' play button gets it from the server; the player names the
+        // A mini deal from its screen: 07_miniResults' play button gets it from the server; the player names the
         // contract, the robots play, the result is uploaded and scored, and the screen lists it.
         [Fact]
         public void MiniDealIsPlayedFromItsScreen()
@@ -164,7 +164,7 @@ namespace ZentaRa.Tests
             Assert.True(Shown("text scoreTxt: "));
         }
 
-        // 2 and 3. Blitz from its screen, its first deal passed out (every hand flat, 10 points): uploaded as it is (the
+        // Blitz from its screen, its first deal passed out (every hand flat, 10 points): uploaded as it is (the
         // pass result), the screen opens again and its play button deals the next deal, played to the blitz total.
         [Fact]
         public void BlitzPassOutIsUploadedAndTheNextDealPlayed()
@@ -187,7 +187,7 @@ namespace ZentaRa.Tests
             Assert.NotEqual(passedOut.getId(), DataStorage.gameDataSession.DealToPlay.getId());
         }
 
-        // 4. The rules the deal rests on: a call below the last one is refused (its card is blocked: a touch on it calls
+        // The rules the deal rests on: a call below the last one is refused (its card is blocked: a touch on it calls
         // nothing); a card of another suit than the one to follow is refused (that suit can't be opened); a claim of
         // more tricks than the solver gives is refused (and scored as the solver plays it out).
         [Fact]

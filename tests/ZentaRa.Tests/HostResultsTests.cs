@@ -63,7 +63,7 @@ namespace ZentaRa.Tests
 
         static bool StatsBar(int idDeal) { return UnityEngine.Object.FindObjectsOfType<ScaleScript>().Any(b => b.idDeal == idDeal); }
 
-        // (a) 10_leagueResults, 07_miniResults and 11_blitzResults show the played deal's rank, result and stats.
+        // 10_leagueResults, 07_miniResults and 11_blitzResults show the played deal's rank, result and stats.
         [Fact]
         public void ResultsShowThePlayedDeal()
         {
@@ -99,7 +99,7 @@ namespace ZentaRa.Tests
             Until(() => Shown("text numGamesAverageScoreTxt: 1 results.Blitz.BlitzsPlayed"));
         }
 
-        // (b) Review hand: a result's row opens the deal's review, its auction and its first trick; the next trick follows,
+        // Review hand: a result's row opens the deal's review, its auction and its first trick; the next trick follows,
         // up to the claim (made after the third trick's lead), whose note shows where play stopped.
         [Fact]
         public void ReviewHandReplaysAuctionAndPlay()
@@ -128,7 +128,7 @@ namespace ZentaRa.Tests
             Do("call ReviewHandLogic.CloseReview");
         }
 
-        // (c) The comment wall of the deal: a comment posted, read back from the server, deleted.
+        // The comment wall of the deal: a comment posted, read back from the server, deleted.
         [Fact]
         public void CommentWallPostsReadsAndDeletes()
         {
@@ -144,7 +144,7 @@ namespace ZentaRa.Tests
             Do("call PopupLogic.closeBtn.onClick.Invoke");
         }
 
-        // (d) A tester's bug report from the bidding of a league deal is mailed by ReportHelper to the SMTP server set
+        // A tester's bug report from the bidding of a league deal is mailed by ReportHelper to the SMTP server set
         // (netDumbster on a free port).
         [Fact]
         public void TesterReportIsMailed()

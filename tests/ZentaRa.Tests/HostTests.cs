@@ -125,7 +125,7 @@ namespace ZentaRa.Tests
             Host.Run(1);
         }
 
-        // 1. The splash loads the keys and opens 01_main; once the log-in is remembered, the next start goes
+        // The splash loads the keys and opens 01_main; once the log-in is remembered, the next start goes
         // straight to 02_home.
         [Fact]
         public void StartUpOpensMainThenHomeWithAStoredLogIn()
@@ -147,7 +147,7 @@ namespace ZentaRa.Tests
             Until(() => Shown("text labelLogout: TOPBAR.LOGOUT | ANN"));
         }
 
-        // 2. 01_main: register (an empty nickname refused), a wrong password and an empty field refused as LoginLogic
+        // 01_main: register (an empty nickname refused), a wrong password and an empty field refused as LoginLogic
         // checks, each with its field's message, the forgotten password's popup, Facebook and Google refused by their
         // stand-ins; then the log-in opens 02_home.
         [Fact]
@@ -184,7 +184,7 @@ namespace ZentaRa.Tests
             Assert.Equal("bob", ConnectionHelper<UserHelper>.Instance.userInfo.Nickname);
         }
 
-        // 3. 02_home shows the user's data; its sections open; the top bar opens the purchase screen (codes redeemed or
+        // 02_home shows the user's data; its sections open; the top bar opens the purchase screen (codes redeemed or
         // refused, a subscription unpaid) and goes back; log out returns to 01_main and clears the stored log-in.
         [Fact]
         public void HomeShowsTheUserAndLogsOut()
@@ -224,7 +224,7 @@ namespace ZentaRa.Tests
             Assert.False(DataStorage.appInit.AutoLogIn);
         }
 
-        // 4. The screens below home: notifications, profile (avatar and name saved), system settings (saved),
+        // The screens below home: notifications, profile (avatar and name saved), system settings (saved),
         // social and players (follow, listed when the screen opens again, unfollow), purchase, top bandits, credits and
         // Master's stats of a new player.
         [Fact]
