@@ -157,7 +157,7 @@ public class ResultsMasterStats : MonoBehaviour, FenroTor.Localization.ILocaliza
         float tiedPerc = countToPerc(tied, totalCount);
         // Lost is taken as the remainder so the three shares add up to 100 after rounding.
         // Example: won 33 and tied 33 give lost 34.
-        float lostPerc = (totalCount > 0) ? 100f - (wonPerc + tiedPerc) : 0f;
+        float lostPerc = 100f - (wonPerc + tiedPerc);
 
         // With no deal played the pie keeps its reset state from Init, as SetValues needs a 100%
         // total.
@@ -172,7 +172,7 @@ public class ResultsMasterStats : MonoBehaviour, FenroTor.Localization.ILocaliza
     private float countToPerc(int count, int total)
     {
         // Rounded to a whole percent. Example: 2 of 3 gives 67.
-        return (total > 0) ? Mathf.Round((((float)count / (float)total) * 100)) : 0f;
+        return Mathf.Round((((float)count / (float)total) * 100));
     }
 
     private void ShowStats(bool _show = true)
