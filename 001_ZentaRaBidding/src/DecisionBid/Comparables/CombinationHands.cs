@@ -315,7 +315,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 				case HandDistributionPrecised.Monocolor_6:
 					return KnowStatus.no;
 				case HandDistributionPrecised.Monocolor_7:
-					return KnowStatus.yes;
+					return KnowStatus.unknown;
 				
 				default:
 					return KnowStatus.unknown;
@@ -342,7 +342,7 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables {
 					return KnowStatus.yes;
 
 				case HandDistributionPrecised.Monocolor_7:
-					return KnowStatus.no;
+					return KnowStatus.unknown;
 
 				default:
 					return KnowStatus.unknown;
