@@ -33,13 +33,13 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
         public bool evaluate(BidKnowledge bidKnowledge)
         {
-            // Seats on North's team read DefaultInstance. The other team reads Instance, so each
-            // partnership can play its own system.
+            // Seats on North's team read Instance, the system they bid with (BidBoxLoader). The
+            // other team reads DefaultInstance, so each partnership can play its own system.
             if (Utils.isTeam(bidKnowledge.Position, Position.N))
             {
-                return BidSystemPreferences.DefaultInstance.isActivePreference(idpreference, value);
+                return BidSystemPreferences.Instance.isActivePreference(idpreference, value);
             }
-            return BidSystemPreferences.Instance.isActivePreference(idpreference, value);
+            return BidSystemPreferences.DefaultInstance.isActivePreference(idpreference, value);
         }
 
         /// <summary>

@@ -29,8 +29,8 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
 
         public bool evaluate(ZentaRa.Bidding.ExtendedModel.BidKnowledge bidKnowledge)
         {
-            // The preference set is chosen by which side the evaluating seat is on: if it is on a
-            // team with RIGHT, Instance is read, otherwise DefaultInstance.
+            // The preference set is chosen by which side the evaluating seat is on: if it is on
+            // East's team, North-South's Instance is read, otherwise DefaultInstance.
             if (Utils.isTeam(bidKnowledge.Position, Position.E))
             {
                 return ZentaRa.Bidding.ExtendedModel.BidSystemPreferences.Instance.isActivePreference(this.idpreference, this.value);
