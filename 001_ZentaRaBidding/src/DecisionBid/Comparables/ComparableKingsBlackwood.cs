@@ -103,9 +103,9 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
             if (isFiveAces()){
                 result=  KnowStatus.unknown;
             }else{
-                // Showing 4 kings rejects a void; any smaller minimum accepts one, and with five
-                // aces nothing is concluded.
-                result=kingsBlackwood.First() == 4 ? KnowStatus.no : KnowStatus.yes;
+                // Showing 4 kings rejects a void; any smaller minimum says nothing of one, nor
+                // does anything with five aces.
+                result=kingsBlackwood.First() == 4 ? KnowStatus.no : KnowStatus.unknown;
             }
             return result;
         }
