@@ -36,11 +36,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
         
             switch(positionNotPromised){
                                 
-                // If either opponent has not called yet, this returns true at once. The other
-                // opponent's card is then never compared.
+                // If neither opponent has called yet, this returns true at once. Otherwise each
+                // opponent that has called is compared.
                 case "opponents" :
                     if(bidKnowledge.getLasBidCardOponent(RelativePosition.Left)==null
-                        ||bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth)==null)
+                        &&bidKnowledge.getLasBidCardOponent(RelativePosition.Rigth)==null)
                     {
                         return true;
                     }
@@ -55,11 +55,11 @@ namespace ZentaRa.Bidding.DecisionBid.Comparables
                     
                     return true;
                     
-                // Same early return for our side: a missing call from either partner gives true
-                // before any name comparison.
+                // Same early return for our side: no call from either partner gives true before
+                // any name comparison.
                 case "team" :
                     if(bidKnowledge.LastBidCardMe==null 
-                        ||bidKnowledge.LastBidCardPartner==null)
+                        &&bidKnowledge.LastBidCardPartner==null)
                     {
                         return true;
                     }
