@@ -202,18 +202,18 @@ public class BidAbstract : MonoBehaviour
         switch (dealer)
         {
             case Position.E:
-                num = 2;
+                num = 1;
                 if (PlayManagerRefs.playManager.DummyInverted)
                 {
-                    num = 0;
+                    num = 3;
                 }
 
                 break;
             case Position.S:
-                num = 3;
+                num = 2;
                 if (PlayManagerRefs.playManager.DummyInverted)
                 {
-                    num = 1;
+                    num = 0;
                 }
 
                 break;
@@ -226,10 +226,10 @@ public class BidAbstract : MonoBehaviour
 
                 break;
             case Position.W:
-                num = 1;
+                num = 3;
                 if (PlayManagerRefs.playManager.DummyInverted)
                 {
-                    num = 3;
+                    num = 1;
                 }
 
                 break;
