@@ -132,7 +132,7 @@ namespace GameUtils {
 		
 		public static Dictionary<Position, Vector3> cardsPlayCardEndPosition = new Dictionary<Position, Vector3>() {
 			{Position.N, new Vector3(0f, .70f, 0f)},
-			{Position.S, new Vector3(0f, .70f, 0f)},
+			{Position.S, new Vector3(0f, -.70f, 0f)},
 			{Position.E, new Vector3(.73f, 0f, 0f)},
 			{Position.W, new Vector3(-.73f, 0f, 0f)},
 		};
