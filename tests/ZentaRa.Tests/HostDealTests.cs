@@ -76,6 +76,11 @@ namespace ZentaRa.Tests
             PractiseToCardPlay();
             Assert.True(Shown("text namecard: 7NT") && Shown("text convention: Natural"));
             Assert.Equal("7NT", Bid.bidding.getContract().ToString().Substring(0, 3));
+            // The auction's summary starts under the dealer's column (N, E, S, W): a hidden cell before each seat.
+            UnityEngine.Transform calls = PlayManagerRefs.bidAbstractManager.bidContainer;
+            Until(() => calls.childCount > 0);
+            Assert.Equal(Array.IndexOf(new[] { Position.N, Position.E, Position.S, Position.W }, PlayManagerRefs.playManager.DealPlayed.getDealer()),
+                calls.Cast<UnityEngine.Transform>().TakeWhile(c => !c.GetComponent<UnityEngine.UI.Image>().enabled).Count());
             for (int i = 0; i < 2; i++)
             {
                 Until(PlayerTurn);
