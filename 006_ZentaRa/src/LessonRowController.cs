@@ -520,10 +520,12 @@ public class LessonRowController : MonoBehaviour, FenroTor.Localization.ILocaliz
                     Animations.BtnPress(tempLanguage.GetComponent<RectTransform>(), () =>
                         {
                             SelectLanguage(languageTemp);
+                            // The picker is hidden first, so the download disables the row button
+                            // it enabled again.
+                            HideLanguageSelection();
                             // No press animation here, because the language button's press
                             // animation already ran.
                             DownloadLesson(false);
-                            HideLanguageSelection();
                         }
                     );
                 }
