@@ -153,6 +153,7 @@ public class LessonsLogic : MonoBehaviour, ZentaRa.ConnectionManager.IConnection
             // Requested always in Spanish; display language is resolved later from the
             // per-language dictionaries.
             professorsList = ConnectionHelper<UserHelper>.Instance.User.getProfessorsLessons(Lang.es, store);
+            professorsLocalList = professorsList.ConvertAll(x => new ProfessorLocal(x));
     }
 
     //FUNCTION TO UPDATE LESSON

@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using UnityEngine.Headless;
 using UnityEngine.SceneManagement;
@@ -68,6 +70,10 @@ namespace ZentaRa.Tests
             Assert.Equal("0.99 USD", paid.lessonPrice.text);
             Assert.False(ConnectionHelper<UserHelper>.Instance.User.getProfessorsLessons(Lang.es, Store.android)
                 .SelectMany(p => p.Lessons).Single(l => l.IdLesson == 20).Buyed);
+
+            // The teachers fetched are cached on disk with their lessons.
+            using (FileStream cache = File.OpenRead(AssetBundleLoadManager.RootLocalURL + "teachless.bb"))
+                Assert.Equal(new[] { 1, 2 }, ((List<ProfessorLocal>)new BinaryFormatter().Deserialize(cache)).Select(p => p.IdProfessor));
         }
 
         // The free lesson's bundle comes from the server with its version, and is deleted.
