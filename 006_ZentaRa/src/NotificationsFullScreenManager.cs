@@ -216,7 +216,8 @@ public class NotificationsFullScreenManager : MonoBehaviour, ILocalization
             // list. markAsReadLast and removeLast act on the same Last() entry, so the list must
             // not change while a screen is open.
             Notification notif = notificationsToShow.Last();
-            // Bundle entries get no screen or popup; they are only deleted on the server.
+            // Bundle entries get no screen or popup; they are deleted on the server and the queue
+            // goes on to the next one.
             if (notif.NotificationType == NotificationType.DefaultNotification)
             {
                 ConnectionHelper<NotificationsHelper>.Instance.deleteNotification(notif, () =>
@@ -226,6 +227,7 @@ public class NotificationsFullScreenManager : MonoBehaviour, ILocalization
                 {
 
                 });
+                removeLast();
             }
             else if (!notif.IsPopup)
             {
