@@ -29,8 +29,8 @@ namespace ZentaRa.Play
 
         public int evaluate(Hand handToEvaluate, InfoPlayerBid playerInfo)
         {
-            // The counter starts at 0. Each matching case only ever lowers it to the case's
-            // points, so with the code as shown evaluate returns 0.
+            // The counter starts at 0. Each matching case raises it to the case's points, so the
+            // best matching case gives the score.
             int counter = 0;
             if (playerInfo.Signals.Count != 0)
             {
@@ -45,67 +45,67 @@ namespace ZentaRa.Play
                                     case Signalling.Sequence:
                                         if (checkSequence(handToEvaluate, playerInfo.OpeningLead))
                                         {
-                                            counter = counter > SEQUENCE_POINTS ? SEQUENCE_POINTS : counter;
+                                            counter = counter < SEQUENCE_POINTS ? SEQUENCE_POINTS : counter;
                                         }
                                         break;
                                     case Signalling.SecondBest:
                                         if (checkNBest(handToEvaluate, playerInfo.OpeningLead, 2))
                                         {
-                                            counter = counter > SECOND_BEST_POINTS ? SECOND_BEST_POINTS : counter;
+                                            counter = counter < SECOND_BEST_POINTS ? SECOND_BEST_POINTS : counter;
                                         }
                                         break;
                                     case Signalling.ThirdBest:
                                         if (checkNBest(handToEvaluate, playerInfo.OpeningLead, 3))
                                         {
-                                            counter = counter > THIRD_BEST_POINTS ? THIRD_BEST_POINTS : counter;
+                                            counter = counter < THIRD_BEST_POINTS ? THIRD_BEST_POINTS : counter;
                                         }
                                         break;
                                     case Signalling.FourthBest:
                                         if (checkNBest(handToEvaluate, playerInfo.OpeningLead, 4))
                                         {
-                                            counter = counter > FOURTH_BEST_POINTS ? FOURTH_BEST_POINTS : counter;
+                                            counter = counter < FOURTH_BEST_POINTS ? FOURTH_BEST_POINTS : counter;
                                         }
                                         break;
                                     case Signalling.FifthBest:
                                         if (checkNBest(handToEvaluate, playerInfo.OpeningLead, 5))
                                         {
-                                            counter = counter > FIFTH_BEST_POINTS ? FIFTH_BEST_POINTS : counter;
+                                            counter = counter < FIFTH_BEST_POINTS ? FIFTH_BEST_POINTS : counter;
                                         }
                                         break;
                                     case Signalling.Singleton:
                                         if (checkSingleton(handToEvaluate, playerInfo.OpeningLead.Suit))
                                         {
-                                            counter = counter > SINGLETON_POINTS ? SINGLETON_POINTS : counter;
+                                            counter = counter < SINGLETON_POINTS ? SINGLETON_POINTS : counter;
                                         }
                                         break;
                                     case Signalling.SingletonS:
                                         if (checkSingleton(handToEvaluate, Suit.S))
                                         {
-                                            counter = counter > SINGLETON_POINTS ? SINGLETON_POINTS : counter;
+                                            counter = counter < SINGLETON_POINTS ? SINGLETON_POINTS : counter;
                                         }
                                         break;
                                     case Signalling.SingletonH:
                                         if (checkSingleton(handToEvaluate, Suit.H))
                                         {
-                                            counter = counter > SINGLETON_POINTS ? SINGLETON_POINTS : counter;
+                                            counter = counter < SINGLETON_POINTS ? SINGLETON_POINTS : counter;
                                         }
                                         break;
                                     case Signalling.SingletonD:
                                         if (checkSingleton(handToEvaluate, Suit.D))
                                         {
-                                            counter = counter > SINGLETON_POINTS ? SINGLETON_POINTS : counter;
+                                            counter = counter < SINGLETON_POINTS ? SINGLETON_POINTS : counter;
                                         }
                                         break;
                                     case Signalling.SingletonC:
                                         if (checkSingleton(handToEvaluate, Suit.C))
                                         {
-                                            counter = counter > SINGLETON_POINTS ? SINGLETON_POINTS : counter;
+                                            counter = counter < SINGLETON_POINTS ? SINGLETON_POINTS : counter;
                                         }
                                         break;
                                     case Signalling.Doubleton:
                                         if (checkDoubleton(handToEvaluate, playerInfo.OpeningLead.Suit))
                                         {
-                                            counter = counter > DOUBLETON_POINTS ? DOUBLETON_POINTS : counter;
+                                            counter = counter < DOUBLETON_POINTS ? DOUBLETON_POINTS : counter;
                                         }
                                         break;
                                     default:

@@ -258,6 +258,20 @@ namespace ZentaRa.Tests
             Assert.Equal(4, c.SignalsPerUser.Count);
         }
 
+        // The robots' guess of the hidden hands scores a hand by the opening lead's signals: a singleton
+        // lead fits the hand with that one card in the suit, for the most points, and not the hand with two.
+        [Fact]
+        public void OpeningLeadSignalScoresTheHandsThatFitIt()
+        {
+            InfoPlayerBid leader = new InfoPlayerBid(Position.W, new List<BidCard> { new BidCard(Special.PASS) }) { OpeningLead = C("SK") };
+            leader.updateSignals(Suit.S, Signalling.Singleton);
+            ConditionOpener condition = new ConditionOpener(new Contract("3NT"));
+            Func<string, Hand> hand = cards => new Hand(cards.Split(' ').Select(C).ToList());
+
+            Assert.Equal(condition.maxPoints(), condition.evaluate(hand("SK HA HQ H3 H2 DK D5 D4 D3 D2 C4 C3 C2"), leader));
+            Assert.Equal(0, condition.evaluate(hand("SK S2 HA HQ H3 H2 DK D5 D4 D3 C4 C3 C2"), leader));
+        }
+
         [Theory]
         [InlineData(true, Claim.autoH, 13)]
         [InlineData(false, Claim.no, 1)]
