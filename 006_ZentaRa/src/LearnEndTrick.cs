@@ -54,15 +54,14 @@ public class LearnEndTrick : LearnTask
 			}
 			else {
 				LearningManagerRefs.learningManager.StopResetPlayCardCoroutine();
-				ExecuteImmediately();
+				LearningManagerRefs.learningManager.StartCoroutine(LearningManagerRefs.learningManager.ResetPlayCard(true));
 			}
 		}
 		else {
+			// Execute has ended the trick and advanced actualTrick already: only the gathering of
+			// its cards is finished at once.
 			LearningManagerRefs.learningManager.StopResetPlayCardCoroutine();
-			ExecuteImmediately();
+			LearningManagerRefs.learningManager.StartCoroutine(LearningManagerRefs.learningManager.ResetPlayCard(true));
 		}
-		// ExecuteImmediately already increments actualTrick, so on those paths the trick index
-		// moves by two.
-		StateMachine.actualTrick++;
 	}
 }

@@ -139,6 +139,30 @@ namespace ZentaRa.Tests
             Assert.Empty(Host.Exceptions);
         }
 
+        // Forward while the lead's trick is being gathered: the trick ends once, won by North, and the lesson goes
+        // on from the next trick.
+        [Fact]
+        public void ForwardDuringTheEndOfTrickEndsItOnce()
+        {
+            download("1001");
+            DataStorage.gameDataSession.LessonId = 10;
+            DataStorage.gameDataSession.LessonBundleId = "1001";
+            LearningLogic logic = learningScene();
+            Assert.True(Host.RunUntil(() => logic.Players != null));
+            logic.StartLessonWrapper(logic.mainCanvas);
+            Host.Run(30f);
+            logic.NextLessonSection();
+            Assert.True(Host.RunUntil(() => logic.StateMachine.ActualTask() is LearnEndTrick));
+
+            logic.ForwardLessonSection();
+            Host.Run(5f);
+            Assert.Empty(Host.Exceptions);
+            Assert.Equal(1, logic.StateMachine.actualTrick);
+            Assert.Equal(1, logic.StateMachine.numTricksNS);
+            // The trick's cards gathered at once, as a forward from before the trick leaves them.
+            Assert.All(LearningManagerRefs.tableManager.trickHolder.Cast<Transform>(), card => Assert.Equal(Vector3.zero, card.localScale));
+        }
+
         // The conclusion's "play the hand", in 06_learning as the host builds it: the lesson's deal goes to the data
         // session as a game of the learning mode, and the bidding scene opens.
         [Fact]
