@@ -145,12 +145,14 @@ namespace ZentaRa.ConnectionManager
 
         public void sendDeal(Deal deal, SuccessConnection onSuccess, ErrorConnection onError)
         {
-            ConnectionManagerServer.Manager.addConnection("send deal", () => { leagueSync.sendDealResult(deal); }, () =>
+            // The caches are marked stale in the job, as soon as the deal reads as played: a screen
+            // opened before the success callback runs would read the old rankings and deals.
+            ConnectionManagerServer.Manager.addConnection("send deal", () =>
             {
+                leagueSync.sendDealResult(deal);
                 refreshRankings(false);
                 refreshDealsPlayed();
-                onSuccess();
-            }, onError);
+            }, () => onSuccess(), onError);
         }
     }
 }
