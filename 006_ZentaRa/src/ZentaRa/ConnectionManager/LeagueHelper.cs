@@ -38,6 +38,9 @@ namespace ZentaRa.ConnectionManager
 			get
 			{
 				var currentEndDate = CountDownManager.currentLeagueEndDate();
+				// Jobs run in parallel: one League is made for all, or a job joins a league object that
+				// another job's replaces.
+				lock (this)
 				if(this._league == null || currentEndDate > lastCurrentEndDate)
 				{
 					createLeagueObject();

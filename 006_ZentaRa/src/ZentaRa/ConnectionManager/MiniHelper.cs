@@ -32,7 +32,9 @@ namespace ZentaRa.ConnectionManager
             get
             {
                 var currentEndDate = CountDownManager.currentMiniEndDate();
-                // A later mini end date means a new tournament, so the Mini object is rebuilt.
+                // A later mini end date means a new tournament, so the Mini object is rebuilt, once
+                // for the jobs running in parallel.
+                lock (this)
                 if (this._league == null || currentEndDate > lastCurrentEndDate)
                 {
                     createLeagueObject();
