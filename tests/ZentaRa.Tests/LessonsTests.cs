@@ -107,11 +107,7 @@ namespace ZentaRa.Tests
         [Fact]
         public void ShippedLessonRunsToItsConclusion()
         {
-            download("1001");
-            DataStorage.gameDataSession.LessonId = 10;
-            DataStorage.gameDataSession.LessonBundleId = "1001";
-            LearningLogic logic = learningScene();
-            Assert.True(Host.RunUntil(() => logic.Players != null));
+            LearningLogic logic = shippedLesson();
             Assert.Equal("Leading from a sequence", logic.lessonTitleText.text);
 
             logic.StartLessonWrapper(logic.mainCanvas);
@@ -144,11 +140,7 @@ namespace ZentaRa.Tests
         [Fact]
         public void ForwardDuringTheEndOfTrickEndsItOnce()
         {
-            download("1001");
-            DataStorage.gameDataSession.LessonId = 10;
-            DataStorage.gameDataSession.LessonBundleId = "1001";
-            LearningLogic logic = learningScene();
-            Assert.True(Host.RunUntil(() => logic.Players != null));
+            LearningLogic logic = shippedLesson();
             logic.StartLessonWrapper(logic.mainCanvas);
             Host.Run(30f);
             logic.NextLessonSection();
@@ -227,6 +219,17 @@ namespace ZentaRa.Tests
         static GameObject blank(string name, Transform parent = null)
         {
             return UnityEngine.Object.Instantiate(UnityEngine.Resources.Load<GameObject>(name), parent);
+        }
+
+        /// <summary>The shipped lesson downloaded and loaded in the lesson screen, its hands dealt.</summary>
+        static LearningLogic shippedLesson()
+        {
+            download("1001");
+            DataStorage.gameDataSession.LessonId = 10;
+            DataStorage.gameDataSession.LessonBundleId = "1001";
+            LearningLogic logic = learningScene();
+            Assert.True(Host.RunUntil(() => logic.Players != null));
+            return logic;
         }
 
         /// <summary>

@@ -152,7 +152,7 @@ namespace ZentaRa.ConnectionManager
                 leagueSync.sendDealResult(deal);
                 refreshRankings(false);
                 refreshDealsPlayed();
-            }, () => onSuccess(), onError);
+            }, onSuccess, onError);
         }
     }
 }
