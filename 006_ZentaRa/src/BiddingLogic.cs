@@ -925,12 +925,11 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 			pathRules = Application.streamingAssetsPath + "/rules" + path;
 		}
 		
-		// On WebGL, StreamingAssets can only be read over WWW, so the file is fetched and parsed
-		// from text; on other platforms it is read straight from disk.
-		if (Application.platform == RuntimePlatform.WebGLPlayer) {
+		// On Android, StreamingAssets sit inside the package and can only be read over WWW, so the
+		// file is fetched and parsed from text; on other platforms it is read straight from disk.
+		if (Application.platform == RuntimePlatform.Android) {
 			var www = new WWW(pathRules);
-            // Busy wait until the download ends; this blocks the calling thread for the whole
-            // fetch.
+            // Busy wait until the load ends; this blocks the calling thread until the file is read.
             while (!www.isDone) {}
             return System.Xml.Linq.XElement.Parse(www.text);
         }

@@ -180,7 +180,7 @@ namespace UnityEngine
     public enum TouchPhase { Began }
     public enum KeyCode { Escape }
     public enum TextAnchor { UpperLeft, UpperRight }
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, WebGLPlayer }
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
     public enum NetworkReachability { ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
     public enum AudioDataLoadState { Loaded }
 
