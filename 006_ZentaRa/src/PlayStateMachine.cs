@@ -164,9 +164,9 @@ public class PlayStateMachine {
         if (Monitor.TryEnter(theExecuteLock))
         {
             var previousState = ActualState;
+            PlayTask takenAction = null;
             try
             {
-                PlayTask takenAction = null;
                 var priorityActionPosition = CheckPriorityAction();
                 if (priorityActionPosition >= 0)
                 {
@@ -192,16 +192,21 @@ public class PlayStateMachine {
                     do
                     {
                     } while (!takenAction.Update());
-                    // If DoTask or Update throws, this is skipped and the task stays queued for
-                    // the next call.
+                    // If DoTask or Update throws, the catch below takes the task out instead.
                     lock (theAddLock)
                     {
                         StoredActions.Remove(takenAction);
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                // A failed task leaves the queue, else the next call would take it and fail again.
+                ZentaRa.Debug.LogError(tracePrefix + "Error while executing " + executedAction + ". " + e);
+                lock (theAddLock)
+                {
+                    StoredActions.Remove(takenAction);
+                }
             }
             finally
             {
