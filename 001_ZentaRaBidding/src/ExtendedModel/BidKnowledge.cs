@@ -2933,10 +2933,9 @@ namespace ZentaRa.Bidding.ExtendedModel
             {
                 return allPlayedBidCards;
             }
-            // Requires at least NUM_OF_PLAYERS + 2 recorded bids; a shorter auction that passes
-            // the check above makes GetRange throw.
-            return allPlayedBidCards.GetRange(allPlayedBidCards.Count - Constants.NUM_OF_PLAYERS - 2,
-                allPlayedBidCards.Count - 1);
+            // The last NUM_OF_PLAYERS - 1 bids: those made since this seat's last turn.
+            return allPlayedBidCards.GetRange(allPlayedBidCards.Count - (Constants.NUM_OF_PLAYERS - 1),
+                Constants.NUM_OF_PLAYERS - 1);
         }
 
         public BidCard lastBidCardTeam()
