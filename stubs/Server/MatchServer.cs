@@ -111,10 +111,11 @@ namespace ZentaRa.Server
 
         void serve(TcpClient client)
         {
-            Stream stream = client.GetStream();
-            BinaryReader reader = new BinaryReader(stream);
             try
             {
+                // Inside the try: a stop may close the client before this thread starts.
+                Stream stream = client.GetStream();
+                BinaryReader reader = new BinaryReader(stream);
                 while (true)
                 {
                     int size = reader.ReadInt32();
