@@ -192,24 +192,20 @@ public class PlayStateMachine {
                     do
                     {
                     } while (!takenAction.Update());
-                    // If DoTask or Update throws, the catch below takes the task out instead.
-                    lock (theAddLock)
-                    {
-                        StoredActions.Remove(takenAction);
-                    }
                 }
             }
             catch (Exception e)
             {
-                // A failed task leaves the queue, else the next call would take it and fail again.
                 ZentaRa.Debug.LogError(tracePrefix + "Error while executing " + executedAction + ". " + e);
+            }
+            finally
+            {
+                // The task taken leaves the queue, done or failed: a failed one left there would be
+                // taken again on the next call and fail again.
                 lock (theAddLock)
                 {
                     StoredActions.Remove(takenAction);
                 }
-            }
-            finally
-            {
                 // The state is set from the action that ran, even after an exception.
                 // HideLastTrick restores PreviousState, and anything unlisted leaves the machine
                 // Free.
