@@ -470,15 +470,19 @@ public class BiddingLogic : MonoBehaviour, ILocalization, IConnectionCallback
 		if (!bidding.isDeal()) {
             // In Mini mode only the first call, with cardNumber at 0, is human; calls 1 to 3 are
             // made by the machine as passes, and at cardNumber 4 or more nothing is played here.
+            // Each call moves the turn on first, as PlayTurnBidding does, so every seat keeps its
+            // own call.
             if (turnEnded && cardNumber == 0)
             {
 				turnEnded = false;
+				bidding.nextTurn(this.loadXML(bidding.nextPath()));
                 isHumanTurn = true;
                 BidManagerRefs.bidboxManager.ShowBidboxMini();
             }
 
 			else if (turnEnded && (cardNumber >= 1 && cardNumber < 4)) {
 
+				bidding.nextTurn(this.loadXML(bidding.nextPath()));
 				MachineBidMini();
 			}
 

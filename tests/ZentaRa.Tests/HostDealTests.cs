@@ -133,7 +133,8 @@ namespace ZentaRa.Tests
 
         /// <summary>
         /// The play button of a results screen: the server's deal bid (7NT; in mini the player's one call names the
-        /// contract) and played to the Score screen, which uploads it; its continue opens the screen with the result.
+        /// contract, and a robot plays after the player's first card) and played to the Score screen, which uploads
+        /// it; its continue opens the screen with the result.
         /// </summary>
         void PlayFrom(string screen, string result)
         {
@@ -150,6 +151,12 @@ namespace ZentaRa.Tests
             Do("call PopupManager.actualPopup.transform.Button.onClick.Invoke");
             At("cardPlay");
             Until(PlayerTurn);
+            if (screen == "07_miniResults")
+            {
+                // A card of the player's: the next turn comes after a robot's card chosen from every seat's call.
+                PlayCard();
+                Until(PlayerTurn);
+            }
             Do("call PlayLogic.SurrenderClaim", "wait 0.5", "call PopupSurrenderClaimLogic.acceptBtn.onClick.Invoke", "wait 1", "call PopupLogic.closeBtn.onClick.Invoke");
             Until(() => Shown("text txtPoints: ") && ConnectionHelper<DealManager>.Instance.getCurrentDeal(DataStorage.gameDataSession.getGameMode()).isPlayed());
             Do("call PlayLogic.endPlay");
