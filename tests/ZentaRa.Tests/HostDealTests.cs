@@ -245,10 +245,13 @@ namespace ZentaRa.Tests
 
         bool turnSeen, turnOpen;
 
-        // A robot's signal that stops the play waits for the player's touch on it.
+        // A robot's signal that stops the play waits for the player's touch on it; an auto-claim offered after a trick
+        // (the side on lead takes the rest) is declined, and the play goes on.
         bool PlayerTurn()
         {
             if (Pause._paused && PlayManagerRefs.signalManager.closeSignal.activeSelf) Do("call SignallingLogic.CloseSignal");
+            if (Pl != null && Pl.ActualState == PlayStates.AutoClaiming && UnityEngine.Object.FindObjectsOfType<PopupLogic>().Any(p => p.cancelBtn.gameObject.activeSelf))
+                Do("call PopupLogic.cancelBtn.onClick.Invoke");
             return HumanToPlay();
         }
 
